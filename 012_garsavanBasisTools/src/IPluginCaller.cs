@@ -1,0 +1,16 @@
+using System.Runtime.InteropServices;
+using Sagede.OfficeLine.Interop90;
+
+namespace garsavan.Basis.Tools
+{
+    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    [ComVisible(true)]
+    public interface IPluginCaller
+    {
+        /// <summary>
+        /// The dispatch id is part of the COM contract with callers.
+        /// </summary>
+        [DispId(60010)]
+        void Execute(Mandant mandant, ParameterBag bag);
+    }
+}

@@ -1,0 +1,14 @@
+using DevExpress.Xpf.Previews.Modules;
+using System.Windows.Controls;
+namespace DevExpress.Xpf.Previews {
+    /// <summary>
+    /// Wraps the Editors module under a plain header.
+    /// </summary>
+    class EditorsPreview : PreviewBase {
+        public override string Header { get { return "Editors"; } }
+        /// <summary>
+        /// Each read of Control builds a new qualified module instance.
+        /// </summary>
+        public override UserControl Control { get { return new Modules.Editors(); } }
+    }
+}

@@ -1,0 +1,17 @@
+using DevExpress.Xpf.Previews.Modules;
+using System.Windows.Controls;
+
+namespace DevExpress.Xpf.Previews {
+    /// <summary>
+    /// The module type is qualified with Modules because the bare name would resolve to this
+    /// wrapper.
+    /// </summary>
+    class GridNewItemRowPreview : PreviewBase {
+        public override string Header { get { return "NewItem Row"; } }
+
+        /// <summary>
+        /// Each read of Control constructs a new instance.
+        /// </summary>
+        public override UserControl Control { get { return new Modules.GridNewItemRowPreview(); } }
+    }
+}

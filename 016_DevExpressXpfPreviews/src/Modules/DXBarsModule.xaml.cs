@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Resources;
+using System.Windows.Controls;
+using DevExpress.Xpf.Bars;
+using DevExpress.Xpf.Core;
+
+namespace DevExpress.Xpf.Previews.Modules {
+    public partial class DXBarsPreviewModule : PreviewModuleBase {
+        /// <summary>
+        /// Loads the XAML layout; this screen has no code-behind logic.
+        /// </summary>
+        public DXBarsPreviewModule() {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System.Collections.ObjectModel;
+using DevExpress.Xpf.Previews.Modules.Scheduling;
+
+namespace DevExpress.Xpf.Previews.Modules.Scheduler {
+    public class SchedulerControlTimelineViewModel {
+        readonly SampleDataGenerator dataGenerator;
+
+        /// <summary>
+        /// Data is generated once, here. WeekCount and ResourcesPerPage have no change handlers,
+        /// and dataGenerator must be assigned before SetUpData runs.
+        /// </summary>
+        protected SchedulerControlTimelineViewModel() : base() {
+            WeekCount = 3;
+            ResourcesPerPage = 2;
+            dataGenerator = new SampleDataGenerator();
+            SetUpData();
+        }
+
+        public virtual ObservableCollection<ResourceData> Resources {
+            get { return dataGenerator.Resources; }
+        }
+        public virtual ObservableCollection<AppointmentData> Appointments {
+            get { return dataGenerator.Appointments; }
+        }
+
+        public virtual int ResourcesPerPage { get; set; }
+        public virtual int WeekCount { get; set; }
+
+        void SetUpData() {
+            dataGenerator.SetUp(14, 10, 2);
+        }
+    }
+}

@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.IO;
+using System.Linq;
+using System.Xml;
+
+namespace garsavan.Basics.Core
+{
+    public class ConfigSection : DynamicObject
+    {
+        private Dictionary<string, object> __Members = new Dictionary<string, object>();
+        internal XmlDocument __xmlDoc = null;
+        internal string __configFile = null;
+        internal string __key = null;
+        internal string __SectionName = null;
+        public override bool TrySetMember(SetMemberBinder binder, object value)
+        {
+            if (!__Members.ContainsKey(binder.Name))
+                __Members.Add(binder.Name, value);
+            else
+                __Members[binder.Name] = value;
+            SaveConfigValue(binder.Name, value);
+            return true;
+        }
+        public override bool TryGetMember(GetMemberBinder binder, out object result)
+        {
+            if (__Members.ContainsKey(binder.Name))
+            {
+                result = __Members[binder.Name];
+                return true;
+            }
+            base.TryGetMember(binder, out result);
+            return true;
+        }
+        public override bool TryInvokeMember(InvokeMemberBinder binder, object[] args, out object result)
+        {
+            if (__Members.ContainsKey(binder.Name) && __Members[binder.Name] is Delegate)
+            {
+                result = (__Members[binder.Name] as Delegate).DynamicInvoke(args);
+                return true;
+            }
+            return base.TryInvokeMember(binder, args, out result);
+        }
+        public override IEnumerable<string> GetDynamicMemberNames()
+        {
+            return __Members.Keys;
+        }
+        public void SetMember(string membername, object value)
+        {
+            if (!__Members.ContainsKey(membername))
+                __Members.Add(membername, value);
+            else
+                __Members[membername] = value;
+        }
+        private void SaveConfigValue(string name, object value)
+        {
+            XmlNode xmlConfig = __xmlDoc.SelectSingleNode("/config");
+            if (xmlConfig == null)
+            {
+                xmlConfig = __xmlDoc.CreateNode(XmlNodeType.Element, "config", null);
+                __xmlDoc.AppendChild(xmlConfig);
+            }
+            XmlNode xmlSection = xmlConfig.SelectSingleNode(__SectionName);
+            if (xmlSection == null)
+            {
+                xmlSection = __xmlDoc.CreateNode(XmlNodeType.Element, __SectionName, null);
+                xmlConfig.AppendChild(xmlSection);
+            }
+            XmlNode xmlConfigNode = xmlSection.SelectSingleNode(name);
+            if (xmlConfigNode == null)
+            {
+                xmlConfigNode = __xmlDoc.CreateNode(XmlNodeType.Element, name, null);
+                xmlSection.AppendChild(xmlConfigNode);
+            }
+            if (xmlConfigNode.ChildNodes.Count == 0)
+                xmlConfigNode.AppendChild(__xmlDoc.CreateTextNode(SerialObject.ToString(value)));
+            else
+                xmlConfigNode.FirstChild.Value = SerialObject.ToString(value);
+            MemoryStream vmsm = new MemoryStream();
+            FileStream fs = new FileStream(__configFile, FileMode.Create);
+            if (__key == null)
+                __xmlDoc.Save(fs);
+            else
+            {
+                __xmlDoc.Save(vmsm);
+                byte[] decry = vmsm.ToArray();
+                vmsm.Dispose();
+                Crypt3Des crypt = new Crypt3Des(String.Format("KEY_PREFIX{0}KEY_SUFFIX", __key), "SALT_PLACEHOLDER");
+                byte[] crydata = crypt.EncryptData(decry);
+                fs.Write(crydata, 0, crydata.Length);
+            }
+            fs.Flush();
+            fs.Close();
+            fs.Dispose();
+
+        }
+
+    }
+}

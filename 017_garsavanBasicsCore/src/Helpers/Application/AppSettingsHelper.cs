@@ -1,0 +1,54 @@
+using garsavan.Logging;
+using System;
+using System.Configuration;
+using System.Reflection;
+
+namespace garsavan.Basics.Core.Helpers.Application
+{
+    public static class AppSettingsHelper
+    {
+
+        /// <summary>
+        /// The opened configuration is cached on first use. Later calls reuse it even when made
+        /// from another assembly.
+        /// </summary>
+        static Configuration _configuration;
+
+        /// <summary>
+        /// Erstellt eine Appkey/value Paar aus der app.config
+        /// </summary>
+        /// <param name="key">Der Key, value im Paar</param>
+        /// <param name="fromCallingAssembly">True=zieht die Daten aus der Config, die auch Datei ist in der die Methode aufgerufen wird. 
+        /// False=Zieht die zugriff aus dem BaseFram</param>
+        /// <returns>Des Value im Paar</returns>
+        internal static string GetAppConfigValue(string key, bool fromCallingAssembly = true)
+        {
+            try
+            {
+                if (fromCallingAssembly)
+                {
+                    if (_configuration == null)
+                    {
+                        // GetCallingAssembly returns the assembly that called this method. From
+                        // ApplicationHelper.GetAppConfigValue that is this library itself, not the
+                        // application.
+                        _configuration = ConfigurationManager.OpenExeConfiguration(Assembly.GetCallingAssembly().Location);
+                    }
+                    // A missing key makes the indexer return null, and reading Value throws. The
+                    // catch then turns that into a null result.
+                    return _configuration?.AppSettings.Settings[key].Value;
+                }
+
+                // Reads from the running process's own app.config, which yields null for a missing
+                // key.
+                return ConfigurationManager.AppSettings[key];
+
+            }
+            catch (Exception e)
+            {
+                Log.Error("Fehler in AppSettingsHelper.GetAppConfigValue", e);
+                return null;
+            }
+        }
+    }
+}

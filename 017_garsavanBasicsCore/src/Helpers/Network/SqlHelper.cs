@@ -1,0 +1,20 @@
+namespace garsavan.Basics.Core.Helpers.Network
+{
+    public static class SqlHelper
+    {
+
+        /// <summary>
+        /// Only checks that the host answers an ICMP ping. The port and instance arguments are
+        /// ignored, so a running host with a stopped SQL Server still returns true.
+        /// </summary>
+        public static bool CheckSqlServer(string ip, string port, string instanz)
+        {
+            if (TcpHelper.IsNetworkAvailable())
+            {
+                return TcpHelper.PingTcpip(ip).Status == System.Net.NetworkInformation.IPStatus.Success;
+            }
+            return false;
+        }
+
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace garsavan.Basics.Core.License
+{
+    /// <summary>
+    /// Named list type; adds no behaviour over List.
+    /// </summary>
+    public class ModulRecordCollection : List<ModulRecord>
+    {
+        
+
+    }
+}
