@@ -74,7 +74,7 @@ namespace SelsaRen.Backup.Agent
         {
             try
             {
-                return new AgentDatabaseConnection(connection).Connect();
+                return new DatabaseConnection(connection).Connect();
             }
             catch (Exception exception)
             {
@@ -169,7 +169,7 @@ namespace SelsaRen.Backup.Agent
             {
                 using (
                     var connection =
-                        new AgentDatabaseConnection(ConnectionManager.Instance.Connections[instanceAddress]))
+                        new DatabaseConnection(ConnectionManager.Instance.Connections[instanceAddress]))
                 {
                     if (connection.Connect())
                     {

@@ -265,7 +265,7 @@ namespace SelsaRen.Backup.Shared
             try
             {
                 using (IAmazonS3 client
-                    = new AmazonS3Client(credential, RegionEndpoint.GetBySystemName(region)))
+                    = new AmazonS3Client(credential, AWSAgentHelper.GetS3Config(region)))
                 {
                     TransferUtility utility = new TransferUtility(client);
                     utility.Upload(filepath, AwsData.Bucket);

@@ -6,7 +6,7 @@ using System.Runtime.Serialization;
 using SelsaRen.Backup.Shared.Scripter;
 using System.Text;
 using SelsaRen.Backup.Shared.Classes;
-using SelsaRen.Common;
+using Logging = SelsaRen.Common.Logging;
 
 namespace SelsaRen.Backup.Shared
 {

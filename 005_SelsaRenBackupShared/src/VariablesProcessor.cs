@@ -1,6 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using SelsaRen.Common.Shared;
 
 namespace SelsaRen.Backup.Shared
 {

@@ -37,7 +37,7 @@ namespace SelsaRen.Common.Logging
 
         public static void Exception(Exception exception)
         {
-            Write("EXCEPTION", "{0}", exception);
+            Write("EXCEPTION", "{0}", new object[] { exception });
         }
 
         private static void Write(string kind, string format, object[] arguments)

@@ -1,8 +1,7 @@
 namespace SelsaRen.Common.Logging
 {
     /// <summary>
-    /// How much the <see cref="Logger"/> writes: Full writes every entry, Verbose all but internal
-    /// detail, AllNotInternal the same for programs run by users.
+    /// The detail a program sets the <see cref="Logger"/> to.
     /// </summary>
     public enum LoggingLevel
     {

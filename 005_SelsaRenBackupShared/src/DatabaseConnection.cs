@@ -8,7 +8,7 @@ namespace SelsaRen.Backup.Shared
     /// Wraps one SqlConnection per instance; Dispose only closes it, so an instance can be reopened
     /// by calling Connect again.
     /// </summary>
-    public class AgentDatabaseConnection : IDisposable
+    public class DatabaseConnection : IDisposable
     {
         #region Fields
 
@@ -20,7 +20,7 @@ namespace SelsaRen.Backup.Shared
 
         #region Ctor
 
-        public AgentDatabaseConnection(SqlConnectionInfo info)
+        public DatabaseConnection(SqlConnectionInfo info)
         {
             ConnectionInfo = info;
         }
@@ -102,7 +102,7 @@ namespace SelsaRen.Backup.Shared
         {
             try
             {
-                using (var conn = new AgentDatabaseConnection(info))
+                using (var conn = new DatabaseConnection(info))
                 {
                     return conn.Connect();
                 }

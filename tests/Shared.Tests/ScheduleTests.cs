@@ -1,0 +1,66 @@
+using System;
+using SelsaRen.Backup.Shared;
+using Xunit;
+
+namespace Shared.Tests
+{
+    public class ScheduleTests
+    {
+        private static readonly DailyOccurance AtMidnight = new DailyOccurance(new Time(0, 0, 0));
+
+        private static void AssertNextRun(DateTime expected, ScheduleInfo schedule)
+        {
+            DateTime next = DateTime.Now + schedule.GetNextInterval();
+            Assert.InRange(next, expected.AddSeconds(-5), expected.AddSeconds(5));
+        }
+
+        [Fact]
+        public void OneTimeScheduleRunsAtItsTime()
+        {
+            DateTime occursOn = DateTime.Now.AddHours(2);
+            AssertNextRun(occursOn, new OneTimeSchedule(occursOn));
+        }
+
+        [Fact]
+        public void DailyScheduleMovesAPassedTimeToTheNextDay()
+        {
+            var schedule = new DailySchedule(1, AtMidnight, new Duration(DateTime.Today.AddDays(-10)));
+            AssertNextRun(DateTime.Today.AddDays(1), schedule);
+        }
+
+        [Fact]
+        public void WeeklyScheduleSkipsToTheNextScheduledWeek()
+        {
+            DateTime monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
+            // Every second week on Monday: this week's Monday midnight has passed, the next
+            // week is skipped, so the next run is Monday two weeks on.
+            var schedule = new WeeklySchedule(2, WeekDay.Monday, AtMidnight, new Duration(monday));
+            AssertNextRun(monday.AddDays(14), schedule);
+        }
+
+        [Fact]
+        public void MonthlyScheduleRunsOnTheLastFriday()
+        {
+            var lastSecond = new DailyOccurance(new Time(23, 59, 59));
+            DateTime firstOfMonth = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+            var schedule = new MonthlySchedule(MonthlySegment.Last, WeekDay.Friday, 1, lastSecond, new Duration(firstOfMonth));
+
+            DateTime expected = LastFriday(firstOfMonth);
+            if (expected < DateTime.Today)
+            {
+                expected = LastFriday(firstOfMonth.AddMonths(1));
+            }
+            AssertNextRun(expected.Add(new TimeSpan(23, 59, 59)), schedule);
+        }
+
+        private static DateTime LastFriday(DateTime month)
+        {
+            DateTime day = month.AddMonths(1).AddDays(-1);
+            while (day.DayOfWeek != DayOfWeek.Friday)
+            {
+                day = day.AddDays(-1);
+            }
+            return day;
+        }
+    }
+}
