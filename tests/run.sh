@@ -9,12 +9,24 @@ RUN="$PWD/.run"; rm -rf "$RUN"; mkdir -p "$RUN"
 PIDS=()
 trap 'for p in "${PIDS[@]:-}"; do [ -n "$p" ] && kill "$p" 2>/dev/null; done' EXIT
 
+# The SQL Server stand-in (stubs/SqlServer) on 127.0.0.1, with its data under .run/
+export SQLSTANDIN_PORT=${SQLSTANDIN_PORT:-14330}
+mono stubs/SqlServer/bin/Debug/net48/SqlServerStandIn.exe --port "$SQLSTANDIN_PORT" --data "$RUN/sqlserver" \
+  --login sa --password 'StandIn#2026' > "$RUN/sqlserver.log" 2>&1 &
+PIDS+=($!)
+for i in $(seq 100); do (exec 3<>"/dev/tcp/127.0.0.1/$SQLSTANDIN_PORT") 2>/dev/null && break; sleep 0.2; done
+
+# An SMTP sink for the e-mail jobs (017's EmailClient sends to port 25).
+python3 -m smtpd -n -c DebuggingServer 127.0.0.1:25 > "$RUN/smtp.log" 2>&1 &
+PIDS+=($!)
+
 PKGS=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 RUNNER="$PKGS/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 status=0
-for dll in tests/*.Tests/bin/Debug/net48/*.Tests.dll; do
-  [ -f "$dll" ] || continue
-  mono "$RUNNER" "$dll" -noshadow -nologo -xml "$RUN/$(basename "$dll").xml" || status=1
+# The test projects are the solution's tests/*.Tests projects; the runner gets a display (WinForms timers, forms).
+for name in $(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d'\' -f2); do
+  dll="tests/$name/bin/Debug/net48/$name.dll"
+  xvfb-run -a mono "$RUNNER" "$dll" -noshadow -nologo -xml "$RUN/$(basename "$dll").xml" || status=1
 done
 python3 - "$RUN" <<'PY'
 import glob, sys, xml.etree.ElementTree as ET

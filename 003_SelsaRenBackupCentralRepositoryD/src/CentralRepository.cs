@@ -1,6 +1,7 @@
 using SelsaRen.Backup.Shared;
 using SelsaRen.Backup.Shared.Alerts;
 using LinqKit;
+using LinqKit.Core;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity.Core.EntityClient;

@@ -191,7 +191,7 @@ namespace garsavan.Basics.Expressions
                             break;
 
                         case var match when Check.IsDate(match):
-                            right = Expression.Constant(Convert.ToDateTime(r.Value));
+                            right = Expression.Constant(Convert.ToDateTime(r.Value), typeof(DateTime?));
                             break;
 
                         case var match when Check.IsNullableDecimal(match):
@@ -241,8 +241,8 @@ namespace garsavan.Basics.Expressions
                                     // local extension does the same job for compiled in-memory
                                     // predicates.
                                     var compare2 = !sql ? Expression.Call(MethodDate, char2) : Expression.Call(null, MethodSqlDate, char2);
-                                    // The left side is DateTime? and right is a DateTime constant.
-                                    // Expression.Equal accepts this as a lifted comparison.
+                                    // Both sides are DateTime?, as Expression.Equal needs operands
+                                    // of one type.
                                     binary = Expression.Equal(compare2, right);
 
                                     âst = bind(âst, binary);

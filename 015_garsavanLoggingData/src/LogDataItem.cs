@@ -5,7 +5,9 @@ namespace garsavan.Logging.Data
         public enum ItemType:byte
         {
             Text,
-            Json
+            Json,
+            Exception,
+            Object
         }
         public string Name { get; set; }
         /// <summary>

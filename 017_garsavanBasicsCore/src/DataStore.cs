@@ -1,3 +1,5 @@
+using garsavan.Basics.Core.Data;
+
 namespace garsavan.Basics.Core
 {
     /// <summary>

@@ -1,7 +1,7 @@
 using System.Data;
 using System.Data.SQLite;
 
-namespace garsavan.Basics.Core
+namespace garsavan.Basics.Core.Data
 {
     public class DataStoreSQLite : DataStore, System.IDisposable
     {

@@ -182,7 +182,7 @@ namespace garsavan.Basics.Core
                 {
                     try
                     {
-                        LogHelper.WriteAppWarning("Fehler in der Lizenzprüfung", ex);
+                        Helpers.LogHelper.WriteAppWarning("Fehler in der Lizenzprüfung", ex);
                     }
                     catch
                     {

@@ -1,4 +1,4 @@
-using garsavan.Basics.Core;
+using garsavan.Basics.Core.Helpers;
 using Ionic.Zip;
 using Microsoft.Win32;
 using System;

@@ -1,4 +1,4 @@
-using garsavan.Basics.Core;
+using garsavan.Basics.Core.Helpers;
 using System;
 using System.Reflection;
 using System.Windows.Forms;

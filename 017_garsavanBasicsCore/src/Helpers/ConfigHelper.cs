@@ -40,7 +40,7 @@ namespace garsavan.Basics.Core.Helpers
                     {
                         var buffer = memStream.ToArray();
                         memStream.Dispose();
-                        var encrypt = new Crypt3Des("isa" + key + "les", "pepper");
+                        var encrypt = new Crypt3Des(String.Format("KEY_PREFIX{0}KEY_SUFFIX", key), "SALT_PLACEHOLDER");
                         var decrypted = encrypt.DecryptData(buffer);
                         memStream = new MemoryStream();
                         memStream.Write(decrypted, 0, decrypted.Length);

@@ -8,7 +8,7 @@ namespace garsavan.Basics.Core.Helpers
     {
         public static void RegisterDoku(string productName, string fileName)
         {
-            using (RegistryKey hklm = Registry.LocalMachine)
+            using (RegistryKey hklm = Microsoft.Win32.Registry.LocalMachine)
             using (RegistryKey sw = hklm.OpenSubKey("Software", true))
             using (RegistryKey iss = sw?.CreateSubKey("garsavan.Service"))
             using (RegistryKey rkDoku = iss?.CreateSubKey("Doku"))
@@ -20,7 +20,7 @@ namespace garsavan.Basics.Core.Helpers
 
         public static void UnregisterDoku(string productName, string fileName)
         {
-            using (RegistryKey hklm = Registry.LocalMachine)
+            using (RegistryKey hklm = Microsoft.Win32.Registry.LocalMachine)
             using (RegistryKey sw = hklm.OpenSubKey("Software", true))
             using (RegistryKey iss = sw?.CreateSubKey("garsavan.Service"))
             using (RegistryKey rkDoku = iss?.CreateSubKey("Doku"))
@@ -33,7 +33,7 @@ namespace garsavan.Basics.Core.Helpers
         public static DokuCollection ReadDokus()
         {
             var dokuCollection = new DokuCollection();
-            using (RegistryKey hklm = Registry.LocalMachine)
+            using (RegistryKey hklm = Microsoft.Win32.Registry.LocalMachine)
             using (RegistryKey sw = hklm.OpenSubKey("Software"))
             using (RegistryKey iss = sw?.OpenSubKey("garsavan.Service"))
             {
@@ -67,7 +67,7 @@ namespace garsavan.Basics.Core.Helpers
 
         public static string ReadDoku(string productName, string dokuName)
         {
-            using (RegistryKey hklm = Registry.LocalMachine)
+            using (RegistryKey hklm = Microsoft.Win32.Registry.LocalMachine)
             using (RegistryKey sw = hklm.OpenSubKey("Software"))
             using (RegistryKey iss = sw?.OpenSubKey("garsavan.Service"))
             {

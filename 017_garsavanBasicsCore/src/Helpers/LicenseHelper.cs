@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using garsavan.Basics.Core.Wrappers.Encryption;
-using garsavan.BusinessLogic.Core.Models.Configuration.License;
 using garsavan.Logging;
 
 using System.Data;

@@ -8,7 +8,7 @@ namespace garsavan.Basics.Core.License
     {
         internal void Add(DbConnection conn, string lizenz, int major, int minor)
         {
-            var hash = CryptHelper.CreateHash(lizenz);
+            var hash = CryptHelper.CreateHash(lizenz, -1);
             var x = 0;
             for (var i = hash.Length - 1; i > 3; i--)
             {

@@ -88,7 +88,7 @@ namespace garsavan.Basics.Core.Helpers.Registry
                 // Non-string values, such as DWORDs, fail the cast to string and yield
                 // defaultValue.
                 var value = registryKey.GetValue(keyName, defaultValue) as string ?? defaultValue;
-                Log.Verbose(new object[] { value });
+                Log.Verbose(value);
 
                 return value;
             }
@@ -115,7 +115,7 @@ namespace garsavan.Basics.Core.Helpers.Registry
                 registryKey = GetRegistryKey(true);
 
                 var value = registryKey.GetValue(keyName, defaultValue) as string ?? defaultValue;
-                Log.Verbose(new object[] { value });
+                Log.Verbose(value);
 
                 return value;
             }
@@ -157,7 +157,7 @@ namespace garsavan.Basics.Core.Helpers.Registry
                     // Non-string values are stored as null entries rather than skipped.
                     var value = registryKey.GetValue(name) as string;
 
-                    Log.Verbose(new object[] { value });
+                    Log.Verbose(value);
 
                     if (settings.ContainsKey(name))
                     {

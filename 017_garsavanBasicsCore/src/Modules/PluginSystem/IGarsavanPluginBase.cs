@@ -1,0 +1,7 @@
+namespace garsavan.Basics.Core.Modules.PluginSystem
+{
+    public interface IGarsavanPluginBase
+    {
+        void Entry(IPluginContext context, string contextname);
+    }
+}

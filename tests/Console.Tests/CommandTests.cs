@@ -1,0 +1,105 @@
+using System;
+using System.Linq;
+using SelsaRen.Backup.Shared;
+using Xunit;
+
+namespace Console.Tests
+{
+    /// <summary>
+    /// Each command from the program's entry with a line as the console's batch buttons write it. With a
+    /// scheduler the jobs are stored in the central repository for their agent.
+    /// </summary>
+    public class CommandTests : IClassFixture<RepositoryFixture>
+    {
+        readonly RepositoryFixture m_fixture;
+
+        public CommandTests(RepositoryFixture fixture)
+        {
+            m_fixture = fixture;
+        }
+
+        /// <summary>
+        /// Runs the line and gives the jobs it stored.
+        /// </summary>
+        JobInfo[] RunScheduled(string line)
+        {
+            int lastId = m_fixture.Repository.GetAllJobs().Select(j => j.Id).DefaultIfEmpty().Max();
+            string output;
+            Assert.Equal(0, CliRunner.Run(line, out output));
+            return m_fixture.Repository.GetJobsBySqlInstance(m_fixture.Address).Where(j => j.Id > lastId).OrderBy(j => j.Id).ToArray();
+        }
+
+        string Server => m_fixture.Address.FullAddress;
+
+        [Fact]
+        public void ScheduledBackupIsStoredPerDatabase()
+        {
+            var jobs = RunScheduled($@"/cmd:backup /server:{Server} /backuptype:Transaction Log /destinations:C:\Backup\%Database%.trn /databases:db1 db2 /useinit /verifybackup /compression:Enabled /notifyevents: events:Success,Failed emails:ops@example.com /scheduler:daily every:1 once hh:9 mm30 ss:0 Description:Occurs every day at 09:30:00. ");
+
+            Assert.Equal(new[] { "db1", "db2" }, jobs.Select(j => ((BackupCommand)j.Command).Database.Name));
+            var command = (BackupCommand)jobs[0].Command;
+            Assert.Equal(BackupType.TransactionLog, command.BackupType);
+            Assert.True(command.UseInit && command.VerifyBackup && command.Compression == BackupCompression.On);
+            Assert.Equal(new Time(9, 30, 0), ((DailySchedule)jobs[0].Schedule).DailyOccurance.OnceAt);
+            Assert.Equal(new[] { NotifyEvents.Success, NotifyEvents.Failure }, jobs[0].Notification.NotifyOn.ToArray());
+        }
+
+        [Fact]
+        public void ScheduledRestoreIsStored()
+        {
+            var jobs = RunScheduled($@"/cmd:restore /server:{Server} /restoretype:latestfulldiff  /specificbackupfiles:C:\Backup /databases:db1 /killconn /overwrite /datafilesfolder:C:\Data /logfilesfolder:C:\Logs /scheduler:once dd:5 mm:3 yyyy:2030 hh:9 mm:7 ss:0 Description:Occurs on 05.03.2030 at 09:07:00. ");
+
+            var job = jobs.Single();
+            var command = (RestoreCommand)job.Command;
+            Assert.Equal(PatternRestoreType.LatestFullDiff, command.RestoreType);
+            Assert.Equal(@"C:\Backup", command.Patterns.Single().Path);
+            Assert.True(command.KillExistingConnections && command.OverwriteExistingDatabase);
+            Assert.Equal(@"C:\Logs", command.DataFolders.LogFolder);
+            Assert.Equal(new DateTime(2030, 3, 5, 9, 7, 0), ((OneTimeSchedule)job.Schedule).OccursOn);
+        }
+
+        [Fact]
+        public void ScheduledLogShippingStoresBackupAndRestoreJobs()
+        {
+            var jobs = RunScheduled($@"/cmd:tlog /tlogsource:server:{Server} database:db1 local:C:\LogShip backupfilename:%Database%_%Date%.trn compression:On/tlogdests:server:{Server} database:db1copy local:C:\LogShipDest recovery:StandBy disconn:True  /notifyevents: events:Success,Error emails:ops@example.com  /backupscheduler:weekly every:1 wd:Monday,Fridayonce hh:22 mm0 ss:0 Description:Weekly /restorescheduler:monthly every:1 onday:15 every hh:1 mm0 shh:0 smm:0 sss:0 ehh:23 emm:0 ess:0 Description:Monthly ");
+
+            var backup = (LogShippingBackupCommand)jobs[0].Command;
+            Assert.Equal(@"C:\LogShip", backup.SharedFolder);
+            Assert.Equal(BackupCompression.On, backup.Compression);
+            Assert.Equal(WeekDay.Monday | WeekDay.Friday, ((WeeklySchedule)jobs[0].Schedule).EveryWeekOnDays);
+            var restore = (LogShippingRestoreCommand)jobs[1].Command;
+            Assert.Equal("db1copy", restore.Database);
+            Assert.Equal(@"C:\LogShip", restore.SharedFolder);
+            Assert.True(restore.DisconectUsers);
+            Assert.Equal(RecoveryOptions.StandBy, restore.RecoveryMode);
+            var schedule = (MonthlySchedule)jobs[1].Schedule;
+            Assert.Equal(15, schedule.OnMonthDay);
+            Assert.Equal(new Time(23, 0, 0), schedule.DailyOccurance.EndAtTime);
+        }
+
+        [Fact]
+        public void DeployPolicyStoresACopyOfTheSourcePolicy()
+        {
+            string source = "Nightly " + Guid.NewGuid().ToString("N");
+            m_fixture.Repository.AddOrUpdatePolicy(new BackupPolicy { Name = source, Command = new BackupCommand { Destinations = new[] { @"C:\Old" } } });
+            string output;
+            Assert.Equal(0, CliRunner.Run($@"/cmd:deploypolicy /policyname:{source} copy /policysource:{source} /destinations:\\backup\share\%Database%.bak /destinationtype:disk", out output));
+
+            var policy = m_fixture.Repository.GetPolicies().Single(p => p.Name == source + " copy");
+            Assert.Equal(new[] { @"\\backup\share\%Database%.bak" }, policy.Command.Destinations);
+            Assert.False(policy.Command.IsUrl);
+        }
+
+        [Fact]
+        public void PrintWritesTheLatestAlerts()
+        {
+            string database = "db" + Guid.NewGuid().ToString("N");
+            m_fixture.Repository.AddAlert(new Alert(JobResult.Success, database, "Backup", Server, "sa", "done", DateTime.Now));
+            string output;
+            Assert.Equal(0, CliRunner.Run("/cmd:print /print:alerts /filter: lastdays:1 count:1", out output));
+
+            Assert.Contains(database, output);
+            Assert.Contains(CliRunner.Text("TotalNumberOfAlerts", 1), output);
+        }
+    }
+}
