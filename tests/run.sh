@@ -20,13 +20,19 @@ for i in $(seq 100); do (exec 3<>"/dev/tcp/127.0.0.1/$SQLSTANDIN_PORT") 2>/dev/n
 python3 -m smtpd -n -c DebuggingServer 127.0.0.1:25 > "$RUN/smtp.log" 2>&1 &
 PIDS+=($!)
 
+# A local S3 server (the npm package s3rver) for the backups kept in Amazon S3.
+[ -x "$RUN/../.s3rver/node_modules/.bin/s3rver" ] || npm install --prefix "$RUN/../.s3rver" s3rver@3.7.1 --no-audit --no-fund --silent >/dev/null || exit 1
+"$RUN/../.s3rver/node_modules/.bin/s3rver" -d "$RUN/s3" -a 127.0.0.1 -p 4568 --configure-bucket backups --silent > "$RUN/s3rver.log" 2>&1 &
+PIDS+=($!)
+export AWS_ENDPOINT_URL_S3=http://127.0.0.1:4568
+
 PKGS=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 RUNNER="$PKGS/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 status=0
 # The test projects are the solution's tests/*.Tests projects; the runner gets a display (WinForms timers, forms).
 for name in $(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d'\' -f2); do
   dll="tests/$name/bin/Debug/net48/$name.dll"
-  xvfb-run -a mono "$RUNNER" "$dll" -noshadow -nologo -xml "$RUN/$(basename "$dll").xml" || status=1
+  timeout -k 10 900 xvfb-run -a mono "$RUNNER" "$dll" -noshadow -nologo -xml "$RUN/$(basename "$dll").xml" || status=1
 done
 python3 - "$RUN" <<'PY'
 import glob, sys, xml.etree.ElementTree as ET

@@ -58,7 +58,7 @@ namespace SelsaRen.Backup.Agent
                     // read the completion state of an earlier run.
                     m_jobCompleted = false;
                     m_timer.Start();
-                    result = jobInfo.Command.Execute(info);
+                    result = jobInfo.Command.Execute(info, null);
                     message = result == JobResult.Success ? string.Empty : jobInfo.Command.Message;
                 }
                 catch (Exception ex)
@@ -116,7 +116,7 @@ namespace SelsaRen.Backup.Agent
             try
             {
                 info = ConnectionManager.Instance.Connections[jobInfo.InstanceAddress];
-                ret.Result = jobInfo.Command.Execute(info);
+                ret.Result = jobInfo.Command.Execute(info, null);
                 ret.Message = ret.Result == JobResult.Success ? string.Empty : jobInfo.Command.Message;
             }
             catch (Exception ex)

@@ -100,7 +100,7 @@ namespace SelsaRen.Backup.Agent
                     else
                     {
                         //execute job if is enabled
-                        m_result = JobInfo.Command.Execute(info);
+                        m_result = JobInfo.Command.Execute(info, null);
                     }
                 }
                 catch (Exception ex)

@@ -225,7 +225,7 @@ namespace SelsaRen.Backup.Shared
                     {
                         // The first two xp_fileexist columns flag an existing file and an existing
                         // directory, so either one counts as found.
-                        return reader.GetByte(0) == 1 || reader.GetByte(1) == 1;
+                        return Convert.ToInt32(reader[0]) == 1 || Convert.ToInt32(reader[1]) == 1;
                     }
                 }
             }

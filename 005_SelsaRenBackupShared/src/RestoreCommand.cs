@@ -325,7 +325,6 @@ namespace SelsaRen.Backup.Shared
                         var trLog = new RestoreScript();
                         trLog.Action = RestoreAction.Log;
                         trLog.Database = database;
-                        trLog.Database = log.DatabaseName;
                         trLog.Devices = log.Location.ToArray();
                         trLog.BackupSetFileNumber = log.Position;
                         trLog.Recovery = RecoveryOptions.NoRecovery;

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using SelsaRen.Backup.Shared.Info;
 using SelsaRen.Backup.Shared.Scripter;
+using SelsaRen.Common.Logging;
 
 namespace SelsaRen.Backup.Shared
 {
@@ -341,12 +342,23 @@ namespace SelsaRen.Backup.Shared
             return info;
         }
 
+        /// <summary>
+        /// Called from the commands' error paths, so a failure here (no server, a database left
+        /// restoring) is only logged.
+        /// </summary>
         public static void SetDatabaseMultiUser(SqlConnectionInfo connectionInfo, string database)
         {
-            if (Convert.ToInt32(Scalar(connectionInfo, "SELECT COUNT(*) FROM sys.databases WHERE name = @database",
-                new SqlParameter("@database", database))) > 0)
+            try
             {
-                Execute(connectionInfo, "ALTER DATABASE " + Quote(database) + " SET MULTI_USER");
+                if (Convert.ToInt32(Scalar(connectionInfo, "SELECT COUNT(*) FROM sys.databases WHERE name = @database",
+                    new SqlParameter("@database", database))) > 0)
+                {
+                    Execute(connectionInfo, "ALTER DATABASE " + Quote(database) + " SET MULTI_USER");
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Exception(ex);
             }
         }
 

@@ -31,6 +31,8 @@ namespace SelsaRen.Backup.Shared.Classes
                 config.AuthenticationRegion = region;
                 config.ServiceURL = serviceUrl;
                 config.ForcePathStyle = true;
+                // Local S3 servers keep the chunk signatures of SigV4 streaming uploads in the object.
+                config.SignatureVersion = "2";
             }
             return config;
         }
