@@ -10,7 +10,8 @@ PIDS=()
 trap 'for p in "${PIDS[@]:-}"; do [ -n "$p" ] && kill "$p" 2>/dev/null; done' EXIT
 
 # The SQL Server stand-in (stubs/SqlServer) on 127.0.0.1, with its data under .run/
-export SQLSTANDIN_PORT=${SQLSTANDIN_PORT:-14330}
+# (the default port 1433, so that the instance is reached under the machine name too)
+export SQLSTANDIN_PORT=${SQLSTANDIN_PORT:-1433}
 mono stubs/SqlServer/bin/Debug/net48/SqlServerStandIn.exe --port "$SQLSTANDIN_PORT" --data "$RUN/sqlserver" \
   --login sa --password 'StandIn#2026' > "$RUN/sqlserver.log" 2>&1 &
 PIDS+=($!)

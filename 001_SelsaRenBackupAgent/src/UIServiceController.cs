@@ -42,12 +42,6 @@ namespace SelsaRen.Backup.Agent
                 {
                     Logger.Exception(ex);
                 }
-                finally
-                {
-                    // Mono's net.tcp client leaves a transaction scope current on this pool thread; SQL opened here
-                    // later would try to enlist in it.
-                    System.Transactions.Transaction.Current = null;
-                }
             });
         }
 
@@ -78,12 +72,6 @@ namespace SelsaRen.Backup.Agent
                 catch (Exception ex)
                 {
                     Logger.Exception(ex);
-                }
-                finally
-                {
-                    // Mono's net.tcp client leaves a transaction scope current on this pool thread; SQL opened here
-                    // later would try to enlist in it.
-                    System.Transactions.Transaction.Current = null;
                 }
             });
         }

@@ -74,6 +74,9 @@ namespace SelsaRen.Backup.Shared
             connString.ConnectTimeout = (int)connectionInfo.SqlParameters.Timeout;
             connString.Encrypt = connectionInfo.SqlParameters.Encrypt;
             connString.Pooling = connectionInfo.SqlParameters.Pooling;
+            // No job runs in an ambient transaction; Mono's net.tcp client leaves one current on the
+            // calling thread, and a connection opened there later would try to enlist in it.
+            connString.Enlist = false;
             // Any authentication mode other than SqlServer is treated as Windows integrated
             // security, and no login is written.
             connString.IntegratedSecurity = connectionInfo.SqlParameters.Authentication != SqlServerAuthentication.SqlServer;

@@ -1,4 +1,4 @@
-// Stands in for SQL Server: the program. Listens on 127.0.0.1:<port> for TDS clients and keeps
+// Stands in for SQL Server: the program. Listens on <port> of this machine (127.0.0.1 and the machine name) for TDS clients and keeps
 // its databases as SQLite files in the data folder.
 using System;
 using System.Net;
@@ -29,9 +29,9 @@ namespace SqlServerStandIn
                 return 2;
             }
             var server = new Server(data, login, password);
-            var listener = new TcpListener(IPAddress.Loopback, port);
+            var listener = new TcpListener(IPAddress.Any, port);
             listener.Start();
-            Console.WriteLine($"SQL Server stand-in listening on 127.0.0.1:{port}, data in {server.DataFolder}");
+            Console.WriteLine($"SQL Server stand-in listening on port {port}, data in {server.DataFolder}");
             while (true)
             {
                 var client = listener.AcceptTcpClient();

@@ -64,24 +64,30 @@ namespace AgentUpdater.Tests
         [Fact]
         public void Updater_answers_ping_and_its_version()
         {
-            var client = ServiceUtils.GetAgentUpdaterClient(Environment.MachineName);
-            Assert.True(client.Ping());
-            Assert.Equal(typeof(ServiceUtils).Assembly.GetName().Version, client.GetVersion());
+            using (var client = ServiceUtils.GetAgentUpdaterClient(Environment.MachineName))
+            {
+                Assert.True(client.Ping());
+                Assert.Equal(typeof(ServiceUtils).Assembly.GetName().Version, client.GetVersion());
+            }
         }
 
         [Fact]
         public void CopyFileToServer_writes_the_file_into_the_updater_folder()
         {
-            var client = ServiceUtils.GetAgentUpdaterClient(Environment.MachineName);
-            Assert.True(client.CopyFileToServer("SelsaRen.Backup.Agent.exe", new byte[] { 1, 2, 3 }));
+            using (var client = ServiceUtils.GetAgentUpdaterClient(Environment.MachineName))
+            {
+                Assert.True(client.CopyFileToServer("SelsaRen.Backup.Agent.exe", new byte[] { 1, 2, 3 }));
+            }
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(m_service.Folder, "SelsaRen.Backup.Agent.exe")));
         }
 
         [Fact]
         public void CopyFileToServer_refuses_a_name_that_leaves_the_folder()
         {
-            var client = ServiceUtils.GetAgentUpdaterClient(Environment.MachineName);
-            Assert.False(client.CopyFileToServer("..\\" + Path.GetFileName(m_service.Folder) + "_escaped.txt", new byte[] { 1 }));
+            using (var client = ServiceUtils.GetAgentUpdaterClient(Environment.MachineName))
+            {
+                Assert.False(client.CopyFileToServer("..\\" + Path.GetFileName(m_service.Folder) + "_escaped.txt", new byte[] { 1 }));
+            }
             Assert.False(File.Exists(m_service.Folder + "_escaped.txt"));
         }
     }

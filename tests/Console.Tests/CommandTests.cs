@@ -1,5 +1,10 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Threading;
+using SelsaRen.Backup.Agent;
+using SelsaRen.Backup.Communication.Utils;
 using SelsaRen.Backup.Shared;
 using Xunit;
 
@@ -100,6 +105,56 @@ namespace Console.Tests
 
             Assert.Contains(database, output);
             Assert.Contains(CliRunner.Text("TotalNumberOfAlerts", 1), output);
+        }
+
+        /// <summary>
+        /// Backup, restore and print as the README runs them: the program has the agent of the server (started
+        /// under mono-service) run the jobs now, on the stand-in reached under this machine's name on port 1433.
+        /// </summary>
+        [Fact]
+        public void BackupAndRestoreRunThroughTheAgentAndPrintListsTheirAlerts()
+        {
+            string machine = Environment.MachineName, database = "Cli" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string folder = Path.Combine(Path.GetTempPath(), database), lockFile = folder + ".lock";
+            Directory.CreateDirectory(folder);
+            var instance = m_fixture.Connection("master");
+            instance.InstanceAddress = new SqlInstanceAddress(machine);
+            m_fixture.Repository.AddOrUpdateAgent(instance);
+            using (var master = new DatabaseConnection(m_fixture.Connection("master")))
+            {
+                master.Connect();
+                master.ExecuteScript($"CREATE DATABASE [{database}]\r\nGO\r\nUSE [{database}]\r\nCREATE TABLE dbo.Item (Name nvarchar(20))\r\nINSERT INTO dbo.Item VALUES (N'kept')");
+            }
+            string exe = typeof(AgentServiceHandler).Assembly.Location;
+            Process.Start("mono-service", $"-l:{lockFile} -d:{Path.GetDirectoryName(exe)} {Path.GetFileName(exe)}").WaitForExit();
+            try
+            {
+                for (int i = 0; ; i++)
+                {
+                    try
+                    {
+                        using (var client = ServiceUtils.GetAgentClient(machine))
+                        {
+                            if (client.GetDatabaseNames(instance.InstanceAddress).Contains(database)) break;
+                        }
+                    }
+                    catch (Exception) when (i < 100) { }
+                    Thread.Sleep(300);
+                }
+                string output;
+                Assert.Equal(0, CliRunner.Run($"/cmd:backup /server:{machine} /backuptype:Full /destinations:{folder}/{database}.bak /databases:{database} /verifybackup", out output));
+                Assert.True(File.Exists(Path.Combine(folder, database + ".bak")));
+                Assert.Equal(0, CliRunner.Run($"/cmd:restore /server:{machine} /restoretype:LatestFull /specificbackupfiles:{folder} /databases:{database}_copy", out output));
+                Assert.Contains($"{database}_copy", SqlUtils.GetDatabaseNames(m_fixture.Connection("master")));
+
+                Assert.Equal(0, CliRunner.Run("/cmd:print /print:alerts /filter: lastdays:1 count:50", out output));
+                Assert.Contains(database, output);
+                Assert.Contains($"{database}_copy", output);
+            }
+            finally
+            {
+                Process.Start("kill", File.ReadAllText(lockFile).Trim()).WaitForExit();
+            }
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Garsavan.Tests
         [Fact]
         public void EntityConnectionIsBuiltOnTheOpenedSqlConnection()
         {
-            var conn = new SqlConnection("Data Source=127.0.0.1,14330;Initial Catalog=master;User ID=sa;Password=StandIn#2026");
+            var conn = new SqlConnection("Data Source=127.0.0.1," + (System.Environment.GetEnvironmentVariable("SQLSTANDIN_PORT") ?? "14330") + ";Initial Catalog=master;User ID=sa;Password=StandIn#2026");
             var modelPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Model");
 
             using (var entityConnection = SqlConnectionHelper.CreateEntityConnectionFromSqlConnection(conn, modelPath))
