@@ -103,6 +103,37 @@ namespace Shared.Tests
         }
 
         [Fact]
+        public void RestoreOfFullAndLogUnderNewNameAppliesTheLogToTheNewDatabase()
+        {
+            var name = CreateDatabase();
+            var full = BackupFull(name);
+            using (var connection = new DatabaseConnection(Info(name)))
+            {
+                Assert.True(connection.Connect());
+                connection.ExecuteNonQuery("INSERT INTO [dbo].[sales] ([item]) VALUES (N'd')");
+            }
+            var log = new BackupCommand
+            {
+                Database = new DatabaseInfo { Name = name, Address = Instance, RecoveryModel = "FULL" },
+                BackupType = BackupType.TransactionLog,
+                Destinations = new[] { Path.Combine(Folder, name + ".trn") }
+            };
+            Assert.Equal(JobResult.Success, log.Execute(Info(), p => { }));
+            var copy = NewName();
+            var restore = Restore(copy, full);
+            restore.BackupFiles = new[] { full, Path.Combine(Folder, name + ".trn") };
+            restore.RestoreType = PatternRestoreType.LatestFullDiffTLog;
+
+            Assert.Equal(JobResult.Success, restore.Execute(Info(), p => { }));
+
+            using (var connection = new DatabaseConnection(Info(copy)))
+            {
+                Assert.True(connection.Connect());
+                Assert.Equal(4, Convert.ToInt32(connection.ExecuteScalar("SELECT COUNT(*) FROM [dbo].[sales]")));
+            }
+        }
+
+        [Fact]
         public void RestoreFailures()
         {
             var missing = Restore(NewName(), Path.Combine(Folder, "missing.bak"));
