@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using SelsaRen.Backup.CentralRepositoryDatabase;
-using SelsaRen.Backup.Communication.AgentServiceReference;
 using SelsaRen.Backup.Communication.Utils;
 using SelsaRen.Backup.Console.Properties;
 using SelsaRen.Backup.Shared;
@@ -122,7 +121,10 @@ namespace SelsaRen.Backup.CLI
                     Repository.AddOrUpdateJobInfo(job);
                     try
                     {
-                        ServiceUtils.GetAgentClient(job.InstanceAddress.MachineAddress).Sync(SyncFlags.ScheduleInfo);
+                        using (var client = ServiceUtils.GetAgentClient(job.InstanceAddress.MachineAddress))
+                        {
+                            client.Sync(SyncFlags.ScheduleInfo);
+                        }
                     }
                     catch (Exception exception)
                     {
@@ -132,22 +134,28 @@ namespace SelsaRen.Backup.CLI
                     continue;
                 }
 
-                AgentClient agentClient = null;
-                try
+                // Each client is closed after its job: Mono's net.tcp service holds a new session back
+                // while an earlier one stays open.
+                OperationStatus status;
+                using (var agentClient = ServiceUtils.GetAgentClient(job.InstanceAddress.MachineAddress))
                 {
-                    var client = ServiceUtils.GetAgentClient(job.InstanceAddress.MachineAddress);
-                    agentClient = client.Ping() ? client : null;
-                }
-                catch (Exception exception)
-                {
-                    Logger.Exception(exception);
-                }
-                if (agentClient == null)
-                {
-                    throw new CliException(AgentErrorCode, string.Format(CliStrings.SQLServerInstanceOrDalroNoAgentNotFound, job.InstanceAddress));
-                }
+                    bool answers = false;
+                    try
+                    {
+                        answers = agentClient.Ping();
+                    }
+                    catch (Exception exception)
+                    {
+                        Logger.Exception(exception);
+                    }
+                    if (!answers)
+                    {
+                        agentClient.Abort();
+                        throw new CliException(AgentErrorCode, string.Format(CliStrings.SQLServerInstanceOrDalroNoAgentNotFound, job.InstanceAddress));
+                    }
 
-                var status = agentClient.ExecuteCommandSync(job);
+                    status = agentClient.ExecuteCommandSync(job);
+                }
                 if (status.Result == JobResult.Failure || status.Result == JobResult.Cancel)
                 {
                     Out.WriteLine(CliStrings.CommandNotProcessedSuccessfully, job.Command.Description, status.Message);
@@ -489,7 +497,10 @@ namespace SelsaRen.Backup.CLI
                     {
                         try
                         {
-                            running.AddRange(ServiceUtils.GetAgentClient(machine).GetRunningJobs());
+                            using (var client = ServiceUtils.GetAgentClient(machine))
+                            {
+                                running.AddRange(client.GetRunningJobs());
+                            }
                         }
                         catch (Exception exception)
                         {
