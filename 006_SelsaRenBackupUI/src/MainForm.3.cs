@@ -3,20 +3,12 @@ using System.Drawing;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using SelsaRen.Backup.UI;
-using SelsaRen.Backup.UI.Helpers;
-using SelsaRen.Activation.Globals;
-using SelsaRen.Backup.SharedObjects;
 using SelsaRen.Backup.UI.Controls;
 using SelsaRen.Backup.UI.Forms;
-using SelsaRen.Backup.UI.Globals;
-using SelsaRen.Backup.UI.SQL;
 using SelsaRen.Common.Controls;
-using SelsaRen.Common.Export;
 using SelsaRen.Common.Logging;
 using SelsaRen.Common.UI;
-using SelsaRen.Controller;
-using SelsaRen.SchemaObject;
-using DBController;
+using SelsaRen.Backup.UI.Upgrade;
 using DevExpress.Utils;
 using DevExpress.Utils.Menu;
 using DevExpress.XtraBars;
@@ -26,7 +18,6 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraReports.UI;
-using StringsResources = SelsaRen.Backup.UI.Globals.StringsResources;
 using System.Runtime.CompilerServices;
 using SelsaRen.Backup.Shared;
 
@@ -154,59 +145,36 @@ namespace SelsaRen.Backup.UI
             }
         }
         /// <summary>
-        /// Start-up order matters. The repository schema is upgraded before the controller and job
-        /// control are initialised, and job control gets a connection refreshed after that upgrade.
-        /// Returns false when the older-repository update reports failure or when any step throws;
-        /// the exception itself is not passed on.
+        /// Start-up order matters. The repository schema is upgraded before the controller's
+        /// repository is used, and the update from an older repository version runs after that.
+        /// Returns false when the repository cannot be reached or when any step throws; the
+        /// exception itself is not passed on.
         /// </summary>
         private async Task<bool> Start()
         {
             try
             {
                 UpdateStatus("Connecting to Database Backup Service");
-                var helper = new RefreshHelper(this);
-
-                //intializing FtpController
-                GlobalControllers.InitializeFtpController();
                 UpdateStatus("Checking for database upgrades...");
 
                 //upgrade CRD
                 Upgrade();
 
                 // This runs after Upgrade so that the controller works against the upgraded
-                // schema.
-                XController.InitializeController(false);
-                //initialize IconsHandler
-                UpgradeHandler.iconshandler = new IconsHandler();               
-
-                //Initializing Job Control after upgrading
-                JobControl.Initialize(XController.RefreshConnection(GlobalVariables.serverConnection.ConnectionString, StringsResources.ConnectionAppName));
-
-                helper.ChangeEllipsIntoDot();
-                RemoveLicenseUpgraded();
-
-                UpdateStatus("Refreshing Central Repository Database");
-                // When the update from an older repository version does not succeed, start-up
-                // stops here and the steps below never run.
-                if (!await CrdHelper.UpdateRepositoryFromOlderVersionAsync())
+                // schema: its repository must be reachable.
+                if (XController.Repository == null || !await Task.Run(() => XController.Repository.IsServerAvailable))
                 {
                     return false;
                 }
+
+                UpdateStatus("Refreshing Central Repository Database");
+                // The update from an older repository version runs its steps one after another.
+                if (await Task.Run(() => UpgradableCentralRepository.NeedUpgrade()))
+                {
+                    new UpgradableCentralRepository().Upgrade();
+                }
                 // An empty text shows "Ready" on the status label.
                 UpdateStatus("");
-                CrdHelper.GetDatabaseNames();
-                helper.SetEmailOperators();
-
-                helper.SetNewEnums();
-
-                com.windowsazure.blob.core.BlobHelper.SetProgressHandlerForLongOperations();
-
-                // The central-repository cookie is set on the shared connection before credentials
-                // are checked and connection-state listeners are notified, so those steps see it.
-                GlobalControllers._serverConnection.LogCookie = GlobalConstants.CentralRepositoryCookie;
-                CredentialsHandler.CheckNewCredentials();
-                GlobalControllersInitialization.CallConnectionStateChanged();
-                helper.FillUserIfServerHasNoUsername();
                 return true;
 
             }

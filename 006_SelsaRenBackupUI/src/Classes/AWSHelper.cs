@@ -2,7 +2,6 @@ using Amazon;
 using Amazon.Runtime;
 using Amazon.S3;
 using Amazon.S3.Model;
-using SelsaRen.Backup.UI.Helpers;
 using SelsaRen.Common.Logging;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using SelsaRen.Backup.UI;
 using SelsaRen.Backup.UI.Classes;
-using SelsaRen.Backup.UI.Files;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using SelsaRen.Backup.UI.Properties;
 using SelsaRen.Backup.CentralRepositoryDatabase;
 using SelsaRen.Backup.Shared;
 using SelsaRen.Common.Logging;
-using SelsaRen.Common.Shared;
 
 namespace SelsaRen.Backup.UI.Classes
 {

@@ -1,5 +1,4 @@
 using System;
-using SelsaRen.Backup.UI.Forms.Login;
 using SelsaRen.Backup.Shared;
 
 namespace SelsaRen.Backup.UI.Classes

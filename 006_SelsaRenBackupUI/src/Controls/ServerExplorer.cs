@@ -26,7 +26,6 @@ using System.Data;
 using SelsaRen.Backup.CentralRepositoryDatabase;
 using MessageBox = System.Windows.Forms.MessageBox;
 using System.ServiceProcess;
-using SelsaRen.Common.UI.Enums;
 
 namespace SelsaRen.Backup.UI.Controls
 {

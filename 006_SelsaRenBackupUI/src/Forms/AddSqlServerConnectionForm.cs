@@ -347,7 +347,7 @@ namespace SelsaRen.Backup.UI.Forms
 
                 // Duplicates are checked only when adding. In EditServer mode the instance is
                 // expected to be registered already.
-                if (ConnectionMode == ConnectionMode.Add && XController.Instance.GetAllRegisteredAgents().Contains(sqlInstanceAddress))
+                if (ConnectionMode == ConnectionMode.Server && XController.Instance.GetAllRegisteredAgents().Contains(sqlInstanceAddress))
                 {
                     MetroMessage.Info(this, Strings.SelectedSqlServerInstanceAlreadyAdded);
                     PleaseWait.Hide();
@@ -380,7 +380,7 @@ namespace SelsaRen.Backup.UI.Forms
                 connectionInfo.SqlParameters.ExecutionTimeout = (uint)Settings.Default.ExecutionTimeout;
                 var connectionString = sqlServerDatasourceEditor.ConnectionString;
 
-                if (ConnectionMode == ConnectionMode.Add)
+                if (ConnectionMode == ConnectionMode.Server)
                 {
                     await AddServer(connectionInfo);
                 }

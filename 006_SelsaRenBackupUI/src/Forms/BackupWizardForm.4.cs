@@ -1,15 +1,9 @@
-using SelsaRen.Activation.Classes;
-using SelsaRen.Backup.CentralRepositoryDatabase.Classes;
-using SelsaRen.Backup.CentralRepositoryDatabase.Classes.Entity;
 using SelsaRen.Backup.Shared;
 using SelsaRen.Backup.Shared.Classes;
-using SelsaRen.Backup.Shared.Classes.Events;
 using SelsaRen.Backup.UI.Classes;
 using SelsaRen.Backup.UI.Controls;
-using SelsaRen.Backup.UI.Controls.Wizards;
 using SelsaRen.Backup.UI.Enums;
 using SelsaRen.Backup.UI.Properties;
-using SelsaRen.Backup.UI.Providers;
 using SelsaRen.Common.UI.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraBars;

@@ -520,30 +520,6 @@ namespace SelsaRen.Backup.UI.Forms
             
         
 
-        private void InitMirrorGrid()
-        {
-            // Mirror destinations can only be added or deleted. Editing is disabled and no
-            // EditClicked handler is attached.
-            mirrorDestinationGrid.EditButtonEnabled = false;
-            mirrorDestinationGrid.IsMirrorDestinationGrid = true;
-            // Both grids share one focused-row handler.
-            mirrorDestinationGrid.GridViewHelper.FocusedRowChanged += GridViewHelper_FocusedRowChanged;
-            mirrorDestinationGrid.AddClicked += MirrorDestinationGrid_AddClicked;
-            mirrorDestinationGrid.DeleteClicked += MirrorDestinationGrid_DeleteClicked;
-            mirrorDestinationGrid.MarkedItemsCountCollectionChanged += MirrorDestinationGrid_MarkedItemsCountCollectionChanged;
-        }
-
-        private void InitDestinationGrid()
-        {
-            // The destination grid, unlike the mirror grid, also handles EditClicked.
-            backupDestinationGrid.IsBackupDestinationGrid = true;
-            backupDestinationGrid.GridViewHelper.FocusedRowChanged += GridViewHelper_FocusedRowChanged;
-            backupDestinationGrid.AddClicked += BackupDestinationGrid_AddClicked;
-            backupDestinationGrid.EditClicked += BackupDestinationGrid_EditClicked;
-            backupDestinationGrid.DeleteClicked += BackupDestinationGrid_DeleteClicked;
-            backupDestinationGrid.MarkedItemsCountCollectionChanged += BackupDestinationGrid_MarkedItemsCountCollectionChanged;
-        }
-
         /// <summary>
         /// Event fires when user click edit button to edit destination to list
         /// </summary>

@@ -163,7 +163,7 @@ namespace SelsaRen.Backup.UI.Forms
         private DevExpress.XtraBars.BarDockControl barDockControlLeft;
         private DevExpress.XtraBars.BarDockControl barDockControlRight;
         private DevExpress.XtraLayout.EmptySpaceItem emptySpaceItem11;
-        private SelsaRen.Defrag.UI.Controls.TooltipControl tooltipControl1;
+        private DevExpress.Utils.ToolTipController tooltipControl1;
         private DevExpress.XtraLayout.LayoutControlItem layoutControlItem40;
         private DevExpress.XtraLayout.EmptySpaceItem emptySpaceItem3;
         private DevExpress.XtraLayout.LayoutControl layoutControl2;

@@ -7,16 +7,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using SelsaRen.Backup.UI.Classes.Settings;
-using SelsaRen.Backup.UI.Helpers;
 using DevExpress.XtraEditors.DXErrorProvider;
 using SelsaRen.Backup.UI.Enums;
 using SelsaRen.Backup.UI.Properties;
-using SelsaRen.Common.UI.Helpers.LoginInformation;
 using DevExpress.XtraRichEdit.Commands;
 using DevExpress.XtraTreeList.Filtering.Helpers;
 using Microsoft.Win32;
-using ActivationHelper = SelsaRen.Backup.UI.Helpers.ActivationHelper;
 using SelsaRen.Common;
 using System.IO;
 using System.Reflection;
@@ -24,10 +20,8 @@ using SelsaRen.Backup.Shared.Classes;
 using SelsaRen.Common.Db;
 using SelsaRen.Common.Logging;
 using SelsaRen.Common.UI.Forms;
-using SelsaRen.Backup.UI.Licensing;
 using File = System.IO.File;
 using System.Text;
-using static SelsaRen.Backup.UI.Classes.LoadCredentialsHelper;
 
 namespace SelsaRen.Backup.UI.Forms
 {

@@ -10,7 +10,6 @@ using System.Text;
 using System.Windows.Forms;
 using SelsaRen.Backup.Shared.Classes;
 using SelsaRen.Backup.UI.Classes;
-using SelsaRen.Backup.UI.Classes.BackupAndRestore;
 using SelsaRen.Backup.UI.Controls;
 using SelsaRen.Common.UI.Controls;
 using DevExpress.Utils;
@@ -23,7 +22,6 @@ using DevExpress.XtraEditors.Controls;
 using SelsaRen.Backup.UI.Properties;
 using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraEditors.Repository;
-using SelsaRen.Backup.UI.Classes.BackupAndRestore.DiskSpace;
 using Amazon.Runtime;
 using Amazon.S3;
 

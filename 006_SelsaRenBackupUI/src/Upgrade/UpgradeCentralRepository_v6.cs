@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using SelsaRen.Common;
 using System.Linq;
 
 using SelsaRen.Backup.Shared;

@@ -1,5 +1,6 @@
 using SelsaRen.Backup.CentralRepositoryDatabase;
 using System.Collections.Generic;
+using SelsaRen.Common;
 using System.IO;
 using System.Xml.Serialization;
 using SelsaRen.Backup.Shared;

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using SelsaRen.Backup.UI.Classes;
 using SelsaRen.Backup.UI.Reports.Controls;
-using SelsaRen.Backup.UI.Reports.Services;
 using SelsaRen.Backup.UI.Reports.Models;
 using DevExpress.XtraGrid.Views.Base;
 using SelsaRen.Backup.UI.Controls;

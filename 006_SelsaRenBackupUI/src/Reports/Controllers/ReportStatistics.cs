@@ -1,7 +1,6 @@
-using SelsaRen.Backup.UI.Controls.Statistic;
+using static SelsaRen.Backup.UI.Controls.Statistic;
 using SelsaRen.Backup.UI.Reports.Controls;
 using SelsaRen.Backup.UI.Reports.Models;
-using SelsaRen.Backup.UI.Reports.Services;
 using DevExpress.XtraReports.UI;
 using System;
 using System.Drawing.Printing;

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using DevExpress.XtraEditors;
+using SelsaRen.Backup.Shared;
+using SelsaRen.Backup.Shared.Classes;
+using SelsaRen.Backup.UI.Classes;
+using SelsaRen.Backup.UI.Controls;
+
+namespace SelsaRen.Backup.UI.Forms
+{
+    /// <summary>Edits the e-mail settings kept in the central repository.</summary>
+    public class EmailConfigurationForm : XtraForm
+    {
+    }
+}
