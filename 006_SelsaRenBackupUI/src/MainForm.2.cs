@@ -538,8 +538,12 @@ namespace SelsaRen.Backup.UI
             // handle through a window message.
             ShowIcon = false;
 
-            //change icon for button
-            SendMessage(Process.GetCurrentProcess().MainWindowHandle, 0x80, 0, Resources.backup_16.Handle);
+            //change icon for button (user32 exists only on Windows; elsewhere the start goes on without it)
+            try
+            {
+                SendMessage(Process.GetCurrentProcess().MainWindowHandle, 0x80, 0, Resources.backup_16.Handle);
+            }
+            catch (DllNotFoundException) { }
 
             Connect();
         }

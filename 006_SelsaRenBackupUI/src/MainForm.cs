@@ -366,6 +366,8 @@ namespace SelsaRen.Backup.UI
             var connectionForm = new AddSqlServerConnectionForm(ConnectionMode.EditCrd, null);
             if (connectionForm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
+                // The repository and the agents take the saved connection, as after Connect.
+                XController.Instance.UpdateCrdConnection();
                 await serverExplorer.RefreshServers();
             }
         }

@@ -311,6 +311,31 @@ namespace SelsaRen.Backup.UI
             return Repository.GetAlerts(filter);
         }
 
+        /// <summary>
+        /// The job results kept in the repository between start and end (an open end when null).
+        /// </summary>
+        public List<Controls.AlertWrapper> RetriveAlert(DateTime? start, DateTime? end)
+        {
+            return Repository.GetAlerts(new AlertFilter())
+                .Where(a => (start == null || a.Time >= start) && (end == null || a.Time <= end))
+                .Select(a => new Controls.AlertWrapper(a.Result, a.Database, a.Time)).ToList();
+        }
+
+        /// <summary>
+        /// The backup history between start and end of a database, or of a whole server when the
+        /// name is the instance's, on the given instance or else on every registered one.
+        /// </summary>
+        public List<HistoryWrapper> RetrieveBackupHistory(string name, DateTime? start, DateTime? end, SqlInstanceAddress instanceAddress)
+        {
+            var history = new List<HistoryWrapper>();
+            foreach (var address in instanceAddress != null ? new List<SqlInstanceAddress> { instanceAddress } : GetAllRegisteredAgents())
+            {
+                var backups = address.ToString() == name ? GetServerHistory(address, start, end) : GetBackupHistoryDateTime(address, name, start, end);
+                history.AddRange(backups.Select(backup => new HistoryWrapper(backup)));
+            }
+            return history;
+        }
+
         public List<CurrentJobInfo> GetAllBackupRestore(SqlInstanceAddress connection)
         {
             var agentClient = ServiceUtils.GetAgentClient(connection.MachineAddress);

@@ -23,7 +23,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraPrinting;
 using IconsExtensions = SelsaRen.Common.UI.IconsExtensions;
 using System.IO;
 using System.Text;

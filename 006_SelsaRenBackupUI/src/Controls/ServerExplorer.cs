@@ -2,7 +2,6 @@ using SelsaRen.Backup.Shared;
 using SelsaRen.Backup.UI.Classes;
 using SelsaRen.Backup.UI.Forms;
 using SelsaRen.Backup.UI.Properties;
-using DevExpress.Data.Filtering.Helpers;
 using DevExpress.Utils;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;

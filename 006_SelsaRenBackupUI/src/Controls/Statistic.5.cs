@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using DevExpress.Skins;
 using DevExpress.XtraCharts;
-using DevExpress.XtraCharts.Designer;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using SelsaRen.Backup.Shared;
@@ -9,7 +8,6 @@ using DevExpress.XtraLayout;
 using DevExpress.XtraLayout.Utils;
 using SelsaRen.Backup.UI.Classes;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.Popup;
 using DevExpress.LookAndFeel;
 using DevExpress.XtraReports.UI;
 using DevExpress.XtraGrid.Columns;

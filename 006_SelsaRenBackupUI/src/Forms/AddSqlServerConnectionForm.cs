@@ -390,7 +390,9 @@ namespace SelsaRen.Backup.UI.Forms
                     // Crd and EditCrd share the same install path. Editing the repository
                     // connection can therefore create or overwrite the database too.
                     await InstallCrd(connectionInfo);
-                    XController.Repository.ConnectionInfo = connectionInfo;
+                    // On a first install there is no repository yet; the caller loads it.
+                    if (XController.Repository != null)
+                        XController.Repository.ConnectionInfo = connectionInfo;
                 }
                 else if (ConnectionMode == ConnectionMode.EditServer)
                 {

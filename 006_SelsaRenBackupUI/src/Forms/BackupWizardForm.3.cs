@@ -17,7 +17,6 @@ using DevExpress.XtraBars.Navigation;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Layout.Events;
 using DevExpress.XtraLayout;
 using DevExpress.XtraRichEdit.Services;
 using DevExpress.XtraSplashScreen;

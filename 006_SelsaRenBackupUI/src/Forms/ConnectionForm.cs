@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using SelsaRen.Backup.Shared;
 using SelsaRen.Backup.UI.Classes;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Card;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTreeList.Nodes;
 

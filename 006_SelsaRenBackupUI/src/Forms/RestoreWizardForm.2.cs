@@ -10,8 +10,6 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors.DXErrorProvider;
 using SelsaRen.Backup.UI.Enums;
 using SelsaRen.Backup.UI.Properties;
-using DevExpress.XtraRichEdit.Commands;
-using DevExpress.XtraTreeList.Filtering.Helpers;
 using Microsoft.Win32;
 using SelsaRen.Common;
 using System.IO;

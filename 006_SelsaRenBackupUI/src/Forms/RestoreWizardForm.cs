@@ -1,7 +1,5 @@
 using System.IO;
 using System.Linq;
-using DevExpress.RichEdit.Export.Rtf;
-using DevExpress.XtraGrid.Design;
 using DevExpress.XtraGrid.Views.Grid;
 using System;
 using System.ComponentModel;
@@ -17,7 +15,6 @@ using DevExpress.XtraEditors;
 using SelsaRen.Backup.Shared;
 using SelsaRen.Backup.UI.Enums;
 using SelsaRen.Backup.UI.Forms.Wizards;
-using DevExpress.Data.Mask;
 using DevExpress.XtraEditors.Controls;
 using SelsaRen.Backup.UI.Properties;
 using DevExpress.XtraEditors.DXErrorProvider;

@@ -1,4 +1,3 @@
-using DevExpress.XtraPrinting;
 using System;
 using System.Drawing.Printing;
 using System.Threading.Tasks;
