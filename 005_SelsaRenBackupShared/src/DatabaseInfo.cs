@@ -8,6 +8,16 @@ namespace SelsaRen.Backup.Shared
     [DataContract]
     public class DatabaseInfo
     {
+        public DatabaseInfo()
+        {
+        }
+
+        public DatabaseInfo(SqlInstanceAddress address, string name)
+        {
+            Address = address;
+            Name = name;
+        }
+
         [DataMember(EmitDefaultValue = false)] public string Name { get; set; }
         [DataMember(EmitDefaultValue = false)] public SqlInstanceAddress Address { get; set; }
         [DataMember(EmitDefaultValue = false)] public string RecoveryModel { get; set; }
@@ -18,6 +28,11 @@ namespace SelsaRen.Backup.Shared
         /// </summary>
         [DataMember(EmitDefaultValue = false)] public int State { get; set; }
         [DataMember(EmitDefaultValue = false)] public bool IsSchedule { get; set; }
+        [DataMember(EmitDefaultValue = false)] public long DatabaseSize { get; set; }
+        [DataMember(EmitDefaultValue = false)] public System.DateTime LastBackup { get; set; }
+
+        /// <summary>The server the database belongs to, where the console knows it.</summary>
+        [IgnoreDataMember] public SqlServerInfo SqlServerInfo { get; set; }
 
         public override string ToString()
         {

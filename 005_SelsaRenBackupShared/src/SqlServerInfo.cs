@@ -25,6 +25,14 @@ namespace SelsaRen.Backup.Shared
             Databases = new List<DatabaseInfo>();
         }
 
+        public SqlServerInfo(SqlInstanceAddress address) : this()
+        {
+            Address = address;
+        }
+
+        /// <summary>The instance's name as its address gives it.</summary>
+        public string Name => Address?.ToString();
+
         [DataMember(EmitDefaultValue = false)] public SqlInstanceAddress Address { get; set; }
         [DataMember(EmitDefaultValue = false)] public List<DatabaseInfo> Databases { get; set; }
         [DataMember(EmitDefaultValue = false)] public AgentConnectionState ConnectionState { get; set; }

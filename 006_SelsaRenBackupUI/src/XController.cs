@@ -609,7 +609,8 @@ namespace SelsaRen.Backup.UI
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, info.InstanceAddress.MachineAddress));
             }
 
-            // Asks the agent to reload its repository data after registration.
+            // The agent learns the repository, then reloads its repository data after registration.
+            SyncCrdConnection(info.InstanceAddress);
             serverClient.Sync(SyncFlags.Crd);
 
             return true;

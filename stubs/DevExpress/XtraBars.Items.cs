@@ -197,7 +197,7 @@ namespace DevExpress.XtraBars
         {
             if (ImageOptions.Image != null)
                 return ImageOptions.Image;
-            if (ImageOptions.ImageIndex >= 0 && Manager?.Images is DevExpress.Utils.ImageCollection images && ImageOptions.ImageIndex < images.Images.Count)
+            if (ImageOptions.ImageIndex >= 0 && Manager?.Images is DevExpress.Utils.ImageCollection images && ImageOptions.ImageIndex < images.Images.List.Count)
                 return images.Images[ImageOptions.ImageIndex];
             return null;
         }

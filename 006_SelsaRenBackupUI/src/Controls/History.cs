@@ -15,7 +15,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using SelsaRen.Common.UI;
-using DevExpress.XtraEditors.DXErrorProvider;
 
 namespace SelsaRen.Backup.UI.Controls
 {

@@ -10,6 +10,8 @@ namespace SelsaRen.Backup.UI.Enums
         /// </summary>
         Disk,
 
+        Local = Disk,
+
         /// <summary>
         /// Azure source type
         /// </summary>

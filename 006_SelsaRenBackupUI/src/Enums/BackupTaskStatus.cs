@@ -14,6 +14,8 @@ namespace SelsaRen.Backup.UI.Enums
         [Description( "Idle" )]
         Idle,
 
+        None = Idle,
+
         /// <summary>
         /// SQL Backup agent status Running
         /// </summary>

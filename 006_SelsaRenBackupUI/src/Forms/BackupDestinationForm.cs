@@ -72,8 +72,8 @@ namespace SelsaRen.Backup.UI.Forms
 				return;
 
 			cmbDestinationType.Properties.Items.Clear();
-			cmbDestinationType.Properties.Items.Add(SelsaRen.Backup.Shared.DestinationType.Disk);
-			cmbDestinationType.Properties.Items.Add(SelsaRen.Backup.Shared.DestinationType.Azure);
+			cmbDestinationType.Properties.Items.Add(DestinationType.Disk);
+			cmbDestinationType.Properties.Items.Add(DestinationType.Azure);
 			cmbCredentials.Properties.Items.Clear();
 			cmbCredentials.Properties.Items.AddRange(info.Credentials);
 			
@@ -136,7 +136,7 @@ namespace SelsaRen.Backup.UI.Forms
 
 			switch (m_destination.DestinationType)
 			{
-				case SelsaRen.Backup.Shared.DestinationType.Disk:
+				case DestinationType.Disk:
 					tbDiskDestination.Text = m_destination.DiskDestination;
 					break;
 				default:
@@ -196,12 +196,12 @@ namespace SelsaRen.Backup.UI.Forms
 			// as they were.
 			if (cmbDestinationType.SelectedIndex == 0)
 			{
-				m_destination.DestinationType = SelsaRen.Backup.Shared.DestinationType.Disk;
+				m_destination.DestinationType = DestinationType.Disk;
 				m_destination.DiskDestination = tbDiskDestination.Text;
 			}
 			else
 			{
-				m_destination.DestinationType = SelsaRen.Backup.Shared.DestinationType.Azure;
+				m_destination.DestinationType = DestinationType.Azure;
 				m_destination.StorageContainer = tbStorageContainer.Text;
 				m_destination.Credentials = cmbCredentials.SelectedItem as SqlCredentialInfo;
 			}

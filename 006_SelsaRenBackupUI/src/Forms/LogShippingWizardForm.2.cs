@@ -7,7 +7,6 @@ using System.Text;
 using System.Reflection;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraSplashScreen;
 using SelsaRen.Common;
 using SelsaRen.Common.Db;

@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using DevExpress.XtraEditors.DXErrorProvider;
 using SelsaRen.Backup.UI.Enums;
 using SelsaRen.Backup.UI.Properties;
 using Microsoft.Win32;

@@ -17,7 +17,6 @@ using SelsaRen.Backup.UI.Enums;
 using SelsaRen.Backup.UI.Forms.Wizards;
 using DevExpress.XtraEditors.Controls;
 using SelsaRen.Backup.UI.Properties;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraEditors.Repository;
 using Amazon.Runtime;
 using Amazon.S3;

@@ -4,8 +4,8 @@ using System.Windows.Forms;
 namespace SelsaRen.Common.UI
 {
     /// <summary>
-    /// The product's themes by name; ApplyThemes gives the open windows the chosen theme's colours
-    /// (dark themes dark, the others the system's).
+    /// The product's themes by name; ApplyThemes makes the chosen one the look of the application
+    /// and gives the open windows its colours (dark themes dark, the others the system's).
     /// </summary>
     public static class Theming
     {
@@ -20,6 +20,7 @@ namespace SelsaRen.Common.UI
             if (options?.Theme == null)
                 return;
             Current = options.Theme;
+            DevExpress.LookAndFeel.UserLookAndFeel.Default.SetSkinStyle(options.Theme);
             foreach (Form form in Application.OpenForms)
                 Apply(form);
         }

@@ -1,0 +1,140 @@
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Navigation;
+using DevExpress.XtraEditors;
+using DevExpress.XtraLayout;
+using SelsaRen.Backup.UI.Controls;
+
+namespace SelsaRen.Backup.UI.Forms
+{
+    partial class RestoreWizardForm
+    {
+        /// <summary>
+        /// Creates the form's controls and components (their layout and handlers are not written yet).
+        /// </summary>
+        private void InitializeComponent()
+        {
+            components = new System.ComponentModel.Container();
+            btnOk = new DevExpress.XtraEditors.SimpleButton();
+            btnCancel = new DevExpress.XtraEditors.SimpleButton();
+            layoutControl2 = new DevExpress.XtraLayout.LayoutControl();
+            chkDropDatabaseAfterRestore = new DevExpress.XtraEditors.CheckEdit();
+            chkOverwriteExistinDatabase = new DevExpress.XtraEditors.CheckEdit();
+            chkKillConnections = new DevExpress.XtraEditors.CheckEdit();
+            cmbDatabase = new DevExpress.XtraEditors.ComboBoxEdit();
+            cmbSqlServer = new DevExpress.XtraEditors.ComboBoxEdit();
+            layoutControlGroup2 = new DevExpress.XtraLayout.LayoutControlGroup();
+            layoutControlItem4 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem5 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem6 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem7 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem8 = new DevExpress.XtraLayout.LayoutControlItem();
+            rbSpecificBackupFiles = new DevExpress.XtraEditors.CheckEdit();
+            rbFolderScan = new DevExpress.XtraEditors.CheckEdit();
+            layoutControlItem9 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem10 = new DevExpress.XtraLayout.LayoutControlItem();
+            schedule = new SelsaRen.Backup.UI.Controls.Schedule();
+            rbLatestFullDiffTlog = new DevExpress.XtraEditors.CheckEdit();
+            rbLatestFullDiff = new DevExpress.XtraEditors.CheckEdit();
+            rbLatestFull = new DevExpress.XtraEditors.CheckEdit();
+            emptySpaceItem3 = new DevExpress.XtraLayout.EmptySpaceItem();
+            layoutControlItem13 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem14 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem15 = new DevExpress.XtraLayout.LayoutControlItem();
+            emptySpaceItem4 = new DevExpress.XtraLayout.EmptySpaceItem();
+            layoutControlItem16 = new DevExpress.XtraLayout.LayoutControlItem();
+            emptySpaceItem2 = new DevExpress.XtraLayout.EmptySpaceItem();
+            layoutControl3 = new DevExpress.XtraLayout.LayoutControl();
+            layoutControlGroup3 = new DevExpress.XtraLayout.LayoutControlGroup();
+            chkCustomLocationForDataAndLogFiles = new DevExpress.XtraEditors.CheckEdit();
+            tbLogFolder = new DevExpress.XtraEditors.ButtonEdit();
+            tbDataFolder = new DevExpress.XtraEditors.ButtonEdit();
+            layoutControl4 = new DevExpress.XtraLayout.LayoutControl();
+            notification = new SelsaRen.Backup.UI.Controls.Notification();
+            layoutControlGroup6 = new DevExpress.XtraLayout.LayoutControlGroup();
+            emptySpaceItem6 = new DevExpress.XtraLayout.EmptySpaceItem();
+            dbccCheck = new SelsaRen.Backup.UI.Controls.DbccCheck();
+            checkEditScript = new DevExpress.XtraEditors.CheckEdit();
+            memoEditScript = new SelsaRen.Common.UI.Controls.SqlEditor();
+            accordionControlElement1 = new DevExpress.XtraBars.Navigation.AccordionControlElement();
+            itemRestore = new DevExpress.XtraBars.Navigation.AccordionControlElement();
+            itemAdvanced = new DevExpress.XtraBars.Navigation.AccordionControlElement();
+            itemNotification = new DevExpress.XtraBars.Navigation.AccordionControlElement();
+            navigationFrame = new DevExpress.XtraBars.Navigation.NavigationFrame();
+            pageRestore = new DevExpress.XtraBars.Navigation.NavigationPage();
+            pageAdvanced = new DevExpress.XtraBars.Navigation.NavigationPage();
+            pageNotification = new DevExpress.XtraBars.Navigation.NavigationPage();
+            groupTitle1 = new SelsaRen.Backup.UI.Controls.GroupTitle();
+            layoutControlItem1 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem26 = new DevExpress.XtraLayout.LayoutControlItem();
+            emptySpaceItem5 = new DevExpress.XtraLayout.EmptySpaceItem();
+            groupTitle4 = new SelsaRen.Backup.UI.Controls.GroupTitle();
+            groupTitle3 = new SelsaRen.Backup.UI.Controls.GroupTitle();
+            groupTitle2 = new SelsaRen.Backup.UI.Controls.GroupTitle();
+            layoutControlItem21 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem22 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem23 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem17 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem18 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem19 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem11 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem12 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem20 = new DevExpress.XtraLayout.LayoutControlItem();
+            emptySpaceItem7 = new DevExpress.XtraLayout.EmptySpaceItem();
+            emptySpaceItem8 = new DevExpress.XtraLayout.EmptySpaceItem();
+            emptySpaceItem9 = new DevExpress.XtraLayout.EmptySpaceItem();
+            emptySpaceItem10 = new DevExpress.XtraLayout.EmptySpaceItem();
+            emptySpaceItem11 = new DevExpress.XtraLayout.EmptySpaceItem();
+            navigationRestoreFrom = new DevExpress.XtraBars.Navigation.NavigationFrame();
+            pageFolderScan = new DevExpress.XtraBars.Navigation.NavigationPage();
+            pageSpecificBackupFiles = new DevExpress.XtraBars.Navigation.NavigationPage();
+            layoutControlItem24 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControl5 = new DevExpress.XtraLayout.LayoutControl();
+            layoutControlGroup4 = new DevExpress.XtraLayout.LayoutControlGroup();
+            layoutControl6 = new DevExpress.XtraLayout.LayoutControl();
+            layoutControlGroup5 = new DevExpress.XtraLayout.LayoutControlGroup();
+            intRetryUpToTimes = new DevExpress.XtraEditors.SpinEdit();
+            layoutControlItem30 = new DevExpress.XtraLayout.LayoutControlItem();
+            emptySpaceItem16 = new DevExpress.XtraLayout.EmptySpaceItem();
+            intAfterEachSeconds = new DevExpress.XtraEditors.SpinEdit();
+            layoutControlItem31 = new DevExpress.XtraLayout.LayoutControlItem();
+            labelControl1 = new DevExpress.XtraEditors.LabelControl();
+            layoutControlItem32 = new DevExpress.XtraLayout.LayoutControlItem();
+            emptySpaceItem17 = new DevExpress.XtraLayout.EmptySpaceItem();
+            chkRestoreResiliance = new DevExpress.XtraEditors.CheckEdit();
+            layoutControlItem34 = new DevExpress.XtraLayout.LayoutControlItem();
+            navigation = new AccordionControlCustom();
+            layoutControl7 = new DevExpress.XtraLayout.LayoutControl();
+            layoutControlGroup7 = new DevExpress.XtraLayout.LayoutControlGroup();
+            layoutControlItem36 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem35 = new DevExpress.XtraLayout.LayoutControlItem();
+            emptySpaceItem18 = new DevExpress.XtraLayout.EmptySpaceItem();
+            layoutControlItem3 = new DevExpress.XtraLayout.LayoutControlItem();
+            layoutControlItem2 = new DevExpress.XtraLayout.LayoutControlItem();
+            emptySpaceItem1 = new DevExpress.XtraLayout.EmptySpaceItem();
+            emptySpaceItem19 = new DevExpress.XtraLayout.EmptySpaceItem();
+            emptySpaceItem20 = new DevExpress.XtraLayout.EmptySpaceItem();
+            barManager1 = new DevExpress.XtraBars.BarManager();
+            barDockControlTop = new DevExpress.XtraBars.BarDockControl();
+            barDockControlBottom = new DevExpress.XtraBars.BarDockControl();
+            barDockControlLeft = new DevExpress.XtraBars.BarDockControl();
+            barDockControlRight = new DevExpress.XtraBars.BarDockControl();
+            backupFilesDestinationGrid = new SelsaRen.Backup.UI.Controls.DestinationGrid();
+            layoutControlItem37 = new DevExpress.XtraLayout.LayoutControlItem();
+            folderScanDestinationGrid = new SelsaRen.Backup.UI.Controls.DestinationGrid();
+            layoutControlItem28 = new DevExpress.XtraLayout.LayoutControlItem();
+            btnGenerate = new DevExpress.XtraEditors.DropDownButton();
+            layoutControlItem25 = new DevExpress.XtraLayout.LayoutControlItem();
+            popupMenu1 = new DevExpress.XtraBars.PopupMenu();
+            btnScript = new DevExpress.XtraBars.BarButtonItem();
+            btnBatch = new DevExpress.XtraBars.BarButtonItem();
+            cbRestoreSource = new DevExpress.XtraEditors.ComboBoxEdit();
+            layoutControlItemRestoreSource = new DevExpress.XtraLayout.LayoutControlItem();
+            emptySpaceItem12 = new DevExpress.XtraLayout.EmptySpaceItem();
+            cbCredentials = new DevExpress.XtraEditors.ComboBoxEdit();
+            layoutControlItemCredentials = new DevExpress.XtraLayout.LayoutControlItem();
+            btnAddCredentials = new DevExpress.XtraEditors.SimpleButton();
+            layoutControlItemAddCredentials = new DevExpress.XtraLayout.LayoutControlItem();
+            emptySpaceItem13 = new DevExpress.XtraLayout.EmptySpaceItem();
+        }
+    }
+}

@@ -1,0 +1,214 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Ribbon;
+using SelsaRen.Backup.CentralRepositoryDatabase;
+using SelsaRen.Backup.Communication.Utils;
+using SelsaRen.Backup.Shared;
+using SelsaRen.Backup.UI;
+using SelsaRen.Backup.UI.Controls;
+using SelsaRen.Backup.UI.Forms;
+using SelsaRen.Backup.UI.Properties;
+using SelsaRen.Common.UI.Controls;
+using Xunit;
+
+namespace UI.Tests
+{
+    /// <summary>
+    /// The console's start and its jobs as a user runs them from the main window, in order: it opens without a
+    /// repository, connects (installs) one, edits that connection, adds, edits and removes servers in the
+    /// explorer, and receives the agent's calls.
+    /// </summary>
+    [Collection("UI")]
+    [TestCaseOrderer("UI.Tests.ByNameOrderer", "UI.Tests")]
+    public class ConsoleTests
+    {
+        static MainForm s_main;
+        readonly UiFixture m_fixture;
+
+        public ConsoleTests(UiFixture fixture)
+        {
+            m_fixture = fixture;
+        }
+
+        MainForm Main => s_main ?? (s_main = m_fixture.Ui(() =>
+        {
+            var form = new MainForm();
+            form.Show();
+            return Task.FromResult(form);
+        }));
+
+        ServerExplorer Explorer => Main.ServerExplorer;
+
+        bool PageVisible(string page) => m_fixture.Ui(() => Task.FromResult(UiFixture.Field<RibbonPage>(Main, page).Visible));
+
+        void WaitConnected(bool connected)
+        {
+            UiFixture.WaitFor(() => PageVisible("rpHome") == connected && PageVisible("rpConnect") == !connected, 60);
+        }
+
+        /// <summary>Fills the connection dialog and presses OK.</summary>
+        void AnswerConnection(string server, string password, bool rememberPassword = false)
+        {
+            m_fixture.Answer(form =>
+            {
+                if (!(form is AddSqlServerConnectionForm dialog) || !UiFixture.Field<Control>(dialog, "btnOk").Enabled)
+                    return false;
+                var editor = UiFixture.Field<SqlServerDatasourceEditor>(dialog, "sqlServerDatasourceEditor");
+                editor.ServerName = server;
+                editor.TrustedConnection = false;
+                editor.Login = UiFixture.Login;
+                editor.Password = password;
+                editor.StoreEncryptedPassword = rememberPassword;
+                UiFixture.Field<Button>(dialog, "btnOk").PerformClick();
+                return true;
+            });
+        }
+
+        void Click(string item) => m_fixture.Ui(() => UiFixture.Field<BarItem>(Main, item).PerformClick());
+
+        [Fact]
+        public void Step1_WithoutRepositoryOnlyConnectShows()
+        {
+            WaitConnected(false);
+            foreach (string page in new[] { "rpConfiguration", "rpActivities", "rpSchedules", "rpHistory", "rpStatistics" })
+                Assert.False(PageVisible(page));
+        }
+
+        [Fact]
+        public void Step2_ConnectInstallsRepositoryAfterAWrongPasswordIsRefused()
+        {
+            AnswerConnection(m_fixture.Server, "wrong");
+            var refused = m_fixture.AnswerMessage();
+            AnswerConnection(m_fixture.Server, UiFixture.Password);
+            Click("btnConnectToCrd");
+
+            Assert.Equal(Strings.InvalidConnectionToSqlServer, refused());
+            WaitConnected(true);
+            foreach (string page in new[] { "rpConfiguration", "rpActivities", "rpSchedules", "rpHistory", "rpStatistics" })
+                Assert.True(PageVisible(page));
+            var saved = GenericDataContractSerializer.DeserializeEncryptedSingle<SqlConnectionInfo>(Utils.CrdConnectionFile);
+            Assert.Equal(Utils.CRD_NAME, saved.Database);
+            // The repository is brought to this console's version (Upgrade/UpgradableCentralRepository).
+            UiFixture.WaitFor(() => new CentralRepository(saved).GetVersion() == 7);
+        }
+
+        [Fact]
+        public void Step3_CentralRepositoryConnectionIsEdited()
+        {
+            AnswerConnection("127.0.0.1", UiFixture.Password);
+            // The repository exists: it is used as it is.
+            var question = m_fixture.AnswerMessage(DialogResult.Yes);
+            Click("btnCentralRepository");
+
+            Assert.Equal(string.Format(Strings.DatabaseAlreadyExistsDoYouWantToUseIt, Utils.CRD_NAME), question());
+            var saved = GenericDataContractSerializer.DeserializeEncryptedSingle<SqlConnectionInfo>(Utils.CrdConnectionFile);
+            Assert.Equal("127.0.0.1", saved.InstanceAddress.MachineAddress);
+            Assert.Equal("127.0.0.1", XController.Instance.CrdConnection.InstanceAddress.MachineAddress);
+        }
+
+        [Fact]
+        public void Step4_AddServerRefusesAWrongLogin()
+        {
+            m_fixture.StartAgent();
+            AnswerConnection(m_fixture.Server, "wrong");
+            var refused = m_fixture.AnswerMessage();
+            CancelConnectionDialogAfter(refused);
+            m_fixture.Ui(() => Explorer.AddServer());
+
+            Assert.Equal(Strings.ProvidedSqlServerCredentialsAreIncorrect, refused());
+            Assert.Empty(XController.Instance.GetAllRegisteredAgents());
+        }
+
+        void CancelConnectionDialogAfter(Func<string> message)
+        {
+            m_fixture.Answer(form =>
+            {
+                if (!(form is AddSqlServerConnectionForm dialog))
+                    return false;
+                message();
+                UiFixture.Field<Button>(dialog, "btnCancel").PerformClick();
+                return true;
+            });
+        }
+
+        [Fact]
+        public void Step5_AddServerRegistersTheInstanceAndShowsItsDatabases()
+        {
+            AnswerConnection(m_fixture.Server, UiFixture.Password);
+            m_fixture.Ui(() => Explorer.AddServer());
+
+            UiFixture.WaitFor(() => m_fixture.Ui(() => Task.FromResult(Explorer.LoadedServers.Count == 1)), 60);
+            var server = m_fixture.Ui(() => Task.FromResult(Explorer.LoadedServers.Single()));
+            Assert.Equal(AgentConnectionState.Active, server.ConnectionState);
+            Assert.Contains(server.Databases, d => d.Name == "master");
+            Assert.Contains(Utils.CRD_NAME, server.Databases.Select(d => d.Name));
+            Assert.Equal(new SqlInstanceAddress(m_fixture.Server), XController.Instance.GetAllRegisteredAgents().Single());
+        }
+
+        [Fact]
+        public void Step6_AddingTheSameServerTwiceIsRefused()
+        {
+            AnswerConnection(m_fixture.Server, UiFixture.Password);
+            var refused = m_fixture.AnswerMessage();
+            CancelConnectionDialogAfter(refused);
+            m_fixture.Ui(() => Explorer.AddServer());
+
+            Assert.Equal(Strings.SelectedSqlServerInstanceAlreadyAdded, refused());
+            Assert.Single(XController.Instance.GetAllRegisteredAgents());
+        }
+
+        [Fact]
+        public void Step7_EditConnectionStoresTheNewOptions()
+        {
+            var address = new SqlInstanceAddress(m_fixture.Server);
+            AnswerConnection(m_fixture.Server, UiFixture.Password, rememberPassword: true);
+            m_fixture.Ui(async () =>
+            {
+                await Explorer.RefreshServers();
+                Explorer.EditServerConnection();
+            });
+
+            UiFixture.WaitFor(() => XController.Instance.GetAgentConnectionInfo(address).InstanceAddress.RememberPassword);
+        }
+
+        [Fact]
+        public void Step8_AgentCallsReachTheConsole()
+        {
+            UIServiceHandler.Instance.Start();
+            XController.Instance.SaveConsoleAddress();
+            var executed = new TaskCompletionSource<OperationStatus>();
+            var jobId = Guid.NewGuid();
+            UIServiceHandler.Instance.OnNotifyCommandExecuted += (id, status) =>
+            {
+                if (id == jobId)
+                    executed.TrySetResult(status);
+            };
+            var address = new SqlInstanceAddress(m_fixture.Server);
+            var job = new JobInfo { InstanceAddress = address, Command = new ExecuteTSQLCommand { InstanceAddress = address, TSQLScript = "SELECT 1" } };
+
+            XController.Instance.ExecuteCommand(jobId, job);
+
+            Assert.True(executed.Task.Wait(60000), "the agent's call did not arrive");
+            Assert.Equal(JobResult.Success, executed.Task.Result.Result);
+        }
+
+        [Fact]
+        public void Step9_RemoveServerUnregistersIt()
+        {
+            var confirm = m_fixture.AnswerMessage(DialogResult.Yes);
+            m_fixture.Ui(async () =>
+            {
+                await Explorer.RefreshServers();
+                Explorer.RemoveServer();
+            });
+
+            Assert.Equal(string.Format(Strings.UninstallAgentPrompt, new SqlInstanceAddress(m_fixture.Server)), confirm());
+            UiFixture.WaitFor(() => XController.Instance.GetAllRegisteredAgents().Count == 0 && m_fixture.Ui(() => Task.FromResult(Explorer.LoadedServers.Count == 0)));
+        }
+    }
+}
