@@ -10,7 +10,7 @@ using System.Text;
 
 namespace SqlServerStandIn
 {
-    public enum SqlType { Int, BigInt, SmallInt, TinyInt, Bit, NVarChar, DateTime, Decimal, Money, Guid, VarBinary, Float }
+    public enum SqlType { Int, BigInt, SmallInt, TinyInt, Bit, NVarChar, DateTime, Decimal, Money, Guid, VarBinary, Float, Real }
 
     public class Column
     {
@@ -224,6 +224,7 @@ namespace SqlServerStandIn
                     case SqlType.TinyInt: w.Write((byte)0x26); w.Write((byte)1); break;
                     case SqlType.Bit: w.Write((byte)0x68); w.Write((byte)1); break;
                     case SqlType.Float: w.Write((byte)0x6D); w.Write((byte)8); break;
+                    case SqlType.Real: w.Write((byte)0x6D); w.Write((byte)4); break;
                     case SqlType.Money: w.Write((byte)0x6E); w.Write((byte)8); break;
                     case SqlType.DateTime: w.Write((byte)0x6F); w.Write((byte)8); break;
                     case SqlType.Guid: w.Write((byte)0x24); w.Write((byte)16); break;
@@ -263,6 +264,7 @@ namespace SqlServerStandIn
                 case SqlType.TinyInt: w.Write((byte)1); w.Write(Convert.ToByte(Values.ToLong(v))); break;
                 case SqlType.Bit: w.Write((byte)1); w.Write((byte)(Values.ToLong(v) != 0 ? 1 : 0)); break;
                 case SqlType.Float: w.Write((byte)8); w.Write(Convert.ToDouble(v, System.Globalization.CultureInfo.InvariantCulture)); break;
+                case SqlType.Real: w.Write((byte)4); w.Write(Convert.ToSingle(v, System.Globalization.CultureInfo.InvariantCulture)); break;
                 case SqlType.Money:
                     {
                         long m = (long)Math.Round(Values.ToDecimal(v) * 10000m);
@@ -496,7 +498,8 @@ namespace SqlServerStandIn
             if (t.Contains("money")) return new Column(name, SqlType.Money);
             if (t.StartsWith("decimal") || t.StartsWith("numeric"))
                 return new Column(name, SqlType.Decimal, m.Success ? byte.Parse(m.Groups[1].Value) : (byte)18, m.Groups[2].Success ? byte.Parse(m.Groups[2].Value) : (byte)0);
-            if (t.StartsWith("float") || t.StartsWith("real") || t.StartsWith("double")) return new Column(name, SqlType.Float);
+            if (t.StartsWith("real")) return new Column(name, SqlType.Real);
+            if (t.StartsWith("float") || t.StartsWith("double")) return new Column(name, SqlType.Float);
             if (t.Contains("date") || t.StartsWith("time")) return new Column(name, SqlType.DateTime);
             if (t.StartsWith("uniqueidentifier")) return new Column(name, SqlType.Guid);
             if (t.Contains("binary") || t.StartsWith("image") || t.StartsWith("blob") || t.StartsWith("rowversion")) return new Column(name, SqlType.VarBinary);

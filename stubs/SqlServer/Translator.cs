@@ -236,7 +236,7 @@ namespace SqlServerStandIn
             {
                 case SqlType.Int: case SqlType.BigInt: case SqlType.SmallInt: case SqlType.TinyInt: case SqlType.Bit: return "INTEGER";
                 case SqlType.Decimal: return c.Scale == 0 ? "INTEGER" : "REAL";
-                case SqlType.Money: case SqlType.Float: return "REAL";
+                case SqlType.Money: case SqlType.Float: case SqlType.Real: return "REAL";
                 case SqlType.VarBinary: return "BLOB";
                 default: return "TEXT";
             }

@@ -14,14 +14,25 @@ namespace garsavan.Basics.Core.Install
             SMALLINT,
             INT,
             MONEY,
-            DATETIME
+            DATETIME,
+            // the spellings 020's SysInstaller uses
+            NVarChar = NVARCHAR,
+            VarChar = VARCHAR,
+            SmallInt = SMALLINT,
+            Int = INT,
+            Money = MONEY,
+            DateTime = DATETIME
         }
 
         public enum ComboboxMode
         {
             No = 0,
             Werteliste = 1,
-            Gruppe = 2
+            Gruppe = 2,
+            // the spellings 020's SysInstaller uses
+            None = No,
+            Normal = Werteliste,
+            LookupTable = Gruppe
         }
 
         /// <summary>

@@ -16,7 +16,6 @@ using Sagede.OfficeLine.Wawi.BelegEngine;
 using Sagede.OfficeLine.Wawi.BelegEngine.Interop90;
 using Sagede.OfficeLine.Wawi.LagerEngine;
 using Sagede.OfficeLine.Wawi.Tools;
-using garsavan.Basics.Core.FrameworkFunctions;
 using garsavan.Basics.Core.CoreExtensions.Datentypen;
 using garsavan.Logging;
 

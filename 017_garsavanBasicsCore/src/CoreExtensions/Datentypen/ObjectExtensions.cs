@@ -15,6 +15,9 @@ namespace garsavan.Basics.Core.CoreExtensions.Datentypen
             return (T)Convert.ChangeType(value, typeof(T).GetUnderlyingType());
         }
 
+        /// <summary>A boolean as the Sage database stores it: -1 for true, 0 for false</summary>
+        public static short ToDBBoolean(this bool value) => (short)(value ? -1 : 0);
+
         /// <summary>Like ToDictionary, but a key that comes twice is named in the exception</summary>
         public static Dictionary<TKey, TSource> ToDictionaryWithDuplicateCheck<TSource, TKey>(this IEnumerable<TSource> source, Func<TSource, TKey> keySelector)
         {

@@ -20,6 +20,12 @@ namespace garsavan.Basics.Core.CoreExtensions.Datentypen
             return !string.IsNullOrWhiteSpace(s);
         }
 
+        /// <summary>Equal ignoring case, as SQL Server compares names</summary>
+        public static bool Is(this string s, string other)
+        {
+            return string.Equals(s, other, System.StringComparison.OrdinalIgnoreCase);
+        }
+
         /// <summary>Keeps letters, digits and the allowed characters, e.g. "a b_c" with "_" gives "ab_c"</summary>
         public static string RemoveSpecialCharacters(this string s, string allowed = "")
         {

@@ -1,4 +1,3 @@
-using garsavan.Basics.Core.Controls;
 using Sagede.OfficeLine.Engine;
 using System.Data;
 using System.Linq;

@@ -1,4 +1,3 @@
-using garsavan.Basics.Core.Controls;
 using garsavan.Basics.Core.Helpers;
 using garsavan.Basics.Sage.Install.CommonMethod;
 using Sagede.OfficeLine.Data;

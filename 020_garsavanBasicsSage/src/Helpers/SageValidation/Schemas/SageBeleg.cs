@@ -438,12 +438,12 @@ $"Sage-Beleg-Validation | Warning: {item.Description}"));
             // The document type's first letter must match the direction: V types in a purchase
             // document and E types in a sales document are errors. A null Kennzeichen would throw
             // here.
-            if (beleg.Erfassungsart == Globals.Enums.EinkaufVerkauf.Einkauf && beleg.Kennzeichen.StartsWith("V"))
+            if (beleg.Erfassungsart == EinkaufVerkauf.Einkauf && beleg.Kennzeichen.StartsWith("V"))
             {
                 result.ValidationResultMessages.Add(ValidationResultMessage.NewError("Es wurde eine VK Belegart in einem Einkaufsbeleg verwendet!"));
             }
 
-            if (beleg.Erfassungsart == Globals.Enums.EinkaufVerkauf.Verkauf && beleg.Kennzeichen.StartsWith("E"))
+            if (beleg.Erfassungsart == EinkaufVerkauf.Verkauf && beleg.Kennzeichen.StartsWith("E"))
             {
                 result.ValidationResultMessages.Add(ValidationResultMessage.NewError("Es wurde eine EK Belegart in einem Verkaufsbe>leg verwendet!"));
             }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.SqlTypes;
 using System.Linq;
 using System.Text;
-using garsavan.Basics.Sage.Business.PPS.Splits;
 using garsavan.Basics.Sage.Helpers;
 using garsavan.Basics.Sage.Wrappers.PPS.Splits;
 using Sagede.Core.Tools;
