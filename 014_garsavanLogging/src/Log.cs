@@ -24,6 +24,13 @@ namespace garsavan.Logging
             Source.Data(EventLevel.Verbose, new[] { data }, Assembly.GetCallingAssembly(), methodName, sourceFilePath, sourceLineNumber, message);
         }
 
+        /// <summary>A message with several data values (the caller is not recorded)</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void Verbose(string message, params object[] data)
+        {
+            Source.Data(EventLevel.Verbose, data, Assembly.GetCallingAssembly(), "", "", 0, message);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Info(string message, [CallerMemberName] string methodName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {

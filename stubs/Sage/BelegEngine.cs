@@ -8,6 +8,7 @@ using System.Linq;
 using Sagede.OfficeLine.Engine;
 using Sagede.OfficeLine.Shared;
 using Sagede.OfficeLine.Wawi.Tools;
+using Sagede.OfficeLine.Wawi.BelegBasic;
 
 namespace Sagede.OfficeLine.Wawi.Tools
 {
@@ -26,14 +27,19 @@ namespace Sagede.OfficeLine.Wawi.Tools
         public const Erfassungsart Verkauf = Erfassungsart.Verkauf;
     }
 
-    public enum Positionstyp { Artikel, ArtikelAusLager, ArtikelOhneStueckliste, Text, Beitrag }
+    public enum Positionstyp { Artikel, Artikel2, ArtikelAusLager, ArtikelOhneStueckliste, Text, Beitrag }
     public enum Belegherkunft { Erfassung, AppLibrary }
     public enum DispositionBedarfsverursacher { Auftragsposition = 1, VerkaufsAuftrag = Auftragsposition, KHKFertigung = 2 }
-    public enum EnumBelegerfassungsart { Auftragserfassung, Bestellerfassung }
 }
 
 namespace Sagede.OfficeLine.Wawi.BelegEngine
 {
+    /// <summary>The capture of a document type: orders are sales, purchase orders purchases.</summary>
+    public static class EnumBelegerfassungsart
+    {
+        public const Erfassungsart Auftragserfassung = Erfassungsart.Verkauf;
+        public const Erfassungsart Bestellerfassung = Erfassungsart.Einkauf;
+    }
     public class Belegart
     {
         public string Kennzeichen { get; set; }
@@ -41,7 +47,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         public string BezeichnungReport { get; set; }
         public bool FibuUebergabe { get; set; }
         public short GleichgewichtsStatistik { get; set; }
-        public EnumBelegerfassungsart Erfassungsart { get; set; }
+        public Erfassungsart Erfassungsart { get; set; }
     }
 
     public class Projekt { public string Projektnummer { get; set; } }
@@ -59,19 +65,6 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             : DecimalValues.ContainsKey(name) ? TypeCode.Decimal : StringValues.ContainsKey(name) ? TypeCode.String : TypeCode.Empty;
     }
 
-    public class BelegZkd
-    {
-        public string Zkd { get; set; }
-        public string Inkassoart { get; set; }
-        public short Nettobedingung { get; set; }
-        public short Skontobedingung1 { get; set; }
-        public short Skontobedingung2 { get; set; }
-        public decimal SkontoProzent1 { get; set; }
-        public decimal SkontoProzent2 { get; set; }
-        public DateTime Faelligkeit { get; set; }
-    }
-
-    public class BelegZkdCollection : List<BelegZkd> { }
 
     public class BelegPositionVerursacher
     {
@@ -85,8 +78,10 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
 
     public class BelegVorgangspositionsReferenz
     {
-        public int VorgangspositionsHandle { get; set; }
+        public int ReferenzEbene1 { get; set; }
         public decimal Menge { get; set; }
+        public decimal MengeBasis { get; set; }
+        public short GleichgewichtsStatistikReferenz { get; set; }
     }
 
     public class BelegVorgangspositionsReferenzCollection : List<BelegVorgangspositionsReferenz> { }
@@ -99,6 +94,8 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         public int VorgangspositionsHandle { get; set; }
         public Positionstyp Positionstyp { get; set; }
         public string Positionsnummer { get; set; }
+        public int Reihenfolge { get; set; }
+        public short Steuercode { get; set; }
         public string Artikelnummer { get; set; }
         public int AuspraegungHandle { get; set; }
         public string Bezeichnung1 { get; set; }
@@ -142,7 +139,27 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         public bool Calculate() => true;
     }
 
-    public class BelegPositionCollection : List<BelegPosition> { }
+    public class BelegPositionCollection : List<BelegPosition>
+    {
+        /// <summary>Puts the position before (or after) the one at index.</summary>
+        public void Insert(BelegPosition position, int index, bool before) => Insert(before ? index : index + 1, position);
+    }
+
+    public class BelegVorgang
+    {
+        public int Handle { get; set; }
+
+        /// <summary>Marks a process (Vorgang) as fulfilled in the client database.</summary>
+        public static bool SetErfuellt(Mandant mandant, Erfassungsart erfassungsart, int handle, bool erfuellt)
+        {
+            var cmd = mandant.MainDevice.GenericConnection.CreateSqlStringCommand(
+                $"UPDATE KHK{(erfassungsart == Erfassungsart.Einkauf ? "EK" : "VK")}Vorgaenge SET IstErfuellt = @e WHERE Mandant = @m AND VorID = @v");
+            cmd.AppendInParameter("e", typeof(short), Sagede.Core.Tools.ConversionHelper.ToDBBoolean(erfuellt));
+            cmd.AppendInParameter("m", typeof(short), mandant.Id);
+            cmd.AppendInParameter("v", typeof(int), handle);
+            return cmd.ExecuteNonQuery() == 1;
+        }
+    }
 
     public class Beleg
     {
@@ -186,7 +203,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         public ApplicationStateInfo Errors { get; } = new ApplicationStateInfo();
         public BelegPositionCollection Positionen { get; } = new BelegPositionCollection();
         public BelegZkdCollection ZKDs { get; set; } = new BelegZkdCollection();
-        public List<int> Vorgaenge { get; } = new List<int>();
+        public List<BelegVorgang> Vorgaenge { get; } = new List<BelegVorgang>();
 
         private string Prefix => Erfassungsart == Erfassungsart.Einkauf ? "KHKEK" : "KHKVK";
 
@@ -203,7 +220,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                 Handle = handle;
                 Kennzeichen = r.GetString("Belegkennzeichen");
                 Belegart.Kennzeichen = Kennzeichen;
-                if (r.Contains("VorID")) VorgangsHandle = r.GetInt32("VorID");
+                if (r.Contains("VorID")) Vorgaenge.Add(new BelegVorgang { Handle = VorgangsHandle = r.GetInt32("VorID") });
                 if (r.Contains("ReferenzBelID")) HandleReferenzbeleg = r.GetInt32("ReferenzBelID");
                 if (r.Contains("Belegjahr")) Belegjahr = r.GetInt16("Belegjahr");
                 if (r.Contains("Belegnummer")) Belegnummer = r.GetInt32("Belegnummer");
@@ -288,4 +305,35 @@ namespace Sagede.OfficeLine.Wawi.BelegProxyEngine
             return data;
         }
     }
+}
+
+namespace Sagede.OfficeLine.Wawi.BelegEngine.Interop90
+{
+    /// <summary>The document as the Access front end (Interop90) takes it.</summary>
+    public class AbfBeleg
+    {
+        public AbfBeleg(Beleg beleg) { Beleg = beleg; }
+        public Beleg Beleg { get; }
+    }
+}
+
+namespace Sagede.OfficeLine.Wawi.BelegBasic
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class BelegZkd
+    {
+        public string Zkd { get; set; }
+        public string Inkassoart { get; set; }
+        public string Nettobedingung { get; set; }
+        public string Skontobedingung1 { get; set; }
+        public string Skontobedingung2 { get; set; }
+        public bool IstStandard { get; set; }
+        public decimal SkontoProzent1 { get; set; }
+        public decimal SkontoProzent2 { get; set; }
+        public DateTime Faelligkeit { get; set; }
+    }
+
+    public class BelegZkdCollection : List<BelegZkd> { }
 }

@@ -17,6 +17,9 @@ namespace Sagede.Core.Tools
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
+        /// <summary>A number as SQL takes it; with round, to at most four places (money).</summary>
+        public static string ToString(decimal value, bool round) => (round ? Math.Round(value, 4, MidpointRounding.AwayFromZero) : value).ToString(CultureInfo.InvariantCulture);
+
         /// <summary>A boolean as Sage stores it (smallint: true -1, false 0).</summary>
         public static short ToDBBoolean(bool value) => (short)(value ? -1 : 0);
 

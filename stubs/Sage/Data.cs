@@ -9,6 +9,29 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Sagede.Core.Tools;
+using Sagede.OfficeLine.Data.Entities.Columns;
+using Sagede.OfficeLine.Data.Schema;
+
+namespace Sagede.OfficeLine.Data.Entities.Columns
+{
+    /// <summary>A decimal with its fixed number of digits after the point.</summary>
+    public struct FixDigitsNumber
+    {
+        public decimal Value { get; }
+        public FixDigitsNumber(decimal value) { Value = value; }
+        public static implicit operator decimal(FixDigitsNumber n) => n.Value;
+        public override string ToString() => Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+    }
+}
+
+namespace Sagede.OfficeLine.Data.Schema
+{
+    public class ColumnInfo
+    {
+        public string Name { get; set; }
+        public Type DataType { get; set; }
+    }
+}
 
 namespace Sagede.OfficeLine.Data
 {
@@ -20,21 +43,6 @@ namespace Sagede.OfficeLine.Data
     }
 
     public enum GenericCommandType { Text, Sql = Text, SingleStatement = Text, StoredProcedure }
-
-    /// <summary>A decimal with its fixed number of digits after the point.</summary>
-    public struct FixDigitsNumber
-    {
-        public decimal Value { get; }
-        public FixDigitsNumber(decimal value) { Value = value; }
-        public static implicit operator decimal(FixDigitsNumber n) => n.Value;
-        public override string ToString() => Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
-    }
-
-    public class ColumnInfo
-    {
-        public string Name { get; set; }
-        public Type DataType { get; set; }
-    }
 
     /// <summary>One row: values by name and by position.</summary>
     public interface IGenericRecord
@@ -400,5 +408,15 @@ namespace Sagede.OfficeLine.Data
                 return tans[key] = last + 1;
             }
         }
+    }
+}
+
+namespace Sagede.OfficeLine.Data.Devices.Main
+{
+    /// <summary>The client's database, with its entity sets.</summary>
+    public class MainDevice : GenericDevice
+    {
+        public MainDevice(string connectionString) : base(connectionString) { Entities = new Sagede.OfficeLine.Data.Entities.Devices.Main.MainEntities(GenericConnection); }
+        public Sagede.OfficeLine.Data.Entities.Devices.Main.MainEntities Entities { get; }
     }
 }

@@ -17,9 +17,14 @@ namespace Sagede.OfficeLine.Engine
 {
     public class NamePasswordCredential
     {
-        public NamePasswordCredential(string name, string password) { Name = name; Password = password; }
+        public NamePasswordCredential(string name, string password)
+        {
+            Name = name;
+            Password = new System.Security.SecureString();
+            foreach (var c in password ?? "") Password.AppendChar(c);
+        }
         public string Name { get; }
-        public string Password { get; }
+        public System.Security.SecureString Password { get; }
         public bool UseIntegratedSecurity => false;
     }
 
@@ -164,6 +169,22 @@ namespace Sagede.OfficeLine.Engine
     /// <summary>The client options the code reads (plain values, the host's defaults).</summary>
     public class PropertiesAllUsers
     {
+        public short SchnittstelleRechnungswesenRechnungsuebergabe { get; set; }
+        public short AuftragsbearbeitungSequentielleSpeicherung { get; set; }
+        public short LagerwirtschaftLagerbestandNegativ { get; set; }
+        public short LagerwirtschaftEinlagerungsmethode { get; set; }
+        public short LagerwirtschaftAuslagerungsmethode { get; set; }
+        public short PpsFaGemeinkostenZuschlagsArt { get; set; }
+        public short PpsTeilfertigmeldungKostenberechnungsArt { get; set; }
+        public short PpsMaterialentnahmeBuchen { get; set; }
+        public short PpsRueckmeldungenTeilezugang { get; set; } = 1;
+        public short PpsSeriennummernvergabe { get; set; }
+        public short PpsSeriennummerncheckDuplicate { get; set; }
+        public short PpsLagerplatzUebernahmeWert { get; set; }
+        /// <summary>Option values that fall back to a default where unset.</summary>
+        public short PpsLagerplatzUebernahme(short defaultValue) => PpsLagerplatzUebernahmeWert == 0 ? defaultValue : PpsLagerplatzUebernahmeWert;
+        public short GetPpsFaGemeinkostenZuschlagsArt(short defaultValue) => PpsFaGemeinkostenZuschlagsArt == 0 ? defaultValue : PpsFaGemeinkostenZuschlagsArt;
+        public short GetPpsTeilfertigmeldungKostenberechnungsArt(short defaultValue) => PpsTeilfertigmeldungKostenberechnungsArt == 0 ? defaultValue : PpsTeilfertigmeldungKostenberechnungsArt;
         private readonly Dictionary<int, bool> booleans = new Dictionary<int, bool>();
         public bool GetBoolean(int id, bool defaultValue) => booleans.TryGetValue(id, out var v) ? v : defaultValue;
         public void SetBoolean(int id, bool value) => booleans[id] = value;
@@ -179,6 +200,7 @@ namespace Sagede.OfficeLine.Engine
         public Dictionary<string, short> ShortValues { get; } = new Dictionary<string, short>();
         public Dictionary<string, string> StringValues { get; } = new Dictionary<string, string>();
         public Dictionary<string, object> ObjectValues { get; } = new Dictionary<string, object>();
+        public bool ExistParameter(string name) => ShortValues.ContainsKey(name) || StringValues.ContainsKey(name) || ObjectValues.ContainsKey(name);
     }
 
     /// <summary>The context handed to DCM entries.</summary>
@@ -197,7 +219,7 @@ namespace Sagede.OfficeLine.Engine
 
 namespace Sagede.Core.MultiUser
 {
-    public enum SemaphoreLockMode { Read, Write, Wait }
+    public enum SemaphoreLockMode { Read, Write, Wait, Until_Process_Ends }
 
     public class Semaphore : IDisposable
     {

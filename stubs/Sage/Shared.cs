@@ -22,6 +22,9 @@ namespace Sagede.OfficeLine.Shared
         public OfficeLineException() { }
         public OfficeLineException(string message) : base(message) { }
         public OfficeLineException(string message, Exception innerException) : base(message, innerException) { }
+        public OfficeLineException(int errorNumber, string message) : base(message) { ErrorNumber = errorNumber; }
+        protected OfficeLineException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
+        public int ErrorNumber { get; }
     }
 }
 
@@ -46,9 +49,14 @@ namespace Sagede.OfficeLine.Shared.Customizing.DcmDefinitionManager
     }
 }
 
+namespace Sagede.Shared.RealTimeData.Common.Enumerations
+{
+    public enum DataTypeSimple { Undefined = 0, Boolean = 1, Int32 = 2, Numeric = 3, Date = 4, String = 5, DateTime = 6, Time = 7, Duration = 8 }
+}
+
 namespace Sagede.Shared.RealTimeData.Common
 {
-    public enum DataTypeSimple { String, Int32, Int16, Decimal, Boolean, DateTime }
+    using Sagede.Shared.RealTimeData.Common.Enumerations;
 
     public class NamedParameter
     {
@@ -66,6 +74,7 @@ namespace Sagede.Shared.RealTimeData.Common
     {
         public EventArgs(T value) { Value = value; }
         public T Value { get; }
+        public object ObjectParam { get; set; }
     }
 }
 

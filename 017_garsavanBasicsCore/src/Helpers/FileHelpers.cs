@@ -10,7 +10,7 @@ namespace garsavan.Basics.Core.Helpers
     /// </summary>
     public static class FileHelpers
     {
-        public static string GetSageSafeFilename(string filename, char replaceWith = '_')
+        public static string GetSageSafeFilename(this string filename, char replaceWith = '_')
         {
             // Also replaces ';' besides the platform's invalid characters; each invalid character
             // becomes one replaceWith, e.g. "a;b" gives "a_b".

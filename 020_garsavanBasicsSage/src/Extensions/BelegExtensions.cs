@@ -833,10 +833,10 @@ namespace garsavan.Basics.Sage.Extensions
 					// in finally right after.
 					var result = new garsavan.Basics.Sage.Helpers.PrintingV2.SageBelegPdfResult(
 						success: true,
-						fileName: System.IO.Path.GetFileName(printingOptions.ExportFile.FullName),
-						pdfDocument: System.IO.File.ReadAllBytes(printingOptions.ExportFile.FullName),
-						reportname: belegOptions.DefaultReport,
-						specificDruckprozessId: specificDruckprozessId,
+						fileNameWithExtension: System.IO.Path.GetFileName(printingOptions.ExportFile.FullName),
+						pdfData: System.IO.File.ReadAllBytes(printingOptions.ExportFile.FullName),
+						appDesignerReportName: belegOptions.DefaultReport,
+						usedDruckprozessId: specificDruckprozessId,
 						errors: printEngine.ErrorCollection
 					);
 					return result;
@@ -946,10 +946,10 @@ namespace garsavan.Basics.Sage.Extensions
 				{
 					var result = new garsavan.Basics.Sage.Helpers.PrintingV2.SageBelegPdfResult(
 						success: true,
-						fileName: System.IO.Path.GetFileName(printingOptions.ExportFile.FullName),
-						pdfDocument: System.IO.File.ReadAllBytes(printingOptions.ExportFile.FullName),
-						reportname: belegOptions.DefaultReport,
-						specificDruckprozessId: specificDruckprozessId,
+						fileNameWithExtension: System.IO.Path.GetFileName(printingOptions.ExportFile.FullName),
+						pdfData: System.IO.File.ReadAllBytes(printingOptions.ExportFile.FullName),
+						appDesignerReportName: belegOptions.DefaultReport,
+						usedDruckprozessId: specificDruckprozessId,
 						errors: printEngine.ErrorCollection
 					);
 					return result;

@@ -1,6 +1,5 @@
 namespace garsavan.Basics.Sage.Helpers
 {
-    using Sagede.OfficeLine.DMS;
     using Sagede.OfficeLine.Engine;
     using Sagede.OfficeLine.Wawi.BelegEngine;
     using Sagede.Shared.DMS14;

@@ -1,7 +1,6 @@
 using Sagede.OfficeLine.Engine;
 using Sagede.OfficeLine.Data.Entities.Main;
 using Sagede.Core.Data;
-using Sagede.OfficeLine.Pps.SernrZuordnung.Engine;
 using Sagede.Core.Tools;
 using Sagede.OfficeLine.Pps.Tool;
 
@@ -11,7 +10,6 @@ using Sagede.OfficeLine.Wawi.Utilities;
 using Sagede.OfficeLine.Wawi.Basic;
 using static Sagede.Core.Tools.ConversionHelper;
 using Sagede.OfficeLine.Data;
-using Sagede.OfficeLine.Pps.WawiFct.Inhalt;
 
 
 namespace garsavan.Basics.Sage.Helpers

@@ -8,9 +8,7 @@ using Sagede.OfficeLine.Data;
 using Sagede.OfficeLine.Data.Entities.Main;
 using Sagede.OfficeLine.Engine;
 using Sagede.OfficeLine.Shared;
-using Sagede.OfficeLine.Shared.DMS;
 using Sagede.OfficeLine.Wawi.BelegEngine;
-using Sagede.OfficeLine.Wawi.Cache;
 using Sagede.OfficeLine.Wawi.Tools;
 using Sagede.Shared.RealTimeData.Common;
 using Sagede.Shared.RealTimeData.Common.Enumerations;
@@ -222,7 +220,7 @@ namespace garsavan.Basics.Sage.Helpers.Printing
 					// Success is judged only by whether the target file exists after the call.
 					return File.Exists(fileName);
 				case 4100:
-					var ekBeleg = _mandant.MainDevice.Entities.EKBelege.GetItem(_mandant.Id, belId);
+					var ekBeleg = _mandant.MainDevice.Entities.EKBelege.GetItem(belId, _mandant.Id);
 					if (ekBeleg == null)
 						return false;
 					PrintEkBeleg(ekBeleg, report, false, true, fileName, sprache: ekBeleg.SpracheValue);
@@ -389,7 +387,7 @@ namespace garsavan.Basics.Sage.Helpers.Printing
 			// defaults is sent twice.
 			foreach (var parameter in parameters)
 			{
-				_namedParameters.Add(new NamedParameter { Name = parameter.Name, DataType = parameter.DataType, Value = parameter.Value });
+				_namedParameters.Add(new NamedParameter { Name = parameter.Name, DataType = (DataTypeSimple)parameter.DataType, Value = parameter.Value });
 			}
 
 			this._vm.ReportName = reportname;

@@ -1,4 +1,3 @@
-using Sagede.OfficeLine.Shared.RealTimeData;
 using System;
 
 

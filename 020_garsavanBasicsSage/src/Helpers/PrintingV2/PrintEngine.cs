@@ -14,7 +14,6 @@ using Sagede.Core.Tools;
 using Sagede.OfficeLine.Data;
 using Sagede.OfficeLine.Engine;
 using Sagede.OfficeLine.Shared;
-using Sagede.OfficeLine.Shared.RealTimeData;
 using Sagede.OfficeLine.Wawi.BelegEngine;
 using Sagede.OfficeLine.Wawi.Utilities;
 using Sagede.Shared.DMS14;

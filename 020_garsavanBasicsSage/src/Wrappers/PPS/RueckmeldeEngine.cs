@@ -19,6 +19,7 @@ namespace garsavan.Basics.Sage.Wrappers.PPS
             /// Manuell bei der Gesamt und Fertigmeldung
             /// </summary>
             ManuellOrderGesamtfertigmeldung = 0,
+            KeinEintrag = ManuellOrderGesamtfertigmeldung,
         }
 
         /// <summary>

@@ -8,7 +8,6 @@ using garsavan.Basics.Core.CoreExtensions.Datentypen;
 using Sagede.OfficeLine.Data.Entities.Main;
 using garsavan.Basics.Sage.Helpers.SageValidation.Schemas.Base;
 using Sagede.Core.Tools;
-using Sagede.OfficeLine.Pps.WawiFct.Wareneingang;
 using Sagede.OfficeLine.Wawi.BelegProxyEngine;
 using Sagede.OfficeLine.Data.Entities;
 using Sagede.OfficeLine.Wawi.Tools;

@@ -3,7 +3,6 @@ using garsavan.Basics.Sage.Wrappers.PPS.Helpers;
 using garsavan.Basics.Sage.Wrappers.PPS.PPSBatch;
 using garsavan.Basics.Sage.Wrappers.PPS.Splits;
 using Newtonsoft.Json;
-using Sagede.OfficeLine.DMS;
 using Sagede.OfficeLine.Engine;
 using Sagede.OfficeLine.Shared;
 using System;

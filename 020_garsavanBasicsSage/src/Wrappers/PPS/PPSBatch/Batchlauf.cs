@@ -8,6 +8,7 @@ using Sagede.OfficeLine.Data;
 using Sagede.OfficeLine.Engine;
 using Sagede.OfficeLine.Shared;
 using Sagede.OfficeLine.Wawi.LagerEngine;
+using Sagede.OfficeLine.Pps.Tool;
 
 namespace garsavan.Basics.Sage.Wrappers.PPS.PPSBatch
 {

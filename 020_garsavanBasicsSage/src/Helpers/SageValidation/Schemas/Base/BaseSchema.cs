@@ -1,6 +1,5 @@
 using garsavan.Basics.Core.CoreExtensions.Datentypen;
 using Sagede.OfficeLine.Engine;
-using Sagede.OfficeLine.Shared.RealTimeData;
 using System;
 using System.Collections.Generic;
 using System.Linq;
