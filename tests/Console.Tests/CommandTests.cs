@@ -107,6 +107,35 @@ namespace Console.Tests
             Assert.Contains(CliRunner.Text("TotalNumberOfAlerts", 1), output);
         }
 
+        [Fact]
+        public void UnreachableAgentEndsWithItsMessage()
+        {
+            var instance = m_fixture.Connection("master");
+            instance.InstanceAddress = new SqlInstanceAddress(Environment.MachineName);
+            m_fixture.Repository.AddOrUpdateAgent(instance);
+            string output;
+            Assert.Equal(3, CliRunner.Run($@"/cmd:backup /server:{Environment.MachineName} /backuptype:Full /destinations:C:\Backup\db1.bak /databases:db1", out output));
+            Assert.Equal(CliRunner.Text("SQLServerInstanceOrDalroNoAgentNotFound", Environment.MachineName), output.Trim());
+        }
+
+        [Fact]
+        public void UnreachableRepositoryEndsWithItsMessage()
+        {
+            var crd = m_fixture.Connection(Utils.CRD_NAME);
+            crd.InstanceAddress = new SqlInstanceAddress("127.0.0.1,1");
+            GenericDataContractSerializer.SerializeEncryptedSingle(crd, Utils.CrdConnectionFile);
+            try
+            {
+                string output;
+                Assert.Equal(3, CliRunner.Run("/cmd:print /print:alerts /filter: lastdays:1 count:1", out output));
+                Assert.Equal(CliRunner.Text("DatabaseInstanceConnectionFailed", Utils.CrdConnectionFile), output.Trim());
+            }
+            finally
+            {
+                GenericDataContractSerializer.SerializeEncryptedSingle(m_fixture.Connection(Utils.CRD_NAME), Utils.CrdConnectionFile);
+            }
+        }
+
         /// <summary>
         /// Backup, restore and print as the README runs them: the program has the agent of the server (started
         /// under mono-service) run the jobs now, on the stand-in reached under this machine's name on port 1433.
@@ -153,7 +182,10 @@ namespace Console.Tests
             }
             finally
             {
-                Process.Start("kill", File.ReadAllText(lockFile).Trim()).WaitForExit();
+                // The agent is gone before the next test, which may need it not to answer.
+                string pid = File.ReadAllText(lockFile).Trim();
+                Process.Start("kill", pid).WaitForExit();
+                while (Directory.Exists("/proc/" + pid)) Thread.Sleep(100);
             }
         }
     }

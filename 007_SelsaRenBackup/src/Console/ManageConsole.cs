@@ -79,7 +79,12 @@ namespace SelsaRen.Backup.CLI
                 {
                     try
                     {
-                        m_repository = new CentralRepository(GenericDataContractSerializer.DeserializeEncryptedSingle<SqlConnectionInfo>(Utils.CrdConnectionFile));
+                        var repository = new CentralRepository(GenericDataContractSerializer.DeserializeEncryptedSingle<SqlConnectionInfo>(Utils.CrdConnectionFile));
+                        if (!repository.IsServerAvailable)
+                        {
+                            throw new InvalidOperationException("The central repository's server does not answer.");
+                        }
+                        m_repository = repository;
                     }
                     catch (Exception exception)
                     {
@@ -135,25 +140,25 @@ namespace SelsaRen.Backup.CLI
                 }
 
                 // Each client is closed after its job: Mono's net.tcp service holds a new session back
-                // while an earlier one stays open.
+                // while an earlier one stays open. One that got no answer is left alone: Mono's Close and
+                // Abort throw again on it.
                 OperationStatus status;
-                using (var agentClient = ServiceUtils.GetAgentClient(job.InstanceAddress.MachineAddress))
+                var agentClient = ServiceUtils.GetAgentClient(job.InstanceAddress.MachineAddress);
+                bool answers = false;
+                try
                 {
-                    bool answers = false;
-                    try
-                    {
-                        answers = agentClient.Ping();
-                    }
-                    catch (Exception exception)
-                    {
-                        Logger.Exception(exception);
-                    }
-                    if (!answers)
-                    {
-                        agentClient.Abort();
-                        throw new CliException(AgentErrorCode, string.Format(CliStrings.SQLServerInstanceOrDalroNoAgentNotFound, job.InstanceAddress));
-                    }
-
+                    answers = agentClient.Ping();
+                }
+                catch (Exception exception)
+                {
+                    Logger.Exception(exception);
+                }
+                if (!answers)
+                {
+                    throw new CliException(AgentErrorCode, string.Format(CliStrings.SQLServerInstanceOrDalroNoAgentNotFound, job.InstanceAddress));
+                }
+                using (agentClient)
+                {
                     status = agentClient.ExecuteCommandSync(job);
                 }
                 if (status.Result == JobResult.Failure || status.Result == JobResult.Cancel)
