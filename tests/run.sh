@@ -17,8 +17,26 @@ mono stubs/SqlServer/bin/Debug/net48/SqlServerStandIn.exe --port "$SQLSTANDIN_PO
 PIDS+=($!)
 for i in $(seq 100); do (exec 3<>"/dev/tcp/127.0.0.1/$SQLSTANDIN_PORT") 2>/dev/null && break; sleep 0.2; done
 
-# An SMTP sink for the e-mail jobs (017's EmailClient sends to port 25).
-python3 -m smtpd -n -c DebuggingServer 127.0.0.1:25 > "$RUN/smtp.log" 2>&1 &
+# An SMTP sink for the e-mail jobs (017's EmailClient sends to port 25): it answers each command
+# and writes each message it takes to .run/smtp.log (plain socketserver, as Python 3.12 has no smtpd).
+python3 - 127.0.0.1 25 > "$RUN/smtp.log" 2>&1 <<'PY' &
+import socketserver, sys
+class Sink(socketserver.StreamRequestHandler):
+    def handle(self):
+        say = lambda reply: self.wfile.write(reply.encode() + b"\r\n")
+        say("220 SMTP sink")
+        data = False
+        for line in self.rfile:
+            if data:
+                data = line != b".\r\n"
+                if data: sys.stdout.write(line.decode("latin-1"))
+                else: say("250 OK"); sys.stdout.flush()
+            elif line[:4].upper() == b"DATA": data = True; say("354 End data with <CR><LF>.<CR><LF>")
+            elif line[:4].upper() == b"QUIT": say("221 Bye"); return
+            else: say("250 OK")
+socketserver.ThreadingTCPServer.allow_reuse_address = True
+socketserver.ThreadingTCPServer((sys.argv[1], int(sys.argv[2])), Sink).serve_forever()
+PY
 PIDS+=($!)
 
 # A local S3 server (the npm package s3rver) for the backups kept in Amazon S3.

@@ -74,6 +74,7 @@ namespace SqlServerStandIn
             var columns = new List<string>();
             var constraints = new List<string>();
             string identity = null;
+            var fixes = new List<string>(); // values SQL Server sets itself on each insert and update
             var tr = new Translator(this);
             foreach (var (a, b) in Translator.Args(st, open + 1, close))
             {
@@ -114,6 +115,12 @@ namespace SqlServerStandIn
                     else if (t.Is("CONSTRAINT")) x++;
                     else if (t.IsP("(")) x = Translator.Match(st, x);
                 }
+                if (type == "timestamp" || type == "rowversion")
+                {
+                    parts.Add("DEFAULT (randomblob(8))");
+                    fixes.Add(column + " = randomblob(8)");
+                }
+                if (type == "bit") fixes.Add($"{column} = CASE upper({column}) WHEN 'TRUE' THEN 1 WHEN 'FALSE' THEN 0 ELSE {column} END");
                 if (isIdentity)
                 {
                     identity = column;
@@ -125,7 +132,13 @@ namespace SqlServerStandIn
             }
             var sql = $"CREATE {(temp ? "TEMP " : "")}TABLE {target} ({string.Join(", ", columns.Concat(constraints))})";
             using (var cmd = Cmd(sql, tr)) cmd.ExecuteNonQuery();
+            var table = Q(names.Last());
+            foreach (var when in fixes.Count > 0 ? new[] { "INSERT", "UPDATE" } : new string[0])
+                Raw($"CREATE TRIGGER {SchemaOf(target)}{Q(names.Last() + "#" + when)} AFTER {when} ON {table} BEGIN UPDATE {table} SET {string.Join(", ", fixes)} WHERE rowid = NEW.rowid; END");
         }
+
+        /// <summary>The SQLite schema prefix ("alias." or "temp.") of a resolved name; "" for the main one.</summary>
+        private static string SchemaOf(string target) => target.Contains(".") && !target.StartsWith("\"") ? target.Substring(0, target.IndexOf('.') + 1) : "";
 
         private void CreateIndex(List<Token> st, int at)
         {
@@ -136,7 +149,7 @@ namespace SqlServerStandIn
             var cols = Translator.Args(st, open + 1, Translator.Match(st, open)).Select(c => Q(st[c.Item1].Name) + (c.Item2 - c.Item1 > 1 && st[c.Item2 - 1].Is("DESC") ? " DESC" : ""));
             var unique = st.Take(at).Any(t => t.Is("UNIQUE")) ? "UNIQUE " : "";
             var target = Resolve(table);
-            var schema = target.Contains(".") && !target.StartsWith("\"") ? target.Substring(0, target.IndexOf('.') + 1) : "";
+            var schema = SchemaOf(target);
             if (Server.Scalar(Conn(), $"SELECT 1 FROM {(schema == "" ? "" : schema)}sqlite_master WHERE type = 'index' AND name = @p0 COLLATE NOCASE", st[at].Name) != null)
                 throw new SqlError(1913, $"The operation failed because an index or statistics with name '{st[at].Name}' already exists on table '{table.Last()}'.");
             Raw($"CREATE {unique}INDEX {schema}{name} ON {Q(table.Last())} ({string.Join(", ", cols)})");

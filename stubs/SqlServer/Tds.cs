@@ -497,9 +497,10 @@ namespace SqlServerStandIn
             if (t.StartsWith("decimal") || t.StartsWith("numeric"))
                 return new Column(name, SqlType.Decimal, m.Success ? byte.Parse(m.Groups[1].Value) : (byte)18, m.Groups[2].Success ? byte.Parse(m.Groups[2].Value) : (byte)0);
             if (t.StartsWith("float") || t.StartsWith("real") || t.StartsWith("double")) return new Column(name, SqlType.Float);
+            if (t.StartsWith("timestamp") || t.StartsWith("rowversion")) return new Column(name, SqlType.VarBinary);
             if (t.Contains("date") || t.StartsWith("time")) return new Column(name, SqlType.DateTime);
             if (t.StartsWith("uniqueidentifier")) return new Column(name, SqlType.Guid);
-            if (t.Contains("binary") || t.StartsWith("image") || t.StartsWith("blob") || t.StartsWith("rowversion")) return new Column(name, SqlType.VarBinary);
+            if (t.Contains("binary") || t.StartsWith("image") || t.StartsWith("blob")) return new Column(name, SqlType.VarBinary);
             if (t.Contains("char") || t.Contains("text") || t.StartsWith("sysname") || t.StartsWith("xml")) return new Column(name, SqlType.NVarChar);
             return null;
         }

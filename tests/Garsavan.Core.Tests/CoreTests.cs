@@ -177,6 +177,22 @@ $@"<?xml version=""1.0"" encoding=""utf-8""?>
             Assert.Equal(stamp, loaded[0].LetzterLauf);
         }
 
+        [Fact]
+        public void DataBasePluginStore_reads_back_the_enabled_definitions_it_saved()
+        {
+            using (var conn = new System.Data.SqlClient.SqlConnection("Data Source=127.0.0.1," + (Environment.GetEnvironmentVariable("SQLSTANDIN_PORT") ?? "14330") + ";Initial Catalog=master;User ID=sa;Password=StandIn#2026"))
+            {
+                conn.Open();
+                var store = new DataBasePluginStore("Plugins_" + Guid.NewGuid().ToString("N"), conn);
+                Assert.True(store.SafePluginDefinitionToStore(conn, new PluginDefinition { Name = "Export", Priority = 5, TypeName = "PluginA", Description = "", AssemblyIdentifier = "a.dll", IsEnabled = true }));
+                Assert.True(store.SafePluginDefinitionToStore(conn, new PluginDefinition { Name = "Aus", Priority = 3, TypeName = "PluginC", Description = "", AssemblyIdentifier = "a.dll", IsEnabled = false }));
+
+                var read = Assert.Single(store.GetPluginDefinitionsFromStore(conn));
+                Assert.Equal("Export", read.Name);
+                Assert.Equal(5, read.Priority);
+            }
+        }
+
         [License(Key = "{A5C6B0E2-garsavan-Test}")]
         private class LizenzModul : Modul
         {
