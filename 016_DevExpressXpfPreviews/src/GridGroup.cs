@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Core.ThemeEditor.Interop;
 using DevExpress.Xpf.Previews.Modules;
-using DevExpress.Xpf.Previews.Modules.Previews.Grid;
 using DevExpress.Xpf.Grid;
 
 namespace DevExpress.Xpf.Previews
@@ -72,7 +71,7 @@ namespace DevExpress.Xpf.Previews
         public override string Header { get { return "TreeView"; } }
         public override System.Windows.Controls.UserControl Control
         {
-            get { return new TreeViewPreview(); }
+            get { return new Modules.TreeView(); }
         }
     }
 

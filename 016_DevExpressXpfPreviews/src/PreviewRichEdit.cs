@@ -11,7 +11,7 @@ namespace DevExpress.Xpf.Previews {
         /// parent nothing shows and onDialogClosed never runs.
         /// </summary>
         protected override void ShowDialog(UserControl form, FrameworkElement rootElement, DialogClosedDelegate onDialogClosed, string title, bool allowSizing) {
-            Grid parent = rootElement.Parent as Grid;
+            System.Windows.Controls.Grid parent = rootElement.Parent as System.Windows.Controls.Grid;
             if(parent != null) parent.Children.Add(form);
         }
     }

@@ -1,6 +1,7 @@
 using DevExpress.Xpf.Core.ThemeEditor.Interop;
 using DevExpress.Xpf.PropertyGrid;
 using DevExpress.Xpf.PropertyGrid.SearchControl;
+using DevExpress.Xpf.Previews.Modules;
 using System.Windows;
 
 namespace DevExpress.Xpf.Previews;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Previews.Common;
 using DevExpress.Xpf.Core.Native;
 using DevExpress.Xpf.Controls;
 

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.Native;
-using DevExpress.Xpf.Previews.Common;
 
 using System.Windows.Controls.Primitives;
 

@@ -13,6 +13,6 @@ namespace DevExpress.Xpf.Previews.Modules {
 		/// </summary>
 		[BindingFlags(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)]
 		FloatingContainer InitFloatingContainer(FrameworkElement owner, string messageBoxText, string caption, MessageBoxImage icon, MessageBoxButton button,
-			FloatingMode desiredFloatingMode, bool showCloseButton, bool closeOnEscape, bool allowShowAnimation, MessageBoxOptions options);
+			FloatingMode desiredFloatingMode = FloatingMode.Window, bool showCloseButton = true, bool closeOnEscape = true, bool allowShowAnimation = true, MessageBoxOptions options = MessageBoxOptions.None);
 	}
 }

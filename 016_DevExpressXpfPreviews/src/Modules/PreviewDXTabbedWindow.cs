@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 
 namespace DevExpress.Xpf.Previews.Modules {
-    class PreviewDXTabbedWindow : DXTabbedWindow {
+    class PreviewDXTabbedWindow : DevExpress.Xpf.Core.DXTabbedWindow {
 
         /// <summary>
         /// Empty overrides keep the title-bar buttons from closing, maximizing or minimizing this
