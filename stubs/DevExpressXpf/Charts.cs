@@ -24,9 +24,8 @@ namespace DevExpress.Xpf.Charts {
     }
     public class BarSideBySideSeries2D : Series { }
     public class Range {
-        public object MinValue { get; private set; }
-        public object MaxValue { get; private set; }
-        public void SetMinMaxValues(object minValue, object maxValue) { MinValue = minValue; MaxValue = maxValue; }
+        object minValue, maxValue;
+        public void SetMinMaxValues(object minValue, object maxValue) { this.minValue = minValue; this.maxValue = maxValue; }
     }
     public class Axis2D : DependencyObject {
         public Range ActualVisualRange { get; } = new Range();
@@ -51,7 +50,7 @@ namespace DevExpress.Xpf.Charts {
 namespace DevExpress.Charts.Designer {
     public class ChartDesigner {
         public ChartDesigner(DevExpress.Xpf.Charts.ChartControl chart) { Chart = chart; }
-        public DevExpress.Xpf.Charts.ChartControl Chart { get; }
+        internal DevExpress.Xpf.Charts.ChartControl Chart { get; }
     }
     public class ChartDesignerWindow : Window {
         public ChartDesignerWindow(ChartDesigner designer, bool showModal, DevExpress.Xpf.Core.Theme theme) { Content = designer.Chart; }
@@ -115,12 +114,10 @@ namespace DevExpress.XtraScheduler {
     public enum AppointmentType { Normal, Pattern, Occurrence, ChangedOccurrence, DeletedOccurrence }
     public class Resource {
         public Resource(object id) { Id = id; }
-        public object Id { get; }
+        internal object Id { get; }
         public string Caption { get; set; }
     }
     public class Appointment {
-        public Appointment(AppointmentType type) { Type = type; }
-        public AppointmentType Type { get; }
         public string Subject { get; set; }
         public string Location { get; set; }
         public string Description { get; set; }
@@ -145,7 +142,7 @@ namespace DevExpress.Xpf.Scheduler {
         public void BeginUpdate() { }
         public void EndUpdate() { }
         public Resource CreateResource(object id) { return new Resource(id); }
-        public Appointment CreateAppointment(AppointmentType type) { return new Appointment(type); }
+        public Appointment CreateAppointment(AppointmentType type) { return new Appointment(); }
     }
     public class SchedulerControl : Control {
         public static readonly DependencyProperty StartProperty = DependencyProperty.Register(nameof(Start), typeof(DateTime), typeof(SchedulerControl));
@@ -257,8 +254,7 @@ namespace DevExpress.Diagram.Core {
 
 namespace DevExpress.Xpf.Reports.UserDesigner.XRDiagram {
     public class XRControlDiagramItem {
-        public XRControlDiagramItem(object xrObject) { XRObject = xrObject; }
-        public object XRObject { get; }
+        public XRControlDiagramItem(object xrObject) { }
     }
     public class XRPivotGridDiagramItem : XRControlDiagramItem {
         public XRPivotGridDiagramItem(object xrObject) : base(xrObject) { }
@@ -271,10 +267,10 @@ namespace DevExpress.Xpf.Reports.UserDesigner.XRDiagram {
         }
     }
     public class ReportDiagram {
-        public List<XRControlDiagramItem> SelectedItems { get; } = new List<XRControlDiagramItem>();
+        readonly List<XRControlDiagramItem> selectedItems = new List<XRControlDiagramItem>();
         public void SelectItem(XRControlDiagramItem item, DevExpress.Diagram.Core.ModifySelectionMode modifySelectionMode = DevExpress.Diagram.Core.ModifySelectionMode.ReplaceSelection) {
-            if(modifySelectionMode == DevExpress.Diagram.Core.ModifySelectionMode.ReplaceSelection) SelectedItems.Clear();
-            if(modifySelectionMode == DevExpress.Diagram.Core.ModifySelectionMode.RemoveFromSelection) SelectedItems.Remove(item); else SelectedItems.Add(item);
+            if(modifySelectionMode == DevExpress.Diagram.Core.ModifySelectionMode.ReplaceSelection) selectedItems.Clear();
+            if(modifySelectionMode == DevExpress.Diagram.Core.ModifySelectionMode.RemoveFromSelection) selectedItems.Remove(item); else selectedItems.Add(item);
         }
     }
     public class XtraReportDiagramItem {

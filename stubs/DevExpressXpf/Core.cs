@@ -163,8 +163,8 @@ namespace DevExpress.Xpf.Core {
         public void HideSplashScreen() { window?.Close(); }
     }
     public class Theme {
-        public string Name { get; private set; }
-        public static Theme FindTheme(string name) { return new Theme { Name = name }; }
+        string name;
+        public static Theme FindTheme(string name) { return new Theme { name = name }; }
     }
     public class WindowHwndHost : System.Windows.Interop.HwndHost {
         readonly IntPtr handle;

@@ -40,17 +40,11 @@ namespace DevExpress.Xpf.Editors {
 namespace DevExpress.Xpf.Editors.RangeControl {
     public enum LayoutChangedType { Data, Layout }
     public class LayoutChangedEventArgs : EventArgs {
-        public LayoutChangedEventArgs(LayoutChangedType changeType, object start, object end) { ChangeType = changeType; Start = start; End = end; }
-        public LayoutChangedType ChangeType { get; }
-        public object Start { get; }
-        public object End { get; }
+        public LayoutChangedEventArgs(LayoutChangedType changeType, object start, object end) { }
     }
     public enum RangeControlClientRegionType { Nothing, ItemInterval, GroupInterval }
     public class RangeControlClientHitTestResult {
-        public RangeControlClientHitTestResult(RangeControlClientRegionType regionType, object regionStart, object regionEnd) { RegionType = regionType; RegionStart = regionStart; RegionEnd = regionEnd; }
-        public RangeControlClientRegionType RegionType { get; }
-        public object RegionStart { get; }
-        public object RegionEnd { get; }
+        public RangeControlClientHitTestResult(RangeControlClientRegionType regionType, object regionStart, object regionEnd) { }
     }
     /// <summary>What a range control asks of the visual it hosts.</summary>
     public interface IRangeControlClient {

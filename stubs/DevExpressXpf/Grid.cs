@@ -14,29 +14,18 @@ using System.Windows.Markup;
 
 namespace DevExpress.Data.Filtering {
     public abstract class CriteriaOperator {
-        public static CriteriaOperator And(params CriteriaOperator[] operands) { return new GroupOperator("And", operands); }
-        public static CriteriaOperator Or(params CriteriaOperator[] operands) { return new GroupOperator("Or", operands); }
+        public static CriteriaOperator And(params CriteriaOperator[] operands) { return new GroupOperator(); }
+        public static CriteriaOperator Or(params CriteriaOperator[] operands) { return new GroupOperator(); }
     }
-    public class GroupOperator : CriteriaOperator {
-        public GroupOperator(string type, CriteriaOperator[] operands) { OperatorType = type; Operands = operands.ToList(); }
-        public string OperatorType { get; }
-        public List<CriteriaOperator> Operands { get; }
-    }
+    class GroupOperator : CriteriaOperator { }
     public class BinaryOperator : CriteriaOperator {
-        public BinaryOperator(string propertyName, object value) { PropertyName = propertyName; Value = value; }
-        public string PropertyName { get; }
-        public object Value { get; }
+        public BinaryOperator(string propertyName, object value) { }
     }
     public class InOperator : CriteriaOperator {
-        public InOperator(string propertyName, System.Collections.IEnumerable values) { PropertyName = propertyName; Values = values.Cast<object>().ToList(); }
-        public string PropertyName { get; }
-        public List<object> Values { get; }
+        public InOperator(string propertyName, System.Collections.IEnumerable values) { }
     }
     public class BetweenOperator : CriteriaOperator {
-        public BetweenOperator(string propertyName, object begin, object end) { PropertyName = propertyName; Begin = begin; End = end; }
-        public string PropertyName { get; }
-        public object Begin { get; }
-        public object End { get; }
+        public BetweenOperator(string propertyName, object begin, object end) { }
     }
 }
 

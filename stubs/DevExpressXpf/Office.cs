@@ -21,23 +21,15 @@ namespace DevExpress.XtraRichEdit {
 
 namespace DevExpress.XtraRichEdit.API.Native {
     public class DocumentPosition {
-        public DocumentPosition(int value) { ToInt = value; }
-        public int ToInt { get; }
+        internal DocumentPosition(int value) { ToInt = value; }
+        internal int ToInt { get; }
     }
     public class DocumentRange {
-        public DocumentRange(int start, int length) { Start = new DocumentPosition(start); Length = length; }
-        public DocumentPosition Start { get; }
-        public int Length { get; }
     }
-    public class Table {
-        public Table(DocumentPosition position, int rowCount, int columnCount) { Position = position; RowCount = rowCount; ColumnCount = columnCount; }
-        public DocumentPosition Position { get; }
-        public int RowCount { get; }
-        public int ColumnCount { get; }
-    }
+    public class Table { }
     public class TableCollection : List<Table> {
         public Table Create(DocumentPosition position, int rowCount, int columnCount) {
-            var table = new Table(position, rowCount, columnCount);
+            var table = new Table();
             Add(table);
             return table;
         }
@@ -47,12 +39,11 @@ namespace DevExpress.XtraRichEdit.API.Native {
         readonly StringBuilder text = new StringBuilder();
         public TableCollection Tables { get; } = new TableCollection();
         public DocumentRange Selection { get; set; }
-        public string Text { get { return text.ToString(); } }
         public DocumentPosition CreatePosition(int start) { return new DocumentPosition(start); }
-        public DocumentRange CreateRange(int start, int length) { return new DocumentRange(start, length); }
+        public DocumentRange CreateRange(int start, int length) { return new DocumentRange(); }
         public DocumentRange InsertText(DocumentPosition position, string value) {
             text.Insert(position.ToInt, value);
-            return new DocumentRange(position.ToInt, value.Length);
+            return new DocumentRange();
         }
     }
 }
@@ -87,22 +78,17 @@ namespace DevExpress.Xpf.RichEdit {
 namespace DevExpress.Spreadsheet {
     public enum DocumentFormat { Undefined, Xlsx, Xls, Csv, OpenXml = Xlsx }
     public class CellRange {
-        public CellRange(string reference) { Reference = reference; }
-        public string Reference { get; }
         public object Value { get; set; }
     }
     public class PivotTableBehaviorOptions {
         public bool EnableFieldList { get; set; } = true;
     }
     public class PivotTable {
-        public PivotTable(CellRange source, CellRange location) { Source = source; Location = location; }
-        public CellRange Source { get; }
-        public CellRange Location { get; }
         public PivotTableBehaviorOptions Behavior { get; } = new PivotTableBehaviorOptions();
     }
     public class PivotTableCollection : List<PivotTable> {
         public PivotTable Add(CellRange sourceRange, CellRange location) {
-            var table = new PivotTable(sourceRange, location);
+            var table = new PivotTable();
             base.Add(table);
             return table;
         }
@@ -112,7 +98,7 @@ namespace DevExpress.Spreadsheet {
         public CellRange this[string reference] {
             get {
                 CellRange range;
-                if(!cells.TryGetValue(reference, out range)) cells[reference] = range = new CellRange(reference);
+                if(!cells.TryGetValue(reference, out range)) cells[reference] = range = new CellRange();
                 return range;
             }
         }
@@ -181,12 +167,10 @@ namespace DevExpress.Xpf.Spreadsheet {
 
 namespace DevExpress.Xpf.Spreadsheet.Forms {
     public class FormatCellsModel {
-        public FormatCellsModel(DevExpress.Xpf.Spreadsheet.SpreadsheetControl control, DevExpress.XtraSpreadsheet.Forms.FormatCellsFormProperties properties, DevExpress.XtraSpreadsheet.Forms.FormatCellsFormInitialTabPage initialTabPage) { InitialTabPage = initialTabPage; }
-        public DevExpress.XtraSpreadsheet.Forms.FormatCellsFormInitialTabPage InitialTabPage { get; }
+        public FormatCellsModel(DevExpress.Xpf.Spreadsheet.SpreadsheetControl control, DevExpress.XtraSpreadsheet.Forms.FormatCellsFormProperties properties, DevExpress.XtraSpreadsheet.Forms.FormatCellsFormInitialTabPage initialTabPage) { }
     }
     public class FormatCellsViewModel {
-        public FormatCellsViewModel(FormatCellsModel model) { Model = model; }
-        public FormatCellsModel Model { get; }
+        public FormatCellsViewModel(FormatCellsModel model) { }
     }
     public class NewConditionalFormattingRuleViewModel { }
     public class PageSetupViewModel { }
@@ -238,16 +222,10 @@ namespace DevExpress.Xpf.PdfViewer.Helpers {
     }
     public class PdfPrintDialogViewModel {
         public PdfPrintDialogViewModel(DevExpress.Xpf.PdfViewer.Internal.PdfViewerBackend backend, DevExpress.Pdf.Drawing.DefaultPrintingBridge bridge, System.Drawing.Size pageSize,
-            int currentPageNumber, int maxPrintingDpi, Func<string, bool> showMessage, DevExpress.Pdf.PdfPrinterSettings printerSettings) {
-            CurrentPageNumber = currentPageNumber;
-            PrinterSettings = printerSettings;
-        }
-        public int CurrentPageNumber { get; }
-        public DevExpress.Pdf.PdfPrinterSettings PrinterSettings { get; }
+            int currentPageNumber, int maxPrintingDpi, Func<string, bool> showMessage, DevExpress.Pdf.PdfPrinterSettings printerSettings) { }
     }
     public class PrintDialogViewModel {
-        public PrintDialogViewModel(PdfPrintDialogViewModel printViewModel) { PrintViewModel = printViewModel; }
-        public PdfPrintDialogViewModel PrintViewModel { get; }
+        public PrintDialogViewModel(PdfPrintDialogViewModel printViewModel) { }
     }
 }
 
@@ -267,13 +245,13 @@ namespace DevExpress.Xpf.Printing {
         public string DocumentName { get; set; }
         public object ReportFooterData { get; set; }
         public event EventHandler<CreateAreaEventArgs> CreateDetail;
-        public List<object> Details { get; } = new List<object>();
+        readonly List<object> details = new List<object>();
         public void CreateDocument() {
-            Details.Clear();
+            details.Clear();
             for(int i = 0; i < DetailCount; i++) {
                 var e = new CreateAreaEventArgs(i);
                 CreateDetail?.Invoke(this, e);
-                Details.Add(e.Data);
+                details.Add(e.Data);
             }
         }
     }
