@@ -136,7 +136,7 @@ namespace DevExpress.Xpf.Core {
     public class DXTabbedWindow : DXWindow { }
     public class DXMessageBox : Control {
         protected virtual void DoButtonClick(Button button) { }
-        FloatingContainer InitFloatingContainer(FrameworkElement owner, string messageBoxText, string caption, MessageBoxImage icon, MessageBoxButton button,
+        internal FloatingContainer InitFloatingContainer(FrameworkElement owner, string messageBoxText, string caption, MessageBoxImage icon, MessageBoxButton button,
             FloatingMode desiredFloatingMode, bool showCloseButton, bool closeOnEscape, bool allowShowAnimation, MessageBoxOptions options) {
             return new FloatingWindowContainer { Window = new Window { Title = caption, Content = messageBoxText } };
         }
