@@ -11,7 +11,7 @@ using Sagede.Core.Tools;
 using Sagede.OfficeLine.Data;
 using Sagede.OfficeLine.Data.Devices.Main;
 using Sagede.OfficeLine.Shared;
-using Sagede.OfficeLine.Shared.Customizing.DcmDefinitionManager;
+using Sagede.OfficeLine.Shared.Customizing;
 
 namespace Sagede.OfficeLine.Engine
 {
@@ -156,7 +156,7 @@ namespace Sagede.OfficeLine.Engine
         public bool IsLicenseTokenActive(string token) => false;
 
         /// <summary>Runs the DCM entries registered for the list; none are registered here.</summary>
-        public bool ExecuteDCM(DcmListId listId, DcmContextEngine context) => true;
+        public bool ExecuteDCM(DcmDefinitionManager.DcmListId listId, DcmContextEngine context) => true;
 
         public void Dispose()
         {

@@ -1,6 +1,7 @@
 // Stands in for Sage 100 (Office Line): Sagede.OfficeLine.Shared (application tokens, the host's
 // exception, DCM lists and dispatcher), Sagede.Shared.RealTimeData.Common (macro parameters) and
-// Sagede.Core.Data (the data container the host hands to application libraries).
+// Sagede.Core.Data (the data container the host hands to application libraries), the DCM context and
+// callback, and the COM (Interop90) faces of a client and a parameter bag.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,13 +40,17 @@ namespace Sagede.OfficeLine.Shared.Customizing
     }
 }
 
-namespace Sagede.OfficeLine.Shared.Customizing.DcmDefinitionManager
+namespace Sagede.OfficeLine.Shared.Customizing
 {
-    public enum DcmListId
+    /// <summary>The DCM lists (points where the host calls registered entries).</summary>
+    public static class DcmDefinitionManager
     {
-        AfterOpenMandant,
-        DcmKFAK_Save_Before, DcmKFAK_Save_After, DcmKFAK_Save_AfterCommitBatchlauf,
-        DcmKFAK_SaveBatch_Before, DcmKFAK_SaveBatch_After, DcmKFAK_DeleteRM_Before, DcmKFAK_DeleteRM_After,
+        public enum DcmListId
+        {
+            AfterOpenMandant,
+            DcmKFAK_Save_Before, DcmKFAK_Save_After, DcmKFAK_Save_AfterCommitBatchlauf,
+            DcmKFAK_SaveBatch_Before, DcmKFAK_SaveBatch_After, DcmKFAK_DeleteRM_Before, DcmKFAK_DeleteRM_After,
+        }
     }
 }
 
@@ -137,5 +142,48 @@ namespace Sagede.OfficeLine.Shared
         public void AppendException(Exception ex) => AppendError(0, ex.Message);
         public string GetDescriptionSummary() => string.Join("\r\n", this.Select(i => i.Description));
         public override string ToString() => GetDescriptionSummary();
+    }
+}
+
+namespace Sagede.OfficeLine.Shared.Customizing
+{
+    /// <summary>What the host hands a DCM entry: the list it is called for.</summary>
+    public interface IDcmContext
+    {
+        DcmDefinitionManager.DcmListId ListId { get; }
+    }
+
+    /// <summary>A DCM entry the host calls.</summary>
+    public interface IDcmCallback
+    {
+        bool Entry(IDcmContext context);
+    }
+}
+
+namespace Sagede.OfficeLine.Engine.MandantStructure
+{
+    using Sagede.OfficeLine.Shared.Customizing;
+
+    public class DCMContextAfterOpenMandant : IDcmContext
+    {
+        public DCMContextAfterOpenMandant(Sagede.OfficeLine.Engine.Mandant mandant) { Mandant = mandant; }
+        public DcmDefinitionManager.DcmListId ListId => DcmDefinitionManager.DcmListId.AfterOpenMandant;
+        public Sagede.OfficeLine.Engine.Mandant Mandant { get; }
+    }
+}
+
+namespace Sagede.OfficeLine.Interop90
+{
+    /// <summary>The COM face of a client, as the Access front end hands it over.</summary>
+    public class Mandant
+    {
+        public Mandant(Sagede.OfficeLine.Engine.Mandant mandant) { GetRealObject = mandant; }
+        public Sagede.OfficeLine.Engine.Mandant GetRealObject { get; }
+    }
+
+    public class ParameterBag
+    {
+        public ParameterBag(Sagede.OfficeLine.Engine.ParameterBag bag) { GetRealObject = bag; }
+        public Sagede.OfficeLine.Engine.ParameterBag GetRealObject { get; }
     }
 }

@@ -18,7 +18,7 @@ using Sagede.OfficeLine.Pps.Rewe;
 using Sagede.OfficeLine.Pps.SernrZuordnung;
 using Sagede.OfficeLine.Pps.WawiFct;
 using Sagede.OfficeLine.Shared;
-using Sagede.OfficeLine.Shared.Customizing.DcmDefinitionManager;
+using static Sagede.OfficeLine.Shared.Customizing.DcmDefinitionManager;
 using Sagede.OfficeLine.Wawi.Basic;
 using Sagede.OfficeLine.Wawi.LagerEngine;
 using Sagede.OfficeLine.Wawi.Tools;
