@@ -163,8 +163,10 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
 
     public class Beleg
     {
-        private readonly Mandant mandant;
-        public Beleg(Mandant mandant, Erfassungsart erfassungsart) { this.mandant = mandant; Erfassungsart = erfassungsart; }
+        public Beleg(Mandant mandant, Erfassungsart erfassungsart) { Mandant = mandant; Erfassungsart = erfassungsart; }
+
+        /// <summary>The client the document belongs to (not public, as in the host).</summary>
+        internal Mandant Mandant { get; }
 
         public Erfassungsart Erfassungsart { get; }
         public int Handle { get; set; }
@@ -210,9 +212,9 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         /// <summary>Reads the document's head and positions; false where the client has no such document.</summary>
         public bool Load(int handle)
         {
-            var conn = mandant.MainDevice.GenericConnection;
+            var conn = Mandant.MainDevice.GenericConnection;
             var cmd = conn.CreateSqlStringCommand($"SELECT * FROM {Prefix}Belege WHERE Mandant = @m AND BelID = @b");
-            cmd.AppendInParameter("m", typeof(short), mandant.Id);
+            cmd.AppendInParameter("m", typeof(short), Mandant.Id);
             cmd.AppendInParameter("b", typeof(int), handle);
             using (var r = cmd.ExecuteReader())
             {
@@ -228,7 +230,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             }
             Positionen.Clear();
             cmd = conn.CreateSqlStringCommand($"SELECT * FROM {Prefix}BelegePositionen WHERE Mandant = @m AND BelID = @b ORDER BY BelPosID");
-            cmd.AppendInParameter("m", typeof(short), mandant.Id);
+            cmd.AppendInParameter("m", typeof(short), Mandant.Id);
             cmd.AppendInParameter("b", typeof(int), handle);
             using (var r = cmd.ExecuteReader())
                 while (r.Read())
@@ -244,7 +246,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                 foreach (var pos in Positionen)
                 {
                     cmd = conn.CreateSqlStringCommand("SELECT * FROM KHKEKBelegePositionenBedarfVerursacher WHERE Mandant = @m AND BelPosID = @p");
-                    cmd.AppendInParameter("m", typeof(short), mandant.Id);
+                    cmd.AppendInParameter("m", typeof(short), Mandant.Id);
                     cmd.AppendInParameter("p", typeof(int), pos.Handle);
                     using (var r = cmd.ExecuteReader())
                         while (r.Read())
@@ -261,7 +263,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
 
         public bool AddBelegPosition(int belId, int belPosId, bool mitVerursacher)
         {
-            var referenz = new Beleg(mandant, Erfassungsart);
+            var referenz = new Beleg(Mandant, Erfassungsart);
             var position = referenz.Load(belId) ? referenz.Positionen.FirstOrDefault(p => p.Handle == belPosId) : null;
             if (position == null) return false;
             Positionen.Add(new BelegPosition(this) { Artikelnummer = position.Artikelnummer, Menge = position.Menge, MengeBasis = position.MengeBasis, Positionstyp = position.Positionstyp });
