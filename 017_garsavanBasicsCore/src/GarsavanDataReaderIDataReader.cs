@@ -1,11 +1,15 @@
 using System;
 using System.Data;
 using System.Text;
+using garsavan.Basics.Core.Data;
 
 namespace garsavan.Basics.Core
 {
     public class GarsavanDataReaderIDataReader : GarsavanDataReader, IDataReader
     {
+        // the wrapped reader, which the base class holds as R
+        private dynamic r { get => R; set => R = value; }
+
         public GarsavanDataReaderIDataReader(IDataReader r)
         {
             this.r = r;

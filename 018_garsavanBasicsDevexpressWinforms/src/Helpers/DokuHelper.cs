@@ -1,5 +1,5 @@
 using System.Diagnostics;
-using garsavan.Basics.Devexpress.BackSupport;
+using garsavan.Basics.Core;
 
 namespace garsavan.Basics.Devexpress.Winforms.Helpers {
   /// <summary>
