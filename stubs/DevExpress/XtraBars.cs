@@ -161,7 +161,7 @@ namespace DevExpress.XtraBars.Docking2010.Customization
                 var buttons = new FlowLayoutPanel { AutoSize = true, Anchor = AnchorStyles.Right };
                 foreach (var command in action.Commands)
                 {
-                    var button = new Button { Text = command.Text, DialogResult = command.Result, AutoSize = true };
+                    var button = new Button { Text = command.Text, Name = command.Text, DialogResult = command.Result, AutoSize = true };
                     buttons.Controls.Add(button);
                     if (action.SelectedCommand != null && action.SelectedCommand.Result == command.Result)
                         Shown += (s, e) => button.Focus();

@@ -435,7 +435,7 @@ namespace DevExpress.XtraEditors
 
         public RepositoryItemSpinEdit Properties { get; }
         public event EventHandler EditValueChanged;
-        public object EditValue { get => Value; set => Value = Convert.ToDecimal(value ?? 0m); }
+        public object EditValue { get => Value; set => Value = Math.Min(Maximum, Math.Max(Minimum, Convert.ToDecimal(value ?? 0m))); }
 
         /// <summary>A typed number outside MinValue..MaxValue is not cut to the limits: the text keeps it, the value stays.</summary>
         protected override void ValidateEditText()

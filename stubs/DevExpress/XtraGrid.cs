@@ -80,23 +80,26 @@ namespace DevExpress.XtraGrid.Columns
         public string FieldName { get => _fieldName; set { _fieldName = value; Changed(); } }
         public int Width { get => _width; set { _width = value; Changed(); } }
 
-        /// <summary>A column is shown where it is visible; its place among the shown ones is VisibleIndex.</summary>
+        /// <summary>A column is shown where it is visible; VisibleIndex is its place among the shown ones
+        /// (giving a column a place moves the others behind it).</summary>
         public bool Visible
         {
             get => _visible;
-            set
-            {
-                _visible = value;
-                if (value && _visibleIndex < 0) _visibleIndex = View?.Columns.Max(c => c.VisibleIndex) + 1 ?? 0;
-                if (!value) _visibleIndex = -1;
-                Changed();
-            }
+            set { if (value != _visible) VisibleIndex = value ? int.MaxValue : -1; }
         }
 
         public int VisibleIndex
         {
             get => _visibleIndex;
-            set { _visibleIndex = value; _visible = value >= 0; Changed(); }
+            set
+            {
+                var shown = View?.Columns.Where(c => c.Visible && c != this).OrderBy(c => c.VisibleIndex).ToList() ?? new List<GridColumn>();
+                _visible = value >= 0;
+                _visibleIndex = -1;
+                if (_visible) shown.Insert(Math.Min(value, shown.Count), this);
+                for (int i = 0; i < shown.Count; i++) shown[i]._visibleIndex = i;
+                Changed();
+            }
         }
 
         private void Changed() => View?.Refresh();
@@ -312,6 +315,7 @@ namespace DevExpress.Utils
             var reader = new StreamReader(stream);
             string line;
             var list = columns.ToList();
+            var places = new List<Tuple<ILayoutColumn, int>>();
             while ((line = reader.ReadLine()) != null)
             {
                 var f = line.Split('\t');
@@ -319,8 +323,11 @@ namespace DevExpress.Utils
                 var c = list.FirstOrDefault(x => f[0] != "" && x.Name == f[0]) ?? list.FirstOrDefault(x => f[0] == "" && x.FieldName == f[1]);
                 if (c == null) continue;
                 c.Width = int.Parse(f[4]);
-                c.VisibleIndex = bool.Parse(f[2]) ? int.Parse(f[3]) : -1;
+                places.Add(Tuple.Create(c, bool.Parse(f[2]) ? int.Parse(f[3]) : -1));
             }
+            // hidden columns first, then the shown ones from the first place on, so each lands where it was
+            foreach (var p in places.OrderBy(p => p.Item2))
+                p.Item1.VisibleIndex = p.Item2;
         }
     }
 }

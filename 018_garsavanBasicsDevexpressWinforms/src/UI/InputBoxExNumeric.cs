@@ -79,13 +79,13 @@ namespace garsavan.Basics.Devexpress.Winforms.UI
         }
 
         /// <summary>
-        ///     Liest die Zahl eines Feldes; weist sie zurück, wenn sie keine (ganze) Zahl ist oder außerhalb von Min- bis Max-Wert liegt.
+        ///     Liest die Zahl eines Feldes; weist sie zurück, wenn sie keine Zahl ist oder außerhalb von Min- bis Max-Wert liegt.
         /// </summary>
         private bool Read(SpinEdit edit, out decimal value)
         {
-            if (!decimal.TryParse(edit.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out value) || (_integer && value != decimal.Truncate(value)))
+            if (!decimal.TryParse(edit.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out value))
             {
-                return Refuse(edit, _integer ? "Bitte eine ganze Zahl eingeben." : "Bitte eine Zahl eingeben.");
+                return Refuse(edit, "Bitte eine Zahl eingeben.");
             }
 
             if (value < _min || value > _max)
