@@ -111,20 +111,8 @@ namespace DevExpress.Utils
         internal readonly List<Image> List = new List<Image>();
         private readonly Dictionary<int, string> _keys = new Dictionary<int, string>();
 
-        public int Count => List.Count;
-
         /// <summary>The image at the index; null where the collection holds none there.</summary>
         public Image this[int index] => index >= 0 && index < List.Count ? List[index] : null;
-
-        public Image this[string key]
-        {
-            get
-            {
-                foreach (var k in _keys)
-                    if (k.Value == key) return this[k.Key];
-                return null;
-            }
-        }
 
         public void SetKeyName(int index, string key) { _keys[index] = key; }
     }

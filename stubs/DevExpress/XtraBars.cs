@@ -47,9 +47,6 @@ namespace DevExpress.XtraBars.Docking
     /// <summary>Docks panels at the edges of its form; its layout is where those panels are docked and how large they are.</summary>
     public class DockManager : Component, ISupportInitialize
     {
-        public DockManager() { }
-        public DockManager(IContainer container) { container?.Add(this); }
-
         public ContainerControl Form { get; set; }
 
         private IEnumerable<Control> Panels => Form?.Controls.Cast<Control>().Where(c => c.Dock != DockStyle.None && c.Dock != DockStyle.Fill) ?? Enumerable.Empty<Control>();
@@ -70,7 +67,6 @@ namespace DevExpress.XtraBars.Docking2010
         private Views.BaseView _view;
 
         public DocumentManager() { View = new Views.BaseView(); }
-        public DocumentManager(IContainer container) : this() { container?.Add(this); }
 
         public Form MdiParent { get; set; }
 
@@ -108,8 +104,6 @@ namespace DevExpress.XtraBars.Docking2010.Views.WindowsUI
 {
     public class FlyoutCommand
     {
-        public static readonly FlyoutCommand OK = new FlyoutCommand { Text = "OK", Result = DialogResult.OK };
-        public static readonly FlyoutCommand Cancel = new FlyoutCommand { Text = "Cancel", Result = DialogResult.Cancel };
         public static readonly FlyoutCommand Yes = new FlyoutCommand { Text = "Yes", Result = DialogResult.Yes };
         public static readonly FlyoutCommand No = new FlyoutCommand { Text = "No", Result = DialogResult.No };
 

@@ -130,11 +130,9 @@ namespace DevExpress.XtraEditors
         {
             Properties = new RepositoryItemCheckEdit();
             Properties.Changed += (s, e) => { Text = Properties.Caption; AutoCheck = !Properties.ReadOnly; SetStyle(ControlStyles.Selectable, Properties.AllowFocused); Properties.Appearance.ApplyTo(this); TextAlign = Properties.Appearance.Alignment; };
-            CheckedChanged += (s, e) => EditValueChanged?.Invoke(this, e);
         }
 
         public RepositoryItemCheckEdit Properties { get; }
-        public event EventHandler EditValueChanged;
         public object EditValue { get => Checked; set => Checked = value is bool b && b; }
         public bool ReadOnly { get => Properties.ReadOnly; set => Properties.ReadOnly = value; }
         public string ToolTip { get => _toolTip; set { _toolTip = value; ToolTips.Set(this, value, _showToolTips); } }
@@ -245,7 +243,6 @@ namespace DevExpress.XtraEditors
         }
 
         public new RepositoryItemPopupBase Properties => (RepositoryItemPopupBase)base.Properties;
-        public bool IsPopupOpen => _popup != null && _popup.Visible;
 
         /// <summary>The control the popup shows.</summary>
         protected abstract Control CreatePopupControl();
@@ -398,7 +395,6 @@ namespace DevExpress.XtraEditors
 
         public RepositoryItemComboBox Properties { get; }
         public event EventHandler EditValueChanged;
-        public object EditValue { get => SelectedItem ?? (DropDownStyle == ComboBoxStyle.DropDownList ? null : Text); set => SelectedItem = value; }
     }
 
     /// <summary>A number editor with spin buttons, limited to MinValue..MaxValue where these are set.</summary>
@@ -430,11 +426,9 @@ namespace DevExpress.XtraEditors
                 TextAlign = h == HorzAlignment.Near ? HorizontalAlignment.Left : h == HorzAlignment.Center ? HorizontalAlignment.Center : HorizontalAlignment.Right;
                 if (Controls.Count > 1) Controls[0].Visible = Properties.Buttons.Count == 0 || Properties.Buttons.Any(b => b.Visible);
             };
-            ValueChanged += (s, e) => EditValueChanged?.Invoke(this, e);
         }
 
         public RepositoryItemSpinEdit Properties { get; }
-        public event EventHandler EditValueChanged;
         public object EditValue { get => Value; set => Value = Math.Min(Maximum, Math.Max(Minimum, Convert.ToDecimal(value ?? 0m))); }
 
         /// <summary>A typed number outside MinValue..MaxValue is not cut to the limits: the text keeps it, the value stays.</summary>
@@ -487,7 +481,6 @@ namespace DevExpress.XtraEditors
 
         public SplitterPanel Panel1 => _split.Panel1;
         public SplitterPanel Panel2 => _split.Panel2;
-        public bool Horizontal { get => _split.Orientation == Orientation.Vertical; set => _split.Orientation = value ? Orientation.Vertical : Orientation.Horizontal; }
         public int SplitterPosition { get => _split.SplitterDistance; set => _split.SplitterDistance = value; }
     }
 }
@@ -529,10 +522,9 @@ namespace DevExpress.XtraEditors.Controls
         public CheckedListBoxItem(object value) { Value = value; }
 
         public object Value { get; set; }
-        public string Description { get; set; }
         public CheckState CheckState { get => _checkState; set { _checkState = value; Changed?.Invoke(); } }
 
-        public override string ToString() => Description ?? Value?.ToString() ?? "";
+        public override string ToString() => Value?.ToString() ?? "";
     }
 
     /// <summary>A list that tells its editor when it changes.</summary>
@@ -562,7 +554,6 @@ namespace DevExpress.XtraEditors.Controls
     {
         /// <summary>Adds each value as an unchecked item (a CheckedListBoxItem as it is).</summary>
         public void AddRange(object[] values) => base.AddRange(values.Select(v => v as CheckedListBoxItem ?? new CheckedListBoxItem(v)));
-        public void Add(object value) => base.Add(value as CheckedListBoxItem ?? new CheckedListBoxItem(value));
         protected override void Attach(CheckedListBoxItem item) { item.Changed = OnChanged; }
     }
 }

@@ -110,16 +110,7 @@ namespace DevExpress.XtraGrid.Columns
         private readonly ColumnView _view;
         internal GridColumnCollection(ColumnView view) { _view = view; }
 
-        public GridColumn this[string fieldName] => this.FirstOrDefault(c => c.FieldName == fieldName);
-
         public void AddRange(GridColumn[] columns) { foreach (var c in columns) Add(c); }
-
-        public GridColumn AddField(string fieldName)
-        {
-            var column = new GridColumn { FieldName = fieldName, Name = "col" + fieldName };
-            Add(column);
-            return column;
-        }
 
         protected override void InsertItem(int index, GridColumn item)
         {
@@ -202,22 +193,12 @@ namespace DevExpress.XtraGrid.Views.Base
             }
         }
 
-        public int RowCount => Grid?.Rows.Count ?? 0;
-
         /// <summary>The data object behind the row.</summary>
         public object GetRow(int rowHandle)
         {
             var grid = Grid;
             return grid != null && rowHandle >= 0 && rowHandle < grid.Rows.Count ? grid.Rows[rowHandle].DataBoundItem : null;
         }
-
-        public object GetRowCellValue(int rowHandle, string fieldName)
-        {
-            var row = GetRow(rowHandle);
-            return row == null ? null : TypeDescriptor.GetProperties(row)[fieldName]?.GetValue(row);
-        }
-
-        public object GetFocusedRowCellValue(string fieldName) => GetRowCellValue(FocusedRowHandle, fieldName);
 
         protected override void OnGridControlChanged()
         {

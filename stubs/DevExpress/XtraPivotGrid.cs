@@ -9,9 +9,6 @@ namespace DevExpress.XtraPivotGrid
 {
     public class PivotGridControl : Control, ISupportInitialize
     {
-        /// <summary>Lets the grid grow without a size limit (all pivot grids of the process).</summary>
-        public static bool AllowInfiniteGridSize { get; set; }
-
         public PivotGridFieldCollection Fields { get; } = new PivotGridFieldCollection();
 
         public void SaveLayoutToStream(Stream stream) => ColumnLayout.Save(stream, Fields);
@@ -25,7 +22,6 @@ namespace DevExpress.XtraPivotGrid
     {
         public string Name { get; set; }
         public string FieldName { get; set; }
-        public string Caption { get; set; }
         public bool Visible { get; set; } = true;
         public int VisibleIndex { get => AreaIndex; set { AreaIndex = value; Visible = value >= 0; } }
         public int AreaIndex { get; set; }

@@ -130,11 +130,9 @@ namespace DevExpress.XtraSplashScreen
     public class OverlayTextPainter : IOverlayWindowPainter
     {
         public string Text { get; set; } = "Loading...";
-        public Font Font { get; set; }
-        public Color Color { get; set; } = Color.Black;
 
         public virtual void Draw(OverlayLayeredWindowObjectInfoArgs args)
-            => TextRenderer.DrawText(args.Graphics, Text, Font ?? SystemFonts.DefaultFont, args.Bounds, Color,
+            => TextRenderer.DrawText(args.Graphics, Text, SystemFonts.DefaultFont, args.Bounds, Color.Black,
                 TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
 
         public bool Click(Point point, OverlayLayeredWindowObjectInfoArgs args) => false;

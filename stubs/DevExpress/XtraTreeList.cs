@@ -26,7 +26,6 @@ namespace DevExpress.XtraTreeList.Columns
     {
         private int _visibleIndex = -1;
         public string Name { get; set; }
-        public string Caption { get; set; }
         public string FieldName { get; set; }
         public int Width { get; set; } = 50;
         public bool Visible { get => _visibleIndex >= 0; set => _visibleIndex = value ? System.Math.Max(_visibleIndex, 0) : -1; }

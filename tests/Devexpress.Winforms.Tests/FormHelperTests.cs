@@ -41,6 +41,8 @@ namespace Devexpress.Winforms.Tests
             }
         }
 
+        private static GridColumn Column(KundenForm form, string field) => form.View.Columns.Single(c => c.FieldName == field);
+
         [Fact]
         public void StoreFormSettings_and_LoadFormSettings_round_trip_the_geometry_and_the_grid_layout()
         {
@@ -48,9 +50,9 @@ namespace Devexpress.Winforms.Tests
             using (var form = new KundenForm())
             {
                 form.Bounds = new System.Drawing.Rectangle(40, 30, 520, 410);
-                form.View.Columns["Umsatz"].VisibleIndex = 0;
-                form.View.Columns["Name"].Width = 140;
-                form.View.Columns["Ort"].Visible = false;
+                Column(form, "Umsatz").VisibleIndex = 0;
+                Column(form, "Name").Width = 140;
+                Column(form, "Ort").Visible = false;
                 FormHelper.StoreFormSettings(store, form);
             }
 
@@ -60,7 +62,7 @@ namespace Devexpress.Winforms.Tests
                 FormHelper.LoadFormSettings(store, form);
                 Assert.Equal(new System.Drawing.Rectangle(40, 30, 520, 410), form.Bounds);
                 Assert.Equal(new[] { "Umsatz", "Name" }, form.View.Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).Select(c => c.FieldName));
-                Assert.Equal(140, form.View.Columns["Name"].Width);
+                Assert.Equal(140, Column(form, "Name").Width);
                 Assert.Equal("Brandt", ((Kunde)form.View.GetRow(1)).Name);
             }
         }
