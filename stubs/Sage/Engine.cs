@@ -38,23 +38,6 @@ namespace Sagede.OfficeLine.Engine
         }
     }
 
-    public class Session : IDisposable
-    {
-        private readonly string connectionString;
-        internal Session(string connectionString, string datasource, ApplicationToken token, NamePasswordCredential credential)
-        {
-            this.connectionString = connectionString;
-            DatasetName = datasource;
-            ApplicationToken = token;
-            Credential = credential;
-        }
-        public ApplicationToken ApplicationToken { get; }
-        public NamePasswordCredential Credential { get; }
-        public string DatasetName { get; }
-        public Mandant CreateMandant(short id) => new Mandant(this, id, connectionString);
-        public void Dispose() { }
-    }
-
     public class Benutzer
     {
         private readonly Dictionary<string, string> preferences = new Dictionary<string, string>();
@@ -214,6 +197,30 @@ namespace Sagede.OfficeLine.Engine
         protected abstract string Execute();
         /// <summary>What the host does: runs the library and returns its message.</summary>
         public string Run() => Execute();
+    }
+}
+
+namespace Sagede.Core.Tools
+{
+    using Sagede.OfficeLine.Engine;
+    using Sagede.OfficeLine.Shared;
+
+    /// <summary>A session of the application on a data source.</summary>
+    public class Session : IDisposable
+    {
+        private readonly string connectionString;
+        internal Session(string connectionString, string datasource, ApplicationToken token, NamePasswordCredential credential)
+        {
+            this.connectionString = connectionString;
+            DatasetName = datasource;
+            ApplicationToken = token;
+            Credential = credential;
+        }
+        public ApplicationToken ApplicationToken { get; }
+        public NamePasswordCredential Credential { get; }
+        public string DatasetName { get; }
+        public Mandant CreateMandant(short id) => new Mandant(this, id, connectionString);
+        public void Dispose() { }
     }
 }
 

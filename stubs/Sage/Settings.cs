@@ -1,6 +1,7 @@
 // Stands in for Sage 100 (Office Line), Sagede.Settings.OfficeLine and Sagede.Core.Logging: the
 // installation's settings in the registry (HKLM\Software\Sage\<product>\<version>; the "remote"
 // registry is this machine's) and the host's logger (written to System.Diagnostics.Trace).
+// Also the control center's connection info (Sagede.OfficeLine.ControlCenter.Shared).
 using System;
 using System.Diagnostics;
 using Microsoft.Win32;
@@ -49,5 +50,15 @@ namespace Sagede.Core.Logging
         }
 
         public static ILogger GetLogger(string area, string name) => new TraceLogger(area + "." + name);
+    }
+}
+
+namespace Sagede.OfficeLine.ControlCenter.Shared
+{
+    /// <summary>What the control center's connection manager needs to connect to a client's database.</summary>
+    public class OfficeLineConnectionInfo
+    {
+        public OfficeLineConnectionInfo(Sagede.OfficeLine.Engine.Mandant mandant) { Mandant = mandant; }
+        public Sagede.OfficeLine.Engine.Mandant Mandant { get; }
     }
 }
