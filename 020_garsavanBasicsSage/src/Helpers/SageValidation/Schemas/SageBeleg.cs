@@ -8,7 +8,6 @@ using garsavan.Basics.Core.CoreExtensions.Datentypen;
 using Sagede.OfficeLine.Data.Entities.Main;
 using garsavan.Basics.Sage.Helpers.SageValidation.Schemas.Base;
 using Sagede.Core.Tools;
-using Sagede.OfficeLine.Pps.WawiFct.Wareneingang;
 using Sagede.OfficeLine.Wawi.BelegProxyEngine;
 using Sagede.OfficeLine.Data.Entities;
 using Sagede.OfficeLine.Wawi.Tools;
@@ -438,12 +437,12 @@ $"Sage-Beleg-Validation | Warning: {item.Description}"));
             // The document type's first letter must match the direction: V types in a purchase
             // document and E types in a sales document are errors. A null Kennzeichen would throw
             // here.
-            if (beleg.Erfassungsart == Globals.Enums.EinkaufVerkauf.Einkauf && beleg.Kennzeichen.StartsWith("V"))
+            if (beleg.Erfassungsart == EinkaufVerkauf.Einkauf && beleg.Kennzeichen.StartsWith("V"))
             {
                 result.ValidationResultMessages.Add(ValidationResultMessage.NewError("Es wurde eine VK Belegart in einem Einkaufsbeleg verwendet!"));
             }
 
-            if (beleg.Erfassungsart == Globals.Enums.EinkaufVerkauf.Verkauf && beleg.Kennzeichen.StartsWith("E"))
+            if (beleg.Erfassungsart == EinkaufVerkauf.Verkauf && beleg.Kennzeichen.StartsWith("E"))
             {
                 result.ValidationResultMessages.Add(ValidationResultMessage.NewError("Es wurde eine EK Belegart in einem Verkaufsbe>leg verwendet!"));
             }
