@@ -10,7 +10,7 @@ using DevExpress.XtraGrid.Views.Grid;
 
 namespace DevExpress.Utils.Menu
 {
-    public class DXMenuItem
+    public partial class DXMenuItem
     {
         public DXMenuItem(string caption) { Caption = caption; }
         public string Caption { get; set; }

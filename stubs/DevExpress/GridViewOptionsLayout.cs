@@ -3,7 +3,7 @@
 // stored changes nothing in it.
 namespace DevExpress.XtraGrid.Views.Grid
 {
-    public class OptionsLayoutGrid
+    public partial class OptionsLayoutGrid
     {
         public bool StoreDataSettings { get; set; } = true;
     }

@@ -71,6 +71,12 @@ namespace DevExpress.Utils
 
         public ToolTipType ToolTipType { get; set; }
 
+        /// <summary>Shows a text by the control (under its left side for BottomLeft).</summary>
+        public void ShowHint(string text, Control control, ToolTipLocation location)
+        {
+            m_toolTip.Show(text, control, 0, control.Height, 3000);
+        }
+
         /// <summary>Serves the control: its mouse moves ask for the text, <paramref name="owner"/> is the control asked about.</summary>
         internal void Attach(Control control, Control owner)
         {

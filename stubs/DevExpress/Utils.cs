@@ -14,7 +14,7 @@ namespace DevExpress.Utils
     public enum VertAlignment { Default, Top, Center, Bottom }
 
     /// <summary>Font, colours and text layout of a control part; owners apply it when it changes.</summary>
-    public class AppearanceObject
+    public partial class AppearanceObject
     {
         private Font _font;
         private Color _backColor = Color.Empty;
@@ -53,7 +53,7 @@ namespace DevExpress.Utils
         }
     }
 
-    public class AppearanceOptions
+    public partial class AppearanceOptions
     {
         private readonly AppearanceObject _owner;
         private bool _useTextOptions, _useFont, _useBackColor;
@@ -84,7 +84,7 @@ namespace DevExpress.Utils
     }
 
     /// <summary>A list of images with keys, filled from an ImageCollectionStreamer.</summary>
-    public class ImageCollection : Component, ISupportInitialize
+    public partial class ImageCollection : Component, ISupportInitialize
     {
         public ImageCollection() { }
         public ImageCollection(IContainer container) { container?.Add(this); }
@@ -106,13 +106,13 @@ namespace DevExpress.Utils
         public void EndInit() { }
     }
 
-    public class Images
+    public partial class Images
     {
         internal readonly List<Image> List = new List<Image>();
         private readonly Dictionary<int, string> _keys = new Dictionary<int, string>();
 
         /// <summary>The image at the index; null where the collection holds none there.</summary>
-        public Image this[int index] => index >= 0 && index < List.Count ? List[index] : null;
+        public Image this[int index] { get => index >= 0 && index < List.Count ? List[index] : null; set => Set(index, value); }
 
         public void SetKeyName(int index, string key) { _keys[index] = key; }
     }

@@ -46,6 +46,16 @@ namespace DevExpress.XtraBars
         Standalone
     }
 
+    [Flags]
+    public enum BarLinkUserDefines
+    {
+        None = 0,
+        Caption = 1,
+        Glyph = 2,
+        PaintStyle = 4,
+        Width = 8
+    }
+
     public enum CheckBoxVisibility
     {
         None,
@@ -404,6 +414,11 @@ namespace DevExpress.XtraBars
         {
             Item = item;
             BeginGroup = beginGroup;
+        }
+
+        /// <summary>A link that shows its item in another paint style than the item's own.</summary>
+        public LinkPersistInfo(BarLinkUserDefines userDefines, BarItem item, BarItemPaintStyle paintStyle) : this(item)
+        {
         }
 
         public BarItem Item { get; }

@@ -47,6 +47,9 @@ namespace DevExpress.XtraCharts
 
     public class Legend
     {
+        public Font Font { get; set; }
+        public Color TextColor { get; set; }
+        public bool MarkerVisible { get; set; } = true;
         public string Name { get; set; }
         public LegendAlignmentHorizontal AlignmentHorizontal { get; set; }
         public LegendAlignmentVertical AlignmentVertical { get; set; }
@@ -69,12 +72,16 @@ namespace DevExpress.XtraCharts
         public string Text { get; set; } = "";
     }
 
-    public class ChartTitle : ISupportInitialize
+    public class Title
     {
         public string Text { get; set; }
         public Font Font { get; set; } = new Font("Tahoma", 10F, FontStyle.Bold);
         public Color TextColor { get; set; } = Color.Black;
         public DefaultBoolean Visibility { get; set; }
+    }
+
+    public class ChartTitle : Title, ISupportInitialize
+    {
 
         public void BeginInit()
         {
@@ -214,6 +221,8 @@ namespace DevExpress.XtraCharts
 
     public class SeriesLabelBase : ISupportInitialize
     {
+        public Color TextColor { get; set; }
+        public BorderOptions Border { get; } = new BorderOptions();
         public string TextPattern { get; set; }
         public ResolveOverlappingMode ResolveOverlappingMode { get; set; }
 
@@ -254,6 +263,9 @@ namespace DevExpress.XtraCharts
         public ScaleType ArgumentScaleType { get; set; }
         public ScaleType ValueScaleType { get; set; }
         public string CrosshairLabelPattern { get; set; }
+        public string LegendTextPattern { get; set; }
+        public object DataSource { get; set; }
+        public NumericSummaryOptions NumericSummaryOptions { get; } = new NumericSummaryOptions();
         public DefaultBoolean CrosshairLabelVisibility { get; set; }
         public bool ShowInLegend { get; set; } = true;
         public SeriesLabelBase Label { get; set; }
@@ -299,6 +311,11 @@ namespace DevExpress.XtraCharts
                 return new SeriesPoint(properties[ArgumentDataMember]?.GetValue(row), ValueDataMembers.Select(m => properties[m]?.GetValue(row)).ToArray());
             });
         }
+    }
+
+    public class NumericSummaryOptions
+    {
+        public string SummaryFunction { get; set; }
     }
 
     public class SeriesCollection : List<Series>
@@ -448,6 +465,7 @@ namespace DevExpress.XtraCharts
         public DrawOptions LegendDrawOptions { get; }
         public string LabelText { get; set; }
         public string LegendText { get; set; }
+        public Color LegendTextColor { get; set; }
     }
 
     public delegate void CustomDrawSeriesPointEventHandler(object sender, CustomDrawSeriesPointEventArgs e);
@@ -521,7 +539,7 @@ namespace DevExpress.XtraCharts
                     g.DrawString(title.Text, title.Font, brush, (Width - size.Width) / 2, top);
                 top += (int)size.Height + 4;
             }
-            var series = Series.Select(s => new { Series = s, Points = s.PointsFrom(m_dataSource).ToList() }).Where(s => s.Points.Count > 0).ToList();
+            var series = Series.Select(s => new { Series = s, Points = s.PointsFrom(s.DataSource ?? m_dataSource).ToList() }).Where(s => s.Points.Count > 0).ToList();
             var area = new Rectangle(8, top, Width - 16, Height - top - 8);
             if (series.Count == 0 || area.Width <= 0 || area.Height <= 0)
             {

@@ -243,7 +243,7 @@ namespace DevExpress.XtraEditors.Repository
     {
     }
 
-    public class RepositoryItemLookUpEdit : RepositoryItemPopupBase
+    public partial class RepositoryItemLookUpEdit : RepositoryItemPopupBase
     {
         private object m_dataSource;
 

@@ -41,7 +41,7 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    public class SimpleButton : Button
+    public partial class SimpleButton : Button
     {
         private string _toolTip;
         private BorderStyles _buttonStyle;
@@ -67,7 +67,7 @@ namespace DevExpress.XtraEditors
         protected override bool ShowFocusCues => ShowFocusRectangle != DefaultBoolean.False && base.ShowFocusCues;
     }
 
-    public class LabelControl : Label
+    public partial class LabelControl : Label
     {
         private LabelAutoSizeMode _autoSizeMode = LabelAutoSizeMode.Default;
         private bool _lineVisible;
@@ -121,7 +121,7 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    public class CheckEdit : CheckBox
+    public partial class CheckEdit : CheckBox
     {
         private string _toolTip;
         private bool _showToolTips = true;
@@ -189,7 +189,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>A one-line text editor; EditValue is its text.</summary>
-    public class TextEdit : TextBox
+    public partial class TextEdit : TextBox
     {
         private string _toolTip;
         private bool _showToolTips = true;
@@ -378,7 +378,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>A drop-down list of items; with TextEditStyles.HideTextEditor only an item can be chosen.</summary>
-    public class ComboBoxEdit : ComboBox
+    public partial class ComboBoxEdit : ComboBox
     {
         public ComboBoxEdit()
         {
@@ -398,7 +398,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>A number editor with spin buttons, limited to MinValue..MaxValue where these are set.</summary>
-    public class SpinEdit : NumericUpDown
+    public partial class SpinEdit : NumericUpDown
     {
         public SpinEdit()
         {
@@ -440,28 +440,28 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>A date editor: the text in the edit mask's format (dd.MM.yyyy where none is set), a calendar in the popup; empty text is null.</summary>
-    public class DateEdit : PopupBaseEdit
+    public partial class DateEdit : PopupBaseEdit
     {
         public new RepositoryItemDateEdit Properties => (RepositoryItemDateEdit)base.Properties;
 
         private string Format => string.IsNullOrEmpty(Properties.Mask.EditMask) ? "dd.MM.yyyy" : Properties.Mask.EditMask;
 
         /// <summary>The date the text holds; null where it is empty or no date in the format.</summary>
-        public DateTime? DateTime
+        internal DateTime? NullableDate
         {
             get => System.DateTime.TryParseExact(Text.Trim(), Format, CultureInfo.CurrentCulture, DateTimeStyles.None, out var d) ? d : (DateTime?)null;
             set => Text = value?.ToString(Format, CultureInfo.CurrentCulture) ?? "";
         }
 
-        public override object EditValue { get => DateTime; set => DateTime = value as DateTime?; }
+        public override object EditValue { get => NullableDate; set => NullableDate = value as DateTime?; }
 
         protected override RepositoryItemTextEdit CreateProperties() => new RepositoryItemDateEdit();
 
         protected override Control CreatePopupControl()
         {
             var calendar = new MonthCalendar { MaxSelectionCount = 1 };
-            if (DateTime is DateTime d) calendar.SetDate(d);
-            calendar.DateSelected += (s, e) => { DateTime = e.Start; ClosePopup(); };
+            if (NullableDate is DateTime d) calendar.SetDate(d);
+            calendar.DateSelected += (s, e) => { NullableDate = e.Start; ClosePopup(); };
             return calendar;
         }
     }
@@ -473,14 +473,14 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>Two panels with a movable splitter; SplitterPosition is the first panel's size.</summary>
-    public class SplitContainerControl : Control
+    public partial class SplitContainerControl : Control
     {
         private readonly SplitContainer _split = new SplitContainer { Dock = DockStyle.Fill };
 
         public SplitContainerControl() { Controls.Add(_split); }
 
-        public SplitterPanel Panel1 => _split.Panel1;
-        public SplitterPanel Panel2 => _split.Panel2;
+        public SplitGroupPanel Panel1 => GroupPanel(_split.Panel1);
+        public SplitGroupPanel Panel2 => GroupPanel(_split.Panel2);
         public int SplitterPosition { get => _split.SplitterDistance; set => _split.SplitterDistance = value; }
     }
 }
@@ -504,7 +504,7 @@ namespace DevExpress.XtraEditors.Controls
     public enum PictureSizeMode { Clip, Stretch, Zoom, StretchHorizontal, StretchVertical, Squeeze }
     public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
 
-    public class EditorButton
+    public partial class EditorButton
     {
         public EditorButton() { }
         public EditorButton(ButtonPredefines kind) { Kind = kind; }
@@ -545,7 +545,7 @@ namespace DevExpress.XtraEditors.Controls
         public void AddRange(EditorButton[] buttons) => base.AddRange(buttons);
     }
 
-    public class ComboBoxItemCollection : ObservedCollection<object>
+    public partial class ComboBoxItemCollection : ObservedCollection<object>
     {
         public void AddRange(object[] items) => base.AddRange(items);
     }
@@ -563,7 +563,7 @@ namespace DevExpress.XtraEditors.Repository
     using DevExpress.XtraEditors.Mask;
 
     /// <summary>An editor's settings; the editor applies them whenever one changes.</summary>
-    public class RepositoryItem : Component, ISupportInitialize
+    public partial class RepositoryItem : Component, ISupportInitialize
     {
         private bool _readOnly, _allowFocused = true;
         private BorderStyles _borderStyle;
@@ -597,7 +597,7 @@ namespace DevExpress.XtraEditors.Repository
         public CameraMenuItemVisibility ShowCameraMenuItem { get; set; }
     }
 
-    public class RepositoryItemTextEdit : RepositoryItem
+    public partial class RepositoryItemTextEdit : RepositoryItem
     {
         private int _maxLength;
         public RepositoryItemTextEdit() { Mask = new MaskProperties(this); }
@@ -611,7 +611,7 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemMemoEdit : RepositoryItemTextEdit { }
 
-    public class RepositoryItemButtonEdit : RepositoryItemTextEdit
+    public partial class RepositoryItemButtonEdit : RepositoryItemTextEdit
     {
         private TextEditStyles _textEditStyle;
         public RepositoryItemButtonEdit() { Buttons.Changed += OnChanged; }
@@ -626,7 +626,7 @@ namespace DevExpress.XtraEditors.Repository
         public DefaultBoolean AllowDropDownWhenReadOnly { get; set; }
     }
 
-    public class RepositoryItemComboBox : RepositoryItemPopupBase
+    public partial class RepositoryItemComboBox : RepositoryItemPopupBase
     {
         public ComboBoxItemCollection Items { get; } = new ComboBoxItemCollection();
     }
@@ -644,7 +644,7 @@ namespace DevExpress.XtraEditors.Repository
         public bool ShowIcon { get; set; } = true;
     }
 
-    public class RepositoryItemDateEdit : RepositoryItemPopupBase { }
+    public partial class RepositoryItemDateEdit : RepositoryItemPopupBase { }
 
     public class RepositoryItemSpinEdit : RepositoryItemButtonEdit
     {

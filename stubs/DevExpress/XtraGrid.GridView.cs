@@ -29,8 +29,6 @@ namespace DevExpress.Utils
 
 namespace DevExpress.XtraGrid
 {
-    public enum DrawFocusRectStyle { None, CellFocus, RowFocus, RowFullFocus }
-
     public partial class GridControl
     {
         public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
@@ -68,7 +66,7 @@ namespace DevExpress.XtraGrid.Columns
     {
         public bool AllowEdit { get; set; } = true;
         public bool AllowShowHide { get; set; } = true;
-        public bool AllowSort { get; set; } = true;
+        public DefaultBoolean AllowSort { get; set; }
         public bool ReadOnly { get; set; }
     }
 
@@ -114,6 +112,8 @@ namespace DevExpress.XtraGrid.Columns
 
     public partial class GridColumnCollection
     {
+        public GridColumn this[string fieldName] => this.FirstOrDefault(c => c.FieldName == fieldName || c.Name == fieldName);
+
         public GridColumn AddVisible(string fieldName, string caption = null)
         {
             var column = new GridColumn { FieldName = fieldName, Name = "col" + fieldName, Caption = caption ?? fieldName };
@@ -126,11 +126,29 @@ namespace DevExpress.XtraGrid.Columns
 
 namespace DevExpress.XtraGrid.Views.Base
 {
+    public abstract partial class BaseView
+    {
+        public int RowCount => GridControl?.MainView == this ? GridControl.Grid.Rows.Count : 0;
+    }
+
+    public abstract partial class ColumnView
+    {
+        public object GetRowCellValue(int rowHandle, string fieldName)
+        {
+            var row = GetRow(rowHandle);
+            return row == null || fieldName == null ? null : TypeDescriptor.GetProperties(row)[fieldName]?.GetValue(row);
+        }
+
+        public object GetRowCellValue(int rowHandle, GridColumn column) => GetRowCellValue(rowHandle, column?.FieldName);
+
+        public object GetFocusedRowCellValue(string fieldName) => GetRowCellValue(FocusedRowHandle, fieldName);
+    }
+
     public partial class ColumnViewOptionsBehavior
     {
         public DefaultBoolean AlignGroupSummaryInGroupRow { get; set; }
-        public bool AllowFixedGroups { get; set; }
-        public bool AllowGroupExpandAnimation { get; set; }
+        public DefaultBoolean AllowFixedGroups { get; set; }
+        public DefaultBoolean AllowGroupExpandAnimation { get; set; }
         public DefaultBoolean AllowPartialGroups { get; set; }
         public EditorShowMode EditorShowMode { get; set; }
     }
@@ -151,10 +169,10 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool AllowHtmlDrawGroups { get; set; }
         public GridAnimationType AnimationType { get; set; }
         public bool ColumnAutoWidth { get; set; } = true;
-        public GridGroupFooterShowMode GroupFooterShowMode { get; set; }
+        public GroupFooterShowMode GroupFooterShowMode { get; set; }
         public bool RowAutoHeight { get; set; }
         public bool ShowGroupExpandCollapseButtons { get; set; } = true;
-        public bool ShowHorizontalLines { get; set; } = true;
+        public DefaultBoolean ShowHorizontalLines { get; set; }
         public bool ShowVerticalLines { get; set; } = true;
         public bool ShowIndicator { get; set; } = true;
     }
@@ -269,16 +287,6 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 
 namespace DevExpress.XtraGrid.Menu
 {
-    public class GridViewMenu : DXPopupMenu
-    {
-        public GridViewMenu(GridView view)
-        {
-            View = view;
-        }
-
-        public GridView View { get; }
-    }
-
     /// <summary>The menu of a column header: sort ascending, descending, clear sorting, best fit.</summary>
     public class GridViewColumnMenu : GridViewMenu
     {
@@ -295,7 +303,9 @@ namespace DevExpress.XtraGrid.Menu
 
         private void Add(GridStringId id, Action action)
         {
-            Items.Add(new DXMenuItem(GridLocalizer.Active.GetLocalizedString(id), (s, e) => action()) { Tag = id });
+            var item = new DXMenuItem(GridLocalizer.Active.GetLocalizedString(id)) { Tag = id };
+            item.Click += (s, e) => action();
+            Items.Add(item);
         }
     }
 }
@@ -303,7 +313,8 @@ namespace DevExpress.XtraGrid.Menu
 namespace DevExpress.XtraGrid.Views.Grid
 {
     public enum GridMultiSelectMode { RowSelect, CellSelect, CheckBoxRowSelect }
-    public enum GridGroupFooterShowMode { Hidden, VisibleIfExpanded, VisibleAlways }
+    public enum GroupFooterShowMode { Hidden, VisibleIfExpanded, VisibleAlways }
+    public enum DrawFocusRectStyle { None, CellFocus, RowFocus, RowFullFocus }
     public enum GridAnimationType { Default, AnimateAllContent, AnimateFocusedItem, NeverAnimate }
     public enum GridMenuType { User, Summary, Column, Group, Row, AutoFilter }
 
@@ -353,7 +364,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     {
         public bool AllowFilter { get; set; } = true;
         public bool AllowGroup { get; set; } = true;
-        public bool AllowMergedGrouping { get; set; }
+        public DefaultBoolean AllowMergedGrouping { get; set; }
     }
 
     public class GridOptionsFilter
@@ -367,7 +378,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool RemoveOldColumns { get; set; } = true;
     }
 
-    public class GridOptionsLayout
+    public partial class OptionsLayoutGrid
     {
         public OptionsLayoutColumns Columns { get; } = new OptionsLayoutColumns();
     }
@@ -421,7 +432,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridViewAppearances Appearance { get; } = new GridViewAppearances();
         public GridOptionsCustomization OptionsCustomization { get; } = new GridOptionsCustomization();
         public GridOptionsFilter OptionsFilter { get; } = new GridOptionsFilter();
-        public GridOptionsLayout OptionsLayout { get; } = new GridOptionsLayout();
         public GridOptionsMenu OptionsMenu { get; } = new GridOptionsMenu();
         public SortInfoCollection SortInfo { get; } = new SortInfoCollection();
         public DrawFocusRectStyle FocusRectStyle { get; set; }
@@ -462,7 +472,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             };
             grid.ColumnHeaderMouseClick += (s, e) =>
             {
-                if (e.Button == MouseButtons.Left && grid.Columns[e.ColumnIndex].Tag is GridColumn column && column.OptionsColumn.AllowSort)
+                if (e.Button == MouseButtons.Left && grid.Columns[e.ColumnIndex].Tag is GridColumn column && column.OptionsColumn.AllowSort != DefaultBoolean.False)
                     Sort(column, column.SortOrder == ColumnSortOrder.Ascending ? ColumnSortOrder.Descending : ColumnSortOrder.Ascending);
             };
         }
@@ -539,7 +549,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public void MoveFirst() => FocusedRowHandle = 0;
 
-        public void MakeRowVisible(int rowHandle)
+        public void MakeRowVisible(int rowHandle, bool invalidate = false)
         {
             var grid = Shown;
             if (grid != null && rowHandle >= 0 && rowHandle < grid.Rows.Count)
@@ -586,6 +596,15 @@ namespace DevExpress.XtraGrid.Views.Grid
             var args = new CustomColumnDisplayTextEventArgs(column, rowHandle, row, value, text);
             CustomColumnDisplayText?.Invoke(this, args);
             return args.DisplayText;
+        }
+
+        public GridHitInfo CalcHitInfo(int x, int y) => CalcHitInfo(new Point(x, y));
+
+        /// <summary>The handle of the row that shows the object.</summary>
+        public int FindRow(object row)
+        {
+            var grid = Shown;
+            return grid?.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(r.DataBoundItem, row))?.Index ?? GridControl.InvalidRowHandle;
         }
 
         public GridHitInfo CalcHitInfo(Point point)

@@ -12,7 +12,7 @@ using DevExpress.XtraGrid.Views.Base;
 
 namespace DevExpress.XtraGrid
 {
-    public class GridControl : Control, ISupportInitialize
+    public partial class GridControl : Control, ISupportInitialize
     {
         public const int InvalidRowHandle = int.MinValue;
         private object _dataSource;
@@ -67,7 +67,7 @@ namespace DevExpress.XtraGrid
 
 namespace DevExpress.XtraGrid.Columns
 {
-    public class GridColumn : ILayoutColumn
+    public partial class GridColumn : ILayoutColumn
     {
         private string _caption, _fieldName;
         private bool _visible;
@@ -105,7 +105,7 @@ namespace DevExpress.XtraGrid.Columns
         private void Changed() => View?.Refresh();
     }
 
-    public class GridColumnCollection : System.Collections.ObjectModel.Collection<GridColumn>
+    public partial class GridColumnCollection : System.Collections.ObjectModel.Collection<GridColumn>
     {
         private readonly ColumnView _view;
         internal GridColumnCollection(ColumnView view) { _view = view; }
@@ -124,7 +124,7 @@ namespace DevExpress.XtraGrid.Columns
 namespace DevExpress.XtraGrid.Views.Base
 {
     /// <summary>A view of a GridControl's data.</summary>
-    public abstract class BaseView : Component, ISupportInitialize
+    public abstract partial class BaseView : Component, ISupportInitialize
     {
         private GridControl _gridControl;
 
@@ -153,24 +153,24 @@ namespace DevExpress.XtraGrid.Views.Base
         public void EndInit() { }
     }
 
-    public class ColumnViewOptionsBehavior
+    public partial class ColumnViewOptionsBehavior
     {
         public bool Editable { get; set; } = true;
         public bool ReadOnly { get; set; }
     }
 
-    public class ColumnViewOptionsSelection
+    public partial class ColumnViewOptionsSelection
     {
         public bool EnableAppearanceFocusedCell { get; set; } = true;
     }
 
-    public class ColumnViewOptionsView
+    public partial class ColumnViewOptionsView
     {
         public bool ShowGroupPanel { get; set; } = true;
     }
 
     /// <summary>A view of columns; the main view of a GridControl shows them in its DataGridView.</summary>
-    public abstract class ColumnView : BaseView
+    public abstract partial class ColumnView : BaseView
     {
         protected ColumnView() { Columns = new GridColumnCollection(this); }
 

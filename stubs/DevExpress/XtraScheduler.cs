@@ -249,6 +249,7 @@ namespace DevExpress.XtraScheduler
     {
         public SchedulerPopupMenu(SchedulerMenuItemId id)
         {
+            Tag = id;
             Id = id;
         }
 

@@ -276,7 +276,11 @@ namespace DevExpress.XtraTreeList
             View.BeginUpdate();
             View.Nodes.Clear();
             foreach (TreeListNode node in Nodes)
-                View.Nodes.Add(CreateViewNode(node));
+            {
+                var viewNode = CreateViewNode(node);
+                if (node.Visible)
+                    View.Nodes.Add(viewNode);
+            }
             View.EndUpdate();
             var all = AllNodes(Nodes).ToList();
             m_focused = null;
@@ -326,7 +330,11 @@ namespace DevExpress.XtraTreeList
             }
             node.ViewNode = viewNode;
             foreach (TreeListNode child in node.Nodes)
-                viewNode.Nodes.Add(CreateViewNode(child));
+            {
+                var childNode = CreateViewNode(child);
+                if (child.Visible)
+                    viewNode.Nodes.Add(childNode);
+            }
             return viewNode;
         }
 
@@ -364,6 +372,15 @@ namespace DevExpress.XtraTreeList
     }
 }
 
+namespace DevExpress.XtraTreeList.Columns
+{
+    public partial class TreeListColumn
+    {
+        public string Caption { get; set; }
+        public int MinWidth { get; set; }
+    }
+}
+
 namespace DevExpress.XtraTreeList.Nodes
 {
     public class TreeListNode
@@ -382,6 +399,9 @@ namespace DevExpress.XtraTreeList.Nodes
         public TreeListNode ParentNode { get; }
         public TreeListNodes Nodes { get; }
         public bool HasChildren => Nodes.Count > 0;
+
+        /// <summary>A hidden node is left out of the tree.</summary>
+        public bool Visible { get; set; } = true;
         internal object DataRecord { get; }
         internal TreeNode ViewNode { get; set; }
 

@@ -47,6 +47,12 @@ namespace System.ServiceProcess
             }
         }
 
+        /// <summary>The services of a machine: this machine's, whose name the callers give.</summary>
+        public static ServiceController[] GetServices(string machineName)
+        {
+            return GetServices();
+        }
+
         public void Start()
         {
             string imagePath;

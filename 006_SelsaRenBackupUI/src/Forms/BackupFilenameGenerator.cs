@@ -22,5 +22,8 @@ namespace SelsaRen.Backup.UI.Forms
         public SqlInstanceAddress InstanceAddress { get; }
 
         public string Filename { get; private set; }
+
+        /// <summary>1 while the wizard shows the dialog for the default name.</summary>
+        public int ChooseDef { get; set; }
     }
 }

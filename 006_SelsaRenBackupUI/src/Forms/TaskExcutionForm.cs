@@ -2,6 +2,7 @@ using SelsaRen.Backup.Shared;
 using SelsaRen.Backup.UI.Classes;
 using SelsaRen.Backup.UI.Enums;
 using SelsaRen.Backup.UI.Properties;
+using SelsaRen.Common.UI;
 using DevExpress.Data;
 using DevExpress.Utils;
 using DevExpress.Utils.Menu;

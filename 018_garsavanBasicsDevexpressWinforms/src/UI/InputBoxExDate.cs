@@ -30,8 +30,8 @@ namespace garsavan.Basics.Devexpress.Winforms.UI
             _edit2 = edit2;
             edit1.Properties.Mask.EditMask = options.DisplayAndEditMask;
             edit2.Properties.Mask.EditMask = options.DisplayAndEditMask;
-            edit1.DateTime = options.DefaultValue;
-            edit2.DateTime = options.DefaultValue2;
+            edit1.EditValue = options.DefaultValue;
+            edit2.EditValue = options.DefaultValue2;
         }
 
         protected override bool Accept()
@@ -52,7 +52,7 @@ namespace garsavan.Basics.Devexpress.Winforms.UI
         /// </summary>
         private bool Read(DateEdit edit, out DateTime? value)
         {
-            value = edit.DateTime;
+            value = edit.EditValue as DateTime?;
             if (string.IsNullOrWhiteSpace(edit.Text))
             {
                 return _options.AllowEmptyValue || Refuse(edit, "Bitte ein Datum eingeben.");
