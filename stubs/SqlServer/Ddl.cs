@@ -20,8 +20,14 @@ namespace SqlServerStandIn
                 case "INDEX": CreateIndex(st, i + 1); return;
                 case "VIEW":
                     {
+                        // The select list named as SQL Server names it ("Name = expr"); the T-SQL types of
+                        // its expression columns, which SQLite keeps none of, go into a comment in the view.
                         var tr = new Translator(this);
-                        using (var cmd = Cmd(tr.Translate(st), tr)) cmd.ExecuteNonQuery();
+                        var types = new List<string>();
+                        var sql = System.Text.RegularExpressions.Regex.Replace(tr.Translate(st, true), "\"([^\"\u0001]*)\u0001([^\"]*)\"",
+                            m => { types.Add(m.Groups[1].Value + "=" + m.Groups[2].Value); return "\"" + m.Groups[1].Value + "\""; });
+                        sql = new System.Text.RegularExpressions.Regex(" AS SELECT ").Replace(sql, " AS SELECT /*types:" + string.Join(";", types) + ";*/ ", 1);
+                        using (var cmd = Cmd(sql, tr)) cmd.ExecuteNonQuery();
                         return;
                     }
                 case "CREDENTIAL":

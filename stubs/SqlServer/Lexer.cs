@@ -159,6 +159,7 @@ namespace SqlServerStandIn
                     else if (t.Value == "SELECT" && (prev.Is("UNION") || prev.Is("ALL") || prev.Is("EXCEPT") || prev.Is("INTERSECT"))) keep = true;
                     else if ((t.Value == "SELECT" || t.Value == "EXEC" || t.Value == "EXECUTE") && first == "INSERT" && !absorbedSelect && !current.Any(x => x.Is("VALUES")))
                     { keep = true; absorbedSelect = true; }
+                    else if (t.Value == "SELECT" && first == "CREATE" && prev.Is("AS") && !absorbedSelect) { keep = true; absorbedSelect = true; }
                     else if (t.Value == "SET" && (first == "UPDATE" || first == "ALTER") && !absorbedSet) { keep = true; absorbedSet = true; }
                     else if (first == "BEGIN" && current.Count == 1 && (t.Value == "TRAN" || t.Value == "TRANSACTION")) keep = true;
                     else if ((first == "COMMIT" || first == "ROLLBACK") && current.Count == 1) keep = false;

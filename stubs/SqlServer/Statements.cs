@@ -260,7 +260,23 @@ namespace SqlServerStandIn
             var sql = tr.Translate(st, true);
             using (var cmd = Cmd(sql, tr))
             using (var r = cmd.ExecuteReader())
-                Result(Read(r));
+                Result(Read(r, ViewTypes(sql)));
+        }
+
+        /// <summary>The T-SQL types of the expression columns of the views a query reads (kept by CREATE VIEW).</summary>
+        private Dictionary<string, string> ViewTypes(string sql)
+        {
+            var types = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            using (var cmd = Conn().CreateCommand())
+            {
+                cmd.CommandText = "SELECT name, sql FROM sqlite_master WHERE type = 'view' AND sql LIKE '%/*types:%'";
+                using (var r = cmd.ExecuteReader())
+                    while (r.Read())
+                        if (sql.IndexOf("\"" + r.GetString(0) + "\"", StringComparison.OrdinalIgnoreCase) >= 0 || sql.IndexOf(" " + r.GetString(0) + " ", StringComparison.OrdinalIgnoreCase) >= 0)
+                            foreach (var pair in System.Text.RegularExpressions.Regex.Match(r.GetString(1), @"/\*types:([^*]*)\*/").Groups[1].Value.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                                types[pair.Substring(0, pair.IndexOf('='))] = pair.Substring(pair.IndexOf('=') + 1);
+            }
+            return types;
         }
 
         /// <summary>SELECT @a = expr, ... [FROM ...]: the last row sets the variables; "@v = @v + x" accumulates over all rows.</summary>
@@ -343,7 +359,7 @@ namespace SqlServerStandIn
         }
 
         /// <summary>Reads a SQLite result into a result set typed as SQL Server would type it.</summary>
-        public static ResultSet Read(SqliteDataReader r)
+        public static ResultSet Read(SqliteDataReader r, Dictionary<string, string> viewTypes = null)
         {
             var rs = new ResultSet();
             var declared = new List<Column>();
@@ -355,6 +371,7 @@ namespace SqlServerStandIn
                 if (marker >= 0) { hint = name.Substring(marker + 1); name = name.Substring(0, marker); }
                 string decl = null;
                 try { decl = r.GetDataTypeName(i); } catch { }
+                if (string.IsNullOrEmpty(hint) && viewTypes != null) viewTypes.TryGetValue(name, out hint);
                 declared.Add(Values.TypeOf(name, string.IsNullOrEmpty(hint) ? decl : hint));
                 rs.Columns.Add(new Column(name, SqlType.Int));
             }
