@@ -8,7 +8,6 @@ using garsavan.Basics.EntityFramework.Devexpress.Helpers;
 using DevExpress.Utils;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.Data.Linq;
-using DevExpress.Data.Linq.Helpers;
 using DevExpress.XtraEditors;
 
 namespace garsavan.Basics.EntityFramework.Devexpress.UI

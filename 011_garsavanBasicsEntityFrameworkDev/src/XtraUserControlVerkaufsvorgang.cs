@@ -9,7 +9,6 @@ using DevExpress.Utils;
 using System.Linq.Expressions;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.LookAndFeel;
-using DevExpress.LookAndFeel.Helpers;
 
 namespace garsavan.Basics.EntityFramework.Devexpress.UI
 {

@@ -58,7 +58,7 @@ namespace LSInfoSystem90
             oToolbar.AddItem(new BarEditItem(barManager, HistorieEdit));
 
             var grid = new GridControl { Dock = DockStyle.Fill };
-            oGridView = new GridView(grid);
+            oGridView = new GridView();
             grid.MainView = oGridView;
             Controls.Add(grid);
         }

@@ -1,0 +1,84 @@
+// Stands in for DevExpress (XtraEditors, Utils): the user control and panel the search controls are built of,
+// mouse arguments with Handled, and display formats.
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace DevExpress.XtraEditors
+{
+    public class XtraUserControl : UserControl { }
+
+    public class PanelControl : Panel, ISupportInitialize
+    {
+        public void BeginInit() { }
+        public void EndInit() { }
+    }
+}
+
+namespace DevExpress.Utils
+{
+    public enum FormatType { None, Numeric, DateTime, Custom }
+
+    public class FormatInfo
+    {
+        public FormatType FormatType { get; set; }
+        public string FormatString { get; set; }
+    }
+
+    public class DXMouseEventArgs : MouseEventArgs
+    {
+        public DXMouseEventArgs(MouseButtons buttons, int clicks, int x, int y, int delta) : base(buttons, clicks, x, y, delta) { }
+        public bool Handled { get; set; }
+    }
+}
+
+namespace DevExpress.Utils
+{
+    public enum ToolTipAnchor { Default, Object, Cursor }
+
+    public class SerializableAppearanceObject : AppearanceObject { }
+
+    public class KeyShortcut
+    {
+        public KeyShortcut(Keys key) { Key = key; }
+        public Keys Key { get; }
+    }
+}
+
+namespace DevExpress.XtraEditors.Controls
+{
+    using DevExpress.Utils;
+
+    public class EditorButtonImageOptions { }
+
+    public partial class EditorButton
+    {
+        public EditorButton(ButtonPredefines kind, string caption, int width, bool enabled, bool visible, bool isLeft, EditorButtonImageOptions imageOptions,
+            KeyShortcut shortcut, SerializableAppearanceObject appearance, SerializableAppearanceObject appearanceHovered, SerializableAppearanceObject appearancePressed,
+            SerializableAppearanceObject appearanceDisabled, string toolTip, object tag, object superTip, ToolTipAnchor toolTipAnchor)
+        {
+            Kind = kind;
+            Visible = visible;
+        }
+    }
+}
+
+namespace DevExpress.XtraEditors.Repository
+{
+    using DevExpress.Utils;
+
+    public partial class RepositoryItem
+    {
+        public bool AllowMouseWheel { get; set; } = true;
+        public bool AutoHeight { get; set; } = true;
+        public FormatInfo DisplayFormat { get; } = new FormatInfo();
+    }
+}
+
+namespace DevExpress.XtraTreeList.Columns
+{
+    public partial class TreeListColumnCollection
+    {
+        public TreeListColumn this[string fieldName] => this.FirstOrDefault(c => c.FieldName == fieldName);
+    }
+}

@@ -1,0 +1,356 @@
+// Stands in for DevExpress.XtraGrid (DevExpress.XtraGrid.dll): a view's filter (ActiveFilterString, the auto-filter row,
+// the find panel) and sorting, applied to the rows of its data source (an EntityInstantFeedbackSource queries them
+// once the grid is shown), the focused row and column, the filter row's editor, hit tests and best fit.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Data;
+using DevExpress.Data.Linq;
+using DevExpress.Utils;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Base;
+using DevExpress.XtraGrid.Views.Grid.ViewInfo;
+
+namespace DevExpress.XtraGrid
+{
+    public partial class GridControl
+    {
+        /// <summary>The row handle of a view's auto-filter row.</summary>
+        public const int AutoFilterRowHandle = -2147483646;
+
+        public bool UseEmbeddedNavigator { get; set; }
+        public EmbeddedNavigator EmbeddedNavigator { get; } = new EmbeddedNavigator();
+        public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
+
+        /// <summary>A server-mode source is read once the grid is shown.</summary>
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            (MainView as ColumnView)?.Refresh();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) (DataSource as IDisposable)?.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+
+    /// <summary>The record navigator under the grid: which of its buttons show.</summary>
+    public class EmbeddedNavigator
+    {
+        public NavigatorButtons Buttons { get; } = new NavigatorButtons();
+    }
+
+    public class NavigatorButtons
+    {
+        public NavigatorButton Append { get; } = new NavigatorButton();
+        public NavigatorButton CancelEdit { get; } = new NavigatorButton();
+        public NavigatorButton Edit { get; } = new NavigatorButton();
+        public NavigatorButton EndEdit { get; } = new NavigatorButton();
+        public NavigatorButton First { get; } = new NavigatorButton();
+        public NavigatorButton Last { get; } = new NavigatorButton();
+        public NavigatorButton Next { get; } = new NavigatorButton();
+        public NavigatorButton NextPage { get; } = new NavigatorButton();
+        public NavigatorButton Prev { get; } = new NavigatorButton();
+        public NavigatorButton PrevPage { get; } = new NavigatorButton();
+        public NavigatorButton Remove { get; } = new NavigatorButton();
+    }
+
+    public class NavigatorButton
+    {
+        public bool Visible { get; set; } = true;
+    }
+}
+
+namespace DevExpress.LookAndFeel
+{
+    public class UserLookAndFeel
+    {
+        public string SkinName { get; set; }
+        public bool UseDefaultLookAndFeel { get; set; } = true;
+    }
+}
+
+namespace DevExpress.XtraGrid.Columns
+{
+    public class GridColumnSortInfo
+    {
+        public GridColumnSortInfo(GridColumn column, ColumnSortOrder sortOrder) { Column = column; SortOrder = sortOrder; }
+        public GridColumn Column { get; }
+        public ColumnSortOrder SortOrder { get; }
+    }
+
+    public class GridColumnSortInfoCollection : System.Collections.ObjectModel.Collection<GridColumnSortInfo>
+    {
+        internal event Action Changed;
+        public void AddRange(GridColumnSortInfo[] sortInfos) { foreach (var s in sortInfos) Items.Add(s); Changed?.Invoke(); }
+        protected override void InsertItem(int index, GridColumnSortInfo item) { base.InsertItem(index, item); Changed?.Invoke(); }
+        protected override void ClearItems() { base.ClearItems(); Changed?.Invoke(); }
+    }
+
+    public partial class GridColumn
+    {
+        public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
+        public FormatInfo DisplayFormat { get; } = new FormatInfo();
+    }
+}
+
+namespace DevExpress.XtraGrid.Views.Base
+{
+    public enum ShowFilterPanelMode { Default, ShowAlways, Never }
+
+    public delegate void RowEventHandler(object sender, RowEventArgs e);
+
+    public class RowEventArgs : EventArgs
+    {
+        public RowEventArgs(int rowHandle) { RowHandle = rowHandle; }
+        public int RowHandle { get; }
+    }
+
+    public partial class ColumnViewOptionsView
+    {
+        private bool _showAutoFilterRow;
+        internal event Action Changed;
+
+        /// <summary>Shows the auto-filter row (one text box a column over the rows) at the view's next refresh.</summary>
+        public bool ShowAutoFilterRow { get => _showAutoFilterRow; set { _showAutoFilterRow = value; Changed?.Invoke(); } }
+        public ShowFilterPanelMode ShowFilterPanelMode { get; set; }
+        public bool ColumnAutoWidth { get; set; } = true;
+    }
+
+    public class ColumnViewOptionsFilter
+    {
+        public DefaultBoolean AllowAutoFilterConditionChange { get; set; }
+        public bool AllowColumnMRUFilterList { get; set; } = true;
+        public bool AllowFilterEditor { get; set; } = true;
+        public bool AllowMRUFilterList { get; set; } = true;
+    }
+
+    public class ColumnViewOptionsCustomization
+    {
+        public bool AllowFilter { get; set; } = true;
+    }
+
+    public partial class ColumnView
+    {
+        private string _activeFilterString;
+        private bool _filterRowFocused, _hooked;
+        private GridColumn _focusedColumn;
+        private Panel _filterRow;
+        private TextEdit _findPanel;
+        private readonly Dictionary<GridColumn, TextEdit> _filterCells = new Dictionary<GridColumn, TextEdit>();
+        private string _rowsQuery;
+        private object _rows;
+
+        public ColumnViewOptionsFilter OptionsFilter { get; } = new ColumnViewOptionsFilter();
+        public ColumnViewOptionsCustomization OptionsCustomization { get; } = new ColumnViewOptionsCustomization();
+        public GridColumnSortInfoCollection SortInfo { get; } = new GridColumnSortInfoCollection();
+        public BorderStyles BorderStyle { get; set; }
+
+        /// <summary>The filter (e.g. "Aktiv = True"); the rows shown are those it lets through.</summary>
+        public string ActiveFilterString
+        {
+            get => _activeFilterString;
+            set { _activeFilterString = value; Refresh(); }
+        }
+
+        public GridColumn FocusedColumn
+        {
+            get => _focusedColumn ?? (GridControl?.Grid.CurrentCell?.OwningColumn?.Tag as GridColumn);
+            set
+            {
+                _focusedColumn = value;
+                var grid = GridControl?.Grid;
+                var shown = grid?.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.Tag == value);
+                if (!_filterRowFocused && shown != null && grid.CurrentRow != null) grid.CurrentCell = grid.CurrentRow.Cells[shown.Index];
+            }
+        }
+
+        /// <summary>The editor open in the view (the filter row's text box of the focused column).</summary>
+        public TextEdit ActiveEditor { get; private set; }
+
+        public event EventHandler ShownEditor;
+        public event RowEventHandler FocusedRowLoaded;
+
+        public bool IsFilterRow(int rowHandle) => rowHandle == GridControl.AutoFilterRowHandle;
+
+        /// <summary>Opens the editor of the focused cell; in the filter row, its text box.</summary>
+        public void ShowEditor()
+        {
+            if (!_filterRowFocused || _focusedColumn == null) return;
+            SyncFilterRow();
+            if (!_filterCells.TryGetValue(_focusedColumn, out var cell)) return;
+            ActiveEditor = cell;
+            cell.Focus();
+            ShownEditor?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>Shows the find panel over the rows: its text narrows them to those with the text in a shown text column.</summary>
+        public void ShowFindPanel()
+        {
+            if (_findPanel == null)
+            {
+                _findPanel = new TextEdit { Name = "findPanel", Dock = DockStyle.Top };
+                _findPanel.TextChanged += (s, e) => Refresh();
+            }
+            GridControl?.Controls.Add(_findPanel);
+            _findPanel.Visible = true;
+        }
+
+        public object GetFocusedRowCellValue(GridColumn column) => column == null ? null : GetFocusedRowCellValue(column.FieldName);
+
+        /// <summary>
+        /// The rows the grid shows: the data source's rows the filters let through, in the sorting. An
+        /// EntityInstantFeedbackSource is asked for a query once the grid is shown, and again only when
+        /// the filters or the sorting change.
+        /// </summary>
+        internal object DataRows()
+        {
+            Hook();
+            SyncFilterRow();
+            var source = GridControl.DataSource;
+            var filter = string.Join(" And ", new[] { ActiveFilterString, FilterRowCriteria(), FindPanelCriteria() }
+                .Where(f => !string.IsNullOrWhiteSpace(f)).Select(f => "(" + f + ")"));
+            var sorting = SortInfo.Where(s => s.SortOrder != ColumnSortOrder.None)
+                .Select(s => new KeyValuePair<string, bool>(s.Column.FieldName, s.SortOrder == ColumnSortOrder.Descending)).ToList();
+            if (source is EntityInstantFeedbackSource serverMode)
+            {
+                if (!GridControl.IsHandleCreated) return null;
+                var query = filter + "|" + string.Join(",", sorting.Select(s => s.Key + s.Value));
+                if (query != _rowsQuery)
+                {
+                    var key = serverMode.GetKey(GetRow(FocusedRowHandle));
+                    _rows = serverMode.GetRows(filter, sorting);
+                    _rowsQuery = query;
+                    GridControl.BeginInvoke(new Action(() => RowsLoaded(serverMode, key)));
+                }
+                return _rows;
+            }
+            if (source == null || (filter.Length == 0 && sorting.Count == 0)) return source;
+            var list = ListBindingHelper.GetList(source) as IEnumerable;
+            return list == null ? source : EntityInstantFeedbackSource.Query(Queryable.AsQueryable(list), filter, sorting);
+        }
+
+        /// <summary>Focuses the row that was focused before the query (by its key), then tells FocusedRowLoaded.</summary>
+        private void RowsLoaded(EntityInstantFeedbackSource source, object key)
+        {
+            var grid = GridControl?.Grid;
+            if (grid == null || grid.Rows.Count == 0) return;
+            if (key != null)
+                for (var i = 0; i < grid.Rows.Count; i++)
+                    if (Equals(source.GetKey(grid.Rows[i].DataBoundItem), key)) { FocusedRowHandle = i; break; }
+            FocusedRowLoaded?.Invoke(this, new RowEventArgs(FocusedRowHandle));
+        }
+
+        private void Hook()
+        {
+            if (_hooked) return;
+            _hooked = true;
+            OptionsView.Changed += Refresh;
+            SortInfo.Changed += Refresh;
+            GridControl.Grid.Enter += (s, e) => _filterRowFocused = false;
+            GridControl.Grid.ColumnWidthChanged += (s, e) => PlaceFilterCells();
+        }
+
+        /// <summary>The auto-filter row: a text box over each shown column while OptionsView.ShowAutoFilterRow.</summary>
+        private void SyncFilterRow()
+        {
+            if (GridControl == null) return;
+            if (_filterRow == null)
+            {
+                _filterRow = new Panel { Name = "autoFilterRow", Dock = DockStyle.Top, Height = 22 };
+                GridControl.Controls.Add(_filterRow);
+            }
+            _filterRow.Visible = OptionsView.ShowAutoFilterRow;
+            foreach (var column in Columns.Where(c => c.Visible && !_filterCells.ContainsKey(c)))
+            {
+                var cell = new TextEdit { Name = "filter" + column.FieldName };
+                cell.TextChanged += (s, e) => Refresh();
+                cell.Enter += (s, e) => _filterRowFocused = true;
+                _filterCells[column] = cell;
+                _filterRow.Controls.Add(cell);
+            }
+            PlaceFilterCells();
+        }
+
+        private void PlaceFilterCells()
+        {
+            var grid = GridControl?.Grid;
+            if (grid == null) return;
+            foreach (var pair in _filterCells)
+            {
+                var shown = grid.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.Tag == pair.Key);
+                pair.Value.Visible = shown != null;
+                if (shown != null) pair.Value.Bounds = new Rectangle(grid.GetColumnDisplayRectangle(shown.Index, false).X, 0, shown.Width, _filterRow.Height);
+            }
+        }
+
+        /// <summary>Each filter cell's text: the rows whose field starts with it (text fields) or equals it.</summary>
+        private string FilterRowCriteria() =>
+            !OptionsView.ShowAutoFilterRow ? null : string.Join(" And ", _filterCells.Where(p => p.Value.Text.Length > 0).Select(p =>
+                FieldType(p.Key.FieldName) == typeof(string) ? $"StartsWith([{p.Key.FieldName}], '{p.Value.Text.Replace("'", "''")}')" : $"[{p.Key.FieldName}] = {Literal(p.Key.FieldName, p.Value.Text)}"));
+
+        private string FindPanelCriteria() =>
+            _findPanel == null || !_findPanel.Visible || _findPanel.Text.Length == 0 ? null
+            : string.Join(" Or ", Columns.Where(c => c.Visible && FieldType(c.FieldName) == typeof(string)).Select(c => $"Contains([{c.FieldName}], '{_findPanel.Text.Replace("'", "''")}')"));
+
+        private Type FieldType(string field)
+        {
+            var source = GridControl?.DataSource;
+            var type = (source as EntityInstantFeedbackSource)?.DesignTimeElementType ?? (source == null ? null : ListBindingHelper.GetListItemType(source));
+            var property = type?.GetProperty(field);
+            return property == null ? null : Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+        }
+
+        private string Literal(string field, string text)
+        {
+            var type = FieldType(field);
+            return type == typeof(DateTime) ? "#" + text + "#" : type == typeof(bool) || IsNumber(type) ? text : "'" + text.Replace("'", "''") + "'";
+        }
+
+        private static bool IsNumber(Type type) => type != null && type.IsPrimitive && type != typeof(char) || type == typeof(decimal);
+    }
+}
+
+namespace DevExpress.XtraGrid.Views.Grid
+{
+    public partial class GridView
+    {
+        public GridHitInfo CalcHitInfo(Point point)
+        {
+            var grid = GridControl?.Grid;
+            if (grid == null) return new GridHitInfo();
+            var hit = grid.HitTest(point.X - grid.Left, point.Y - grid.Top);
+            return new GridHitInfo { InRow = hit.Type == DataGridViewHitTestType.Cell && hit.RowIndex >= 0, RowHandle = hit.RowIndex >= 0 ? hit.RowIndex : GridControl.InvalidRowHandle };
+        }
+
+        /// <summary>Gives each shown column the width its header and cells need (narrower too, with allowShrink).</summary>
+        public void BestFitColumns(bool allowShrink = false)
+        {
+            var grid = GridControl?.Grid;
+            if (grid == null) return;
+            foreach (DataGridViewColumn shown in grid.Columns)
+            {
+                var width = shown.GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true);
+                if (allowShrink || width > shown.Width) shown.Width = width;
+                if (shown.Tag is GridColumn column) column.Width = shown.Width;
+            }
+        }
+    }
+}
+
+namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
+{
+    public class GridHitInfo
+    {
+        public bool InRow { get; internal set; }
+        public int RowHandle { get; internal set; } = GridControl.InvalidRowHandle;
+    }
+}
