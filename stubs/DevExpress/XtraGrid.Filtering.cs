@@ -336,13 +336,21 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             var grid = GridControl?.Grid;
             if (grid == null) return;
-            foreach (DataGridViewColumn shown in grid.Columns)
-            {
-                var width = shown.GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true);
-                if (allowShrink || width > shown.Width) shown.Width = width;
-                if (shown.Tag is GridColumn column) column.Width = shown.Width;
-            }
+            foreach (var fit in ColumnWidths.Fit(grid))
+                if (allowShrink || fit.Value > fit.Key.Width) ((GridColumn)fit.Key.Tag).Width = fit.Value;
         }
+    }
+}
+
+namespace DevExpress.Utils
+{
+    internal static class ColumnWidths
+    {
+        /// <summary>The width each shown column needs for its header and the texts of its cells.</summary>
+        public static List<KeyValuePair<DataGridViewColumn, int>> Fit(DataGridView grid) =>
+            grid.Columns.Cast<DataGridViewColumn>().Select(shown => new KeyValuePair<DataGridViewColumn, int>(shown, 12 + grid.Rows.Cast<DataGridViewRow>()
+                .Select(r => TextRenderer.MeasureText(Convert.ToString(r.Cells[shown.Index].FormattedValue), grid.Font).Width)
+                .Concat(new[] { TextRenderer.MeasureText(shown.HeaderText, grid.Font).Width }).Max())).ToList();
     }
 }
 

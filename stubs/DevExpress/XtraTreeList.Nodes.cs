@@ -45,6 +45,7 @@ namespace DevExpress.XtraTreeList
         private int _updating;
         private bool _showing;
         private TreeListNode _focusedNode;
+        private string _shownColumns;
 
         public TreeListOptionsView OptionsView { get; } = new TreeListOptionsView();
         public TreeListOptionsBehavior OptionsBehavior { get; } = new TreeListOptionsBehavior();
@@ -69,6 +70,8 @@ namespace DevExpress.XtraTreeList
                     RowHeadersVisible = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, MultiSelect = false
                 };
                 _grid.CurrentCellChanged += (s, e) => { if (!_showing) Focus(_grid.CurrentRow?.Tag as TreeListNode); };
+                // Columns shown, hidden or moved since (a layout restored, a column hidden) are shown at the next paint.
+                _grid.Paint += (s, e) => { if (ColumnsShown() != _shownColumns) BeginInvoke(new Action(ShowNodes)); };
                 _grid.MouseDoubleClick += (s, e) => OnDoubleClick(new DXMouseEventArgs(e.Button, e.Clicks, e.X + _grid.Left, e.Y + _grid.Top, e.Delta));
                 Controls.Add(_grid);
                 return _grid;
@@ -145,12 +148,8 @@ namespace DevExpress.XtraTreeList
         public void BestFitColumns(bool allowShrink = false)
         {
             if (_grid == null) return;
-            foreach (DataGridViewColumn shown in _grid.Columns)
-            {
-                var width = shown.GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true);
-                if (allowShrink || width > shown.Width) shown.Width = width;
-                ((TreeListColumn)shown.Tag).Width = shown.Width;
-            }
+            foreach (var fit in ColumnWidths.Fit(_grid))
+                if (allowShrink || fit.Value > fit.Key.Width) ((TreeListColumn)fit.Key.Tag).Width = fit.Key.Width = fit.Value;
         }
 
         protected override void OnHandleCreated(EventArgs e)
@@ -176,6 +175,7 @@ namespace DevExpress.XtraTreeList
             {
                 grid.Rows.Clear();
                 grid.Columns.Clear();
+                _shownColumns = ColumnsShown();
                 var columns = Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList();
                 foreach (var c in columns)
                 {
@@ -196,6 +196,8 @@ namespace DevExpress.XtraTreeList
             finally { _showing = false; }
             Focus(grid.CurrentRow?.Tag as TreeListNode);
         }
+
+        private string ColumnsShown() => string.Join(",", Columns.Select(c => c.VisibleIndex + ":" + c.Width));
 
         private static IEnumerable<TreeListNode> Shown(IEnumerable<TreeListNode> nodes)
         {
