@@ -73,7 +73,8 @@ namespace SqlServerStandIn
                         else { limit = t[j + 1].Text; j += 2; }
                         if (j < to && t[j].Is("PERCENT")) j++;
                     }
-                    if (resultNames) { j = SelectList(t, j, to, o); resultNames = false; }
+                    j = SelectList(t, j, to, o, resultNames);
+                    resultNames = false;
                     i = j - 1;
                     continue;
                 }
@@ -243,10 +244,11 @@ namespace SqlServerStandIn
         }
 
         /// <summary>
-        /// Translates a select list, naming each column as SQL Server would and marking the type
-        /// its expression has in T-SQL (name + Marker + type), so results carry T-SQL types.
+        /// Translates a select list, naming each column as SQL Server would ("Name = expr", "expr Name")
+        /// and, in the list of the result (mark), marking the type its expression has in T-SQL
+        /// (name + Marker + type), so results carry T-SQL types.
         /// </summary>
-        private int SelectList(List<Token> t, int from, int to, List<string> o)
+        private int SelectList(List<Token> t, int from, int to, List<string> o, bool mark)
         {
             int end = from, depth = 0;
             for (; end < to; end++)
@@ -266,8 +268,8 @@ namespace SqlServerStandIn
                 else if (b - a >= 3 && t[a].IsName && t[a + 1].IsP("=") && t[a].Kind != Kind.Variable) { alias = t[a].Name; a += 2; }
                 var expr = Range(t, a, exprEnd);
                 bool column = exprEnd - a == 1 && t[a].IsName || exprEnd - a >= 3 && t[exprEnd - 2].IsP(".") && t[exprEnd - 1].IsName || t[exprEnd - 1].IsP("*");
-                var type = HintType(t, a, exprEnd);
-                if (column && type == null) items.Add(alias == null ? expr : expr + " AS \"" + alias.Replace("\"", "\"\"") + "\"");
+                var type = mark ? HintType(t, a, exprEnd) : null;
+                if (!mark || column && type == null) items.Add(alias == null ? expr : expr + " AS \"" + alias.Replace("\"", "\"\"") + "\"");
                 else items.Add(expr + " AS \"" + (alias ?? "").Replace("\"", "\"\"") + Marker + type + "\"");
             }
             o.Add(string.Join(", ", items));
