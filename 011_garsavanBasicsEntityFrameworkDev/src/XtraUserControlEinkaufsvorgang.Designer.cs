@@ -181,14 +181,16 @@ namespace garsavan.Basics.EntityFramework.Devexpress.UI
             // 
             this.colWertEW.DisplayFormat.FormatString = "#,###,##0.00##";
             this.colWertEW.DisplayFormat.FormatType = DevExpress.Utils.FormatType.Numeric;
-            this.colWertEW.FieldName = "Wert (€)";
+            this.colWertEW.Caption = "Wert (€)";
+            this.colWertEW.FieldName = "WertEW";
             this.colWertEW.Name = "colWertEW";
             this.colWertEW.Visible = true;
             this.colWertEW.VisibleIndex = 7;
             // 
             // colVorPosAnzahl
             // 
-            this.colVorPosAnzahl.FieldName = "Anz. Artikelpos.";
+            this.colVorPosAnzahl.Caption = "Anz. Artikelpos.";
+            this.colVorPosAnzahl.FieldName = "VorPosAnzahl";
             this.colVorPosAnzahl.Name = "colVorPosAnzahl";
             this.colVorPosAnzahl.Visible = true;
             this.colVorPosAnzahl.VisibleIndex = 8;

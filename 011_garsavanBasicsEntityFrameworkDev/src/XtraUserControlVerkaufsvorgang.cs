@@ -336,7 +336,8 @@ namespace garsavan.Basics.EntityFramework.Devexpress.UI
             // 
             this.colWertEW.DisplayFormat.FormatString = "#,###,##0.00##";
             this.colWertEW.DisplayFormat.FormatType = DevExpress.Utils.FormatType.Numeric;
-            this.colWertEW.FieldName = "Wert (€)";
+            this.colWertEW.Caption = "Wert (€)";
+            this.colWertEW.FieldName = "WertEW";
             this.colWertEW.Name = "colWertEW";
             this.colWertEW.Visible = true;
             this.colWertEW.VisibleIndex = 8;
