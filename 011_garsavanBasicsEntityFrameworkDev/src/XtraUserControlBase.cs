@@ -47,6 +47,7 @@ namespace garsavan.Basics.EntityFramework.Devexpress.UI
         /// <summary>
         /// Restores the stored layout of each view; without restoreSorting the view keeps the
         /// sorting it has now. Then the layout is saved with the same options when the form closes.
+        /// The search views show no group panel, so there is no grouping to keep or drop.
         /// </summary>
         protected void LoadLayout(bool restoreSorting, bool restoreGrouping)
         {

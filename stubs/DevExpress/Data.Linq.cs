@@ -81,7 +81,8 @@ namespace DevExpress.Data.Linq
         /// <summary>The key value of a row (KeyExpression).</summary>
         internal object GetKey(object row) => row == null || KeyExpression == null ? null : TypeDescriptor.GetProperties(row)[KeyExpression]?.GetValue(row);
 
-        private void Dismiss()
+        /// <summary>Lets go of the query shown (the grid lets go of the source).</summary>
+        internal void Dismiss()
         {
             if (_current == null) return;
             var args = _current;

@@ -37,7 +37,7 @@ namespace DevExpress.XtraGrid
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing) (DataSource as IDisposable)?.Dispose();
+            if (disposing) (DataSource as EntityInstantFeedbackSource)?.Dismiss();
             base.Dispose(disposing);
         }
     }
