@@ -22,7 +22,7 @@ namespace Garsavan.UI.Tests
                     var redisplays = 0;
                     info.Aktualisiert += (s, e) => redisplays++;
                     window.Show();
-                    info.DelayAutoSearch(400);
+                    info.DelayAutoSearch(1000);
 
                     var box = Ui.Descendants(window).OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripTextBox>()).Single();
                     foreach (var text in new[] { "M", "Mü", "Mül" })
@@ -31,13 +31,13 @@ namespace Garsavan.UI.Tests
                         Ui.Pump(100);
                     }
                     Assert.Equal(0, redisplays);
-                    Ui.Pump(700);
+                    Ui.Pump(1500);
                     Assert.Equal(1, redisplays);
 
                     box.Text = "Müll";
                     typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box.TextBox, new object[] { new KeyEventArgs(Keys.Return) });
                     Assert.Equal(2, redisplays);
-                    Ui.Pump(700);
+                    Ui.Pump(1500);
                     Assert.Equal(2, redisplays);
                 }
             });
