@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using garsavan.Basics.EntityFramework.Devexpress;
+using garsavan.Basics.EntityFramework.Devexpress.Data;
 using garsavan.Basics.EntityFramework.Devexpress.UI;
 
 var server = "Data Source=127.0.0.1,14330;User ID=sa;Password=StandIn#2026;Initial Catalog=";
@@ -27,10 +28,10 @@ timer.Tick += (s, e) =>
     var form = Application.OpenForms.OfType<frmSuchklasseHost>().FirstOrDefault();
     var grid = form?.Controls.Find("gridControl", true).OfType<GridControl>().FirstOrDefault();
     var view = (DevExpress.XtraGrid.Views.Grid.GridView)grid?.MainView;
-    if (view == null || view.RowCount < 2) return;
+    if (view == null || view.GetRow(1) == null) return;
     timer.Stop();
     view.FocusedRowHandle = 1;
-    Console.WriteLine("gewählt: " + view.GetRowCellValue(1, "Matchcode"));
+    Console.WriteLine("gewählt: " + ((iskVwCustomSuchklasseKunde)view.GetRow(1)).Matchcode);
     form.Controls.Find("simpleButtonOk", true).OfType<SimpleButton>().Single().PerformClick();
 };
 timer.Start();

@@ -504,7 +504,7 @@ namespace DevExpress.XtraEditors.Controls
     public enum PictureSizeMode { Clip, Stretch, Zoom, StretchHorizontal, StretchVertical, Squeeze }
     public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
 
-    public class EditorButton
+    public partial class EditorButton
     {
         public EditorButton() { }
         public EditorButton(ButtonPredefines kind) { Kind = kind; }
@@ -563,7 +563,7 @@ namespace DevExpress.XtraEditors.Repository
     using DevExpress.XtraEditors.Mask;
 
     /// <summary>An editor's settings; the editor applies them whenever one changes.</summary>
-    public class RepositoryItem : Component, ISupportInitialize
+    public partial class RepositoryItem : Component, ISupportInitialize
     {
         private bool _readOnly, _allowFocused = true;
         private BorderStyles _borderStyle;
@@ -597,7 +597,7 @@ namespace DevExpress.XtraEditors.Repository
         public CameraMenuItemVisibility ShowCameraMenuItem { get; set; }
     }
 
-    public class RepositoryItemTextEdit : RepositoryItem
+    public partial class RepositoryItemTextEdit : RepositoryItem
     {
         private int _maxLength;
         public RepositoryItemTextEdit() { Mask = new MaskProperties(this); }

@@ -204,7 +204,13 @@ namespace DevExpress.XtraGrid.Views.Base
             _findPanel.Visible = true;
         }
 
-        public object GetFocusedRowCellValue(GridColumn column) => column == null ? null : GetFocusedRowCellValue(column.FieldName);
+        public object GetFocusedRowCellValue(GridColumn column) => GetFocusedRowCellValue(column?.FieldName);
+
+        public object GetFocusedRowCellValue(string fieldName)
+        {
+            var row = GetRow(FocusedRowHandle);
+            return row == null || fieldName == null ? null : TypeDescriptor.GetProperties(row)[fieldName]?.GetValue(row);
+        }
 
         /// <summary>
         /// The rows the grid shows: the data source's rows the filters let through, in the sorting. An

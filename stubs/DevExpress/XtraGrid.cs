@@ -12,7 +12,7 @@ using DevExpress.XtraGrid.Views.Base;
 
 namespace DevExpress.XtraGrid
 {
-    public class GridControl : Control, ISupportInitialize
+    public partial class GridControl : Control, ISupportInitialize
     {
         public const int InvalidRowHandle = int.MinValue;
         private object _dataSource;
@@ -67,7 +67,7 @@ namespace DevExpress.XtraGrid
 
 namespace DevExpress.XtraGrid.Columns
 {
-    public class GridColumn : ILayoutColumn
+    public partial class GridColumn : ILayoutColumn
     {
         private string _caption, _fieldName;
         private bool _visible;
@@ -144,7 +144,7 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         protected virtual void OnGridControlChanged() { }
-        protected void RaiseDoubleClick() => DoubleClick?.Invoke(this, EventArgs.Empty);
+        protected void RaiseDoubleClick(EventArgs e) => DoubleClick?.Invoke(this, e);
 
         public abstract void SaveLayoutToStream(Stream stream);
         public abstract void RestoreLayoutFromStream(Stream stream);
@@ -164,13 +164,13 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool EnableAppearanceFocusedCell { get; set; } = true;
     }
 
-    public class ColumnViewOptionsView
+    public partial class ColumnViewOptionsView
     {
         public bool ShowGroupPanel { get; set; } = true;
     }
 
     /// <summary>A view of columns; the main view of a GridControl shows them in its DataGridView.</summary>
-    public abstract class ColumnView : BaseView
+    public abstract partial class ColumnView : BaseView
     {
         protected ColumnView() { Columns = new GridColumnCollection(this); }
 
@@ -184,9 +184,10 @@ namespace DevExpress.XtraGrid.Views.Base
         /// <summary>The row handle of the focused row (the row's index), or GridControl.InvalidRowHandle.</summary>
         public int FocusedRowHandle
         {
-            get => Grid?.CurrentRow?.Index ?? GridControl.InvalidRowHandle;
+            get => _filterRowFocused ? GridControl.AutoFilterRowHandle : Grid?.CurrentRow?.Index ?? GridControl.InvalidRowHandle;
             set
             {
+                _filterRowFocused = value == GridControl.AutoFilterRowHandle;
                 var grid = Grid;
                 if (grid != null && value >= 0 && value < grid.Rows.Count)
                     grid.CurrentCell = grid.Rows[value].Cells.Cast<DataGridViewCell>().FirstOrDefault(c => c.Visible);
@@ -204,7 +205,7 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             var grid = GridControl?.Grid;
             if (grid == null) return;
-            grid.CellDoubleClick += (s, e) => { if (GridControl.MainView == this && e.RowIndex >= 0) RaiseDoubleClick(); };
+            grid.MouseDoubleClick += (s, e) => { if (GridControl.MainView == this) RaiseDoubleClick(new DXMouseEventArgs(e.Button, e.Clicks, e.X + grid.Left, e.Y + grid.Top, e.Delta)); };
             grid.ColumnWidthChanged += (s, e) => Take(e.Column);
             grid.ColumnDisplayIndexChanged += (s, e) => Take(e.Column);
             Refresh();
@@ -245,7 +246,7 @@ namespace DevExpress.XtraGrid.Views.Base
                     });
                 grid.ReadOnly = !OptionsBehavior.Editable || OptionsBehavior.ReadOnly;
                 grid.SelectionMode = OptionsSelection.EnableAppearanceFocusedCell ? DataGridViewSelectionMode.CellSelect : DataGridViewSelectionMode.FullRowSelect;
-                grid.DataSource = GridControl.DataSource;
+                grid.DataSource = DataRows();
             }
             finally { _refreshing = false; }
         }
@@ -262,7 +263,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
-    public class GridView : ColumnView
+    public partial class GridView : ColumnView
     {
     }
 }

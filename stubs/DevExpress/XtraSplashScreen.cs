@@ -186,7 +186,7 @@ namespace DevExpress.XtraSplashScreen
 namespace DevExpress.XtraWaitForm
 {
     /// <summary>A caption and a description over a running progress bar.</summary>
-    public class ProgressPanel : Control
+    public partial class ProgressPanel : Control
     {
         private readonly Label _caption = new Label { Dock = DockStyle.Top, Height = 20, Font = new Font(SystemFonts.DefaultFont, FontStyle.Bold) };
         private readonly Label _description = new Label { Dock = DockStyle.Top, Height = 18 };

@@ -248,6 +248,7 @@ namespace DevExpress.XtraTreeList.Columns
 {
     public partial class TreeListColumn
     {
+        public string Caption { get; set; }
         public UnboundColumnType UnboundType { get; set; }
         public FormatInfo Format { get; } = new FormatInfo();
         public RepositoryItem ColumnEdit { get; set; }

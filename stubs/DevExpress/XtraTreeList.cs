@@ -8,7 +8,7 @@ using DevExpress.XtraTreeList.Columns;
 
 namespace DevExpress.XtraTreeList
 {
-    public class TreeList : Control, ISupportInitialize
+    public partial class TreeList : Control, ISupportInitialize
     {
         public TreeListColumnCollection Columns { get; } = new TreeListColumnCollection();
 
@@ -22,7 +22,7 @@ namespace DevExpress.XtraTreeList
 
 namespace DevExpress.XtraTreeList.Columns
 {
-    public class TreeListColumn : ILayoutColumn
+    public partial class TreeListColumn : ILayoutColumn
     {
         private int _visibleIndex = -1;
         public string Name { get; set; }
@@ -32,7 +32,7 @@ namespace DevExpress.XtraTreeList.Columns
         public int VisibleIndex { get => _visibleIndex; set => _visibleIndex = value; }
     }
 
-    public class TreeListColumnCollection : Collection<TreeListColumn>
+    public partial class TreeListColumnCollection : Collection<TreeListColumn>
     {
         public void AddRange(TreeListColumn[] columns) { foreach (var c in columns) Add(c); }
     }

@@ -10,6 +10,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTreeList;
 using garsavan.Basics.Core.Data;
 using garsavan.Basics.EntityFramework.Devexpress;
+using garsavan.Basics.EntityFramework.Devexpress.Data;
 using garsavan.Basics.EntityFramework.Devexpress.UI;
 using Xunit;
 
@@ -66,7 +67,8 @@ namespace Garsavan.UI.Tests
 
         private static void Press(Form form, string button) => Ui.Descendants(form).OfType<SimpleButton>().Single(b => b.Text == button).PerformClick();
 
-        private static List<string> Keys(GridView view) => Enumerable.Range(0, view.RowCount).Select(i => (string)view.GetRowCellValue(i, "KeyValue")).ToList();
+        private static List<string> Keys(GridView view) =>
+            Enumerable.Range(0, 100).Select(i => (iskVwCustomSuchklasseKunde)view.GetRow(i)).TakeWhile(row => row != null).Select(row => row.KeyValue).ToList();
 
         [Fact]
         public void Kunde_lists_the_active_customers_of_the_Mandant_and_OK_returns_the_picked_key()
@@ -79,7 +81,7 @@ namespace Garsavan.UI.Tests
                 Ui.WhenShown<frmSuchklasseHost>(form =>
                 {
                     var view = View(form);
-                    if (view.RowCount == 0) return false;
+                    if (view.GetRow(0) == null) return false;
                     listed = Keys(view);
                     view.FocusedRowHandle = listed.IndexOf("D10001");
                     Press(form, "OK");
@@ -103,7 +105,7 @@ namespace Garsavan.UI.Tests
                 Ui.WhenShown<frmSuchklasseHost>(form =>
                 {
                     var view = View(form);
-                    if (view.RowCount == 0) return false;
+                    if (view.GetRow(0) == null) return false;
                     listed = Keys(view);
                     Press(form, "Abbrechen");
                     return true;
@@ -147,9 +149,9 @@ namespace Garsavan.UI.Tests
                 Ui.WhenShown<frmSuchklasseHost>(form =>
                 {
                     var view = View(form);
-                    if (view.RowCount == 0) return false;
-                    view.Columns["Name2"].Visible = false;
-                    view.Columns["Ort"].VisibleIndex = 0;
+                    if (view.GetRow(0) == null) return false;
+                    view.Columns.Single(c => c.FieldName == "Name2").Visible = false;
+                    view.Columns.Single(c => c.FieldName == "Ort").VisibleIndex = 0;
                     Press(form, "Abbrechen");
                     return true;
                 });
@@ -158,8 +160,8 @@ namespace Garsavan.UI.Tests
                 Ui.WhenShown<frmSuchklasseHost>(form =>
                 {
                     var view = View(form);
-                    name2Visible = view.Columns["Name2"].Visible;
-                    ortIndex = view.Columns["Ort"].VisibleIndex;
+                    name2Visible = view.Columns.Single(c => c.FieldName == "Name2").Visible;
+                    ortIndex = view.Columns.Single(c => c.FieldName == "Ort").VisibleIndex;
                     Press(form, "Abbrechen");
                     return true;
                 });
