@@ -1,11 +1,8 @@
 using System.Xml.Serialization;
 using Sagede.OfficeLine.Data;
 using garsavan.Basics.Sage.Install;
-using garsavan.Basics.Sage.Install.Lv;
-using garsavan.Basics.Sage.Install.Kg;
 using garsavan.Basics.Sage.Install.Dcm;
 using Sagede.OfficeLine.Data.Devices.Main;
-using garsavan.Basics.Sage.Install.Vde;
 
 namespace garsavan.Basis.Tools
 {

@@ -5,12 +5,8 @@ using System;
 using Sagede.OfficeLine.Data;
 using System.Xml.Serialization;
 using garsavan.Basics.Sage.Install;
-using garsavan.Basics.Sage.Install.Lv;
-using garsavan.Basics.Sage.Install.Kg;
 using garsavan.Basics.Sage.Install.Dcm;
 using Sagede.OfficeLine.Data.Devices.Main;
-using garsavan.Basics.Core.IO;
-using Sagede.Core.Common.Exceptions;
 using garsavan.Basics.Sage.Helpers;
 
 namespace garsavan.Basis.Tools

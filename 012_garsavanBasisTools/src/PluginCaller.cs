@@ -1,5 +1,4 @@
 using garsavan.Basics.Core.Helpers;
-using garsavan.Basics.Core.IO;
 using Sagede.OfficeLine.Engine;
 using Sagede.OfficeLine.Shared;
 using System;

@@ -1,6 +1,4 @@
 using garsavan.Basics.Sage.Install;
-using Sagede.Core.Common.Logging;
-using Sagede.Core.Exceptions;
 using Sagede.Core.MultiUser;
 using Sagede.OfficeLine.Data;
 using Sagede.OfficeLine.Engine;
@@ -8,7 +6,6 @@ using System;
 using System.Data.SqlClient;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using garsavan.Basics.Core.IO;
 
 namespace garsavan.Basis.Tools
 {
