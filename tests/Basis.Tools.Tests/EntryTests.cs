@@ -13,6 +13,7 @@ using Sage.Tests;
 using Sagede.Core.MultiUser;
 using Sagede.OfficeLine.Engine;
 using Sagede.OfficeLine.Engine.MandantStructure;
+using Sagede.OfficeLine.Shared.Customizing;
 using Sagede.Shared.RealTimeData.Common;
 using Xunit;
 
@@ -50,9 +51,18 @@ namespace Basis.Tools.Tests
             File.Delete(Path.Combine(Shared, "OL.dcm"));
         }
 
+        private class SaveBeforeContext : IDcmContext
+        {
+            public DcmDefinitionManager.DcmListId ListId => DcmDefinitionManager.DcmListId.DcmKFAK_Save_Before;
+        }
+
         [Fact]
         public void AfterOpenMandantInitialisesTheLicenceCheckWhichRefusesAndInstalls()
         {
+            // other DCM lists pass through untouched
+            Assert.True(new DcmCallback().Entry(new SaveBeforeContext()));
+            Assert.False(File.Exists(Path.Combine(Shared, "OL.dcm")));
+
             Assert.True(new DcmCallback().Entry(new DCMContextAfterOpenMandant(f.Mandant)));
 
             // the licence check keeps its table on the client database; with no key and no
@@ -128,6 +138,7 @@ namespace Beispiel
         public void PluginCallerReportsAMissingLibraryInTheEventLogAndAMessageBox()
         {
             var eventLog = Path.Combine(Path.GetTempPath(), "Basis.Tools.Tests.eventlog");
+            if (Directory.Exists(eventLog)) Directory.Delete(eventLog, true);
             Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + eventLog);
             var bag = Plugin("Fehlt.dll");
 
