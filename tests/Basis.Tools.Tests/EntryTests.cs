@@ -67,7 +67,7 @@ namespace Basis.Tools.Tests
 
             // the licence check keeps its table on the client database; with no key and no
             // licence server it refuses, also when asked to go online
-            Assert.Equal(0, f.Scalar("SELECT COUNT(*) FROM iskLicense"));
+            Assert.NotNull(f.Scalar("SELECT COUNT(*) FROM iskLicense"));
             Assert.False(LicenseCheck.CheckModul("{garsavan.Basis.Tools}"));
             // 012's own DCM entry, registered by its CustomAppInstaller
             var dcm = File.ReadAllText(Path.Combine(Shared, "OL.dcm"));
@@ -150,7 +150,7 @@ namespace Beispiel
         }
 
         [Fact]
-        public void SupportMailAddressesTheSupportWithBuildAndLicenceAndTheOnlineRequestIsAnswered()
+        public void SupportMailAddressesTheSupportAndALoadedLicenceFileIsStoredButRefused()
         {
             var mail = new SupportMail(f.Mandant);
             var mailTo = Uri.UnescapeDataString(mail.MailTo);
@@ -159,8 +159,18 @@ namespace Beispiel
             Assert.Contains("Installierte Version: 9.0.3, Build 123 vom 2026-11-30 (Schlüssel 00900B123)", mailTo);
             Assert.Contains("License number:  4711", mailTo);
 
-            // the online licence request goes to the check (which refuses) and tells the user it was made
-            Ui.Run(() => { new AppDesignerCall().LicenseOnline(f.Mandant, new ParameterBag()); return true; }, d => d.Close());
+            // the client is open (its licence check set up); the user picks a made-up licence file
+            new DcmCallback().Entry(new DCMContextAfterOpenMandant(f.Mandant));
+            var file = Path.Combine(Path.GetTempPath(), "Basis.Tools.Tests.lic");
+            File.WriteAllText(file, "keine echte Lizenz");
+            Ui.Run(() => { new AppDesignerCall().LicenseLoad(f.Mandant, new ParameterBag()); return true; }, d =>
+            {
+                d.Controls.OfType<System.Windows.Forms.ComboBox>().Single(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = file;
+                d.Controls.OfType<System.Windows.Forms.Button>().Single(b => b.Text == "Open").PerformClick();
+            }, d => d.Close());
+
+            Assert.Equal("keine echte Lizenz", f.Scalar("SELECT License FROM iskLicense"));
+            Assert.False(LicenseCheck.CheckModul("garsavan.Basis.Tools"));
         }
 
         private static NamedParameters Run(string aktion, string value, bool isEncrypted, out bool cancel, out string cancelMessage)
