@@ -20,7 +20,7 @@ namespace Devexpress.Winforms.Tests
         public DialogTests()
         {
             // the dialogs read and show numbers and dates in the user's culture
-            Thread.CurrentThread.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
+            Ui.Run(() => Thread.CurrentThread.CurrentCulture = CultureInfo.GetCultureInfo("de-DE"));
         }
 
         [Fact]
@@ -45,17 +45,41 @@ namespace Devexpress.Winforms.Tests
         public void DoWorkInUI_shows_the_wait_form_while_the_work_runs_and_hands_back_its_error()
         {
             var shown = false;
-            var ok = ShowWaitHelper.DoWorkInUI(() =>
+            Exception error = null;
+            var ok = Ui.Run(() => ShowWaitHelper.DoWorkInUI(() =>
             {
                 shown = Application.OpenForms.Cast<Form>().Any(f => f.Controls.OfType<ProgressPanel>().Any(p => p.Caption == "Lädt..."));
                 throw new InvalidOperationException("kaputt");
-            }, out var error);
+            }, out error));
 
             Assert.False(ok);
             Assert.True(shown, "no wait form while the work ran");
             Assert.Equal("kaputt", error.Message);
             Assert.False(ShowWaitHelper.IsVisible);
             Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f.Controls.OfType<ProgressPanel>().Any());
+        }
+
+        [Fact]
+        public void WaitOverlay_lies_over_the_control_while_the_work_runs_and_is_gone_after()
+        {
+            int during = 0, after = -1;
+            Ui.Run(() =>
+            {
+                using (var form = new Form())
+                {
+                    form.Shown += async (s, e) =>
+                    {
+                        await WaitOverlayHelper.Run(form, () => during = form.OwnedForms.Length);
+                        after = form.OwnedForms.Length;
+                        form.Close();
+                    };
+                    Application.Run(form);
+                }
+                return true;
+            });
+
+            Assert.Equal(1, during);
+            Assert.Equal(0, after);
         }
 
         [Fact]

@@ -46,25 +46,29 @@ namespace Devexpress.Winforms.Tests
         [Fact]
         public void StoreFormSettings_and_LoadFormSettings_round_trip_the_geometry_and_the_grid_layout()
         {
-            using (var store = new DataStoreSQLite(file, "anna", 1))
-            using (var form = new KundenForm())
+            Ui.Run(() =>
             {
-                form.Bounds = new System.Drawing.Rectangle(40, 30, 520, 410);
-                Column(form, "Umsatz").VisibleIndex = 0;
-                Column(form, "Name").Width = 140;
-                Column(form, "Ort").Visible = false;
-                FormHelper.StoreFormSettings(store, form);
-            }
+                using (var store = new DataStoreSQLite(file, "anna", 1))
+                using (var form = new KundenForm())
+                {
+                    form.Bounds = new System.Drawing.Rectangle(40, 30, 520, 410);
+                    Column(form, "Umsatz").VisibleIndex = 0;
+                    Column(form, "Name").Width = 140;
+                    Column(form, "Ort").Visible = false;
+                    FormHelper.StoreFormSettings(store, form);
+                }
 
-            using (var store = new DataStoreSQLite(file, "anna", 1))
-            using (var form = new KundenForm())
-            {
-                FormHelper.LoadFormSettings(store, form);
-                Assert.Equal(new System.Drawing.Rectangle(40, 30, 520, 410), form.Bounds);
-                Assert.Equal(new[] { "Umsatz", "Name" }, form.View.Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).Select(c => c.FieldName));
-                Assert.Equal(140, Column(form, "Name").Width);
-                Assert.Equal("Brandt", ((Kunde)form.View.GetRow(1)).Name);
-            }
+                using (var store = new DataStoreSQLite(file, "anna", 1))
+                using (var form = new KundenForm())
+                {
+                    FormHelper.LoadFormSettings(store, form);
+                    Assert.Equal(new System.Drawing.Rectangle(40, 30, 520, 410), form.Bounds);
+                    Assert.Equal(new[] { "Umsatz", "Name" }, form.View.Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).Select(c => c.FieldName));
+                    Assert.Equal(140, Column(form, "Name").Width);
+                    Assert.Equal("Brandt", ((Kunde)form.View.GetRow(1)).Name);
+                }
+                return true;
+            });
         }
     }
 }

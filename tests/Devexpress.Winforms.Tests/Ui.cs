@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -8,15 +9,30 @@ using System.Windows.Forms;
 
 namespace Devexpress.Winforms.Tests
 {
-    /// <summary>Runs a call that opens dialogs on a UI thread of its own and acts on each dialog as the user would.</summary>
+    /// <summary>Runs calls that open dialogs on one UI thread and acts on each dialog as the user would.
+    /// One thread for all: Mono posts the awaits of every UI thread to the first thread that made a WinForms context.</summary>
     internal static class Ui
     {
+        private static readonly BlockingCollection<Action> Calls = new BlockingCollection<Action>();
+
+        static Ui()
+        {
+            var thread = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                foreach (var call in Calls.GetConsumingEnumerable()) call();
+            }) { IsBackground = true, Name = "UI" };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+        }
+
         /// <summary>Runs the call; each step acts on the dialog open at that moment (the next step waits for the next tick).</summary>
         public static T Run<T>(Func<T> call, params Action<Form>[] steps)
         {
             T result = default;
             Exception error = null;
-            var thread = new Thread(() =>
+            var done = new ManualResetEventSlim();
+            Calls.Add(() =>
             {
                 var next = 0;
                 var timer = new System.Windows.Forms.Timer { Interval = 200 };
@@ -32,10 +48,9 @@ namespace Devexpress.Winforms.Tests
                 catch (Exception ex) { error = ex; }
                 timer.Dispose();
                 if (error == null && next < steps.Length) error = new Exception($"the call returned after {next} of {steps.Length} steps");
+                done.Set();
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            if (!thread.Join(TimeSpan.FromSeconds(60))) throw new TimeoutException("the dialog stayed open");
+            if (!done.Wait(TimeSpan.FromSeconds(60))) throw new TimeoutException("the dialog stayed open");
             if (error != null) throw new Exception("dialog step failed", error);
             return result;
         }
