@@ -137,7 +137,7 @@ namespace DevExpress.XtraEditors
         public bool ReadOnly { get => Properties.ReadOnly; set => Properties.ReadOnly = value; }
         public string ToolTip { get => _toolTip; set { _toolTip = value; ToolTips.Set(this, value, _showToolTips); } }
         public bool ShowToolTips { get => _showToolTips; set { _showToolTips = value; ToolTips.Set(this, _toolTip, value); } }
-        public override string Text { get => base.Text; set { base.Text = value; if (Properties.Caption != value) Properties.Caption = value; } }
+        public override string Text { get => base.Text; set { base.Text = value; if (Properties != null && Properties.Caption != value) Properties.Caption = value; } }
     }
 
     public class PictureEdit : PictureBox
@@ -191,9 +191,6 @@ namespace DevExpress.XtraEditors
     /// <summary>A one-line text editor; EditValue is its text.</summary>
     public class TextEdit : TextBox
     {
-        private string _toolTip;
-        private bool _showToolTips = true;
-
         public TextEdit()
         {
             Properties = CreateProperties();
@@ -204,8 +201,7 @@ namespace DevExpress.XtraEditors
         public RepositoryItemTextEdit Properties { get; }
         public event EventHandler EditValueChanged;
         public virtual object EditValue { get => Text; set => Text = value?.ToString() ?? ""; }
-        public string ToolTip { get => _toolTip; set { _toolTip = value; ToolTips.Set(this, value, _showToolTips); } }
-        public bool ShowToolTips { get => _showToolTips; set { _showToolTips = value; ToolTips.Set(this, _toolTip, value); } }
+        public bool ShowToolTips { get; set; } = true;
 
         protected virtual RepositoryItemTextEdit CreateProperties() => new RepositoryItemTextEdit();
 
