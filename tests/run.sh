@@ -51,7 +51,19 @@ status=0
 # The test projects are the solution's tests/*.Tests projects; the runner gets a display (WinForms timers, forms).
 for name in $(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d'\' -f2); do
   dll="tests/$name/bin/Debug/net48/$name.dll"
-  timeout -k 10 900 xvfb-run -a mono "$RUNNER" "$dll" -noshadow -nologo -xml "$RUN/$(basename "$dll").xml" || status=1
+  xml="$RUN/$name.dll.xml" tmp="$RUN/tmp/$name"
+  # Mono's net.tcp service now and then holds a new session back for good: an assembly that gives no result
+  # within the time is run once more. Services its tests started under mono-service (their lock files, in the
+  # assembly's own temp folder, hold the pid) end with each run.
+  for try in 1 2; do
+    mkdir -p "$tmp"
+    TMPDIR="$tmp" timeout -k 10 600 xvfb-run -a mono "$RUNNER" "$dll" -noshadow -nologo -xml "$xml"
+    rc=$?
+    find "$tmp" -name '*.lock' -exec sh -c 'kill $(cat "$1") 2>/dev/null' _ {} \;
+    [ -f "$xml" ] && break
+    echo "$name: no result within 600 s; run again"
+  done
+  [ $rc -eq 0 ] || status=1
 done
 python3 - "$RUN" <<'PY'
 import glob, sys, xml.etree.ElementTree as ET

@@ -31,7 +31,7 @@ namespace AgentUpdater.Tests
                         return;
                     }
                 }
-                catch (Exception) when (i < 100)
+                catch (Exception) when (i < 300)
                 {
                     Thread.Sleep(200);
                 }
