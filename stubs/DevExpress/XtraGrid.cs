@@ -144,7 +144,7 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         protected virtual void OnGridControlChanged() { }
-        protected void RaiseDoubleClick() => DoubleClick?.Invoke(this, EventArgs.Empty);
+        protected void RaiseDoubleClick(EventArgs e) => DoubleClick?.Invoke(this, e);
 
         public abstract void SaveLayoutToStream(Stream stream);
         public abstract void RestoreLayoutFromStream(Stream stream);
@@ -184,9 +184,10 @@ namespace DevExpress.XtraGrid.Views.Base
         /// <summary>The row handle of the focused row (the row's index), or GridControl.InvalidRowHandle.</summary>
         public int FocusedRowHandle
         {
-            get => Grid?.CurrentRow?.Index ?? GridControl.InvalidRowHandle;
+            get => _filterRowFocused ? GridControl.AutoFilterRowHandle : Grid?.CurrentRow?.Index ?? GridControl.InvalidRowHandle;
             set
             {
+                _filterRowFocused = value == GridControl.AutoFilterRowHandle;
                 var grid = Grid;
                 if (grid != null && value >= 0 && value < grid.Rows.Count)
                     grid.CurrentCell = grid.Rows[value].Cells.Cast<DataGridViewCell>().FirstOrDefault(c => c.Visible);
@@ -204,7 +205,7 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             var grid = GridControl?.Grid;
             if (grid == null) return;
-            grid.CellDoubleClick += (s, e) => { if (GridControl.MainView == this && e.RowIndex >= 0) RaiseDoubleClick(); };
+            grid.MouseDoubleClick += (s, e) => { if (GridControl.MainView == this) RaiseDoubleClick(new DXMouseEventArgs(e.Button, e.Clicks, e.X + grid.Left, e.Y + grid.Top, e.Delta)); };
             grid.ColumnWidthChanged += (s, e) => Take(e.Column);
             grid.ColumnDisplayIndexChanged += (s, e) => Take(e.Column);
             Refresh();
@@ -245,7 +246,7 @@ namespace DevExpress.XtraGrid.Views.Base
                     });
                 grid.ReadOnly = !OptionsBehavior.Editable || OptionsBehavior.ReadOnly;
                 grid.SelectionMode = OptionsSelection.EnableAppearanceFocusedCell ? DataGridViewSelectionMode.CellSelect : DataGridViewSelectionMode.FullRowSelect;
-                grid.DataSource = GridControl.DataSource;
+                grid.DataSource = DataRows();
             }
             finally { _refreshing = false; }
         }

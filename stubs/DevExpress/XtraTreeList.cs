@@ -32,7 +32,7 @@ namespace DevExpress.XtraTreeList.Columns
         public int VisibleIndex { get => _visibleIndex; set => _visibleIndex = value; }
     }
 
-    public class TreeListColumnCollection : Collection<TreeListColumn>
+    public partial class TreeListColumnCollection : Collection<TreeListColumn>
     {
         public void AddRange(TreeListColumn[] columns) { foreach (var c in columns) Add(c); }
     }
