@@ -4,17 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace DevExpress.XtraEditors
-{
-    public class XtraUserControl : UserControl { }
-
-    public class PanelControl : Panel, ISupportInitialize
-    {
-        public void BeginInit() { }
-        public void EndInit() { }
-    }
-}
-
 namespace DevExpress.Utils
 {
     public enum FormatType { None, Numeric, DateTime, Custom }
@@ -23,6 +12,15 @@ namespace DevExpress.Utils
     {
         public FormatType FormatType { get; set; }
         public string FormatString { get; set; }
+
+        internal string Format(object value)
+        {
+            if (value == null)
+                return "";
+            if (FormatType != FormatType.None && !string.IsNullOrEmpty(FormatString) && value is System.IFormattable formattable)
+                return formattable.ToString(FormatString, null);
+            return value.ToString();
+        }
     }
 
     public class DXMouseEventArgs : MouseEventArgs
@@ -48,8 +46,6 @@ namespace DevExpress.Utils
 namespace DevExpress.XtraEditors.Controls
 {
     using DevExpress.Utils;
-
-    public class EditorButtonImageOptions { }
 
     public partial class EditorButton
     {

@@ -10,11 +10,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Text.RegularExpressions;
 
-namespace DevExpress.Data
-{
-    public enum ColumnSortOrder { None, Ascending, Descending }
-}
-
 namespace DevExpress.Data.Linq
 {
     public class GetQueryableEventArgs : EventArgs

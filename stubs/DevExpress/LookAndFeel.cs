@@ -13,7 +13,13 @@ namespace DevExpress.LookAndFeel
 
         public UserLookAndFeel ActiveLookAndFeel => this;
 
-        public string SkinName => m_skinName;
+        public string SkinName
+        {
+            get => m_skinName;
+            set => SetSkinStyle(value);
+        }
+
+        public bool UseDefaultLookAndFeel { get; set; } = true;
 
         public void SetSkinStyle(string skinName)
         {

@@ -11,7 +11,6 @@ namespace DevExpress.Utils
 {
     public enum ToolTipType { Default, Standard, SuperTip, Flyout }
     public enum ToolTipLocation { Default, BottomLeft, BottomCenter, BottomRight, TopLeft, TopCenter, TopRight, LeftTop, LeftCenter, LeftBottom, RightTop, RightCenter, RightBottom }
-    public enum FormatType { None, Numeric, DateTime, Custom }
 
     public class ToolTipItem
     {

@@ -1,13 +1,12 @@
 // Stands in for DevExpress.XtraBars (DevExpress.XtraBars.dll): bars of a BarManager as tool strips on the manager's form,
-// and edit items on them (a RepositoryItemTextEdit as a text box that fires the item's EditValueChanged and KeyDown).
-using System.Collections.Generic;
-using System.ComponentModel;
+// the items added to them as tool strip items, edit items among them (a RepositoryItemTextEdit as a text box that fires
+// the item's EditValueChanged and KeyDown).
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraBars
 {
-    public class BarManager : Component
+    public partial class BarManager
     {
         private Control _form;
 
@@ -17,58 +16,48 @@ namespace DevExpress.XtraBars
             get => _form;
             set { _form = value; foreach (var bar in Bars) value?.Controls.Add(bar.Strip); }
         }
-
-        internal List<Bar> Bars { get; } = new List<Bar>();
     }
 
-    public class Bar
+    public partial class Bar
     {
-        public Bar(BarManager manager, string name)
+        private ToolStrip _strip;
+
+        /// <summary>A bar of the manager, shown on the manager's form.</summary>
+        public Bar(BarManager manager, string name) : this()
         {
             BarName = name;
-            Strip = new ToolStrip { Name = name, Dock = DockStyle.Top };
             manager.Bars.Add(this);
             manager.Form?.Controls.Add(Strip);
         }
 
-        public string BarName { get; }
-        internal ToolStrip Strip { get; }
+        internal ToolStrip Strip => _strip ?? (_strip = new ToolStrip { Name = BarName, Dock = System.Windows.Forms.DockStyle.Top });
 
-        /// <summary>The links of the bar's items, in order.</summary>
-        public List<BarItemLink> ItemLinks { get; } = new List<BarItemLink>();
-
+        /// <summary>Adds a link of the item and shows it on the bar.</summary>
         public BarItemLink AddItem(BarItem item)
         {
-            var link = item.CreateLink();
-            ItemLinks.Add(link);
-            Strip.Items.Add(link.StripItem);
+            var link = ItemLinks.Add(item);
+            Strip.Items.Add(link.StripItem = item.CreateStripItem(link));
             return link;
         }
     }
 
-    public abstract class BarItem : Component
+    public partial class BarItem
     {
-        internal abstract BarItemLink CreateLink();
+        /// <summary>How a link of the item shows on a bar: a button that clicks the item.</summary>
+        internal virtual ToolStripItem CreateStripItem(BarItemLink link) => new ToolStripButton(Caption, GetImage(), (s, e) => OnClick(link));
     }
 
-    public class BarItemLink
+    public partial class BarItemLink
     {
-        internal BarItemLink(BarItem item, ToolStripItem stripItem) { Item = item; StripItem = stripItem; }
-
-        public BarItem Item { get; }
-        internal ToolStripItem StripItem { get; }
-
-        public void Focus() => StripItem.Select();
+        /// <summary>The tool strip item that shows the link on a bar.</summary>
+        internal ToolStripItem StripItem { get; set; }
     }
 
-    /// <summary>An item that shows an editor (its Edit) on the bar.</summary>
-    public class BarEditItem : BarItem
+    public partial class BarEditItem
     {
-        public BarEditItem(BarManager manager, RepositoryItem edit) { Edit = edit; }
+        internal override BarItemLink CreateLink() => new BarEditItemLink(this);
 
-        public RepositoryItem Edit { get; set; }
-
-        internal override BarItemLink CreateLink()
+        internal override ToolStripItem CreateStripItem(BarItemLink link)
         {
             var box = new ToolStripTextBox(Edit?.Name);
             if (Edit is RepositoryItemTextEdit text)
@@ -76,17 +65,17 @@ namespace DevExpress.XtraBars
                 box.TextChanged += (s, e) => text.OnEditValueChanging(box);
                 box.KeyDown += (s, e) => text.OnKeyDown(box, e);
             }
-            return new BarEditItemLink(this, box);
+            return box;
         }
     }
 
     public class BarEditItemLink : BarItemLink
     {
-        internal BarEditItemLink(BarEditItem item, ToolStripTextBox box) : base(item, box) { }
+        internal BarEditItemLink(BarEditItem item) : base(item) { }
 
         /// <summary>The item's editor settings.</summary>
         public RepositoryItem Edit => ((BarEditItem)Item).Edit;
 
-        public new void Focus() => ((ToolStripTextBox)StripItem).Focus();
+        public void Focus() => (StripItem as ToolStripTextBox)?.Focus();
     }
 }

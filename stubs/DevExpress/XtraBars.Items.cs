@@ -9,6 +9,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraBars
 {
@@ -104,7 +105,7 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>A command shown by its links; PerformClick raises ItemClick as a click does.</summary>
-    public class BarItem : Component
+    public partial class BarItem : Component
     {
         private string m_caption;
         private BarItemVisibility m_visibility = BarItemVisibility.Always;
@@ -279,13 +280,22 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>An item holding an editor (a repository item) with its value.</summary>
-    public class BarEditItem : BarItem
+    public partial class BarEditItem : BarItem
     {
         private object m_editValue;
 
+        public BarEditItem()
+        {
+        }
+
+        public BarEditItem(BarManager manager, RepositoryItem edit) : base(manager, null)
+        {
+            Edit = edit;
+        }
+
         public event EventHandler EditValueChanged;
 
-        public object Edit { get; set; }
+        public RepositoryItem Edit { get; set; }
         public int EditWidth { get; set; } = 100;
         public DevExpress.Utils.HorzAlignment CaptionAlignment { get; set; }
         public DevExpress.Utils.DefaultBoolean AutoFillWidthInMenu { get; set; }
@@ -340,7 +350,7 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>The place one item shows in.</summary>
-    public class BarItemLink
+    public partial class BarItemLink
     {
         internal BarItemLink(BarItem item)
         {
@@ -464,7 +474,7 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>Owns the bar items of a form (their images come from Images).</summary>
-    public class BarManager : Component, ISupportInitialize
+    public partial class BarManager : Component, ISupportInitialize
     {
         public BarManager()
         {
@@ -479,7 +489,6 @@ namespace DevExpress.XtraBars
         public BarItems Items { get; }
         public List<BarDockControl> DockControls { get; } = new List<BarDockControl>();
         public List<Bar> Bars { get; } = new List<Bar>();
-        public Control Form { get; set; }
         public object Images { get; set; }
         public object Controller { get; set; }
         public int MaxItemId { get; set; }
@@ -509,7 +518,7 @@ namespace DevExpress.XtraBars
         public bool UseWholeRow { get; set; }
     }
 
-    public class Bar
+    public partial class Bar
     {
         public Bar()
         {

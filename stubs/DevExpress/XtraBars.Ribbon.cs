@@ -10,6 +10,7 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraBars.Ribbon
 {
@@ -171,14 +172,6 @@ namespace DevExpress.XtraBars.Ribbon
     public class RibbonToolbar
     {
         public bool ShowCustomizeItem { get; set; }
-    }
-
-    public class RepositoryItemCollection : List<object>
-    {
-        public void AddRange(object[] items)
-        {
-            base.AddRange(items);
-        }
     }
 
     public class RibbonControl : UserControl, ISupportInitialize

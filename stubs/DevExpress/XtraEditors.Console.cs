@@ -208,12 +208,6 @@ namespace DevExpress.XtraEditors.Repository
 {
     public enum CalendarView { Default, Classic, Vista, TouchUI }
 
-    public partial class RepositoryItem
-    {
-        public string Name { get; set; }
-        public bool AutoHeight { get; set; } = true;
-    }
-
     public partial class RepositoryItemTextEdit
     {
         public Image ContextImage { get; set; }
@@ -250,8 +244,7 @@ namespace DevExpress.XtraEditors.Repository
         public CalendarView CalendarView { get; set; }
         public bool SuppressMouseEventOnOuterMouseClick { get; set; }
         public DateTime MaxValue { get; set; } = DateTime.MaxValue;
-        public XtraGrid.Columns.FormatInfo DisplayFormat { get; } = new XtraGrid.Columns.FormatInfo();
-        public XtraGrid.Columns.FormatInfo EditFormat { get; } = new XtraGrid.Columns.FormatInfo();
+        public FormatInfo EditFormat { get; } = new FormatInfo();
 
         internal void OnDrawItem(object sender, CustomDrawDayNumberCellEventArgs e) => DrawItem?.Invoke(sender, e);
     }

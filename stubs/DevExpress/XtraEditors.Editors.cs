@@ -47,8 +47,6 @@ namespace DevExpress.XtraEditors
 
         public new RepositoryItemButtonEdit Properties => (RepositoryItemButtonEdit)base.Properties;
 
-        public object StyleController { get; set; }
-
         protected override RepositoryItemTextEdit CreateProperties() => new RepositoryItemButtonEdit();
 
         /// <summary>Presses a button as a click does.</summary>
@@ -224,12 +222,10 @@ namespace DevExpress.XtraEditors.Repository
         public ImageComboBoxItemCollection Items { get; } = new ImageComboBoxItemCollection();
         public object SmallImages { get; set; }
         public HorzAlignment GlyphAlignment { get; set; }
-        public bool AutoHeight { get; set; } = true;
     }
 
     public class RepositoryItemImageEdit : RepositoryItemPopupBase
     {
-        public bool AutoHeight { get; set; } = true;
     }
 
     public class RepositoryItemProgressBar : RepositoryItem

@@ -559,6 +559,9 @@ namespace DevExpress.XtraEditors.Repository
     using DevExpress.XtraEditors.Mask;
 
     /// <summary>An editor's settings; the editor applies them whenever one changes.</summary>
+    /// <summary>The editor settings a grid, tree list or ribbon holds.</summary>
+    public class RepositoryItemCollection : List<RepositoryItem> { }
+
     public partial class RepositoryItem : Component, ISupportInitialize
     {
         private bool _readOnly, _allowFocused = true;

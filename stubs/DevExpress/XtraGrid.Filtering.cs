@@ -1,6 +1,6 @@
 // Stands in for DevExpress.XtraGrid (DevExpress.XtraGrid.dll): a view's filter (ActiveFilterString, the auto-filter row,
 // the find panel) and sorting, applied to the rows of its data source (an EntityInstantFeedbackSource queries them
-// once the grid is shown), the focused row and column, the filter row's editor, hit tests and best fit.
+// once the grid is shown), the focused row and column, the filter row's editor and best fit.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,7 +15,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 
 namespace DevExpress.XtraGrid
 {
@@ -69,15 +68,6 @@ namespace DevExpress.XtraGrid
     }
 }
 
-namespace DevExpress.LookAndFeel
-{
-    public class UserLookAndFeel
-    {
-        public string SkinName { get; set; }
-        public bool UseDefaultLookAndFeel { get; set; } = true;
-    }
-}
-
 namespace DevExpress.XtraGrid.Columns
 {
     public class GridColumnSortInfo
@@ -87,18 +77,18 @@ namespace DevExpress.XtraGrid.Columns
         public ColumnSortOrder SortOrder { get; }
     }
 
+    public partial class GridColumn
+    {
+        /// <summary>The column's place in its view's sorting.</summary>
+        public ColumnSortOrder SortOrder => View?.SortInfo.FirstOrDefault(s => s.Column == this)?.SortOrder ?? ColumnSortOrder.None;
+    }
+
     public class GridColumnSortInfoCollection : System.Collections.ObjectModel.Collection<GridColumnSortInfo>
     {
         internal event Action Changed;
         public void AddRange(GridColumnSortInfo[] sortInfos) { foreach (var s in sortInfos) Items.Add(s); Changed?.Invoke(); }
         protected override void InsertItem(int index, GridColumnSortInfo item) { base.InsertItem(index, item); Changed?.Invoke(); }
         protected override void ClearItems() { base.ClearItems(); Changed?.Invoke(); }
-    }
-
-    public partial class GridColumn
-    {
-        public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
-        public FormatInfo DisplayFormat { get; } = new FormatInfo();
     }
 }
 
@@ -122,7 +112,6 @@ namespace DevExpress.XtraGrid.Views.Base
         /// <summary>Shows the auto-filter row (one text box a column over the rows) at the view's next refresh.</summary>
         public bool ShowAutoFilterRow { get => _showAutoFilterRow; set { _showAutoFilterRow = value; Changed?.Invoke(); } }
         public ShowFilterPanelMode ShowFilterPanelMode { get; set; }
-        public bool ColumnAutoWidth { get; set; } = true;
     }
 
     public class ColumnViewOptionsFilter
@@ -136,6 +125,8 @@ namespace DevExpress.XtraGrid.Views.Base
     public class ColumnViewOptionsCustomization
     {
         public bool AllowFilter { get; set; } = true;
+        public bool AllowGroup { get; set; } = true;
+        public DefaultBoolean AllowMergedGrouping { get; set; }
     }
 
     public partial class ColumnView
@@ -205,12 +196,6 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         public object GetFocusedRowCellValue(GridColumn column) => GetFocusedRowCellValue(column?.FieldName);
-
-        public object GetFocusedRowCellValue(string fieldName)
-        {
-            var row = GetRow(FocusedRowHandle);
-            return row == null || fieldName == null ? null : TypeDescriptor.GetProperties(row)[fieldName]?.GetValue(row);
-        }
 
         /// <summary>
         /// The rows the grid shows: the data source's rows the filters let through, in the sorting. An
@@ -329,14 +314,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 {
     public partial class GridView
     {
-        public GridHitInfo CalcHitInfo(Point point)
-        {
-            var grid = GridControl?.Grid;
-            if (grid == null) return new GridHitInfo();
-            var hit = grid.HitTest(point.X - grid.Left, point.Y - grid.Top);
-            return new GridHitInfo { InRow = hit.Type == DataGridViewHitTestType.Cell && hit.RowIndex >= 0, RowHandle = hit.RowIndex >= 0 ? hit.RowIndex : GridControl.InvalidRowHandle };
-        }
-
         /// <summary>Gives each shown column the width its header and cells need (narrower too, with allowShrink).</summary>
         public void BestFitColumns(bool allowShrink = false)
         {
@@ -360,11 +337,3 @@ namespace DevExpress.Utils
     }
 }
 
-namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
-{
-    public class GridHitInfo
-    {
-        public bool InRow { get; internal set; }
-        public int RowHandle { get; internal set; } = GridControl.InvalidRowHandle;
-    }
-}

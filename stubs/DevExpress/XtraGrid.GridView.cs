@@ -36,31 +36,11 @@ namespace DevExpress.XtraGrid
         /// <summary>Shows the data source's rows anew (after the list changed).</summary>
         public void RefreshDataSource() => (MainView as ColumnView)?.Refresh();
     }
-
-    public class RepositoryItemCollection : List<RepositoryItem>
-    {
-        public void AddRange(RepositoryItem[] items) => base.AddRange(items);
-    }
 }
 
 namespace DevExpress.XtraGrid.Columns
 {
     public enum ShowButtonModeEnum { Default, ShowAlways, ShowForFocusedRow, ShowOnlyInEditor }
-
-    public class FormatInfo
-    {
-        public FormatType FormatType { get; set; }
-        public string FormatString { get; set; }
-
-        internal string Format(object value)
-        {
-            if (value == null)
-                return "";
-            if (FormatType != FormatType.None && !string.IsNullOrEmpty(FormatString) && value is IFormattable formattable)
-                return formattable.ToString(FormatString, null);
-            return value.ToString();
-        }
-    }
 
     public class OptionsColumn
     {
@@ -82,18 +62,6 @@ namespace DevExpress.XtraGrid.Columns
         public StringAlignment Alignment { get; set; }
     }
 
-    public class GridColumnSortInfo
-    {
-        public GridColumnSortInfo(GridColumn column, ColumnSortOrder sortOrder)
-        {
-            Column = column;
-            SortOrder = sortOrder;
-        }
-
-        public GridColumn Column { get; }
-        public ColumnSortOrder SortOrder { get; }
-    }
-
     public partial class GridColumn
     {
         public UnboundColumnType UnboundType { get; set; }
@@ -107,7 +75,6 @@ namespace DevExpress.XtraGrid.Columns
         public GridColumnImageOptions ImageOptions { get; } = new GridColumnImageOptions();
         public ShowButtonModeEnum ShowButtonMode { get; set; }
         public int MinWidth { get; set; }
-        public ColumnSortOrder SortOrder { get; set; }
     }
 
     public partial class GridColumnCollection
@@ -296,7 +263,7 @@ namespace DevExpress.XtraGrid.Menu
             Add(GridStringId.MenuColumnSortAscending, () => view.Sort(column, ColumnSortOrder.Ascending));
             Add(GridStringId.MenuColumnSortDescending, () => view.Sort(column, ColumnSortOrder.Descending));
             Add(GridStringId.MenuColumnClearSorting, () => view.Sort(column, ColumnSortOrder.None));
-            Add(GridStringId.MenuColumnBestFit, view.BestFitColumns);
+            Add(GridStringId.MenuColumnBestFit, () => view.BestFitColumns());
         }
 
         public GridColumn Column { get; }
@@ -360,18 +327,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public AppearanceObject SelectedRow { get; } = new AppearanceObject();
     }
 
-    public class GridOptionsCustomization
-    {
-        public bool AllowFilter { get; set; } = true;
-        public bool AllowGroup { get; set; } = true;
-        public DefaultBoolean AllowMergedGrouping { get; set; }
-    }
-
-    public class GridOptionsFilter
-    {
-        public bool AllowFilterEditor { get; set; } = true;
-    }
-
     public class OptionsLayoutColumns
     {
         public bool AddNewColumns { get; set; } = true;
@@ -389,16 +344,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ShowAutoFilterRowItem { get; set; } = true;
         public bool ShowDateTimeGroupIntervalItems { get; set; } = true;
         public bool ShowGroupSortSummaryItems { get; set; } = true;
-    }
-
-    public class SortInfoCollection : List<GridColumnSortInfo>
-    {
-        public void AddRange(GridColumnSortInfo[] infos)
-        {
-            base.AddRange(infos);
-            foreach (var info in infos)
-                info.Column.SortOrder = info.SortOrder;
-        }
     }
 
     public partial class GridView
@@ -430,10 +375,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event KeyEventHandler KeyDown;
 
         public GridViewAppearances Appearance { get; } = new GridViewAppearances();
-        public GridOptionsCustomization OptionsCustomization { get; } = new GridOptionsCustomization();
-        public GridOptionsFilter OptionsFilter { get; } = new GridOptionsFilter();
         public GridOptionsMenu OptionsMenu { get; } = new GridOptionsMenu();
-        public SortInfoCollection SortInfo { get; } = new SortInfoCollection();
         public DrawFocusRectStyle FocusRectStyle { get; set; }
 
         public int GroupCount => 0;
@@ -461,7 +403,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                     grid.Rows[e.RowIndex].Selected = !grid.Rows[e.RowIndex].Selected;
             };
             grid.SelectionChanged += (s, e) => grid.InvalidateColumn(grid.Columns.Contains(CheckColumnName) ? grid.Columns[CheckColumnName].Index : 0);
-            grid.MouseDown += (s, e) => MouseDown?.Invoke(this, e);
+            grid.MouseDown += (s, e) => MouseDown?.Invoke(this, new MouseEventArgs(e.Button, e.Clicks, e.X + grid.Left, e.Y + grid.Top, e.Delta));
             grid.MouseUp += Grid_MouseUp;
             grid.KeyDown += (s, e) => KeyDown?.Invoke(this, e);
             grid.CellBeginEdit += (s, e) =>
@@ -492,9 +434,6 @@ namespace DevExpress.XtraGrid.Views.Grid
                 grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
                 grid.MultiSelect = OptionsSelection.MultiSelect;
                 grid.AutoSizeColumnsMode = OptionsView.ColumnAutoWidth ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
-                var sorted = Columns.FirstOrDefault(c => c.SortOrder != ColumnSortOrder.None);
-                if (sorted != null)
-                    ApplySort(sorted);
                 if (CheckBoxes)
                     grid.ClearSelection();
             }
@@ -558,8 +497,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public void RefreshData() => Refresh();
 
-        public void BestFitColumns() => Shown?.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
-
         public BaseView GetDetailView(int rowHandle, int relationIndex) => null;
 
         public object GetListSourceRowCellValue(int listSourceRowIndex, string fieldName) => GetRowCellValue(GetRowHandle(listSourceRowIndex), fieldName);
@@ -612,7 +549,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             var grid = Shown;
             if (grid == null)
                 return GridHitInfo.Empty;
-            var hit = grid.HitTest(point.X, point.Y);
+            var hit = grid.HitTest(point.X - grid.Left, point.Y - grid.Top);
             return new GridHitInfo
             {
                 RowHandle = hit.RowIndex >= 0 ? hit.RowIndex : GridControl.InvalidRowHandle,
@@ -621,26 +558,13 @@ namespace DevExpress.XtraGrid.Views.Grid
             };
         }
 
+        /// <summary>Sorts the rows by the column alone (or by none).</summary>
         internal void Sort(GridColumn column, ColumnSortOrder order)
         {
-            foreach (var other in Columns)
-                other.SortOrder = ColumnSortOrder.None;
-            column.SortOrder = order;
-            Refresh();
+            SortInfo.Clear();
+            if (order != ColumnSortOrder.None)
+                SortInfo.Add(new GridColumnSortInfo(column, order));
             EndSorting?.Invoke(this, EventArgs.Empty);
-        }
-
-        /// <summary>Rows of a list data source are shown in the column's order (a copy of the list, sorted).</summary>
-        private void ApplySort(GridColumn column)
-        {
-            var grid = Shown;
-            if (!(GridControl.DataSource is IList list) || list.Count < 2 || column.SortOrder == ColumnSortOrder.None)
-                return;
-            var rows = list.Cast<object>().Select((row, index) => new { row, key = CellValue(index, row, column) }).ToList();
-            var ordered = (column.SortOrder == ColumnSortOrder.Ascending ? rows.OrderBy(r => r.key, Comparer<object>.Default) : rows.OrderByDescending(r => r.key, Comparer<object>.Default)).Select(r => r.row).ToList();
-            m_binding = true;
-            grid.DataSource = ordered;
-            m_binding = false;
         }
 
         private void Grid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
@@ -702,9 +626,11 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             if (e.Button != MouseButtons.Right)
                 return;
-            var hit = CalcHitInfo(e.Location);
+            var grid = (DataGridView)sender;
+            var point = new Point(e.X + grid.Left, e.Y + grid.Top);
+            var hit = CalcHitInfo(point);
             var menu = hit.InColumn && hit.Column != null ? new GridViewColumnMenu(this, hit.Column) : null;
-            var args = new PopupMenuShowingEventArgs(menu != null ? GridMenuType.Column : GridMenuType.Row, menu, hit, e.Location);
+            var args = new PopupMenuShowingEventArgs(menu != null ? GridMenuType.Column : GridMenuType.Row, menu, hit, point);
             PopupMenuShowing?.Invoke(this, args);
             if (!args.Allow || menu == null)
                 return;
@@ -714,7 +640,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 var current = item;
                 strip.Items.Add(item.Caption, item.Image, (s, a) => current.OnClick());
             }
-            strip.Show((Control)sender, e.Location);
+            strip.Show(grid, e.Location);
         }
     }
 }

@@ -19,12 +19,10 @@ namespace DevExpress.XtraWaitForm
 {
     public partial class ProgressPanel
     {
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
         public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
         public AppearanceObject AppearanceDescription { get; } = new AppearanceObject();
         public int AnimationToTextDistance { get; set; }
         public bool AutoHeight { get; set; }
-        public int BarAnimationElementThickness { get; set; }
         public BorderStyles BorderStyle { get; set; }
         public int ImageHorzOffset { get; set; }
     }

@@ -1,7 +1,7 @@
-// Stands in for the DevExpress tree list's nodes and its virtual data (TreeList.IVirtualTreeListData) on a
-// TreeView: the nodes are built from the data source (children asked of IVirtualTreeListData, or the items
-// of the list at the root), their text comes from GetNodeDisplayValue, their image from GetSelectImage
-// (SelectImageList), and the focused node, check boxes and hit tests work on the TreeView's nodes.
+// Stands in for the DevExpress tree list's nodes and its virtual data (TreeList.IVirtualTreeListData): the nodes
+// are built from the data source (children asked of IVirtualTreeListData, or the items of the list at the root),
+// a cell's text comes from GetNodeDisplayValue, a node's image from GetSelectImage (SelectImageList), its style
+// from NodeCellStyle; check boxes; tool tips over the nodes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -108,20 +108,6 @@ namespace DevExpress.XtraTreeList
 
     public delegate void GetCustomNodeCellStyleEventHandler(object sender, GetCustomNodeCellStyleEventArgs e);
 
-    public class FocusedNodeChangedEventArgs : EventArgs
-    {
-        internal FocusedNodeChangedEventArgs(TreeListNode oldNode, TreeListNode node)
-        {
-            OldNode = oldNode;
-            Node = node;
-        }
-
-        public TreeListNode OldNode { get; }
-        public TreeListNode Node { get; }
-    }
-
-    public delegate void FocusedNodeChangedEventHandler(object sender, FocusedNodeChangedEventArgs e);
-
     public class TreeListHitInfo
     {
         public HitInfoType HitInfoType => Node == null ? HitInfoType.Empty : HitInfoType.Cell;
@@ -152,16 +138,18 @@ namespace DevExpress.XtraTreeList
         internal TreeList Owner { get; set; }
         private bool m_showCheckBoxes;
 
+        /// <summary>Shows a check box before each node (at the list's next showing of its nodes).</summary>
         public bool ShowCheckBoxes
         {
             get => m_showCheckBoxes;
             set
             {
                 m_showCheckBoxes = value;
-                if (Owner != null)
-                    Owner.View.CheckBoxes = value;
+                Owner?.ShowNodes();
             }
         }
+
+        public bool ShowRoot { get; set; } = true;
 
         public bool ShowColumns { get; set; } = true;
         public bool ShowHorzLines { get; set; } = true;
@@ -190,33 +178,13 @@ namespace DevExpress.XtraTreeList
             void VirtualTreeSetCellValue(VirtualTreeSetCellValueInfo info);
         }
 
-        private TreeView m_view;
         private object m_dataSource;
-        private TreeListNodes m_nodes;
-        private TreeListNode m_focused;
         private TreeListOptionsView m_optionsView;
+        private ToolTipController m_toolTipController;
 
         public event GetNodeDisplayValueEventHandler GetNodeDisplayValue;
         public event GetSelectImageEventHandler GetSelectImage;
         public event GetCustomNodeCellStyleEventHandler NodeCellStyle;
-        public event FocusedNodeChangedEventHandler FocusedNodeChanged;
-
-        /// <summary>The TreeView that shows the nodes (made with the tree list's first use).</summary>
-        internal TreeView View
-        {
-            get
-            {
-                if (m_view == null)
-                {
-                    m_view = new TreeView { Dock = DockStyle.Fill, HideSelection = false, FullRowSelect = true, ShowLines = false };
-                    m_view.AfterSelect += (s, e) => FocusedNode = (TreeListNode)e.Node.Tag;
-                    m_view.NodeMouseClick += (s, e) => OnMouseDown(new MouseEventArgs(e.Button, e.Clicks, e.X, e.Y, e.Delta));
-                    m_view.AfterCheck += (s, e) => ((TreeListNode)e.Node.Tag).Checked = e.Node.Checked;
-                    Controls.Add(m_view);
-                }
-                return m_view;
-            }
-        }
 
         public TreeListOptionsBehavior OptionsBehavior { get; } = new TreeListOptionsBehavior();
         public TreeListOptionsClipboard OptionsClipboard { get; } = new TreeListOptionsClipboard();
@@ -224,7 +192,6 @@ namespace DevExpress.XtraTreeList
         public TreeListAppearance Appearance { get; } = new TreeListAppearance();
         public object RootValue { get; set; }
         public object SelectImageList { get; set; }
-        private ToolTipController m_toolTipController;
 
         public ToolTipController ToolTipController
         {
@@ -232,13 +199,11 @@ namespace DevExpress.XtraTreeList
             set
             {
                 m_toolTipController = value;
-                value?.Attach(View, this);
+                value?.Attach(Grid, this);
             }
         }
 
         public TreeListOptionsView OptionsView => m_optionsView ?? (m_optionsView = new TreeListOptionsView { Owner = this });
-
-        public TreeListNodes Nodes => m_nodes ?? (m_nodes = new TreeListNodes(this, null));
 
         public object DataSource
         {
@@ -250,41 +215,21 @@ namespace DevExpress.XtraTreeList
             }
         }
 
-        public TreeListNode FocusedNode
-        {
-            get => m_focused;
-            set
-            {
-                if (m_focused == value)
-                    return;
-                var old = m_focused;
-                m_focused = value;
-                if (value?.ViewNode != null && View.SelectedNode != value.ViewNode)
-                    View.SelectedNode = value.ViewNode;
-                FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(old, value));
-            }
-        }
-
         public object GetDataRecordByNode(TreeListNode node) => node?.DataRecord;
 
-        /// <summary>Builds the nodes anew from the data source; the focus stays on the same record where it can.</summary>
+        /// <summary>Builds the nodes anew from the data source; the focus and the expanded nodes stay on the same records.</summary>
         public void RefreshDataSource()
         {
-            var focusedRecord = m_focused?.DataRecord;
+            var focusedRecord = FocusedNode?.DataRecord;
+            var expanded = All(Nodes).Where(n => n.Expanded).Select(n => n.DataRecord).ToList();
+            BeginUpdate();
             Nodes.Clear();
             AddChildren(Nodes, m_dataSource, true);
-            View.BeginUpdate();
-            View.Nodes.Clear();
-            foreach (TreeListNode node in Nodes)
-            {
-                var viewNode = CreateViewNode(node);
-                if (node.Visible)
-                    View.Nodes.Add(viewNode);
-            }
-            View.EndUpdate();
-            var all = AllNodes(Nodes).ToList();
-            m_focused = null;
-            FocusedNode = all.FirstOrDefault(n => Equals(n.DataRecord, focusedRecord)) ?? all.FirstOrDefault();
+            var all = All(Nodes).ToList();
+            foreach (var node in all)
+                node.Expanded = expanded.Contains(node.DataRecord);
+            Focus(all.FirstOrDefault(n => Equals(n.DataRecord, focusedRecord)) ?? all.FirstOrDefault());
+            EndUpdate();
         }
 
         private void AddChildren(TreeListNodes nodes, object record, bool root)
@@ -302,72 +247,54 @@ namespace DevExpress.XtraTreeList
                 return;
             foreach (var child in children)
             {
-                var node = nodes.Add(child);
+                var node = nodes.Add(child, null);
                 AddChildren(node.Nodes, child, false);
             }
         }
 
-        private TreeNode CreateViewNode(TreeListNode node)
+        /// <summary>The text of a node's cell: its value, as GetNodeDisplayValue gives it (which may hide the node).</summary>
+        private object DisplayValue(TreeListNode node, TreeListColumn column)
         {
-            var display = new GetNodeDisplayValueEventArgs(node, Columns.FirstOrDefault()) { Value = node.DataRecord?.ToString() };
+            var display = new GetNodeDisplayValueEventArgs(node, column) { Value = node.GetValue(column) };
             GetNodeDisplayValue?.Invoke(this, display);
+            return display.Value;
+        }
+
+        /// <summary>The image of a node: SelectImageList's image at the index GetSelectImage gives.</summary>
+        private Image NodeImage(TreeListNode node)
+        {
             var image = new GetSelectImageEventArgs(node);
             GetSelectImage?.Invoke(this, image);
+            return SelectImageList is ImageCollection images && image.NodeImageIndex >= 0 && image.NodeImageIndex < images.Images.List.Count ? images.Images[image.NodeImageIndex] : null;
+        }
+
+        /// <summary>The style NodeCellStyle gives a node's row.</summary>
+        private void ApplyStyle(TreeListNode node, DataGridViewRow row)
+        {
             var style = new GetCustomNodeCellStyleEventArgs(node) { Column = Columns.FirstOrDefault() };
             NodeCellStyle?.Invoke(this, style);
-            var viewNode = new TreeNode(display.Value?.ToString()) { Tag = node, Checked = node.Checked };
             if (style.Appearance.FontStyleDelta != FontStyle.Regular)
-                viewNode.NodeFont = new Font(Font, style.Appearance.FontStyleDelta);
-            if (SelectImageList is ImageCollection images && image.NodeImageIndex >= 0)
-            {
-                if (View.ImageList == null)
-                {
-                    View.ImageList = new ImageList { ImageSize = images.ImageSize, ColorDepth = ColorDepth.Depth32Bit };
-                    for (int i = 0; i < images.Images.List.Count; i++)
-                        View.ImageList.Images.Add(images.Images[i]);
-                }
-                viewNode.ImageIndex = viewNode.SelectedImageIndex = image.NodeImageIndex;
-            }
-            node.ViewNode = viewNode;
-            foreach (TreeListNode child in node.Nodes)
-            {
-                var childNode = CreateViewNode(child);
-                if (child.Visible)
-                    viewNode.Nodes.Add(childNode);
-            }
-            return viewNode;
+                row.DefaultCellStyle.Font = new Font(Font, style.Appearance.FontStyleDelta);
+            if (!style.Appearance.ForeColor.IsEmpty)
+                row.DefaultCellStyle.ForeColor = style.Appearance.ForeColor;
+            if (!style.Appearance.BackColor.IsEmpty)
+                row.DefaultCellStyle.BackColor = style.Appearance.BackColor;
         }
 
-        internal static IEnumerable<TreeListNode> AllNodes(TreeListNodes nodes)
-        {
-            foreach (TreeListNode node in nodes)
-            {
-                yield return node;
-                foreach (var child in AllNodes(node.Nodes))
-                    yield return child;
-            }
-        }
-
-        public void ExpandAll()
-        {
-            View.ExpandAll();
-        }
-
-        public List<TreeListNode> GetAllCheckedNodes() => AllNodes(Nodes).Where(n => n.Checked).ToList();
+        public List<TreeListNode> GetAllCheckedNodes() => All(Nodes).Where(n => n.Checked).ToList();
 
         public void SetNodeCheckState(TreeListNode node, CheckState state, bool recursive)
         {
-            node.Checked = state == CheckState.Checked;
-            if (recursive)
-            {
-                foreach (var child in AllNodes(node.Nodes))
-                    child.Checked = node.Checked;
-            }
+            foreach (var checkedNode in recursive ? new[] { node }.Concat(All(node.Nodes)) : new[] { node })
+                checkedNode.Checked = state == CheckState.Checked;
         }
 
-        public TreeListHitInfo CalcHitInfo(Point point)
+        /// <summary>Shows a node's check state in its check box.</summary>
+        internal void ShowChecked(TreeListNode node)
         {
-            return new TreeListHitInfo { Node = View.GetNodeAt(point)?.Tag as TreeListNode, Column = Columns.FirstOrDefault() };
+            var row = _grid?.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Tag == node);
+            if (row != null && _grid.Columns.Contains(CheckColumnName))
+                row.Cells[CheckColumnName].Value = node.Checked;
         }
     }
 }
@@ -376,22 +303,23 @@ namespace DevExpress.XtraTreeList.Columns
 {
     public partial class TreeListColumn
     {
-        public string Caption { get; set; }
         public int MinWidth { get; set; }
     }
 }
 
 namespace DevExpress.XtraTreeList.Nodes
 {
+    /// <summary>A node: a row of values (unbound) or a record of the data source, with its child nodes.</summary>
     public class TreeListNode
     {
         private bool m_checked;
 
-        internal TreeListNode(TreeList treeList, TreeListNode parent, object record)
+        internal TreeListNode(TreeList treeList, TreeListNode parent, object record, object[] values)
         {
             TreeList = treeList;
             ParentNode = parent;
             DataRecord = record;
+            Values = values ?? new object[0];
             Nodes = new TreeListNodes(treeList, this);
         }
 
@@ -399,11 +327,14 @@ namespace DevExpress.XtraTreeList.Nodes
         public TreeListNode ParentNode { get; }
         public TreeListNodes Nodes { get; }
         public bool HasChildren => Nodes.Count > 0;
+        public object Tag { get; set; }
+        public bool Expanded { get; set; }
+        public int Level => ParentNode == null ? 0 : ParentNode.Level + 1;
 
         /// <summary>A hidden node is left out of the tree.</summary>
         public bool Visible { get; set; } = true;
         internal object DataRecord { get; }
-        internal TreeNode ViewNode { get; set; }
+        internal object[] Values { get; }
 
         public bool Checked
         {
@@ -411,14 +342,21 @@ namespace DevExpress.XtraTreeList.Nodes
             set
             {
                 m_checked = value;
-                if (ViewNode != null && ViewNode.Checked != value)
-                    ViewNode.Checked = value;
+                TreeList.ShowChecked(this);
             }
         }
 
         public CheckState CheckState => m_checked ? CheckState.Checked : CheckState.Unchecked;
+
+        /// <summary>The node's value in the column (by the column's place in Columns); a record's first cell is the record.</summary>
+        public object GetValue(TreeListColumn column)
+        {
+            var index = TreeList.Columns.IndexOf(column);
+            return index >= 0 && index < Values.Length ? Values[index] : index == 0 ? DataRecord : null;
+        }
     }
 
+    /// <summary>The child nodes of a node (or the top-level nodes); nodes may be added from a worker thread.</summary>
     public class TreeListNodes : IEnumerable<TreeListNode>
     {
         private readonly List<TreeListNode> m_nodes = new List<TreeListNode>();
@@ -431,20 +369,35 @@ namespace DevExpress.XtraTreeList.Nodes
             m_parent = parent;
         }
 
-        public int Count => m_nodes.Count;
-
-        public TreeListNode this[int index] => m_nodes[index];
-
-        internal TreeListNode Add(object record)
+        public int Count
         {
-            var node = new TreeListNode(m_treeList, m_parent, record);
-            m_nodes.Add(node);
+            get { lock (m_treeList.Sync) return m_nodes.Count; }
+        }
+
+        public TreeListNode this[int index]
+        {
+            get { lock (m_treeList.Sync) return m_nodes[index]; }
+        }
+
+        internal TreeListNode Add(object record, object[] values)
+        {
+            var node = new TreeListNode(m_treeList, m_parent, record, values);
+            lock (m_treeList.Sync)
+                m_nodes.Add(node);
             return node;
         }
 
-        internal void Clear() => m_nodes.Clear();
+        internal void Clear()
+        {
+            lock (m_treeList.Sync)
+                m_nodes.Clear();
+        }
 
-        public IEnumerator<TreeListNode> GetEnumerator() => m_nodes.GetEnumerator();
+        public IEnumerator<TreeListNode> GetEnumerator()
+        {
+            lock (m_treeList.Sync)
+                return m_nodes.ToList().GetEnumerator();
+        }
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -1,7 +1,8 @@
 // Stands in for DevExpress.XtraTreeList (DevExpress.XtraTreeList.dll): unbound nodes (a row of values each, children
-// under their parent) shown in a DataGridView, one row per node in tree order with the first column indented by
-// level; the focused node, hit tests, best fit. Nodes may be added from a worker thread while the list has no
-// window yet; they are shown once it has one.
+// under their parent) and a data source's nodes (XtraTreeList.Nodes.cs) shown in a DataGridView, one row per node in
+// tree order with the first column indented by level (a double click opens or closes a node with children); the
+// focused node, hit tests, best fit. Nodes may be added from a worker thread while the list has no window yet; they
+// are shown once it has one.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -24,31 +25,21 @@ namespace DevExpress.XtraTreeList
         public TreeListNode Node { get; }
     }
 
-    public class TreeListHitInfo
-    {
-        public TreeListNode Node { get; internal set; }
-    }
-
-    public class TreeListOptionsView { public bool ShowRoot { get; set; } = true; }
-    public class TreeListOptionsBehavior { public bool Editable { get; set; } = true; }
     public class TreeListOptionsFind { public bool AlwaysVisible { get; set; } }
-
-    public class RepositoryItemCollection : System.Collections.ObjectModel.Collection<RepositoryItem>
-    {
-        public void AddRange(RepositoryItem[] items) { foreach (var i in items) Add(i); }
-    }
 
     public partial class TreeList
     {
-        private readonly List<TreeListNode> _nodes = new List<TreeListNode>();
+        private const string CheckColumnName = "DX$CheckColumn", ImageColumnName = "DX$ImageColumn";
+        private TreeListNodes _nodes;
         private DataGridView _grid;
         private int _updating;
         private bool _showing;
         private TreeListNode _focusedNode;
         private string _shownColumns;
 
-        public TreeListOptionsView OptionsView { get; } = new TreeListOptionsView();
-        public TreeListOptionsBehavior OptionsBehavior { get; } = new TreeListOptionsBehavior();
+        /// <summary>Guards the nodes, which a worker thread may add to.</summary>
+        internal readonly object Sync = new object();
+
         public TreeListOptionsFind OptionsFind { get; } = new TreeListOptionsFind();
         public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
         public string ActiveFilterString { get; set; }
@@ -56,7 +47,7 @@ namespace DevExpress.XtraTreeList
         public event FocusedNodeChangedEventHandler FocusedNodeChanged;
 
         /// <summary>The top-level nodes.</summary>
-        public IReadOnlyList<TreeListNode> Nodes { get { lock (_nodes) return _nodes.ToList(); } }
+        public TreeListNodes Nodes => _nodes ?? (_nodes = new TreeListNodes(this, null));
 
         /// <summary>The grid the nodes are shown in.</summary>
         private DataGridView Grid
@@ -72,7 +63,22 @@ namespace DevExpress.XtraTreeList
                 _grid.CurrentCellChanged += (s, e) => { if (!_showing) Focus(_grid.CurrentRow?.Tag as TreeListNode); };
                 // Columns shown, hidden or moved since (a layout restored, a column hidden) are shown at the next paint.
                 _grid.Paint += (s, e) => { if (ColumnsShown() != _shownColumns) BeginInvoke(new Action(ShowNodes)); };
-                _grid.MouseDoubleClick += (s, e) => OnDoubleClick(new DXMouseEventArgs(e.Button, e.Clicks, e.X + _grid.Left, e.Y + _grid.Top, e.Delta));
+                _grid.MouseDown += (s, e) => OnMouseDown(new MouseEventArgs(e.Button, e.Clicks, e.X + _grid.Left, e.Y + _grid.Top, e.Delta));
+                _grid.MouseDoubleClick += (s, e) =>
+                {
+                    // a node with children opens or closes
+                    if (CalcHitInfo(new Point(e.X + _grid.Left, e.Y + _grid.Top)).Node is TreeListNode node && node.HasChildren)
+                    {
+                        node.Expanded = !node.Expanded;
+                        ShowNodes();
+                    }
+                    OnDoubleClick(new DXMouseEventArgs(e.Button, e.Clicks, e.X + _grid.Left, e.Y + _grid.Top, e.Delta));
+                };
+                _grid.CellContentClick += (s, e) =>
+                {
+                    if (e.RowIndex >= 0 && _grid.Columns[e.ColumnIndex].Name == CheckColumnName && _grid.Rows[e.RowIndex].Tag is TreeListNode node)
+                        SetNodeCheckState(node, node.Checked ? CheckState.Unchecked : CheckState.Checked, OptionsBehavior.AllowRecursiveNodeChecking);
+                };
                 Controls.Add(_grid);
                 return _grid;
             }
@@ -99,36 +105,31 @@ namespace DevExpress.XtraTreeList
 
         public TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
         {
-            var node = new TreeListNode(this, parentNode, (object[])nodeData);
-            lock (_nodes)
-            {
-                if (parentNode == null) _nodes.Add(node);
-                else parentNode.Nodes.Add(node);
-            }
+            var node = (parentNode?.Nodes ?? Nodes).Add(null, (object[])nodeData);
             ShowNodes();
             return node;
         }
 
         public void ClearNodes()
         {
-            lock (_nodes) _nodes.Clear();
+            Nodes.Clear();
             Focus(null);
             ShowNodes();
         }
 
         public void ExpandAll()
         {
-            lock (_nodes) foreach (var node in All(_nodes)) node.Expanded = true;
+            foreach (var node in All(Nodes)) node.Expanded = true;
             ShowNodes();
         }
 
         public void BeginUnboundLoad() => BeginUpdate();
         public void EndUnboundLoad() => EndUpdate();
-        public void BeginUpdate() { lock (_nodes) _updating++; }
+        public void BeginUpdate() { lock (Sync) _updating++; }
 
         public void EndUpdate()
         {
-            lock (_nodes) _updating = Math.Max(0, _updating - 1);
+            lock (Sync) _updating = Math.Max(0, _updating - 1);
             ShowNodes();
         }
 
@@ -142,14 +143,18 @@ namespace DevExpress.XtraTreeList
         {
             if (_grid == null) return new TreeListHitInfo();
             var hit = _grid.HitTest(point.X - _grid.Left, point.Y - _grid.Top);
-            return new TreeListHitInfo { Node = hit.RowIndex >= 0 ? _grid.Rows[hit.RowIndex].Tag as TreeListNode : null };
+            return new TreeListHitInfo
+            {
+                Node = hit.RowIndex >= 0 ? _grid.Rows[hit.RowIndex].Tag as TreeListNode : null,
+                Column = hit.ColumnIndex >= 0 ? _grid.Columns[hit.ColumnIndex].Tag as TreeListColumn ?? Columns.FirstOrDefault() : null
+            };
         }
 
         public void BestFitColumns(bool allowShrink = false)
         {
             if (_grid == null) return;
             foreach (var fit in ColumnWidths.Fit(_grid))
-                if (allowShrink || fit.Value > fit.Key.Width) ((TreeListColumn)fit.Key.Tag).Width = fit.Key.Width = fit.Value;
+                if (fit.Key.Tag is TreeListColumn column && (allowShrink || fit.Value > fit.Key.Width)) column.Width = fit.Key.Width = fit.Value;
         }
 
         protected override void OnHandleCreated(EventArgs e)
@@ -158,16 +163,19 @@ namespace DevExpress.XtraTreeList
             ShowNodes();
         }
 
-        /// <summary>Shows the visible columns and the nodes (children of expanded nodes under them), once the list has a window.</summary>
+        /// <summary>
+        /// Shows the visible columns and the nodes (children of expanded nodes under them), once the list has a window:
+        /// a check box and an image before them where the list shows those.
+        /// </summary>
         internal void ShowNodes()
         {
             if (!IsHandleCreated) return;
             if (InvokeRequired) { BeginInvoke(new Action(ShowNodes)); return; }
             List<TreeListNode> nodes;
-            lock (_nodes)
+            lock (Sync)
             {
                 if (_updating > 0) return;
-                nodes = Shown(_nodes).ToList();
+                nodes = Shown(Nodes).ToList();
             }
             var grid = Grid;
             _showing = true;
@@ -175,7 +183,12 @@ namespace DevExpress.XtraTreeList
             {
                 grid.Rows.Clear();
                 grid.Columns.Clear();
+                grid.ColumnHeadersVisible = OptionsView.ShowColumns;
                 _shownColumns = ColumnsShown();
+                if (OptionsView.ShowCheckBoxes)
+                    grid.Columns.Add(new DataGridViewCheckBoxColumn { Name = CheckColumnName, HeaderText = "", Width = 24 });
+                if (SelectImageList != null)
+                    grid.Columns.Add(new DataGridViewImageColumn { Name = ImageColumnName, HeaderText = "", Width = 24 });
                 var columns = Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList();
                 foreach (var c in columns)
                 {
@@ -183,11 +196,22 @@ namespace DevExpress.XtraTreeList
                     shown.DefaultCellStyle.Format = c.Format.FormatString;
                     grid.Columns.Add(shown);
                 }
+                var hidden = new HashSet<TreeListNode>();
                 foreach (var node in nodes)
                 {
+                    var cells = columns.Select(c => DisplayValue(node, c)).ToList();
+                    if (!node.Visible || node.ParentNode != null && hidden.Contains(node.ParentNode))
+                    {
+                        hidden.Add(node);
+                        continue;
+                    }
+                    if (SelectImageList != null) cells.Insert(0, NodeImage(node));
+                    if (OptionsView.ShowCheckBoxes) cells.Insert(0, node.Checked);
                     var row = new DataGridViewRow { Tag = node };
-                    row.CreateCells(grid, columns.Select(c => Columns.IndexOf(c) < node.Values.Length ? node.Values[Columns.IndexOf(c)] : null).ToArray());
-                    if (row.Cells.Count > 0) row.Cells[0].Style.Padding = new Padding(16 * node.Level, 0, 0, 0);
+                    row.CreateCells(grid, cells.ToArray());
+                    var first = row.Cells.Count - columns.Count;
+                    if (first < row.Cells.Count) row.Cells[first].Style.Padding = new Padding(16 * node.Level, 0, 0, 0);
+                    ApplyStyle(node, row);
                     grid.Rows.Add(row);
                 }
                 var focused = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Tag == _focusedNode) ?? (grid.Rows.Count > 0 ? grid.Rows[0] : null);
@@ -209,33 +233,6 @@ namespace DevExpress.XtraTreeList
         }
 
         private static IEnumerable<TreeListNode> All(IEnumerable<TreeListNode> nodes) => nodes.SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
-    }
-}
-
-namespace DevExpress.XtraTreeList.Nodes
-{
-    public class TreeListNode
-    {
-        internal TreeListNode(TreeList treeList, TreeListNode parent, object[] values)
-        {
-            TreeList = treeList;
-            ParentNode = parent;
-            Values = values ?? new object[0];
-        }
-
-        public TreeList TreeList { get; }
-        public TreeListNode ParentNode { get; }
-        public object Tag { get; set; }
-        public bool Expanded { get; set; }
-        public int Level => ParentNode == null ? 0 : ParentNode.Level + 1;
-        public List<TreeListNode> Nodes { get; } = new List<TreeListNode>();
-        internal object[] Values { get; }
-
-        public object GetValue(TreeListColumn column)
-        {
-            var index = TreeList.Columns.IndexOf(column);
-            return index >= 0 && index < Values.Length ? Values[index] : null;
-        }
     }
 }
 
