@@ -1,6 +1,5 @@
-// Stands in for DevExpress (XtraEditors, Utils): the user control and panel the search controls are built of,
-// mouse arguments with Handled, and display formats.
-using System.ComponentModel;
+// Stands in for DevExpress (XtraEditors, Utils) as the search controls use it: mouse arguments with Handled, display
+// formats, the editor button's full constructor, and a tree list's column by field.
 using System.Linq;
 using System.Windows.Forms;
 
