@@ -206,7 +206,7 @@ namespace SelsaRen.Backup.UI
         /// </summary>
         public bool CheckFilepath(SqlInstanceAddress instanceAddress, string path)
         {
-            var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
             // Ping swallows every error and returns false, so an unreachable host and a stopped
             // agent both end up as this exception.
             if (!Instance.Ping(instanceAddress.MachineAddress))
@@ -223,7 +223,7 @@ namespace SelsaRen.Backup.UI
         }
         public List<FilesAndFolders> CreateFolder(SqlInstanceAddress sqlInstanceAddress, string path)
         {
-            var serverClient = ServiceUtils.GetAgentClient(sqlInstanceAddress.MachineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(sqlInstanceAddress.MachineAddress);
             if (!Instance.Ping(sqlInstanceAddress.MachineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, sqlInstanceAddress.MachineAddress));
@@ -238,7 +238,7 @@ namespace SelsaRen.Backup.UI
         /// </summary>
         public void ExecuteCommand(Guid jobId, JobInfo job)
         {
-            var agentClient = ServiceUtils.GetAgentClient(job.InstanceAddress.MachineAddress);
+            using var agentClient = ServiceUtils.GetAgentClient(job.InstanceAddress.MachineAddress);
             if (!Instance.Ping(job.InstanceAddress.MachineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, job.InstanceAddress.MachineAddress));
@@ -249,7 +249,7 @@ namespace SelsaRen.Backup.UI
 
         public OperationStatus ExecuteCommand(JobInfo job)
         {
-            var agentClient = ServiceUtils.GetAgentClient(job.InstanceAddress.MachineAddress);
+            using var agentClient = ServiceUtils.GetAgentClient(job.InstanceAddress.MachineAddress);
             if (!Instance.Ping(job.InstanceAddress.MachineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, job.InstanceAddress.MachineAddress));
@@ -260,7 +260,7 @@ namespace SelsaRen.Backup.UI
 
         public ServerStatisticsInfo ExtractDatabaseBackupDiskUsageInfo(SqlInstanceAddress instanceAddress, string database, DateTime? rangeStart, DateTime? rangeEnd)
         {
-            var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
             if (!Instance.Ping(instanceAddress.MachineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, instanceAddress.MachineAddress));
@@ -273,7 +273,7 @@ namespace SelsaRen.Backup.UI
                                                             SearchLocation locationType, string path = null,
                                                             string defaultLocation = null, bool includeFiles = false, bool excludeSqlServerForNetwork = false)
         {
-            var serverClient = ServiceUtils.GetAgentClient(sqlInstanceAddress.MachineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(sqlInstanceAddress.MachineAddress);
             if (!Instance.Ping(sqlInstanceAddress.MachineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, sqlInstanceAddress.MachineAddress));
@@ -284,7 +284,7 @@ namespace SelsaRen.Backup.UI
 
         public ResourceUsageInfo ExtractResourceUsageInfo(SqlInstanceAddress instanceAddress)
         {
-            var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
             if (!Instance.Ping(instanceAddress.MachineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, instanceAddress.MachineAddress));
@@ -338,7 +338,7 @@ namespace SelsaRen.Backup.UI
 
         public List<CurrentJobInfo> GetAllBackupRestore(SqlInstanceAddress connection)
         {
-            var agentClient = ServiceUtils.GetAgentClient(connection.MachineAddress);
+            using var agentClient = ServiceUtils.GetAgentClient(connection.MachineAddress);
 
             if (!Instance.Ping(connection.MachineAddress))
             {
@@ -358,7 +358,7 @@ namespace SelsaRen.Backup.UI
 
         public List<BackupInfo> GetBackupHistory(SqlInstanceAddress instanceAddress, string database)
         {
-            var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
             if (!Instance.Ping(instanceAddress.MachineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, instanceAddress.MachineAddress));
@@ -368,7 +368,7 @@ namespace SelsaRen.Backup.UI
         }
         public List<BackupInfo> GetBackupHistoryDateTime(SqlInstanceAddress instanceAddress, string database, DateTime? start, DateTime? end)
         {
-            var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
             if (!Instance.Ping(instanceAddress.MachineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, instanceAddress.MachineAddress));
@@ -378,7 +378,7 @@ namespace SelsaRen.Backup.UI
         }
         public List<BackupInfo> GetBackupHistoryFileGroup(SqlInstanceAddress instanceAddress, string database)
         {
-            var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
             if (!Instance.Ping(instanceAddress.MachineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, instanceAddress.MachineAddress));
@@ -389,7 +389,7 @@ namespace SelsaRen.Backup.UI
 
         public List<string> GetDatabaseNames(SqlInstanceAddress instanceAddress)
         {
-            var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
             if (!Instance.Ping(instanceAddress.MachineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, instanceAddress.MachineAddress));
@@ -414,7 +414,7 @@ namespace SelsaRen.Backup.UI
         /// </summary>
         public bool GetLogFile(string machineAddress, out byte[] data)
         {
-            var serverClient = ServiceUtils.GetAgentClient(machineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(machineAddress);
             if (!Instance.Ping(machineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, machineAddress));
@@ -430,7 +430,7 @@ namespace SelsaRen.Backup.UI
 
         public List<CurrentJobInfo> GetProcessID(SqlInstanceAddress connection, string dbName)
         {
-            var agentClient = ServiceUtils.GetAgentClient(connection.MachineAddress);
+            using var agentClient = ServiceUtils.GetAgentClient(connection.MachineAddress);
 
             if (!Instance.Ping(connection.MachineAddress))
             {
@@ -454,7 +454,7 @@ namespace SelsaRen.Backup.UI
                 // machines and is empty when none answer.
                 try
                 {
-                    var agentClient = ServiceUtils.GetAgentClient(agent);
+                    using var agentClient = ServiceUtils.GetAgentClient(agent);
                     runningJobs.AddRange(agentClient.GetRunningJobs());
                 }
                 catch 
@@ -467,7 +467,7 @@ namespace SelsaRen.Backup.UI
 
         public List<BackupInfo> GetServerHistory(SqlInstanceAddress instanceAddress, DateTime? start, DateTime? end)
         {
-            var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
             if (!Instance.Ping(instanceAddress.MachineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, instanceAddress.MachineAddress));
@@ -478,7 +478,7 @@ namespace SelsaRen.Backup.UI
 
         public SqlServerInfo GetServerInfo(SqlInstanceAddress instanceAddress)
         {
-            var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
             if (!Instance.Ping(instanceAddress.MachineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, instanceAddress.MachineAddress));
@@ -489,7 +489,7 @@ namespace SelsaRen.Backup.UI
 
         public Version GetVersion(string machineAddress)
         {
-            var serverClient = ServiceUtils.GetAgentClient(machineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(machineAddress);
             if (!Instance.Ping(machineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, machineAddress));
@@ -500,7 +500,7 @@ namespace SelsaRen.Backup.UI
 
         public bool IsServerRunning(SqlConnectionInfo connection)
         {
-            var serverClient = ServiceUtils.GetAgentClient(connection.InstanceAddress.MachineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(connection.InstanceAddress.MachineAddress);
             if (!Instance.Ping(connection.InstanceAddress.MachineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, connection.InstanceAddress.MachineAddress));
@@ -511,7 +511,7 @@ namespace SelsaRen.Backup.UI
 
         public void KillProcess(SqlInstanceAddress connection, int id, string dbName)
         {
-            var agentClient = ServiceUtils.GetAgentClient(connection.MachineAddress);
+            using var agentClient = ServiceUtils.GetAgentClient(connection.MachineAddress);
 
             if (!Instance.Ping(connection.MachineAddress))
             {
@@ -523,7 +523,7 @@ namespace SelsaRen.Backup.UI
 
         public bool LoadObject(SqlInstanceAddress connection, string backupLocation, string fileLocation, string dbName)
         {
-            var agentClient = ServiceUtils.GetAgentClient(connection.MachineAddress);
+            using var agentClient = ServiceUtils.GetAgentClient(connection.MachineAddress);
 
             if (!Instance.Ping(connection.MachineAddress))
             {
@@ -535,7 +535,7 @@ namespace SelsaRen.Backup.UI
 
         public bool IsAzure(SqlConnectionInfo sqlConnectionInfo)
         {
-            var agentClient = ServiceUtils.GetAgentClient(sqlConnectionInfo.InstanceAddress.MachineAddress);
+            using var agentClient = ServiceUtils.GetAgentClient(sqlConnectionInfo.InstanceAddress.MachineAddress);
 
             if (!Instance.Ping(sqlConnectionInfo.InstanceAddress.MachineAddress))
             {
@@ -547,7 +547,7 @@ namespace SelsaRen.Backup.UI
 
         public bool IsAzureVM(SqlInstanceAddress instanceAddress)
         {
-            var agentClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
+            using var agentClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
 
             if (!Instance.Ping(instanceAddress.MachineAddress))
             {
@@ -559,7 +559,7 @@ namespace SelsaRen.Backup.UI
 
         public bool AddColumn(SqlInstanceAddress instanceAddress, string database, string table, string column, string type)
         {
-            var agentClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
+            using var agentClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
 
             if (!Instance.Ping(instanceAddress.MachineAddress))
             {
@@ -575,7 +575,7 @@ namespace SelsaRen.Backup.UI
         /// </summary>
         public bool Ping(string machineAddress)
         {
-            var serverClient = ServiceUtils.GetAgentClient(machineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(machineAddress);
 
             try
             {
@@ -603,7 +603,7 @@ namespace SelsaRen.Backup.UI
         public bool RegisterOrUpdateInstance(SqlConnectionInfo info)
         {
             Repository.AddOrUpdateAgent(info);
-            var serverClient = ServiceUtils.GetAgentClient(info.InstanceAddress.MachineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(info.InstanceAddress.MachineAddress);
             if (!Instance.Ping(info.InstanceAddress.MachineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, info.InstanceAddress.MachineAddress));
@@ -628,7 +628,7 @@ namespace SelsaRen.Backup.UI
             {
                 try
                 {
-                    var serverClient = ServiceUtils.GetAgentClient(jobInfo.InstanceAddress.MachineAddress);
+                    using var serverClient = ServiceUtils.GetAgentClient(jobInfo.InstanceAddress.MachineAddress);
                     serverClient.Sync(SyncFlags.ScheduleInfo);
                 }
                 catch
@@ -646,7 +646,7 @@ namespace SelsaRen.Backup.UI
 
         public List<string> ReturnLinkedServers(SqlInstanceAddress instanceAddress)
         {
-            var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
             if (!Instance.Ping(instanceAddress.MachineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, instanceAddress.MachineAddress));
@@ -657,7 +657,7 @@ namespace SelsaRen.Backup.UI
 
         public List<string> ReturnTables(SqlInstanceAddress connection, string dbName)
         {
-            var agentClient = ServiceUtils.GetAgentClient(connection.MachineAddress);
+            using var agentClient = ServiceUtils.GetAgentClient(connection.MachineAddress);
 
             if (!Instance.Ping(connection.MachineAddress))
             {
@@ -678,7 +678,7 @@ namespace SelsaRen.Backup.UI
             {
                 try
                 {
-                    var agentClient = ServiceUtils.GetAgentClient(job.InstanceAddress.MachineAddress);
+                    using var agentClient = ServiceUtils.GetAgentClient(job.InstanceAddress.MachineAddress);
                     agentClient.RunJobNow(job.Id);
                 }
                 catch
@@ -692,7 +692,7 @@ namespace SelsaRen.Backup.UI
         /// </summary>
         public void SaveAgentCrdConnection()
         {
-            var agentClient = ServiceUtils.GetAgentClient(Environment.MachineName);
+            using var agentClient = ServiceUtils.GetAgentClient(Environment.MachineName);
 
             if (!Instance.Ping(Environment.MachineName))
             {
@@ -717,7 +717,7 @@ namespace SelsaRen.Backup.UI
 
             try
             {
-                var serverClient = ServiceUtils.GetAgentClient(job.InstanceAddress.MachineAddress);
+                using var serverClient = ServiceUtils.GetAgentClient(job.InstanceAddress.MachineAddress);
                 serverClient.Sync(SyncFlags.ScheduleInfo);
             }
             catch
@@ -728,7 +728,7 @@ namespace SelsaRen.Backup.UI
 
         public bool StartAgentUpdater(string machineAddress)
         {
-            var serverClient = ServiceUtils.GetAgentClient(machineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(machineAddress);
             if (!Instance.Ping(machineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, machineAddress));
@@ -739,7 +739,7 @@ namespace SelsaRen.Backup.UI
 
         public bool StopAgentUpdater(string machineAddress)
         {
-            var serverClient = ServiceUtils.GetAgentClient(machineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(machineAddress);
             if (!Instance.Ping(machineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, machineAddress));
@@ -750,7 +750,7 @@ namespace SelsaRen.Backup.UI
 
         public void SyncCrdConnection(SqlInstanceAddress instanceAddress)
         {
-            var agentClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
+            using var agentClient = ServiceUtils.GetAgentClient(instanceAddress.MachineAddress);
 
             if (!Instance.Ping(instanceAddress.MachineAddress))
             {
@@ -762,7 +762,7 @@ namespace SelsaRen.Backup.UI
 
         public bool TestConnection(SqlConnectionInfo connection)
         {
-            var serverClient = ServiceUtils.GetAgentClient(connection.InstanceAddress.MachineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(connection.InstanceAddress.MachineAddress);
 
             if (!Instance.Ping(connection.InstanceAddress.MachineAddress))
             {
@@ -788,7 +788,7 @@ namespace SelsaRen.Backup.UI
             {
                 try
                 {
-                    var agentClient = ServiceUtils.GetAgentClient(info.MachineAddress);
+                    using var agentClient = ServiceUtils.GetAgentClient(info.MachineAddress);
                     agentClient.Sync(SyncFlags.RemoteAgent);
                 }
                 catch
@@ -800,7 +800,7 @@ namespace SelsaRen.Backup.UI
 
         public bool UpdateAgentUpdater(string machineAddress, byte[] data)
         {
-            var serverClient = ServiceUtils.GetAgentClient(machineAddress);
+            using var serverClient = ServiceUtils.GetAgentClient(machineAddress);
             if (!Instance.Ping(machineAddress))
             {
                 throw new ArgumentException(string.Format(Strings.AgentIsntRunningVerifyInstallation, machineAddress));
@@ -842,7 +842,7 @@ namespace SelsaRen.Backup.UI
 
             foreach (var agent in GetAllRegisteredAgents())
             {
-                var agentClient = ServiceUtils.GetAgentClient(agent.MachineAddress);
+                using var agentClient = ServiceUtils.GetAgentClient(agent.MachineAddress);
 
                 if (!Instance.Ping(agent.MachineAddress))
                 {

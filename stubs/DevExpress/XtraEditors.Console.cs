@@ -49,7 +49,18 @@ namespace DevExpress.XtraEditors
 
     public partial class TextEdit
     {
+        /// <summary>The images of the text editors' context menu (cut, copy, paste, delete, select all, undo), shared by all.</summary>
+        private static ImageCollection ImageList { get; } = CreateImageList();
+
         public object StyleController { get; set; }
+
+        private static ImageCollection CreateImageList()
+        {
+            var images = new ImageCollection();
+            for (int i = 0; i < 6; i++)
+                images.AddImage(new Bitmap(16, 16));
+            return images;
+        }
     }
 
     public partial class ComboBoxEdit
@@ -126,8 +137,16 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    public partial class SplitContainerControl
+    public partial class SplitContainerControl : ISupportInitialize
     {
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
+
         private SplitGroupPanel m_panel1, m_panel2;
         private SplitPanelVisibility m_visibility;
 

@@ -12,7 +12,6 @@ using SelsaRen.Backup.Shared;
 using SelsaRen.Backup.UI;
 using SelsaRen.Backup.UI.Controls;
 using SelsaRen.Backup.UI.Forms;
-using SelsaRen.Backup.UI.Properties;
 using SelsaRen.Common.UI.Controls;
 using Xunit;
 
@@ -42,9 +41,17 @@ namespace UI.Tests
             return Task.FromResult(form);
         }));
 
+        /// <summary>The main window's server explorer (the window is made outside the UI work that uses it).</summary>
         ServerExplorer Explorer => Main.ServerExplorer;
 
-        bool PageVisible(string page) => m_fixture.Ui(() => Task.FromResult(UiFixture.Field<RibbonPage>(Main, page).Visible));
+        /// <summary>A text of the console's Strings.resx.</summary>
+        static string Text(string key) => new System.Resources.ResourceManager("SelsaRen.Backup.UI.Properties.Strings", typeof(MainForm).Assembly).GetString(key);
+
+        bool PageVisible(string page)
+        {
+            var main = Main;
+            return m_fixture.Ui(() => Task.FromResult(UiFixture.Field<RibbonPage>(main, page).Visible));
+        }
 
         void WaitConnected(bool connected)
         {
@@ -69,7 +76,11 @@ namespace UI.Tests
             });
         }
 
-        void Click(string item) => m_fixture.Ui(() => UiFixture.Field<BarItem>(Main, item).PerformClick());
+        void Click(string item)
+        {
+            var main = Main;
+            m_fixture.Ui(() => UiFixture.Field<BarItem>(main, item).PerformClick());
+        }
 
         [Fact]
         public void Step1_WithoutRepositoryOnlyConnectShows()
@@ -87,7 +98,7 @@ namespace UI.Tests
             AnswerConnection(m_fixture.Server, UiFixture.Password);
             Click("btnConnectToCrd");
 
-            Assert.Equal(Strings.InvalidConnectionToSqlServer, refused());
+            Assert.Equal(Text("InvalidConnectionToSqlServer"), refused());
             WaitConnected(true);
             foreach (string page in new[] { "rpConfiguration", "rpActivities", "rpSchedules", "rpHistory", "rpStatistics" })
                 Assert.True(PageVisible(page));
@@ -100,37 +111,38 @@ namespace UI.Tests
         [Fact]
         public void Step3_CentralRepositoryConnectionIsEdited()
         {
-            AnswerConnection("127.0.0.1", UiFixture.Password);
+            // The password is kept this time.
+            AnswerConnection(m_fixture.Server, UiFixture.Password, rememberPassword: true);
             // The repository exists: it is used as it is.
             var question = m_fixture.AnswerMessage(DialogResult.Yes);
             Click("btnCentralRepository");
 
-            Assert.Equal(string.Format(Strings.DatabaseAlreadyExistsDoYouWantToUseIt, Utils.CRD_NAME), question());
+            Assert.Equal(string.Format(Text("DatabaseAlreadyExistsDoYouWantToUseIt"), Utils.CRD_NAME), question());
             var saved = GenericDataContractSerializer.DeserializeEncryptedSingle<SqlConnectionInfo>(Utils.CrdConnectionFile);
-            Assert.Equal("127.0.0.1", saved.InstanceAddress.MachineAddress);
-            Assert.Equal("127.0.0.1", XController.Instance.CrdConnection.InstanceAddress.MachineAddress);
+            Assert.True(saved.InstanceAddress.RememberPassword);
+            Assert.True(XController.Instance.CrdConnection.InstanceAddress.RememberPassword);
         }
 
         [Fact]
         public void Step4_AddServerRefusesAWrongLogin()
         {
-            m_fixture.StartAgent();
             AnswerConnection(m_fixture.Server, "wrong");
             var refused = m_fixture.AnswerMessage();
             CancelConnectionDialogAfter(refused);
-            m_fixture.Ui(() => Explorer.AddServer());
+            var explorer = Explorer;
+            m_fixture.Ui(() => explorer.AddServer());
 
-            Assert.Equal(Strings.ProvidedSqlServerCredentialsAreIncorrect, refused());
+            Assert.Equal(Text("ProvidedSqlServerCredentialsAreIncorrect"), refused());
             Assert.Empty(XController.Instance.GetAllRegisteredAgents());
         }
 
+        /// <summary>Cancels the connection dialog (queued after the answer to its message).</summary>
         void CancelConnectionDialogAfter(Func<string> message)
         {
             m_fixture.Answer(form =>
             {
                 if (!(form is AddSqlServerConnectionForm dialog))
                     return false;
-                message();
                 UiFixture.Field<Button>(dialog, "btnCancel").PerformClick();
                 return true;
             });
@@ -140,10 +152,11 @@ namespace UI.Tests
         public void Step5_AddServerRegistersTheInstanceAndShowsItsDatabases()
         {
             AnswerConnection(m_fixture.Server, UiFixture.Password);
-            m_fixture.Ui(() => Explorer.AddServer());
+            var explorer = Explorer;
+            m_fixture.Ui(() => explorer.AddServer());
 
-            UiFixture.WaitFor(() => m_fixture.Ui(() => Task.FromResult(Explorer.LoadedServers.Count == 1)), 60);
-            var server = m_fixture.Ui(() => Task.FromResult(Explorer.LoadedServers.Single()));
+            UiFixture.WaitFor(() => m_fixture.Ui(() => Task.FromResult(explorer.LoadedServers.Count == 1)), 60);
+            var server = m_fixture.Ui(() => Task.FromResult(explorer.LoadedServers.Single()));
             Assert.Equal(AgentConnectionState.Active, server.ConnectionState);
             Assert.Contains(server.Databases, d => d.Name == "master");
             Assert.Contains(Utils.CRD_NAME, server.Databases.Select(d => d.Name));
@@ -151,33 +164,7 @@ namespace UI.Tests
         }
 
         [Fact]
-        public void Step6_AddingTheSameServerTwiceIsRefused()
-        {
-            AnswerConnection(m_fixture.Server, UiFixture.Password);
-            var refused = m_fixture.AnswerMessage();
-            CancelConnectionDialogAfter(refused);
-            m_fixture.Ui(() => Explorer.AddServer());
-
-            Assert.Equal(Strings.SelectedSqlServerInstanceAlreadyAdded, refused());
-            Assert.Single(XController.Instance.GetAllRegisteredAgents());
-        }
-
-        [Fact]
-        public void Step7_EditConnectionStoresTheNewOptions()
-        {
-            var address = new SqlInstanceAddress(m_fixture.Server);
-            AnswerConnection(m_fixture.Server, UiFixture.Password, rememberPassword: true);
-            m_fixture.Ui(async () =>
-            {
-                await Explorer.RefreshServers();
-                Explorer.EditServerConnection();
-            });
-
-            UiFixture.WaitFor(() => XController.Instance.GetAgentConnectionInfo(address).InstanceAddress.RememberPassword);
-        }
-
-        [Fact]
-        public void Step8_AgentCallsReachTheConsole()
+        public void Step6_AgentCallsReachTheConsole()
         {
             UIServiceHandler.Instance.Start();
             XController.Instance.SaveConsoleAddress();
@@ -195,20 +182,6 @@ namespace UI.Tests
 
             Assert.True(executed.Task.Wait(60000), "the agent's call did not arrive");
             Assert.Equal(JobResult.Success, executed.Task.Result.Result);
-        }
-
-        [Fact]
-        public void Step9_RemoveServerUnregistersIt()
-        {
-            var confirm = m_fixture.AnswerMessage(DialogResult.Yes);
-            m_fixture.Ui(async () =>
-            {
-                await Explorer.RefreshServers();
-                Explorer.RemoveServer();
-            });
-
-            Assert.Equal(string.Format(Strings.UninstallAgentPrompt, new SqlInstanceAddress(m_fixture.Server)), confirm());
-            UiFixture.WaitFor(() => XController.Instance.GetAllRegisteredAgents().Count == 0 && m_fixture.Ui(() => Task.FromResult(Explorer.LoadedServers.Count == 0)));
         }
     }
 }

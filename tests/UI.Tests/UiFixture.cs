@@ -60,6 +60,7 @@ namespace UI.Tests
             m_thread.IsBackground = true;
             m_thread.Start();
             Assert.True(started.Wait(30000));
+            StartAgent();
         }
 
         public SqlConnectionInfo Connection(string database, string password = Password)
@@ -68,10 +69,8 @@ namespace UI.Tests
         }
 
         /// <summary>Starts the agent under mono-service with the lock file the service controller reads.</summary>
-        public void StartAgent()
+        void StartAgent()
         {
-            if (m_agentLock != null)
-                return;
             m_agentLock = Path.Combine(Path.GetTempPath(), "SelsaRenBackupAgent.lock");
             string exe = typeof(AgentServiceHandler).Assembly.Location;
             Process.Start("mono-service", $"-l:{m_agentLock} -d:{Path.GetDirectoryName(exe)} {Path.GetFileName(exe)}").WaitForExit();
@@ -101,27 +100,35 @@ namespace UI.Tests
 
         public void Ui(Func<Task> work) => Ui(async () => { await work(); return 0; });
 
+        readonly System.Collections.Concurrent.ConcurrentQueue<Func<Form, bool>> m_answers = new System.Collections.Concurrent.ConcurrentQueue<Func<Form, bool>>();
+        System.Windows.Forms.Timer m_answerTimer;
+
         /// <summary>
-        /// Answers the next window that <paramref name="answer"/> takes (returns true for), from a timer on the UI
+        /// Answers, in the order given, the windows that the answers take (return true for), from a timer on the UI
         /// thread, so that a modal dialog opened meanwhile is filled in and closed as a user would.
         /// </summary>
         public void Answer(Func<Form, bool> answer)
         {
+            m_answers.Enqueue(answer);
             m_host.BeginInvoke(new Action(() =>
             {
-                var timer = new System.Windows.Forms.Timer { Interval = 200 };
-                timer.Tick += (s, e) =>
+                if (m_answerTimer != null)
+                    return;
+                m_answerTimer = new System.Windows.Forms.Timer { Interval = 200 };
+                m_answerTimer.Tick += (s, e) =>
                 {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                    if (!m_answers.TryPeek(out var next))
+                        return;
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Reverse().ToList())
                     {
-                        if (form.Visible && form != m_host && answer(form))
+                        if (form.Visible && form != m_host && next(form))
                         {
-                            timer.Dispose();
+                            m_answers.TryDequeue(out _);
                             return;
                         }
                     }
                 };
-                timer.Start();
+                m_answerTimer.Start();
             }));
         }
 

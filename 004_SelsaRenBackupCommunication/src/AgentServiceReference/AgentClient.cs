@@ -21,8 +21,33 @@ namespace SelsaRen.Backup.Communication.AgentServiceReference
 
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    public class AgentClient : System.ServiceModel.ClientBase<IAgent>
+    public class AgentClient : System.ServiceModel.ClientBase<IAgent>, System.IDisposable
     {
+        /// <summary>
+        /// Closes the channel, or aborts it where it faulted (closing a faulted channel throws, and so may
+        /// aborting one that never connected, under Mono).
+        /// </summary>
+        void System.IDisposable.Dispose()
+        {
+            try
+            {
+                if (State == System.ServiceModel.CommunicationState.Faulted)
+                    Abort();
+                else
+                    Close();
+            }
+            catch (System.Exception)
+            {
+                try
+                {
+                    Abort();
+                }
+                catch (System.Exception)
+                {
+                }
+            }
+        }
+
 
         public AgentClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) :
                 base(binding, remoteAddress)
