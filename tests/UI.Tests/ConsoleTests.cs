@@ -71,7 +71,8 @@ namespace UI.Tests
                 editor.Login = UiFixture.Login;
                 editor.Password = password;
                 editor.StoreEncryptedPassword = rememberPassword;
-                UiFixture.Field<Button>(dialog, "btnOk").PerformClick();
+                // Clicked after this answer returns: OK may show a message before it awaits anything.
+                dialog.BeginInvoke(new Action(() => UiFixture.Field<Button>(dialog, "btnOk").PerformClick()));
                 return true;
             });
         }
@@ -182,6 +183,49 @@ namespace UI.Tests
 
             Assert.True(executed.Task.Wait(60000), "the agent's call did not arrive");
             Assert.Equal(JobResult.Success, executed.Task.Result.Result);
+        }
+
+        [Fact]
+        public void Step7_AddingTheSameServerTwiceIsRefused()
+        {
+            AnswerConnection(m_fixture.Server, UiFixture.Password);
+            var refused = m_fixture.AnswerMessage();
+            CancelConnectionDialogAfter(refused);
+            var explorer = Explorer;
+            m_fixture.Ui(() => explorer.AddServer());
+
+            Assert.Equal(Text("SelectedSqlServerInstanceAlreadyAdded"), refused());
+            Assert.Single(XController.Instance.GetAllRegisteredAgents());
+        }
+
+        [Fact]
+        public void Step8_EditConnectionStoresTheNewOptions()
+        {
+            var address = new SqlInstanceAddress(m_fixture.Server);
+            AnswerConnection(m_fixture.Server, UiFixture.Password, rememberPassword: true);
+            var explorer = Explorer;
+            m_fixture.Ui(async () =>
+            {
+                await explorer.RefreshServers();
+                explorer.EditServerConnection();
+            });
+
+            UiFixture.WaitFor(() => XController.Instance.GetAgentConnectionInfo(address).InstanceAddress.RememberPassword);
+        }
+
+        [Fact]
+        public void Step9_RemoveServerUnregistersIt()
+        {
+            var confirm = m_fixture.AnswerMessage(DialogResult.Yes);
+            var explorer = Explorer;
+            m_fixture.Ui(async () =>
+            {
+                await explorer.RefreshServers();
+                explorer.RemoveServer();
+            });
+
+            Assert.Equal(string.Format(Text("UninstallAgentPrompt"), new SqlInstanceAddress(m_fixture.Server)), confirm());
+            UiFixture.WaitFor(() => XController.Instance.GetAllRegisteredAgents().Count == 0 && m_fixture.Ui(() => Task.FromResult(explorer.LoadedServers.Count == 0)));
         }
     }
 }
