@@ -5,6 +5,16 @@ set -uo pipefail
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
 dotnet build BackEnd.sln -v q -nologo -clp:ErrorsOnly || exit 1
+[ -x .s3rver/node_modules/.bin/s3rver ] || npm install --prefix .s3rver s3rver@3.7.1 --no-audit --no-fund --silent >/dev/null || exit 1
+# The services and tests run in a network namespace of their own where one can be made (as root, iproute2): there
+# the machine name, under which the WCF services listen and are called, is the loopback address alone. On the
+# machine's outer address Mono's net.tcp service now and then leaves a new session's preamble unread.
+[ -n "${IN_TEST_NETNS:-}" ] || ip netns del backend-tests 2>/dev/null
+if [ -z "${IN_TEST_NETNS:-}" ] && ip netns add backend-tests 2>/dev/null; then
+  ip netns exec backend-tests ip link set lo up
+  IN_TEST_NETNS=1 ip netns exec backend-tests bash "$0"; rc=$?
+  ip netns del backend-tests; exit $rc
+fi
 RUN="$PWD/.run"; rm -rf "$RUN"; mkdir -p "$RUN"
 PIDS=()
 trap 'for p in "${PIDS[@]:-}"; do [ -n "$p" ] && kill "$p" 2>/dev/null; done' EXIT
@@ -40,7 +50,6 @@ PY
 PIDS+=($!)
 
 # A local S3 server (the npm package s3rver) for the backups kept in Amazon S3.
-[ -x "$RUN/../.s3rver/node_modules/.bin/s3rver" ] || npm install --prefix "$RUN/../.s3rver" s3rver@3.7.1 --no-audit --no-fund --silent >/dev/null || exit 1
 "$RUN/../.s3rver/node_modules/.bin/s3rver" -d "$RUN/s3" -a 127.0.0.1 -p 4568 --configure-bucket backups --silent > "$RUN/s3rver.log" 2>&1 &
 PIDS+=($!)
 export AWS_ENDPOINT_URL_S3=http://127.0.0.1:4568
