@@ -7,7 +7,6 @@ using garsavan.Basics.Sage.Helpers;
 using garsavan.Basics.Sage.Install;
 using garsavan.Basis.Tools;
 using Microsoft.CSharp;
-using Microsoft.Win32;
 using Devexpress.Winforms.Tests;
 using Sage.Tests;
 using Sagede.Core.MultiUser;
@@ -35,13 +34,7 @@ namespace Basis.Tools.Tests
         {
             f = fixture;
             f.Mandant.License.SerialNumber = 4711;
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "Basis.Tools.Tests.registry"));
-            var version = typeof(SysInstaller).Assembly.GetName().Version;
-            using (var key = Registry.LocalMachine.CreateSubKey($@"Software\Sage\Office Line\{version.Major}.{version.Minor}"))
-            {
-                key.SetValue("Root", Root);
-                key.CreateSubKey("Options").SetValue("CentralAddinDirectory", Distribution);
-            }
+            SageFixture.NameSageRoot(Path.Combine(Path.GetTempPath(), "Basis.Tools.Tests.registry"), Root, Distribution);
             File.WriteAllText(Path.Combine(Root, "Buildinfo.xml"),
                 "<Main Buildname=\"9.0.3.123\" FixVersion=\"9.0.3\" TimeStamp=\"2026-11-30 10:15:00\" Major=\"9\" Minor=\"0\" Revision=\"123\" />");
             // the installer folder beside 012 and 020, as Sage installs it; the app installer's state

@@ -3,7 +3,6 @@ using System.CodeDom.Compiler;
 using System.IO;
 using garsavan.Basics.Sage.Install;
 using Microsoft.CSharp;
-using Microsoft.Win32;
 using Xunit;
 
 namespace Sage.Tests
@@ -24,13 +23,7 @@ namespace Sage.Tests
         public InstallerTests(SageFixture fixture)
         {
             f = fixture;
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "Sage.Tests.registry"));
-            var version = typeof(SysInstaller).Assembly.GetName().Version;
-            using (var key = Registry.LocalMachine.CreateSubKey($@"Software\Sage\Office Line\{version.Major}.{version.Minor}"))
-            {
-                key.SetValue("Root", Root);
-                key.CreateSubKey("Options").SetValue("CentralAddinDirectory", Distribution);
-            }
+            SageFixture.NameSageRoot(Path.Combine(Path.GetTempPath(), "Sage.Tests.registry"), Root, Distribution);
         }
 
         [Fact]

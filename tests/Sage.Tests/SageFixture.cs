@@ -2,6 +2,8 @@ using System;
 using System.Data.SqlClient;
 using System.IO;
 using garsavan.Basics.Sage.Helpers;
+using garsavan.Basics.Sage.Install;
+using Microsoft.Win32;
 using Sagede.OfficeLine.Engine;
 using Xunit;
 
@@ -48,6 +50,18 @@ namespace Sage.Tests
                 foreach (var batch in sql.Split(new[] { "\nGO" }, StringSplitOptions.RemoveEmptyEntries))
                     using (var cmd = new SqlCommand(batch, conn))
                         cmd.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>Names the Sage root and the central add-in folder in (a registry of the test's own) as a Sage installation does.</summary>
+        public static void NameSageRoot(string registry, string root, string distribution)
+        {
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
+            var version = typeof(SysInstaller).Assembly.GetName().Version;
+            using (var key = Registry.LocalMachine.CreateSubKey($@"Software\Sage\Office Line\{version.Major}.{version.Minor}"))
+            {
+                key.SetValue("Root", root);
+                key.CreateSubKey("Options").SetValue("CentralAddinDirectory", distribution);
             }
         }
 
