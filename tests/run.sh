@@ -63,10 +63,11 @@ for name in $(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d'\' -f2);
   xml="$RUN/$name.dll.xml" tmp="$RUN/tmp/$name"
   # Mono's net.tcp service now and then holds a new session back for good: an assembly that gives no result
   # within the time is run once more. Services its tests started under mono-service (their lock files, in the
-  # assembly's own temp folder, hold the pid) end with each run.
+  # assembly's own temp folder, hold the pid) end with each run. Each assembly has a home folder of its own too:
+  # Mono's dialogs keep their state there (a file dialog opens in the last folder of an earlier run).
   for try in 1 2; do
-    mkdir -p "$tmp"
-    TMPDIR="$tmp" timeout -k 10 600 xvfb-run -a mono "$RUNNER" "$dll" -noshadow -nologo -xml "$xml"
+    mkdir -p "$tmp/home"
+    HOME="$tmp/home" TMPDIR="$tmp" timeout -k 10 600 xvfb-run -a mono "$RUNNER" "$dll" -noshadow -nologo -xml "$xml"
     rc=$?
     find "$tmp" -name '*.lock' -exec sh -c 'kill $(cat "$1") 2>/dev/null' _ {} \;
     [ -f "$xml" ] && break
