@@ -57,8 +57,8 @@ export AWS_ENDPOINT_URL_S3=http://127.0.0.1:4568
 PKGS=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 RUNNER="$PKGS/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 status=0
-# The test projects are the solution's tests/*.Tests projects; the runner gets a display (WinForms timers, forms).
-for name in $(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d'\' -f2); do
+# The test projects are the solution's tests/*.Tests projects (or those named in TESTS); the runner gets a display.
+for name in ${TESTS:-$(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d'\' -f2)}; do
   dll="tests/$name/bin/Debug/net48/$name.dll"
   xml="$RUN/$name.dll.xml" tmp="$RUN/tmp/$name"
   # Mono's net.tcp service now and then holds a new session back for good: an assembly that gives no result
