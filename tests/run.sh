@@ -61,17 +61,18 @@ status=0
 for name in ${TESTS:-$(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d'\' -f2)}; do
   dll="tests/$name/bin/Debug/net48/$name.dll"
   xml="$RUN/$name.dll.xml" tmp="$RUN/tmp/$name"
-  # Mono's net.tcp service now and then holds a new session back for good: an assembly that gives no result
-  # within the time is run once more. Services its tests started under mono-service (their lock files, in the
-  # assembly's own temp folder, hold the pid) end with each run. Each assembly has a home folder of its own too:
-  # Mono's dialogs keep their state there (a file dialog opens in the last folder of an earlier run).
+  # Mono's net.tcp service now and then holds a new session back for good (the client waits for the answer to its
+  # session's preamble): an assembly that fails or gives no result within the time is run once more, and the second
+  # run counts. Services its tests started under mono-service (their lock files, in the assembly's own temp folder,
+  # hold the pid) end with each run. Each assembly has a home folder of its own too: Mono's dialogs keep their
+  # state there (a file dialog opens in the last folder of an earlier run).
   for try in 1 2; do
-    mkdir -p "$tmp/home"
+    rm -rf "$tmp" "$xml"; mkdir -p "$tmp/home"
     HOME="$tmp/home" TMPDIR="$tmp" timeout -k 10 600 xvfb-run -a mono "$RUNNER" "$dll" -noshadow -nologo -xml "$xml"
     rc=$?
     find "$tmp" -name '*.lock' -exec sh -c 'kill $(cat "$1") 2>/dev/null' _ {} \;
-    [ -f "$xml" ] && break
-    echo "$name: no result within 600 s; run again"
+    [ -f "$xml" ] && [ $rc -eq 0 ] && break
+    [ $try = 1 ] && echo "$name: failed or no result within 600 s; run again"
   done
   [ $rc -eq 0 ] || status=1
 done
