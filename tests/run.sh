@@ -68,10 +68,16 @@ for name in ${TESTS:-$(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d
   # state there (a file dialog opens in the last folder of an earlier run).
   for try in 1 2; do
     rm -rf "$tmp" "$xml"; mkdir -p "$tmp/home"
-    HOME="$tmp/home" TMPDIR="$tmp" timeout -k 10 600 xvfb-run -a mono "$RUNNER" "$dll" -noshadow -nologo -xml "$xml"
-    rc=$?
+    HOME="$tmp/home" TMPDIR="$tmp" timeout -k 10 600 xvfb-run -a mono "$RUNNER" "$dll" -noshadow -nologo -xml "$xml" &
+    run=$!
+    # The runner writes its result file when the tests are done; a process that does not end within 30 s after
+    # that (Mono's timer thread now and then hangs its exit) is ended. The result file tells the failures.
+    while kill -0 $run 2>/dev/null && [ ! -f "$xml" ]; do sleep 1; done
+    for i in $(seq 30); do kill -0 $run 2>/dev/null && sleep 1; done
+    pkill -f -- "xunit.console.exe $dll"; wait $run
+    rc=1; grep -q '<assembly [^>]* failed="0"' "$xml" 2>/dev/null && grep -q '<assembly [^>]* errors="0"' "$xml" && rc=0
     find "$tmp" -name '*.lock' -exec sh -c 'kill $(cat "$1") 2>/dev/null' _ {} \;
-    [ -f "$xml" ] && [ $rc -eq 0 ] && break
+    [ $rc -eq 0 ] && break
     [ $try = 1 ] && echo "$name: failed or no result within 600 s; run again"
   done
   [ $rc -eq 0 ] || status=1
