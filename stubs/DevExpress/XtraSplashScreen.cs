@@ -195,6 +195,7 @@ namespace DevExpress.XtraWaitForm
         public ProgressPanel()
         {
             Padding = new Padding(8);
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             Controls.Add(_bar);
             Controls.Add(_description);
             Controls.Add(_caption);
