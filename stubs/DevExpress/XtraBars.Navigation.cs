@@ -239,7 +239,7 @@ namespace DevExpress.XtraBars.Navigation
     }
 
     /// <summary>The elements as a tree (groups with their items); choosing a node selects its element.</summary>
-    public class AccordionControl : UserControl, ISupportInitialize
+    public partial class AccordionControl : UserControl, ISupportInitialize
     {
         private readonly TreeView m_tree = new TreeView { Dock = DockStyle.Fill, HideSelection = false, FullRowSelect = true, ShowLines = false };
         private AccordionControlElement m_selected;

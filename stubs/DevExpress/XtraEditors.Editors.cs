@@ -69,7 +69,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>Shows a data source's items by DisplayMember; ItemIndex is the chosen one.</summary>
-    public class LookUpEdit : ComboBox
+    public partial class LookUpEdit : ComboBox
     {
         public LookUpEdit()
         {
@@ -78,7 +78,7 @@ namespace DevExpress.XtraEditors
             {
                 DisplayMember = Properties.DisplayMember;
                 ValueMember = Properties.ValueMember;
-                DataSource = Properties.DataSource;
+                DataSource = Properties.DataSource is IEnumerable<object> items && !(Properties.DataSource is System.Collections.IList) ? items.ToList() : Properties.DataSource;
             };
         }
 

@@ -2,12 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Views.Grid;
 using SelsaRen.Backup.Shared;
 using SelsaRen.Backup.UI;
 using SelsaRen.Backup.UI.Classes;
 using SelsaRen.Backup.UI.Forms;
+using SelsaRen.Common.UI;
+using SelsaRen.Common.UI.Controls;
 using Xunit;
 
 namespace UI.Tests
@@ -88,7 +92,7 @@ namespace UI.Tests
                 UiFixture.Field<Control>(dialog, "txtSubject").Text = subject;
             }, "btnOk");
 
-            Assert.Equal(DialogResult.OK, m_fixture.Ui(() => System.Threading.Tasks.Task.FromResult(new EmailConfigurationForm().ShowDialog())));
+            Assert.Equal(DialogResult.OK, m_fixture.Ui(() => Task.FromResult(new EmailConfigurationForm().ShowDialog())));
 
             Assert.Equal(subject, XController.Instance.GetEmailConfiguration().Subject);
             var address = new SqlInstanceAddress(m_fixture.Server);
@@ -102,6 +106,23 @@ namespace UI.Tests
             // tests/run.sh's SMTP sink writes each message it takes to .run/smtp.log.
             string log = Path.Combine(Path.GetDirectoryName(typeof(SettingsAndTemplatesTests).Assembly.Location), "../../../../../.run/smtp.log");
             UiFixture.WaitFor(() => File.ReadAllText(log).Contains("Subject: " + subject), 60);
+        }
+
+        [Fact]
+        public void Options_are_kept_after_the_console_restarts()
+        {
+            string theme = Theming.Themes.First(t => t != Settings.Default.Theme);
+            AnswerDialog<OptionsForm>(dialog =>
+            {
+                UiFixture.Field<ThemeChooser>(dialog, "themeChooser").Controls.OfType<ComboBox>().Single().SelectedItem = theme;
+                UiFixture.Field<SpinEdit>(dialog, "spIntervalGap").Value = 30;
+            }, "btnOk");
+
+            Assert.Equal(DialogResult.OK, m_fixture.Ui(() => Task.FromResult(new OptionsForm().ShowDialog())));
+
+            var restarted = Settings.Load();
+            Assert.Equal(theme, restarted.Theme);
+            Assert.Equal(30.0 / 1440, restarted.IntervalGap, 6);
         }
     }
 }

@@ -16,11 +16,11 @@ namespace SelsaRen.Backup.UI.Classes
     {
         public const int RowHeight = 26;
 
-        /// <summary>Adds the rows one under the other from <paramref name="top"/>; a null text shows no label.</summary>
-        public static void Add(LayoutControl layout, int top, int width, int textWidth, IEnumerable<(Control Control, string Text)> rows, LayoutControlGroup group = null, int height = RowHeight)
+        /// <summary>Adds the rows one under the other from <paramref name="top"/> (at <paramref name="left"/>); a null text shows no label.</summary>
+        public static void Add(LayoutControl layout, int top, int width, int textWidth, IEnumerable<(Control Control, string Text)> rows, LayoutControlGroup group = null, int height = RowHeight, int left = 0)
         {
             group = group ?? layout.Root;
-            group.Size = new Size(Math.Max(group.Size.Width, width), group.Size.Height);
+            group.Size = new Size(Math.Max(group.Size.Width, left + width), group.Size.Height);
             foreach (var row in rows)
             {
                 layout.Controls.Add(row.Control);
@@ -31,7 +31,7 @@ namespace SelsaRen.Backup.UI.Classes
                     Text = row.Text,
                     TextVisible = row.Text != null,
                     TextSize = new Size(textWidth, 13),
-                    Location = new Point(0, top),
+                    Location = new Point(left, top),
                     Size = new Size(width, height)
                 });
                 top += height;

@@ -1,7 +1,11 @@
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Navigation;
 using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraLayout;
+using System.Drawing;
+using System.Windows.Forms;
+using SelsaRen.Backup.UI.Classes;
 using SelsaRen.Backup.UI.Controls;
 
 namespace SelsaRen.Backup.UI.Forms
@@ -9,7 +13,8 @@ namespace SelsaRen.Backup.UI.Forms
     partial class OptionsForm
     {
         /// <summary>
-        /// Creates the form's controls and components (their layout and handlers are not written yet).
+        /// Creates the form's controls and components, lays them out on the three pages the accordion
+        /// chooses (General, Server explorer, Export) and wires their handlers.
         /// </summary>
         private void InitializeComponent()
         {
@@ -157,6 +162,169 @@ namespace SelsaRen.Backup.UI.Forms
             btnCancel = new DevExpress.XtraEditors.SimpleButton();
             layoutControlItem3 = new DevExpress.XtraLayout.LayoutControlItem();
             layoutControlItem2 = new DevExpress.XtraLayout.LayoutControlItem();
+            SuspendLayout();
+            //
+            // accordionControl1: one group whose items choose the pages of navigationFrame1 in order
+            //
+            accordionControlElement4.Text = "Options";
+            accordionControlElement4.Expanded = true;
+            accordionControlElement4.Style = ElementStyle.Group;
+            accordionControlElement1.Text = "General";
+            accordionControlElement2.Text = "Server explorer";
+            accordionControlElement3.Text = "Export";
+            foreach (var element in new[] { accordionControlElement1, accordionControlElement2, accordionControlElement3 })
+            {
+                element.Style = ElementStyle.Item;
+                accordionControlElement4.Elements.Add(element);
+            }
+            accordionControl1.Elements.Add(accordionControlElement4);
+            accordionControl1.Dock = DockStyle.Left;
+            accordionControl1.Name = "accordionControl1";
+            accordionControl1.Width = 160;
+            accordionControl1.SelectedElementChanged += accordionControl1_SelectedElementChanged;
+            accordionControl1.MouseDown += accordionControl1_MouseDown;
+            accordionControl1.MouseClick += accordionControl1_MouseClick;
+            //
+            // navigationFrame1
+            //
+            navigationFrame1.Dock = DockStyle.Fill;
+            navigationFrame1.Name = "navigationFrame1";
+            navigationFrame1.Pages.AddRange(new NavigationPageBase[] { navigationPage1, navigationPage2, navigationPage3 });
+            navigationPage1.Caption = "General";
+            navigationPage2.Caption = "Server explorer";
+            navigationPage3.Caption = "Export";
+            //
+            // page General: theme, schedule interval gap, updates
+            //
+            labelControl19.Text = "Appearance";
+            labelControl20.Text = "Schedules";
+            labelControl23.Text = "The schedule wizard counts each run as lasting at least this long when it looks for overlapping jobs.";
+            labelControl3.Text = "Updates";
+            spIntervalGap.Properties.MinValue = 1;
+            spIntervalGap.Properties.MaxValue = 1440;
+            layoutControl6.Root = layoutControlGroup8;
+            LayoutItems.Add(layoutControl6, 0, 430, 170, new (Control, string)[]
+            {
+                (labelControl19, null), (themeChooser, "Theme:"), (labelControl20, null),
+                (spIntervalGap, "Interval gap (minutes):"), (labelControl23, null), (labelControl3, null)
+            });
+            LayoutItems.Add(layoutControl6, 6 * LayoutItems.RowHeight, 430, 170, new (Control, string)[] { (updateOptions1, null) }, height: 60);
+            //
+            // page Server explorer: grouping and order of servers and databases
+            //
+            labelControl1.Text = "Servers";
+            chkServerNoGroup.Text = "Group servers";
+            chkServerNameUp.Text = "Sort by name ascending";
+            chkServerNameDown.Text = "Sort by name descending";
+            labelControl2.Text = "Databases";
+            chkDatabaseShowSystem.Text = "Show system databases";
+            chkDatabaseNameUp.Text = "Sort by name ascending";
+            chkDatabaseNameDown.Text = "Sort by name descending";
+            chkDatabaseSizeUp.Text = "Sort by size ascending";
+            chkDatabaseSizeDown.Text = "Sort by size descending";
+            chkDatabaseBackupUp.Text = "Sort by last backup ascending";
+            chkDatabaseBackupDown.Text = "Sort by last backup descending";
+            labelControl21.Text = "The server explorer is refreshed with these options when OK is pressed.";
+            chkServerNoGroup.CheckedChanged += chkServerNoGroup_CheckedChanged;
+            chkServerNameUp.CheckedChanged += chkServerNameUp_CheckedChanged;
+            chkServerNameDown.CheckedChanged += chkServerNameDown_CheckedChanged;
+            chkDatabaseShowSystem.CheckedChanged += chkDatabaseShowSystem_CheckedChanged;
+            chkDatabaseNameUp.CheckedChanged += chkDatabaseNameUp_CheckedChanged;
+            chkDatabaseNameDown.CheckedChanged += chkDatabaseNameDown_CheckedChanged;
+            chkDatabaseSizeUp.CheckedChanged += chkDatabaseSizeUp_CheckedChanged;
+            chkDatabaseSizeDown.CheckedChanged += chkDatabaseSizeDown_CheckedChanged;
+            chkDatabaseBackupUp.CheckedChanged += chkDatabaseBackupUp_CheckedChanged;
+            chkDatabaseBackupDown.CheckedChanged += chkDatabaseBackupDown_CheckedChanged;
+            layoutControl1.Root = layoutControlGroup2;
+            LayoutItems.Add(layoutControl1, 0, 430, 0, new (Control, string)[]
+            {
+                (labelControl1, null), (chkServerNoGroup, null), (chkServerNameUp, null), (chkServerNameDown, null),
+                (labelControl2, null), (chkDatabaseShowSystem, null), (chkDatabaseNameUp, null), (chkDatabaseNameDown, null),
+                (chkDatabaseSizeUp, null), (chkDatabaseSizeDown, null), (chkDatabaseBackupUp, null), (chkDatabaseBackupDown, null),
+                (labelControl21, null)
+            });
+            //
+            // page Export: default folder and the header of exported reports
+            //
+            lblEport.Text = "Export";
+            checkEdit1.Text = "Save exports in a default folder";
+            btnDefaultPath.Properties.Buttons.AddRange(new[] { new EditorButton() });
+            labelControl18.Text = "Exports are saved in this folder without asking for one.";
+            chHeader.Text = "Add a header to exported reports";
+            chAuthor.Text = "Author";
+            chDateTime.Text = "Date and time";
+            chLegal.Text = "Legal notice";
+            checkEdit1.CheckedChanged += checkEdit1_CheckedChanged;
+            btnDefaultPath.ButtonClick += btnDefaultPath_ButtonClick;
+            btnDefaultPath.EditValueChanged += btnDefaultPath_EditValueChanged;
+            chHeader.CheckedChanged += chHeader_CheckedChanged;
+            chAuthor.CheckedChanged += chAuthor_CheckedChanged;
+            chDateTime.CheckedChanged += chDateTime_CheckedChanged;
+            chLegal.CheckedChanged += chLegal_CheckedChanged;
+            txtAutor.EditValueChanged += txtAutor_EditValueChanged;
+            txtLegal.EditValueChanged += txtLegal_EditValueChanged;
+            lueDateFormat.EditValueChanged += lueDateFormat_EditValueChanged;
+            layoutControl5.Root = layoutControlGroup7;
+            LayoutItems.Add(layoutControl5, 0, 430, 120, new (Control, string)[]
+            {
+                (lblEport, null), (checkEdit1, null), (btnDefaultPath, "Folder:"), (labelControl18, null), (chHeader, null),
+                (chAuthor, null), (txtAutor, "Author name:"), (chDateTime, null), (lueDateFormat, "Date format:"),
+                (chLegal, null), (txtLegal, "Legal text:")
+            });
+            foreach (var (page, layout) in new[] { (navigationPage1, layoutControl6), (navigationPage2, layoutControl1), (navigationPage3, layoutControl5) })
+            {
+                layout.Dock = DockStyle.Fill;
+                layout.Root.Padding = new DevExpress.XtraLayout.Utils.Padding(10, 10, 10, 10);
+                page.Controls.Add(layout);
+            }
+            //
+            // panelControl2: OK and Cancel under the pages
+            //
+            btnOk.Name = "btnOk";
+            btnOk.Text = "OK";
+            btnOk.Click += btnOk_Click;
+            btnCancel.Name = "btnCancel";
+            btnCancel.Text = "Cancel";
+            btnCancel.Click += btnCancel_Click;
+            layoutControl2.Root = Root;
+            layoutControl2.Dock = DockStyle.Fill;
+            LayoutItems.AddButtons(layoutControl2, 6, 600, btnOk, btnCancel);
+            panelControl2.Controls.Add(layoutControl2);
+            panelControl2.Dock = DockStyle.Bottom;
+            panelControl2.Height = 40;
+            //
+            // barManager1, tooltipControl1
+            //
+            barManager1.Form = this;
+            foreach (var (dock, style) in new[] { (barDockControlTop, DockStyle.Top), (barDockControlBottom, DockStyle.Bottom), (barDockControlLeft, DockStyle.Left), (barDockControlRight, DockStyle.Right) })
+            {
+                dock.Manager = barManager1;
+                dock.Dock = style;
+                dock.Size = Size.Empty;
+                barManager1.DockControls.Add(dock);
+            }
+            foreach (var check in new[] { chkServerNoGroup, chkServerNameUp, chkServerNameDown, chkDatabaseShowSystem, chkDatabaseNameUp, chkDatabaseNameDown, chkDatabaseSizeUp, chkDatabaseSizeDown, chkDatabaseBackupUp, chkDatabaseBackupDown })
+            {
+                check.ToolTipController = tooltipControl1;
+            }
+            //
+            // OptionsForm
+            //
+            ClientSize = new Size(620, 440);
+            Controls.Add(navigationFrame1);
+            Controls.Add(accordionControl1);
+            Controls.Add(panelControl2);
+            Controls.AddRange(new Control[] { barDockControlLeft, barDockControlRight, barDockControlBottom, barDockControlTop });
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            MaximizeBox = false;
+            MinimizeBox = false;
+            Name = "OptionsForm";
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.CenterParent;
+            Text = "Options";
+            Load += OptionsForm_Load;
+            FormClosing += OptionsForm_FormClosing;
+            ResumeLayout(false);
         }
     }
 }
