@@ -9,6 +9,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using SelsaRen.Backup.Shared;
 using SelsaRen.Backup.UI;
 using SelsaRen.Backup.UI.Classes;
+using SelsaRen.Backup.UI.Controls;
 using SelsaRen.Backup.UI.Forms;
 using SelsaRen.Common.UI;
 using SelsaRen.Common.UI.Controls;
@@ -39,12 +40,15 @@ namespace UI.Tests
                 XController.Instance.RegisterOrUpdateInstance(fixture.Connection("master"));
         }
 
-        /// <summary>Answers the next dialog of type T: fills it in, then clicks the button named.</summary>
-        void AnswerDialog<T>(Action<T> fill, string button) where T : Form
+        /// <summary>A text of the console's Strings.resx.</summary>
+        static string Text(string key) => new System.Resources.ResourceManager("SelsaRen.Backup.UI.Properties.Strings", typeof(MainForm).Assembly).GetString(key);
+
+        /// <summary>Answers the next dialog of type T (once ready): fills it in, then clicks the button named.</summary>
+        void AnswerDialog<T>(Action<T> fill, string button, Func<T, bool> ready = null) where T : Form
         {
             m_fixture.Answer(form =>
             {
-                if (!(form is T dialog))
+                if (!(form is T dialog) || ready?.Invoke(dialog) == false)
                     return false;
                 fill(dialog);
                 dialog.BeginInvoke(new Action(() => UiFixture.Field<Button>(dialog, button).PerformClick()));
@@ -123,6 +127,78 @@ namespace UI.Tests
             var restarted = Settings.Load();
             Assert.Equal(theme, restarted.Theme);
             Assert.Equal(30.0 / 1440, restarted.IntervalGap, 6);
+        }
+
+        /// <summary>One step on the templates dialog, run after the answer (a message it shows is answered next).</summary>
+        void TemplatesStep(Action<BackupTemplatesForm> step)
+        {
+            m_fixture.Answer(form =>
+            {
+                if (!(form is BackupTemplatesForm dialog))
+                    return false;
+                dialog.BeginInvoke(new Action(() => step(dialog)));
+                return true;
+            });
+        }
+
+        [Fact]
+        public void Templates_are_added_edited_removed_and_one_is_deployed_to_two_databases_as_jobs()
+        {
+            using (var master = new DatabaseConnection(m_fixture.Connection("master")))
+            {
+                master.Connect();
+                foreach (string name in new[] { "TplOne", "TplTwo" })
+                    master.ExecuteNonQuery($"IF DB_ID('{name}') IS NULL CREATE DATABASE [{name}]");
+            }
+            var jobsBefore = XController.Instance.GetJobs().Count;
+            foreach (string name in new[] { "Nightly", "Weekly" })
+            {
+                TemplatesStep(dialog =>
+                {
+                    UiFixture.Field<Button>(dialog, "btnNew").PerformClick();
+                    UiFixture.Field<Control>(dialog, "txtName").Text = name;
+                    UiFixture.Field<Control>(dialog, "txtDestination").Text = Path.Combine(m_fixture.Folder, "%Database%.bak");
+                    UiFixture.Field<Schedule>(dialog, "schedule").ScheduleInfo = new OneTimeSchedule(DateTime.Now.AddDays(1));
+                    UiFixture.Field<Button>(dialog, "btnSave").PerformClick();
+                });
+            }
+            TemplatesStep(dialog =>
+            {
+                UiFixture.Field<GridView>(dialog, "gridViewTemplates").FocusedRowHandle = 0;
+                UiFixture.Field<Control>(dialog, "txtDescription").Text = "every night";
+                UiFixture.Field<Button>(dialog, "btnSave").PerformClick();
+            });
+            TemplatesStep(dialog =>
+            {
+                UiFixture.Field<GridView>(dialog, "gridViewTemplates").FocusedRowHandle = 1;
+                UiFixture.Field<Button>(dialog, "btnDelete").PerformClick();
+            });
+            var question = m_fixture.AnswerMessage(DialogResult.Yes);
+            TemplatesStep(dialog =>
+            {
+                UiFixture.Field<GridView>(dialog, "gridViewTemplates").FocusedRowHandle = 0;
+                UiFixture.Field<Button>(dialog, "btnDeploy").PerformClick();
+            });
+            AnswerDialog<BackupTemplatesDeployForm>(dialog =>
+            {
+                var explorer = UiFixture.Field<ServerExplorer>(dialog, "serverExplorer");
+                explorer.CheckDatabases(explorer.LoadedServers.SelectMany(s => s.Databases).Where(d => d.Name.StartsWith("Tpl")).ToList());
+            }, "btnOk", dialog => UiFixture.Field<ServerExplorer>(dialog, "serverExplorer").LoadedServers.Any());
+            TemplatesStep(dialog => UiFixture.Field<Button>(dialog, "btnClose").PerformClick());
+
+            Assert.True(m_fixture.Ui(() =>
+            {
+                var templates = new BackupTemplatesForm();
+                templates.ShowDialog();
+                return Task.FromResult(templates.NeedJobRefresh);
+            }));
+
+            Assert.Equal(Text("DeleteTemplateQuestion"), question());
+            var template = XController.Instance.GetPolicies().Single();
+            Assert.Equal(("Nightly", "every night"), (template.Name, template.Description));
+            var jobs = XController.Instance.GetJobs().Skip(jobsBefore).ToList();
+            Assert.Equal(new[] { "TplOne", "TplTwo" }, jobs.Select(j => ((BackupCommand)j.Command).Database.Name).OrderBy(n => n));
+            Assert.All(jobs, j => Assert.IsType<OneTimeSchedule>(j.Schedule));
         }
     }
 }
