@@ -583,7 +583,7 @@ namespace DevExpress.XtraEditors.Repository
         public void EndInit() => OnChanged();
     }
 
-    public class RepositoryItemCheckEdit : RepositoryItem
+    public partial class RepositoryItemCheckEdit : RepositoryItem
     {
         private string _caption = "Check";
         public string Caption { get => _caption; set { _caption = value; OnChanged(); } }
