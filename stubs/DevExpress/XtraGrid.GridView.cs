@@ -519,8 +519,10 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             if (row == null)
                 return null;
-            if (column.UnboundType == UnboundColumnType.Bound)
-                return column.FieldName == null ? null : TypeDescriptor.GetProperties(row)[column.FieldName]?.GetValue(row);
+            // A field of the row keeps the column bound, whatever its UnboundType says.
+            var property = column.FieldName == null ? null : TypeDescriptor.GetProperties(row)[column.FieldName];
+            if (column.UnboundType == UnboundColumnType.Bound || property != null)
+                return property?.GetValue(row);
             var args = new CustomColumnDataEventArgs(column, rowHandle, row, null, true);
             CustomUnboundColumnData?.Invoke(this, args);
             return args.Value;
