@@ -57,5 +57,18 @@ namespace SelsaRen.Backup.UI.Classes
                 left += widths[i] + 4;
             }
         }
+
+        /// <summary>Makes the form a fixed dialog with the caption and client size, centred on its owner.</summary>
+        public static void Dialog(Form form, string text, Size clientSize)
+        {
+            form.ClientSize = clientSize;
+            form.FormBorderStyle = FormBorderStyle.FixedDialog;
+            form.MaximizeBox = false;
+            form.MinimizeBox = false;
+            form.Name = form.GetType().Name;
+            form.ShowInTaskbar = false;
+            form.StartPosition = FormStartPosition.CenterParent;
+            form.Text = text;
+        }
     }
 }

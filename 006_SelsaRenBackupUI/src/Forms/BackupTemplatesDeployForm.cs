@@ -112,15 +112,8 @@ namespace SelsaRen.Backup.UI.Forms
             LayoutItems.AddButtons(layoutControl1, 332, 400, btnOk, btnCancel);
 
             CancelButton = btnCancel;
-            ClientSize = new System.Drawing.Size(414, 372);
             Controls.Add(layoutControl1);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            Name = "BackupTemplatesDeployForm";
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
-            Text = "Deploy backup template";
+            LayoutItems.Dialog(this, "Deploy backup template", new System.Drawing.Size(414, 372));
             Load += BackupTemplatesDeployForm_Load;
         }
 

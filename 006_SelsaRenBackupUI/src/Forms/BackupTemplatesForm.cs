@@ -212,15 +212,8 @@ namespace SelsaRen.Backup.UI.Forms
             LayoutItems.AddButtons(layoutControl1, 386, 680, btnNew, btnSave, btnDelete, btnDeploy, btnClose);
 
             CancelButton = btnClose;
-            ClientSize = new System.Drawing.Size(694, 426);
             Controls.Add(layoutControl1);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            Name = "BackupTemplatesForm";
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
-            Text = "Backup templates";
+            LayoutItems.Dialog(this, "Backup templates", new System.Drawing.Size(694, 426));
             Load += BackupTemplatesForm_Load;
         }
 

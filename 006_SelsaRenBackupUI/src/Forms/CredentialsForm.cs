@@ -69,15 +69,8 @@ namespace SelsaRen.Backup.UI.Forms
             LayoutItems.AddButtons(layoutControl1, 226, 400, btnDelete, btnClose);
 
             CancelButton = btnClose;
-            ClientSize = new System.Drawing.Size(414, 266);
             Controls.Add(layoutControl1);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            Name = "CredentialsForm";
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
-            Text = "Credentials";
+            LayoutItems.Dialog(this, "Credentials", new System.Drawing.Size(414, 266));
             Load += CredentialsForm_Load;
         }
 

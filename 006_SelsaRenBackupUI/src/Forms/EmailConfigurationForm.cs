@@ -159,15 +159,8 @@ namespace SelsaRen.Backup.UI.Forms
 
             AcceptButton = btnOk;
             CancelButton = btnCancel;
-            ClientSize = new System.Drawing.Size(374, 190);
             Controls.Add(layoutControl1);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            Name = "EmailConfigurationForm";
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
-            Text = "E-mail settings";
+            LayoutItems.Dialog(this, "E-mail settings", new System.Drawing.Size(374, 190));
             Load += EmailConfigurationForm_Load;
         }
 

@@ -310,18 +310,11 @@ namespace SelsaRen.Backup.UI.Forms
             //
             // OptionsForm
             //
-            ClientSize = new Size(620, 440);
             Controls.Add(navigationFrame1);
             Controls.Add(accordionControl1);
             Controls.Add(panelControl2);
             Controls.AddRange(new Control[] { barDockControlLeft, barDockControlRight, barDockControlBottom, barDockControlTop });
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            Name = "OptionsForm";
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
-            Text = "Options";
+            LayoutItems.Dialog(this, "Options", new System.Drawing.Size(620, 440));
             Load += OptionsForm_Load;
             FormClosing += OptionsForm_FormClosing;
             ResumeLayout(false);
