@@ -20,7 +20,7 @@ namespace SelsaRen.Backup.UI.Classes
         public static void Add(LayoutControl layout, int top, int width, int textWidth, IEnumerable<(Control Control, string Text)> rows, LayoutControlGroup group = null, int height = RowHeight, int left = 0)
         {
             group = group ?? layout.Root;
-            group.Size = new Size(Math.Max(group.Size.Width, left + width), group.Size.Height);
+            group.Size = new Size(Math.Max(group.Size.Width, group.Padding.Left + left + width + group.Padding.Right), group.Size.Height);
             foreach (var row in rows)
             {
                 layout.Controls.Add(row.Control);

@@ -193,16 +193,24 @@ namespace SelsaRen.Backup.UI.Forms
             navigationPage1.Caption = "General";
             navigationPage2.Caption = "Server explorer";
             navigationPage3.Caption = "Export";
+            navigationFrame1.SelectedPage = navigationPage1;
+            layoutControl6.Root = layoutControlGroup8;
+            layoutControl1.Root = layoutControlGroup2;
+            layoutControl5.Root = layoutControlGroup7;
+            foreach (var layout in new[] { layoutControl6, layoutControl1, layoutControl5 })
+            {
+                layout.Dock = DockStyle.Fill;
+                layout.Root.Padding = new DevExpress.XtraLayout.Utils.Padding(10, 10, 10, 10);
+            }
             //
             // page General: theme, schedule interval gap, updates
             //
             labelControl19.Text = "Appearance";
             labelControl20.Text = "Schedules";
-            labelControl23.Text = "The schedule wizard counts each run as lasting at least this long when it looks for overlapping jobs.";
+            labelControl23.Text = "The least time the schedule wizard gives each run.";
             labelControl3.Text = "Updates";
             spIntervalGap.Properties.MinValue = 1;
             spIntervalGap.Properties.MaxValue = 1440;
-            layoutControl6.Root = layoutControlGroup8;
             LayoutItems.Add(layoutControl6, 0, 430, 170, new (Control, string)[]
             {
                 (labelControl19, null), (themeChooser, "Theme:"), (labelControl20, null),
@@ -235,7 +243,6 @@ namespace SelsaRen.Backup.UI.Forms
             chkDatabaseSizeDown.CheckedChanged += chkDatabaseSizeDown_CheckedChanged;
             chkDatabaseBackupUp.CheckedChanged += chkDatabaseBackupUp_CheckedChanged;
             chkDatabaseBackupDown.CheckedChanged += chkDatabaseBackupDown_CheckedChanged;
-            layoutControl1.Root = layoutControlGroup2;
             LayoutItems.Add(layoutControl1, 0, 430, 0, new (Control, string)[]
             {
                 (labelControl1, null), (chkServerNoGroup, null), (chkServerNameUp, null), (chkServerNameDown, null),
@@ -264,19 +271,15 @@ namespace SelsaRen.Backup.UI.Forms
             txtAutor.EditValueChanged += txtAutor_EditValueChanged;
             txtLegal.EditValueChanged += txtLegal_EditValueChanged;
             lueDateFormat.EditValueChanged += lueDateFormat_EditValueChanged;
-            layoutControl5.Root = layoutControlGroup7;
             LayoutItems.Add(layoutControl5, 0, 430, 120, new (Control, string)[]
             {
                 (lblEport, null), (checkEdit1, null), (btnDefaultPath, "Folder:"), (labelControl18, null), (chHeader, null),
                 (chAuthor, null), (txtAutor, "Author name:"), (chDateTime, null), (lueDateFormat, "Date format:"),
                 (chLegal, null), (txtLegal, "Legal text:")
             });
-            foreach (var (page, layout) in new[] { (navigationPage1, layoutControl6), (navigationPage2, layoutControl1), (navigationPage3, layoutControl5) })
-            {
-                layout.Dock = DockStyle.Fill;
-                layout.Root.Padding = new DevExpress.XtraLayout.Utils.Padding(10, 10, 10, 10);
-                page.Controls.Add(layout);
-            }
+            navigationPage1.Controls.Add(layoutControl6);
+            navigationPage2.Controls.Add(layoutControl1);
+            navigationPage3.Controls.Add(layoutControl5);
             //
             // panelControl2: OK and Cancel under the pages
             //
