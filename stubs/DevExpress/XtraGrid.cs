@@ -215,9 +215,15 @@ namespace DevExpress.XtraGrid.Views.Base
         private void Take(DataGridViewColumn shown)
         {
             if (_refreshing || !(shown.Tag is GridColumn column)) return;
-            column.Width = shown.Width;
-            foreach (DataGridViewColumn c in Grid.Columns)
-                if (c.Tag is GridColumn g) g.VisibleIndex = c.DisplayIndex;
+            // The grid keeps its columns meanwhile (it may be laying them out).
+            _refreshing = true;
+            try
+            {
+                column.Width = shown.Width;
+                foreach (DataGridViewColumn c in Grid.Columns)
+                    if (c.Tag is GridColumn g) g.VisibleIndex = c.DisplayIndex;
+            }
+            finally { _refreshing = false; }
         }
 
         private bool _refreshing;

@@ -193,6 +193,10 @@ namespace SelsaRen.Backup.UI.Controls
                 else if (job.JobInfo.Command.GetType() == typeof(LogShippingRestoreCommand) ||
                     job.JobInfo.Command.GetType() == typeof(LogShippingBackupCommand))
                 {
+                    if (new LogShippingWizardForm { ServerExplorer = serverExplorer }.ShowDialog() == DialogResult.OK)
+                    {
+                        await DownloadSchedules();
+                    }
                 }
                 else if (job.JobInfo.Command.GetType() == typeof(BackupHistoryCleanupCommand))
                 {

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using SelsaRen.Backup.Shared;
 using SelsaRen.Backup.Shared.Classes;
+using SelsaRen.Backup.UI.Properties;
 using SelsaRen.Common.Logging;
 using SelsaRen.Common.UI.Forms;
 
@@ -106,7 +107,10 @@ namespace SelsaRen.Backup.UI.Forms
         private void btnCreateFolder_Click(object sender, EventArgs e)
         {
             if (string.IsNullOrWhiteSpace(tbPath.Text))
+            {
+                MetroMessage.Info(this, Strings.FolderNameCouldNotBeEmpty);
                 return;
+            }
             try
             {
                 var siblings = XController.Instance.CreateFolder(InstanceAddress, tbPath.Text);
@@ -134,7 +138,9 @@ namespace SelsaRen.Backup.UI.Forms
 
         private void btnOk_Click(object sender, EventArgs e)
         {
-            if (!string.IsNullOrWhiteSpace(tbPath.Text))
+            if (string.IsNullOrWhiteSpace(tbPath.Text))
+                MetroMessage.Info(this, Strings.FolderIsNotSelected);
+            else
                 DialogResult = DialogResult.OK;
         }
     }
