@@ -7,6 +7,8 @@ using DevExpress.XtraEditors;
 using SelsaRen.Backup.Shared;
 using SelsaRen.Backup.UI;
 using SelsaRen.Backup.UI.Classes;
+using SelsaRen.Backup.UI.Controls;
+using SelsaRen.Backup.UI.Enums;
 using SelsaRen.Backup.UI.Forms;
 using Xunit;
 
@@ -33,7 +35,12 @@ namespace UI.Tests
                 XController.Instance.UpdateCrdConnection();
             }
             if (!XController.Instance.GetAllRegisteredAgents().Any())
+            {
                 m_registered = XController.Instance.RegisterOrUpdateInstance(fixture.Connection("master"));
+                // The console listens for the agent's reports on the jobs it runs now.
+                UIServiceHandler.Instance.Start();
+                XController.Instance.SaveConsoleAddress();
+            }
         }
 
         public void Dispose()
@@ -101,7 +108,7 @@ namespace UI.Tests
             });
         }
 
-        static void Check(Form form, string name) => Field<CheckEdit>(form, name).Checked = true;
+        static void Check(Control owner, string name) => Field<CheckEdit>(owner, name).Checked = true;
 
         static void Set(Form form, string name, decimal value) => Field<SpinEdit>(form, name).Value = value;
 
@@ -170,6 +177,195 @@ namespace UI.Tests
             var once = (OneTimeSchedule)OpenScheduleWizard();
             Assert.Equal(tomorrow, once.OccursOn);
             Assert.StartsWith("Scheduled job is in range with another scheduled job.\nFound - 1 matching time(s)", question());
+        }
+    
+        static ServerExplorer s_explorer;
+
+        /// <summary>The server explorer the wizards are opened from, with the registered server loaded.</summary>
+        ServerExplorer Explorer => s_explorer ?? (s_explorer = m_fixture.Ui(async () =>
+        {
+            var explorer = new ServerExplorer();
+            await explorer.RefreshServers();
+            return explorer;
+        }));
+
+        /// <summary>A database with rows, backed up full twice (2 rows, then 3) into a folder of its own.</summary>
+        string BackupFolderWithTwoFullBackups()
+        {
+            string folder = Path.Combine(m_fixture.Folder, "RestoreBackups");
+            Directory.CreateDirectory(folder);
+            using (var master = new DatabaseConnection(m_fixture.Connection("master")))
+            {
+                Assert.True(master.Connect());
+                master.ExecuteNonQuery("CREATE DATABASE [RestoreSource]");
+            }
+            using (var source = new DatabaseConnection(m_fixture.Connection("RestoreSource")))
+            {
+                Assert.True(source.Connect());
+                source.ExecuteNonQuery("CREATE TABLE Orders (Id int); INSERT INTO Orders VALUES (1); INSERT INTO Orders VALUES (2)");
+                source.ExecuteNonQuery($"BACKUP DATABASE [RestoreSource] TO DISK = '{folder}/RestoreSource_1.bak'");
+                source.ExecuteNonQuery("INSERT INTO Orders VALUES (3)");
+                source.ExecuteNonQuery($"BACKUP DATABASE [RestoreSource] TO DISK = '{folder}/RestoreSource_2.bak'");
+            }
+            return folder;
+        }
+
+        int Rows(string database)
+        {
+            using (var connection = new DatabaseConnection(m_fixture.Connection(database)))
+            {
+                Assert.True(connection.Connect());
+                return Convert.ToInt32(connection.ExecuteScalar("SELECT COUNT(*) FROM Orders"));
+            }
+        }
+
+        /// <summary>
+        /// What the wizard's OK hands to the task execution dialog (ValidateData, then UpdateData, as btnOk_Click
+        /// does); the wizard is then cancelled. The task execution dialog itself is the backup wizard's issue (its
+        /// grid does not yet show a running task under the stand-in), so the tests run the job through XController.
+        /// </summary>
+        static JobInfo WizardJob(RestoreWizardForm form)
+        {
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            Assert.True((bool)typeof(RestoreWizardForm).GetMethod("ValidateData", flags).Invoke(form, null));
+            typeof(RestoreWizardForm).GetMethod("UpdateData", flags).Invoke(form, null);
+            return Field<JobInfo>(form, "m_jobInfo");
+        }
+
+        /// <summary>Opens the restore wizard as Home › Restore does and gives its result.</summary>
+        DialogResult OpenRestoreWizard()
+        {
+            var explorer = Explorer;
+            return m_fixture.Ui(() => Task.FromResult(new RestoreWizardForm { ServerExplorer = explorer }.ShowDialog()), 240);
+        }
+
+        /// <summary>The server, the new database name, overwrite and kill connections, as the user sets them.</summary>
+        static void ChooseServerAndNewDatabase(RestoreWizardForm form, string database)
+        {
+            Field<ComboBoxEdit>(form, "cmbSqlServer").SelectedIndex = 0;
+            Field<ComboBoxEdit>(form, "cmbDatabase").Text = database;
+            Check(form, "chkOverwriteExistinDatabase");
+            Check(form, "chkKillConnections");
+        }
+
+        /// <summary>Calls the handler a click on the grid's Add button raises (after the answer returns).</summary>
+        static void ClickAdd(RestoreWizardForm form, string handler, Action then)
+        {
+            form.BeginInvoke(new Action(() =>
+            {
+                typeof(RestoreWizardForm).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+                then();
+            }));
+        }
+
+        [Fact]
+        public void Job1_RestoreWizardRestoresTheLatestFullBackupOfAFolderScanAndAGivenFileWithDbccCheck()
+        {
+            string folder = BackupFolderWithTwoFullBackups();
+            string savedBackupPath = Settings.Default.BackupPath;
+            // Options › default backup folder: the folder scan starts with it.
+            Settings.Default.BackupPath = folder;
+            try
+            {
+                JobInfo scan = null;
+                AnswerDialog<RestoreWizardForm>(form =>
+                {
+                    ChooseServerAndNewDatabase(form, "RestoredFromScan");
+                    Check(form, "rbFolderScan");
+                    Check(form, "rbLatestFull");
+                    scan = WizardJob(form);
+                }, "btnCancel");
+                Assert.Equal(DialogResult.Cancel, OpenRestoreWizard());
+                Assert.Equal(JobResult.Success, XController.Instance.ExecuteCommand(scan).Result);
+                Assert.Equal(3, Rows("RestoredFromScan"));
+
+                Form wizard = null;
+                JobInfo file = null;
+                m_fixture.Answer(form =>
+                {
+                    if (!(form is RestoreWizardForm restore) || wizard == form)
+                        return false;
+                    wizard = form;
+                    ChooseServerAndNewDatabase(restore, "RestoredFromFile");
+                    Check(Field<DbccCheck>(restore, "dbccCheck"), "chkRunDBCC");
+                    ClickAdd(restore, "BackupFilesDestinationGrid_AddClicked", () =>
+                    {
+                        file = WizardJob(restore);
+                        Field<SimpleButton>(restore, "btnCancel").PerformClick();
+                    });
+                    return true;
+                });
+                m_fixture.Answer(form =>
+                {
+                    if (!(form is AddBackupFile dialog))
+                        return false;
+                    dialog.SelectedLocation = Path.Combine(folder, "RestoreSource_1.bak");
+                    dialog.BeginInvoke(new Action(() => Field<SimpleButton>(dialog, "btnOk").PerformClick()));
+                    return true;
+                });
+                Assert.Equal(DialogResult.Cancel, OpenRestoreWizard());
+                var command = (RestoreCommand)file.Command;
+                Assert.Equal(new[] { Path.Combine(folder, "RestoreSource_1.bak") }, command.BackupFiles);
+                Assert.True(command.OverwriteExistingDatabase && command.KillExistingConnections);
+                Assert.NotNull(command.DBCCInfo);
+                // The check runs after the restore; its result is the job's.
+                Assert.Equal(JobResult.Success, XController.Instance.ExecuteCommand(file).Result);
+                Assert.Equal(2, Rows("RestoredFromFile"));
+            }
+            finally
+            {
+                Settings.Default.BackupPath = savedBackupPath;
+            }
+        }
+    
+        /// <summary>A text of the console's Strings.resx.</summary>
+        static string Text(string key) => new System.Resources.ResourceManager("SelsaRen.Backup.UI.Properties.Strings", typeof(RestoreWizardForm).Assembly).GetString(key);
+
+        [Fact]
+        public void Job6_RestoreWizardShowsItsMessageAndStaysOpenOnMistakes()
+        {
+            RestoreWizardForm wizard = null;
+            // No backup file given.
+            m_fixture.Answer(form =>
+            {
+                if (!(form is RestoreWizardForm restore) || wizard == form)
+                    return false;
+                wizard = restore;
+                ChooseServerAndNewDatabase(restore, "NotRestored");
+                restore.BeginInvoke(new Action(() => Field<SimpleButton>(restore, "btnOk").PerformClick()));
+                return true;
+            });
+            var noFile = m_fixture.AnswerMessage();
+            // A file, but custom data and log folders checked and left empty.
+            m_fixture.Answer(form =>
+            {
+                if (form != wizard)
+                    return false;
+                Check(wizard, "chkCustomLocationForDataAndLogFiles");
+                ClickAdd(wizard, "BackupFilesDestinationGrid_AddClicked", () => Field<SimpleButton>(wizard, "btnOk").PerformClick());
+                return true;
+            });
+            m_fixture.Answer(form =>
+            {
+                if (!(form is AddBackupFile dialog))
+                    return false;
+                dialog.SelectedLocation = Path.Combine(m_fixture.Folder, "RestoreSource_1.bak");
+                dialog.BeginInvoke(new Action(() => Field<SimpleButton>(dialog, "btnOk").PerformClick()));
+                return true;
+            });
+            var noFolders = m_fixture.AnswerMessage();
+            // Still open: the user cancels it.
+            m_fixture.Answer(form =>
+            {
+                if (form != wizard)
+                    return false;
+                wizard.BeginInvoke(new Action(() => Field<SimpleButton>(wizard, "btnCancel").PerformClick()));
+                return true;
+            });
+
+            Assert.Equal(DialogResult.Cancel, OpenRestoreWizard());
+            Assert.Equal(Text("AtLeastOneBackupFileMustBeProvided"), noFile());
+            Assert.Equal(Text("NotAllDataFoldersAreProvided"), noFolders());
         }
     }
 }
