@@ -1,3 +1,6 @@
+extern alias WindowsServiceControl;
+using ServiceController = WindowsServiceControl::System.ServiceProcess.ServiceController;
+using ServiceControllerStatus = WindowsServiceControl::System.ServiceProcess.ServiceControllerStatus;
 using SelsaRen.Backup.Communication;
 using SelsaRen.Backup.CentralRepositoryDatabase;
 using SelsaRen.Backup.Shared;

@@ -1,3 +1,6 @@
+extern alias WindowsServiceControl;
+using ServiceController = WindowsServiceControl::System.ServiceProcess.ServiceController;
+using ServiceControllerStatus = WindowsServiceControl::System.ServiceProcess.ServiceControllerStatus;
 using SelsaRen.Backup.Shared;
 using SelsaRen.Common.Logging;
 

@@ -1,3 +1,6 @@
+extern alias WindowsServiceControl;
+using ServiceController = WindowsServiceControl::System.ServiceProcess.ServiceController;
+using ServiceControllerStatus = WindowsServiceControl::System.ServiceProcess.ServiceControllerStatus;
 using System;
 using System.ServiceProcess;
 using System.IO;

@@ -349,7 +349,7 @@ namespace SelsaRen.Backup.UI
             {
                 Ping ping = new Ping();
                 // Any exception from the ping, such as a missing network, counts as no connection.
-                return ping.Send("8.8.8.8").Status == IPStatus.Success;
+                return ping.Send(Settings.Default.InternetCheckAddress).Status == IPStatus.Success;
             }
             catch
             {

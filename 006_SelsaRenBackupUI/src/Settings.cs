@@ -76,6 +76,15 @@ namespace SelsaRen.Backup.UI
 		}
 
 		/// <summary>
+		///	The address pinged to tell whether the network is there before logs are sent
+		/// </summary>
+		public string InternetCheckAddress
+		{
+			get;
+			set;
+		} = "8.8.8.8";
+
+		/// <summary>
 		///	Main window size
 		/// </summary>
 		public Size Size

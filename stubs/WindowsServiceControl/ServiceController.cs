@@ -16,7 +16,7 @@ namespace System.ServiceProcess
         Running = 4
     }
 
-    public class ServiceController
+    public class ServiceController : IDisposable
     {
         private const string ServicesKey = @"SYSTEM\CurrentControlSet\Services";
 
@@ -60,7 +60,8 @@ namespace System.ServiceProcess
             {
                 imagePath = (string)service.GetValue("ImagePath");
             }
-            Process.Start("mono-service", string.Format("-l:\"{0}\" -n:{1} \"{2}\"", LockFile, ServiceName, imagePath)).WaitForExit();
+            // A program of one service starts that service whatever name its ServiceBase gives it, as under Windows.
+            Process.Start("mono-service", string.Format("-l:\"{0}\" \"{1}\"", LockFile, imagePath)).WaitForExit();
         }
 
         public void Stop()
@@ -68,9 +69,14 @@ namespace System.ServiceProcess
             Process.Start("kill", File.ReadAllText(LockFile).Trim()).WaitForExit();
         }
 
+        public void WaitForStatus(ServiceControllerStatus desiredStatus)
+        {
+            WaitForStatus(desiredStatus, TimeSpan.MaxValue);
+        }
+
         public void WaitForStatus(ServiceControllerStatus desiredStatus, TimeSpan timeout)
         {
-            DateTime end = DateTime.Now + timeout;
+            DateTime end = timeout == TimeSpan.MaxValue ? DateTime.MaxValue : DateTime.Now + timeout;
             while (Status != desiredStatus)
             {
                 if (DateTime.Now > end)
@@ -79,6 +85,10 @@ namespace System.ServiceProcess
                 }
                 Thread.Sleep(250);
             }
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

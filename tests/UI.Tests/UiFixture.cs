@@ -69,7 +69,7 @@ namespace UI.Tests
         }
 
         /// <summary>Starts the agent under mono-service with the lock file the service controller reads.</summary>
-        void StartAgent()
+        public void StartAgent()
         {
             m_agentLock = Path.Combine(Path.GetTempPath(), "SelsaRenBackupAgent.lock");
             string exe = typeof(AgentServiceHandler).Assembly.Location;

@@ -128,8 +128,7 @@ namespace SelsaRen.Backup.UI.Upgrade
         public bool UpdaterRunning { get; set; } = false;
 
         /// <summary>
-        /// Stays null when the version cannot be read; a null Version compares as lower, so
-        /// NeedUpgrade is true then.
+        /// Stays null when the version cannot be read; NeedUpgrade is true then.
         /// </summary>
         public Version Version { get; set; } = null;
 
@@ -168,8 +167,8 @@ namespace SelsaRen.Backup.UI.Upgrade
             get
             {
                 // Compares against this running assembly's version, so an agent reports an upgrade
-                // is needed whenever it is older than this UI.
-                if (Version < Assembly.GetExecutingAssembly().GetName().Version)
+                // is needed whenever it is older than this UI, or its version is unknown.
+                if (Version == null || Version < Assembly.GetExecutingAssembly().GetName().Version)
                 {
                     return true;
                 }
