@@ -155,12 +155,12 @@ namespace SelsaRen.Backup.UI.Forms
                 (txtEmail, "E-mail address:"), (txtPassword, "Password:"), (txtSmtpServer, "SMTP server:"),
                 (txtSmtpPort, "SMTP port:"), (chkEnableSsl, " "), (txtSubject, "Subject:")
             });
-            LayoutItems.AddButtons(layoutControl1, 150, 360, btnTest, btnOk, btnCancel);
+            LayoutItems.AddButtons(layoutControl1, 162, 360, btnTest, btnOk, btnCancel);
 
             AcceptButton = btnOk;
             CancelButton = btnCancel;
             Controls.Add(layoutControl1);
-            LayoutItems.Dialog(this, "E-mail settings", new System.Drawing.Size(374, 190));
+            LayoutItems.Dialog(this, "E-mail settings", new System.Drawing.Size(374, 202));
             Load += EmailConfigurationForm_Load;
         }
 
