@@ -244,9 +244,19 @@ namespace UI.Tests
             using (var master = new DatabaseConnection(m_fixture.Connection("master")))
             {
                 master.Connect();
-                // The agent restarted in a test reads this repository too.
-                master.ExecuteNonQuery($"ALTER DATABASE [{m_database}] SET SINGLE_USER WITH ROLLBACK IMMEDIATE");
-                master.ExecuteNonQuery($"DROP DATABASE [{m_database}]");
+                // The agent restarted in a test reads this repository too, and the closed window's loads may still run.
+                UiFixture.WaitFor(() =>
+                {
+                    try
+                    {
+                        master.ExecuteNonQuery($"ALTER DATABASE [{m_database}] SET SINGLE_USER WITH ROLLBACK IMMEDIATE\r\nDROP DATABASE [{m_database}]");
+                        return true;
+                    }
+                    catch (System.Data.SqlClient.SqlException)
+                    {
+                        return false;
+                    }
+                });
             }
         }
     }
