@@ -199,5 +199,118 @@ namespace UI.Tests
             foreach (string database in BackupWizardSetup.Databases)
                 Assert.Single(Directory.GetFiles(m_setup.Folder, database + "_*.bak"));
         }
+
+        /// <summary>The stored backup job of the database (the schedule job's).</summary>
+        static JobInfo StoredJob(string database) =>
+            XController.Instance.GetJobs().Single(j => (j.Command as BackupCommand)?.DatabaseName == database && j.Schedule != null);
+
+        [Fact]
+        public void Job2_ScheduledBackupIsStoredAndTheAgentRunsItAtItsTime()
+        {
+            var tasks = Run(wizard =>
+            {
+                ChooseServerAndDatabases(wizard, "Sales");
+                m_fixture.Answer(form =>
+                {
+                    if (form != wizard || Field<ButtonEdit>(wizard, "tbDatabases").Text.Length == 0)
+                        return false;
+                    Field<ComboBoxEdit>(wizard, "cmbBackupType").SelectedIndex = 1;
+                    Field<Schedule>(wizard, "schedule").ScheduleInfo = new OneTimeSchedule(DateTime.Now.AddSeconds(20));
+                    PressOk(wizard);
+                    return true;
+                });
+            });
+
+            Assert.Equal(BackupTaskStatus.Success, tasks.Single().Status);
+            var job = StoredJob("Sales");
+            Assert.Equal(BackupType.Differential, ((BackupCommand)job.Command).BackupType);
+            UiFixture.WaitFor(() => XController.Instance.GetAlerts(new AlertFilter { JobInfoId = job.Id }).Any(a => a.Result == JobResult.Success), 90);
+            Assert.Single(Directory.GetFiles(m_setup.Folder, "Sales_*Diff*.bak"));
+        }
+
+        [Fact]
+        public void Job6_WithoutDatabaseOrDestinationTheWizardSaysSoAndStaysOpen()
+        {
+            string noDatabase = null, noDestination = null;
+            var wizardForm = m_fixture.Ui(() => Task.FromResult(new BackupWizardForm { ServerExplorer = m_setup.Explorer }));
+            m_fixture.Answer(form =>
+            {
+                if (form != wizardForm || Field<ComboBoxEdit>(wizardForm, "cmbSqlServer").Properties.Items.Count == 0)
+                    return false;
+                Field<ComboBoxEdit>(wizardForm, "cmbSqlServer").SelectedIndex = 0;
+                var message = m_fixture.AnswerMessage();
+                PressOk(wizardForm);
+                m_fixture.Answer(next =>
+                {
+                    if (next != wizardForm)
+                        return false;
+                    noDatabase = message();
+                    ChooseServerAndDatabases(wizardForm, "Sales");
+                    m_fixture.Answer(again =>
+                    {
+                        if (again != wizardForm || Field<ButtonEdit>(wizardForm, "tbDatabases").Text.Length == 0)
+                            return false;
+                        var grid = Field<DestinationGrid>(wizardForm, "backupDestinationGrid");
+                        grid.GridViewHelper.GridView.SelectAll();
+                        FindButton(grid, "Delete").PerformClick();
+                        var second = m_fixture.AnswerMessage();
+                        PressOk(wizardForm);
+                        m_fixture.Answer(last =>
+                        {
+                            if (last != wizardForm)
+                                return false;
+                            noDestination = second();
+                            wizardForm.Close();
+                            return true;
+                        });
+                        return true;
+                    });
+                    return true;
+                });
+                return true;
+            });
+            m_fixture.Ui(() => Task.FromResult(wizardForm.ShowDialog()), 180);
+
+            Assert.Equal(Text("DatabaseIsNotProvided"), noDatabase);
+            Assert.Equal(Text("DestinationFilenameIsNotProvided"), noDestination);
+        }
+
+        static Button FindButton(Control parent, string text)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                if (control is Button button && button.Text == text)
+                    return button;
+                var found = FindButton(control, text);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        static string Text(string key) => new System.Resources.ResourceManager("SelsaRen.Backup.UI.Properties.Strings", typeof(BackupWizardForm).Assembly).GetString(key);
+
+        [Fact]
+        public void Job7_EditingTheStoredJobShowsItsOptionsAndStoresTheChanges()
+        {
+            var stored = StoredJob("Sales");
+            bool? differentialShown = null;
+            string databasesShown = null;
+            Run(wizard =>
+            {
+                differentialShown = Field<ComboBoxEdit>(wizard, "cmbBackupType").SelectedIndex == 1;
+                databasesShown = Field<ButtonEdit>(wizard, "tbDatabases").Text;
+                Field<CheckEdit>(wizard, "chkCopyOnly").Checked = true;
+                Field<ComboBoxEdit>(wizard, "cmbBackupType").SelectedIndex = 0;
+                PressOk(wizard);
+            }, m_fixture.Ui(() => Task.FromResult(new BackupWizardForm(stored) { EditMode = true })));
+
+            Assert.True(differentialShown);
+            Assert.Equal("Sales", databasesShown);
+            var changed = StoredJob("Sales");
+            Assert.Equal(stored.Id, changed.Id);
+            Assert.Equal(BackupType.Full, ((BackupCommand)changed.Command).BackupType);
+            Assert.True(((BackupCommand)changed.Command).CopyOnly);
+        }
     }
 }
