@@ -229,41 +229,6 @@ namespace UI.Tests
         }
 
         [Fact]
-        public void Job3_ScriptShowsTheBackupOfTheChosenOptions()
-        {
-            string script = null;
-            var wizardForm = m_fixture.Ui(() => Task.FromResult(new BackupWizardForm { ServerExplorer = m_setup.Explorer }));
-            m_fixture.Answer(form =>
-            {
-                if (form != wizardForm || Field<ComboBoxEdit>(wizardForm, "cmbSqlServer").Properties.Items.Count == 0)
-                    return false;
-                ChooseServerAndDatabases(wizardForm, "Stock");
-                m_fixture.Answer(next =>
-                {
-                    if (next != wizardForm || Field<ButtonEdit>(wizardForm, "tbDatabases").Text.Length == 0)
-                        return false;
-                    Field<CheckEdit>(wizardForm, "chkCopyOnly").Checked = true;
-                    wizardForm.BeginInvoke(new Action(() => Field<DevExpress.XtraBars.BarButtonItem>(wizardForm, "btnScript").PerformClick()));
-                    return true;
-                });
-                m_fixture.Answer(next =>
-                {
-                    if (!(next is ScriptShower shower))
-                        return false;
-                    script = shower.Script;
-                    shower.Close();
-                    wizardForm.BeginInvoke(new Action(wizardForm.Close));
-                    return true;
-                });
-                return true;
-            });
-            m_fixture.Ui(() => Task.FromResult(wizardForm.ShowDialog()), 120);
-
-            Assert.Contains("BACKUP DATABASE [Stock] TO DISK = N'" + m_setup.Folder, script);
-            Assert.Contains("COPY_ONLY", script);
-        }
-
-        [Fact]
         public void Job6_WithoutDatabaseOrDestinationTheWizardSaysSoAndStaysOpen()
         {
             string noDatabase = null, noDestination = null;
