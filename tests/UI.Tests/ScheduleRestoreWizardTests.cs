@@ -185,7 +185,13 @@ namespace UI.Tests
         ServerExplorer Explorer => s_explorer ?? (s_explorer = m_fixture.Ui(async () =>
         {
             var explorer = new ServerExplorer();
-            await explorer.RefreshServers();
+            // Loaded again, as its Refresh does, until the agent has answered for the server.
+            for (int i = 0; i < 30 && explorer.LoadedServers.Count == 0; i++)
+            {
+                if (i > 0)
+                    await Task.Delay(2000);
+                await explorer.RefreshServers();
+            }
             return explorer;
         }));
 

@@ -1,5 +1,12 @@
 using System;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Navigation;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraLayout;
 using SelsaRen.Backup.Shared;
+using SelsaRen.Backup.UI.Extensions;
 
 namespace SelsaRen.Backup.UI.Forms
 {
@@ -276,7 +283,8 @@ namespace SelsaRen.Backup.UI.Forms
         }
     
         /// <summary>
-        /// Creates the form's controls and components (their layout and handlers are not written yet).
+        /// Creates the form's controls, lays them out on the navigation pages (log shipping, options, notification)
+        /// and wires their handlers.
         /// </summary>
         private void InitializeComponent()
         {
@@ -397,6 +405,258 @@ namespace SelsaRen.Backup.UI.Forms
             btnBatch = new DevExpress.XtraBars.BarButtonItem();
             layoutControlItem9 = new DevExpress.XtraLayout.LayoutControlItem();
             popupMenu1 = new DevExpress.XtraBars.PopupMenu();
+            SuspendLayout();
+
+            // group titles
+            groupTitle1.Name = "groupTitle1";
+            groupTitle1.Text = "Source";
+            groupTitle2.Name = "groupTitle2";
+            groupTitle2.Text = "Destinations";
+            groupTitle3.Name = "groupTitle3";
+            groupTitle3.Text = "Schedules";
+            groupTitle4.Name = "groupTitle4";
+            groupTitle4.Text = "Backup options";
+            groupTitle5.Name = "groupTitle5";
+            groupTitle5.Text = "Backup names";
+
+            // source
+            cmbSqlServer.Name = "cmbSqlServer";
+            cmbSqlServer.Properties.TextEditStyle = TextEditStyles.HideTextEditor;
+            cmbDatabase.Name = "cmbDatabase";
+            cmbDatabase.Properties.TextEditStyle = TextEditStyles.HideTextEditor;
+            tbBackupFolder.Name = "tbBackupFolder";
+            tbBackupFolder.Properties.Buttons.AddRange(new EditorButton[] { new EditorButton(ButtonPredefines.Ellipsis) });
+            chkBackupFolderIsSharedFolder.Name = "chkBackupFolderIsSharedFolder";
+            chkBackupFolderIsSharedFolder.Properties.Caption = "The backup folder is a shared folder";
+            tbSharedFolder.Name = "tbSharedFolder";
+            tbSharedFolder.Properties.Buttons.AddRange(new EditorButton[] { new EditorButton(ButtonPredefines.Ellipsis) });
+            chkInitializeDestinationsWithFullBackup.Checked = true;
+            chkInitializeDestinationsWithFullBackup.Name = "chkInitializeDestinationsWithFullBackup";
+            chkInitializeDestinationsWithFullBackup.Properties.Caption = "Initialize the destinations with a full backup";
+            destinationGrid.Name = "destinationGrid";
+            tbBackupSchedule.Name = "tbBackupSchedule";
+            tbBackupSchedule.Properties.Buttons.AddRange(new EditorButton[] { new EditorButton(ButtonPredefines.Ellipsis) });
+            tbBackupSchedule.Properties.TextEditStyle = TextEditStyles.DisableTextEditor;
+            tbRestoreSchedule.Name = "tbRestoreSchedule";
+            tbRestoreSchedule.Properties.Buttons.AddRange(new EditorButton[] { new EditorButton(ButtonPredefines.Ellipsis) });
+            tbRestoreSchedule.Properties.TextEditStyle = TextEditStyles.DisableTextEditor;
+
+            // options
+            rbUseServerDefaultCompressionSettings.Checked = true;
+            rbUseServerDefaultCompressionSettings.Name = "rbUseServerDefaultCompressionSettings";
+            rbUseServerDefaultCompressionSettings.Properties.Caption = "Use the default server settings";
+            rbCompress.Name = "rbCompress";
+            rbCompress.Properties.Caption = "Compress the backup";
+            rbDoNotCompress.Name = "rbDoNotCompress";
+            rbDoNotCompress.Properties.Caption = "Do not compress the backup";
+            foreach (var radio in new[] { rbUseServerDefaultCompressionSettings, rbCompress, rbDoNotCompress })
+            {
+                radio.Properties.CheckStyle = CheckStyles.Radio;
+                radio.Properties.RadioGroupIndex = 1;
+            }
+            chkDeleteBackupFilesOlderThan.Name = "chkDeleteBackupFilesOlderThan";
+            chkDeleteBackupFilesOlderThan.Properties.Caption = "Delete backup files older than days:";
+            intDeleteBackupFilesOlderThanDays.Name = "intDeleteBackupFilesOlderThanDays";
+            intDeleteBackupFilesOlderThanDays.Properties.MaxValue = 99999;
+            intDeleteBackupFilesOlderThanDays.Properties.MinValue = 1;
+            intDeleteBackupFilesOlderThanDays.Value = 30;
+            intRetryUpToTimes.Name = "intRetryUpToTimes";
+            intRetryUpToTimes.Properties.MaxValue = 100;
+            intRetryUpToTimes.Properties.MinValue = 1;
+            intRetryUpToTimes.Value = 3;
+            intAfterEachSeconds.Name = "intAfterEachSeconds";
+            intAfterEachSeconds.Properties.MaxValue = 3600;
+            intAfterEachSeconds.Properties.MinValue = 1;
+            intAfterEachSeconds.Value = 10;
+            labelControl1.Name = "labelControl1";
+            labelControl1.Text = "Copies to and from the shared folder are retried on network errors.";
+            rtbBackupName.Multiline = false;
+            rtbBackupName.Name = "rtbBackupName";
+            rtbBackupFilename.Multiline = false;
+            rtbBackupFilename.Name = "rtbBackupFilename";
+            rtbBackupDescription.Multiline = false;
+            rtbBackupDescription.Name = "rtbBackupDescription";
+            btnBackupName.Name = "btnBackupName";
+            btnBackupName.Text = "Edit name...";
+            btnBackupFilename.Name = "btnBackupFilename";
+            btnBackupFilename.Text = "Edit file name...";
+            btnBackupDescription.Name = "btnBackupDescription";
+            btnBackupDescription.Text = "Edit description...";
+            notification.Name = "notification";
+
+            // buttons
+            btnGenerate.DropDownControl = popupMenu1;
+            btnGenerate.Name = "btnGenerate";
+            btnGenerate.Text = "Generate";
+            btnOk.Name = "btnOk";
+            btnOk.Text = "OK";
+            btnCancel.DialogResult = DialogResult.Cancel;
+            btnCancel.Name = "btnCancel";
+            btnCancel.Text = "Cancel";
+            popupMenu1.LinksPersistInfo.AddRange(new LinkPersistInfo[] { new LinkPersistInfo(btnScript), new LinkPersistInfo(btnBatch) });
+            popupMenu1.Manager = barManager1;
+            popupMenu1.Name = "popupMenu1";
+            btnScript.Caption = "Script";
+            btnScript.Name = "btnScript";
+            btnBatch.Caption = "Save as batch";
+            btnBatch.Name = "btnBatch";
+            barManager1.DockControls.Add(barDockControlTop);
+            barManager1.DockControls.Add(barDockControlBottom);
+            barManager1.DockControls.Add(barDockControlLeft);
+            barManager1.DockControls.Add(barDockControlRight);
+            barManager1.Form = this;
+            barManager1.Items.AddRange(new BarItem[] { btnScript, btnBatch });
+
+            // layoutControl2 (page Log shipping)
+            layoutControl2.Controls.AddRange(new Control[] { groupTitle1, cmbSqlServer, cmbDatabase, tbBackupFolder, chkBackupFolderIsSharedFolder, tbSharedFolder, groupTitle2, chkInitializeDestinationsWithFullBackup, destinationGrid, groupTitle3, tbBackupSchedule, tbRestoreSchedule });
+            layoutControl2.Dock = DockStyle.Fill;
+            layoutControl2.Name = "layoutControl2";
+            layoutControl2.Root = layoutControlGroup2;
+            layoutControlGroup2.GroupBordersVisible = false;
+            layoutControlGroup2.Items.AddRange(new BaseLayoutItem[] { layoutControlItem20, layoutControlItem4, layoutControlItem5, layoutControlItem6, layoutControlItem7, layoutControlItem8, layoutControlItem21, layoutControlItem10, lblDestination, layoutControlItem24, layoutControlItem22, layoutControlItem14, layoutControlItem15 });
+            layoutControlGroup2.Name = "Root";
+            layoutControlGroup2.Padding = new DevExpress.XtraLayout.Utils.Padding(12, 12, 12, 12);
+            layoutControlGroup2.Size = new Size(640, 470);
+            layoutControlItem20.Place(groupTitle1, 0, 0, 640, 26);
+            layoutControlItem4.Place(cmbSqlServer, 0, 26, 640, 26, "Server:");
+            layoutControlItem5.Place(cmbDatabase, 0, 52, 640, 26, "Database:");
+            layoutControlItem6.Place(tbBackupFolder, 0, 78, 640, 26, "Backup folder:");
+            layoutControlItem7.Place(chkBackupFolderIsSharedFolder, 0, 104, 640, 24);
+            layoutControlItem8.Place(tbSharedFolder, 0, 128, 640, 26, "Shared folder:");
+            layoutControlItem21.Place(groupTitle2, 0, 160, 640, 26);
+            layoutControlItem10.Place(chkInitializeDestinationsWithFullBackup, 0, 186, 640, 24);
+            lblDestination.Place("The servers and databases the log backups are restored to:", 0, 210, 640);
+            layoutControlItem24.Place(destinationGrid, 0, 236, 640, 150);
+            layoutControlItem22.Place(groupTitle3, 0, 390, 640, 26);
+            layoutControlItem14.Place(tbBackupSchedule, 0, 416, 640, 26, "Backup schedule:");
+            layoutControlItem15.Place(tbRestoreSchedule, 0, 442, 640, 26, "Restore schedule:");
+
+            // layoutControl3 (page Options)
+            layoutControl3.Controls.AddRange(new Control[] { groupTitle4, rbUseServerDefaultCompressionSettings, rbCompress, rbDoNotCompress, chkDeleteBackupFilesOlderThan, intDeleteBackupFilesOlderThanDays, intRetryUpToTimes, intAfterEachSeconds, labelControl1, groupTitle5, rtbBackupName, btnBackupName, rtbBackupFilename, btnBackupFilename, rtbBackupDescription, btnBackupDescription });
+            layoutControl3.Dock = DockStyle.Fill;
+            layoutControl3.Name = "layoutControl3";
+            layoutControl3.Root = layoutControlGroup3;
+            layoutControlGroup3.GroupBordersVisible = false;
+            layoutControlGroup3.Items.AddRange(new BaseLayoutItem[] { layoutControlItem23, layoutControlItem11, layoutControlItem12, layoutControlItem13, layoutControlItem17, layoutControlItem18, layoutControlItem31, layoutControlItem32, layoutControlItem27, layoutControlItem1, layoutControlItem34, layoutControlItem33, layoutControlItem26, layoutControlItem25, layoutControlItem36, layoutControlItem35 });
+            layoutControlGroup3.Name = "Root";
+            layoutControlGroup3.Padding = new DevExpress.XtraLayout.Utils.Padding(12, 12, 12, 12);
+            layoutControlGroup3.Size = new Size(640, 340);
+            layoutControlItem23.Place(groupTitle4, 0, 0, 640, 26);
+            layoutControlItem11.Place(rbUseServerDefaultCompressionSettings, 0, 26, 640, 24);
+            layoutControlItem12.Place(rbCompress, 0, 50, 640, 24);
+            layoutControlItem13.Place(rbDoNotCompress, 0, 74, 640, 24);
+            layoutControlItem17.Place(chkDeleteBackupFilesOlderThan, 0, 102, 300, 24);
+            layoutControlItem18.Place(intDeleteBackupFilesOlderThanDays, 300, 102, 100, 24);
+            layoutControlItem31.Place(intRetryUpToTimes, 0, 130, 300, 26, "Retry up to (times):");
+            layoutControlItem32.Place(intAfterEachSeconds, 300, 130, 300, 26, "After (seconds):");
+            layoutControlItem27.Place(labelControl1, 0, 158, 640, 22);
+            layoutControlItem1.Place(groupTitle5, 0, 186, 640, 26);
+            layoutControlItem34.Place(rtbBackupName, 0, 212, 500, 26, "Backup name:");
+            layoutControlItem33.Place(btnBackupName, 500, 212, 140, 26);
+            layoutControlItem26.Place(rtbBackupFilename, 0, 238, 500, 26, "File name:");
+            layoutControlItem25.Place(btnBackupFilename, 500, 238, 140, 26);
+            layoutControlItem36.Place(rtbBackupDescription, 0, 264, 500, 26, "Description:");
+            layoutControlItem35.Place(btnBackupDescription, 500, 264, 140, 26);
+
+            // layoutControl4 (page Notification)
+            layoutControl4.Controls.Add(notification);
+            layoutControl4.Dock = DockStyle.Fill;
+            layoutControl4.Name = "layoutControl4";
+            layoutControl4.Root = layoutControlGroup5;
+            layoutControlGroup5.GroupBordersVisible = false;
+            layoutControlGroup5.Items.AddRange(new BaseLayoutItem[] { layoutControlItem19 });
+            layoutControlGroup5.Name = "Root";
+            layoutControlGroup5.Padding = new DevExpress.XtraLayout.Utils.Padding(12, 12, 12, 12);
+            layoutControlGroup5.Size = new Size(640, 150);
+            layoutControlItem19.Place(notification, 0, 0, 640, 150);
+
+            // layoutControl5 (buttons)
+            layoutControl5.Controls.AddRange(new Control[] { btnGenerate, btnOk, btnCancel });
+            layoutControl5.Dock = DockStyle.Bottom;
+            layoutControl5.Height = 48;
+            layoutControl5.Name = "layoutControl5";
+            layoutControl5.Root = layoutControlGroup4;
+            layoutControlGroup4.GroupBordersVisible = false;
+            layoutControlGroup4.Items.AddRange(new BaseLayoutItem[] { layoutControlItem9, layoutControlItem30, layoutControlItem29 });
+            layoutControlGroup4.Name = "Root";
+            layoutControlGroup4.Padding = new DevExpress.XtraLayout.Utils.Padding(12, 12, 10, 10);
+            layoutControlGroup4.Size = new Size(320, 28);
+            layoutControlItem9.Place(btnGenerate, 0, 0, 120, 28);
+            layoutControlItem30.Place(btnOk, 120, 0, 100, 28);
+            layoutControlItem29.Place(btnCancel, 220, 0, 100, 28);
+
+            // navigation and its pages
+            accordionControlElement1.Elements.AddRange(new AccordionControlElement[] { itemLogShipping, itemAdvanced, itemNotification });
+            accordionControlElement1.Expanded = true;
+            accordionControlElement1.Name = "accordionControlElement1";
+            accordionControlElement1.Text = "Log shipping";
+            itemLogShipping.Name = "itemLogShipping";
+            itemLogShipping.Style = ElementStyle.Item;
+            itemLogShipping.Text = "General";
+            itemAdvanced.Name = "itemAdvanced";
+            itemAdvanced.Style = ElementStyle.Item;
+            itemAdvanced.Text = "Options";
+            itemNotification.Name = "itemNotification";
+            itemNotification.Style = ElementStyle.Item;
+            itemNotification.Text = "Notification";
+            navigation.Dock = DockStyle.Left;
+            navigation.Elements.AddRange(new AccordionControlElement[] { accordionControlElement1 });
+            navigation.Name = "navigation";
+            navigation.Width = 160;
+            navigationFrame.Dock = DockStyle.Fill;
+            navigationFrame.Name = "navigationFrame";
+            navigationFrame.Pages.AddRange(new NavigationPageBase[] { pageLogShipping, pageAdvanced, pageNotification });
+            navigationFrame.SelectedPage = pageLogShipping;
+            pageLogShipping.Caption = "General";
+            pageLogShipping.Controls.Add(layoutControl2);
+            pageLogShipping.Name = "pageLogShipping";
+            pageAdvanced.Caption = "Options";
+            pageAdvanced.Controls.Add(layoutControl3);
+            pageAdvanced.Name = "pageAdvanced";
+            pageNotification.Caption = "Notification";
+            pageNotification.Controls.Add(layoutControl4);
+            pageNotification.Name = "pageNotification";
+
+            // handlers
+            navigation.SelectedElementChanged += navigation_SelectedElementChanged;
+            cmbSqlServer.SelectedIndexChanged += cmbSqlServer_SelectedIndexChanged;
+            tbBackupFolder.ButtonClick += tbBackupFolder_ButtonClick;
+            chkBackupFolderIsSharedFolder.CheckedChanged += chkBackupFolderIsSharedFolder_CheckedChanged;
+            tbSharedFolder.ButtonClick += tbSharedFolder_ButtonClick;
+            chkInitializeDestinationsWithFullBackup.CheckedChanged += chkInitializeDestinationsWithFullBackup_CheckedChanged;
+            tbBackupSchedule.ButtonClick += tbBackupSchedule_ButtonClick;
+            tbRestoreSchedule.ButtonClick += tbRestoreSchedule_ButtonClick;
+            btnBackupName.Click += btnBackupName_Click;
+            btnBackupFilename.Click += btnBackupFilename_Click;
+            btnBackupDescription.Click += btnBackupDescription_Click;
+            btnScript.ItemClick += btnScript_ItemClick;
+            btnBatch.ItemClick += btnBatch_ItemClick;
+            btnOk.Click += btnOk_Click;
+
+            // LogShippingWizardForm
+            AutoScaleDimensions = new SizeF(96F, 96F);
+            AutoScaleMode = AutoScaleMode.Dpi;
+            CancelButton = btnCancel;
+            ClientSize = new Size(840, 620);
+            Controls.Add(navigationFrame);
+            Controls.Add(navigation);
+            Controls.Add(layoutControl5);
+            Controls.Add(barDockControlLeft);
+            Controls.Add(barDockControlRight);
+            Controls.Add(barDockControlBottom);
+            Controls.Add(barDockControlTop);
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            HelpButton = true;
+            MaximizeBox = false;
+            MinimizeBox = false;
+            Name = "LogShippingWizardForm";
+            ShowIcon = false;
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.CenterParent;
+            Text = "Log shipping";
+            Shown += LogShippingWizardForm_Shown;
+            ResumeLayout(false);
+            PerformLayout();
         }
     }
 }
