@@ -59,7 +59,8 @@ RUNNER="$PKGS/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 status=0
 # The test projects are the solution's tests/*.Tests projects (or those named in TESTS); the runner gets a display.
 for name in ${TESTS:-$(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d'\' -f2)}; do
-  dll="tests/$name/bin/Debug/net48/$name.dll"
+  # (by its full path: the pkill below must not end another checkout's runner)
+  dll="$PWD/tests/$name/bin/Debug/net48/$name.dll"
   xml="$RUN/$name.dll.xml" tmp="$RUN/tmp/$name"
   # Mono's net.tcp service now and then holds a new session back for good (the client waits for the answer to its
   # session's preamble): an assembly that fails or gives no result within the time is run once more, and the second
