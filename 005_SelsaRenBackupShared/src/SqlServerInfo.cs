@@ -8,8 +8,7 @@ namespace SelsaRen.Backup.Shared
     {
         [EnumMember] Unknown,
         [EnumMember] Active,
-        // The statistics' name for Active (the agent answers over WCF).
-        WcfConnected = Active,
+        [EnumMember] WcfConnected,
         [EnumMember] Down,
         [EnumMember] Failed,
         [EnumMember] DisabledOrStopped

@@ -11,14 +11,9 @@ namespace SelsaRen.Backup.UI.Reports.Controls
     /// </summary>
     public abstract class ModelReport : XtraReport
     {
-        /// <summary>The report's bands, made before its data is given (as a designer makes them), so that their
-        /// visibility can be set first.</summary>
-        protected ModelReport(params string[] bandNames)
+        protected ModelReport()
         {
             Bands.Add(new Band(BandKind.Detail) { Name = "detail" });
-            Bands.Add(new Band(BandKind.ReportHeader) { Name = "reportHeader" });
-            foreach (string name in bandNames)
-                Bands.Add(new Band(name.StartsWith("gh") ? BandKind.GroupHeader : BandKind.Detail) { Name = name });
         }
 
         protected void AddHeader(string title, ModelHeader header)
@@ -28,10 +23,9 @@ namespace SelsaRen.Backup.UI.Reports.Controls
 
         protected void AddBand(BandKind kind, string name, IEnumerable<string> lines)
         {
-            var band = Bands.FirstOrDefault(b => b.Name == name);
-            if (band == null)
-                Bands.Add(band = new Band(kind) { Name = name });
+            var band = new Band(kind) { Name = name };
             band.Controls.AddRange(lines.Select(line => new XRLabel { Text = line }));
+            Bands.Add(band);
         }
     }
 }
