@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using SelsaRen.Backup.Shared;
+using SelsaRen.Backup.UI.Classes;
+using SelsaRen.Backup.UI.Enums;
+using SelsaRen.Backup.UI.Forms;
+using Xunit;
+
+namespace UI.Tests
+{
+    /// <summary>
+    /// The maintenance wizards (Home › Tasks) as a user fills them in, run now through the task window and the
+    /// agent, on the databases of the backup wizard's setup.
+    /// </summary>
+    [Collection("UI")]
+    public class MaintenanceWizardTests : IClassFixture<BackupWizardSetup>
+    {
+        readonly UiFixture m_fixture;
+        readonly BackupWizardSetup m_setup;
+
+        public MaintenanceWizardTests(UiFixture fixture, BackupWizardSetup setup)
+        {
+            m_fixture = fixture;
+            m_setup = setup;
+        }
+
+        static T Field<T>(object owner, string name) => UiFixture.Field<T>(owner, name);
+
+        object Scalar(string database, string query)
+        {
+            using (var connection = new DatabaseConnection(m_fixture.Connection(database)))
+            {
+                connection.Connect();
+                return connection.ExecuteScalar(query);
+            }
+        }
+
+        void Execute(string database, string script)
+        {
+            using (var connection = new DatabaseConnection(m_fixture.Connection(database)))
+            {
+                connection.Connect();
+                connection.ExecuteScript(script);
+            }
+        }
+
+        static void PressOk(JobWizardForm wizard)
+        {
+            var ok = Field<SimpleButton>(wizard, "btnOk");
+            ok.BeginInvoke(new Action(ok.PerformClick));
+        }
+
+        /// <summary>
+        /// Opens the wizard; once it shows its server, fill sets the options and OK is pressed; the task window's
+        /// tasks are taken when it has run them and it is closed. Gives those tasks.
+        /// </summary>
+        List<BackupTask> Run(JobWizardForm wizard, Action<JobWizardForm> fill)
+        {
+            List<BackupTask> tasks = null;
+            m_fixture.Answer(form =>
+            {
+                if (form != wizard || Field<ComboBoxEdit>(wizard, "cmbSqlServer").Properties.Items.Count == 0)
+                    return false;
+                Field<ComboBoxEdit>(wizard, "cmbSqlServer").SelectedIndex = 0;
+                fill(wizard);
+                PressOk(wizard);
+                m_fixture.Answer(next =>
+                {
+                    if (!(next is TaskExcutionForm taskForm) || !Field<SimpleButton>(taskForm, "btnClose").Enabled)
+                        return false;
+                    tasks = Field<List<BackupTask>>(taskForm, "m_tasks");
+                    Field<SimpleButton>(taskForm, "btnClose").PerformClick();
+                    return true;
+                });
+                return true;
+            });
+            var explorer = m_setup.Explorer;
+            var result = m_fixture.Ui(() =>
+            {
+                wizard.ServerExplorer = explorer;
+                return Task.FromResult(wizard.ShowDialog());
+            }, 180);
+            Assert.Equal(DialogResult.OK, result);
+            return tasks;
+        }
+
+        /// <summary>Presses OK in the open wizard and gives the message it shows; the wizard stays open and is cancelled.</summary>
+        string Refused(JobWizardForm wizard, Action<JobWizardForm> fill)
+        {
+            string text = null;
+            m_fixture.Answer(form =>
+            {
+                if (form != wizard || Field<ComboBoxEdit>(wizard, "cmbSqlServer").Properties.Items.Count == 0)
+                    return false;
+                Field<ComboBoxEdit>(wizard, "cmbSqlServer").SelectedIndex = 0;
+                fill(wizard);
+                var message = m_fixture.AnswerMessage();
+                PressOk(wizard);
+                m_fixture.Answer(next =>
+                {
+                    if (next != wizard || message == null)
+                        return false;
+                    text = message();
+                    Field<SimpleButton>(wizard, "btnCancel").PerformClick();
+                    return true;
+                });
+                return true;
+            });
+            var explorer = m_setup.Explorer;
+            Assert.Equal(DialogResult.Cancel, m_fixture.Ui(() =>
+            {
+                wizard.ServerExplorer = explorer;
+                return Task.FromResult(wizard.ShowDialog());
+            }, 180));
+            return text;
+        }
+
+        [Fact]
+        public void ExecuteTSql_AnInsertRunsNowAndIsFound_AnEmptyScriptIsRefused()
+        {
+            Execute("Sales", "CREATE TABLE Notes (Id int, Text nvarchar(50))");
+            Assert.Equal("Select and enter a SQL query.", Refused(m_fixture.Ui(() => Task.FromResult(new ExecuteTSqlWizardForm())), w => { }));
+
+            var tasks = Run(m_fixture.Ui(() => Task.FromResult(new ExecuteTSqlWizardForm())),
+                w => Field<MemoEdit>(w, "txtScript").Text = "USE [Sales]\nINSERT INTO Notes (Id, Text) VALUES (1, N'from the wizard')");
+
+            Assert.Equal(BackupTaskStatus.Success, Assert.Single(tasks).Status);
+            Assert.Equal("from the wizard", Scalar("Sales", "SELECT Text FROM Notes WHERE Id = 1"));
+        }
+    }
+}
