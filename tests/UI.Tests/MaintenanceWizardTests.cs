@@ -130,5 +130,67 @@ namespace UI.Tests
             Assert.Equal(BackupTaskStatus.Success, Assert.Single(tasks).Status);
             Assert.Equal("from the wizard", Scalar("Sales", "SELECT Text FROM Notes WHERE Id = 1"));
         }
+    
+        string Unallocated(string database)
+        {
+            using (var connection = new DatabaseConnection(m_fixture.Connection(database)))
+            {
+                connection.Connect();
+                return (string)connection.ExecuteQuery("EXEC sp_spaceused").Tables[0].Rows[0]["unallocated space"];
+            }
+        }
+
+        static void Check(CheckedListBox list, string item) => list.SetItemChecked(list.Items.IndexOf(item), true);
+
+        [Fact]
+        public void ShrinkDatabase_TheFreeSpaceOfTheCheckedDatabaseIsReleased_NoDatabaseIsRefused()
+        {
+            Execute("Stock", "CREATE TABLE Bulk (Id int, Text nvarchar(max))");
+            for (int i = 0; i < 300; i++)
+                Execute("Stock", $"INSERT INTO Bulk (Id, Text) VALUES ({i}, N'{new string('x', 4000)}')");
+            Execute("Stock", "DELETE FROM Bulk");
+            Assert.NotEqual("0.00 MB", Unallocated("Stock"));
+            Assert.Equal("Database isn't provided.", Refused(m_fixture.Ui(() => Task.FromResult(new ShrinkDatabaseWizardForm())), w => { }));
+
+            var tasks = Run(m_fixture.Ui(() => Task.FromResult(new ShrinkDatabaseWizardForm())), w => Check(Field<CheckedListBox>(w, "lstDatabases"), "Stock"));
+
+            Assert.Equal(BackupTaskStatus.Success, Assert.Single(tasks).Status);
+            Assert.Equal("0.00 MB", Unallocated("Stock"));
+        }
+
+        /// <summary>Chooses the database and checks the table in an index wizard (the tables load with the database).</summary>
+        void ChooseTable(JobWizardForm wizard, string table)
+        {
+            Field<ComboBoxEdit>(wizard, "cmbDatabase").SelectedItem = "Sales";
+            if (table != null)
+                Check(Field<CheckedListBox>(wizard, "lstTables"), table);
+        }
+
+        [Fact]
+        public void ReorganizeAndRebuildIndex_RunOnTheIndexOfTheCheckedTable_NoTableIsRefused()
+        {
+            Execute("Sales", "CREATE TABLE Items (Id int, Name nvarchar(50)); CREATE INDEX IX_Items_Name ON Items (Name); INSERT INTO Items VALUES (1, N'one')");
+            Assert.Equal("Objects are not correctly set!", Refused(m_fixture.Ui(() => Task.FromResult(new ReorganizeIndexWizardForm())), w => ChooseTable(w, null)));
+
+            var tasks = Run(m_fixture.Ui(() => Task.FromResult(new ReorganizeIndexWizardForm())), w =>
+            {
+                ChooseTable(w, "dbo.Items");
+                Field<CheckEdit>(w, "chkUpdateStatistics").Checked = true;
+            });
+            Assert.Equal(BackupTaskStatus.Success, Assert.Single(tasks).Status);
+            Assert.Equal("USE [Sales]\nALTER INDEX [IX_Items_Name] ON dbo.Items REORGANIZE  WITH (LOB_COMPACTION = OFF)\nUPDATE STATISTICS dbo.Items [IX_Items_Name]\n",
+                ((ReorganizeIndexCommand)tasks[0].JobInfo.Command).GetScript(m_fixture.Connection("Sales")));
+
+            tasks = Run(m_fixture.Ui(() => Task.FromResult(new RebuildIndexWizardForm())), w =>
+            {
+                ChooseTable(w, "dbo.Items");
+                Field<CheckEdit>(w, "chkChangeFreeSpacePerPage").Checked = true;
+                Field<SpinEdit>(w, "spnFreeSpacePerPage").Value = 20;
+            });
+            Assert.Equal(BackupTaskStatus.Success, Assert.Single(tasks).Status);
+            Assert.Contains("ALTER INDEX [IX_Items_Name] ON dbo.Items REBUILD WITH (FILLFACTOR = 80, ",
+                ((RebuildIndexCommand)tasks[0].JobInfo.Command).GetScript(m_fixture.Connection("Sales")));
+            Assert.Equal("one", Scalar("Sales", "SELECT Name FROM Items WHERE Id = 1"));
+        }
     }
 }
