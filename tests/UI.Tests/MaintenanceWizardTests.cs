@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
@@ -191,6 +192,27 @@ namespace UI.Tests
             Assert.Contains("ALTER INDEX [IX_Items_Name] ON dbo.Items REBUILD WITH (FILLFACTOR = 80, ",
                 ((RebuildIndexCommand)tasks[0].JobInfo.Command).GetScript(m_fixture.Connection("Sales")));
             Assert.Equal("one", Scalar("Sales", "SELECT Name FROM Items WHERE Id = 1"));
+        }
+    
+        [Fact]
+        public void Cleanup_BackupHistoryOlderThanTheAgeIsRemovedFromMsdbWithItsFile()
+        {
+            string old = Path.Combine(m_setup.Folder, "Cleanup_old.bak"), recent = Path.Combine(m_setup.Folder, "Cleanup_recent.bak");
+            Execute("master", $"BACKUP DATABASE [Sales] TO DISK = N'{old}'");
+            Execute("msdb", $"UPDATE backupset SET backup_finish_date = DATEADD(day, -40, GETDATE()) WHERE media_set_id IN (SELECT media_set_id FROM backupmediafamily WHERE physical_device_name = N'{old}')");
+            Execute("master", $"BACKUP DATABASE [Sales] TO DISK = N'{recent}'");
+
+            var tasks = Run(m_fixture.Ui(() => Task.FromResult(new CleanupWizardForm())), w =>
+            {
+                Field<SpinEdit>(w, "spnOlderThanDays").Value = 30;
+                Field<CheckEdit>(w, "chkCleanupCorrespondingBackupFiles").Checked = true;
+            });
+
+            Assert.Equal(BackupTaskStatus.Success, Assert.Single(tasks).Status);
+            Assert.Equal(0, Convert.ToInt32(Scalar("msdb", $"SELECT COUNT(*) FROM backupmediafamily WHERE physical_device_name = N'{old}'")));
+            Assert.Equal(1, Convert.ToInt32(Scalar("msdb", $"SELECT COUNT(*) FROM backupset s JOIN backupmediafamily f ON f.media_set_id = s.media_set_id WHERE f.physical_device_name = N'{recent}'")));
+            Assert.False(File.Exists(old));
+            Assert.True(File.Exists(recent));
         }
     }
 }
