@@ -214,5 +214,27 @@ namespace UI.Tests
             Assert.False(File.Exists(old));
             Assert.True(File.Exists(recent));
         }
+    
+        [Fact]
+        public void RestoreObject_ADroppedTableIsBroughtBackFromABackup_NoBackupFileIsRefused()
+        {
+            string backup = Path.Combine(m_setup.Folder, "RestoreObject.bak");
+            Execute("Sales", "CREATE TABLE Parts (Id int, Name nvarchar(50)); INSERT INTO Parts VALUES (1, N'bolt'); INSERT INTO Parts VALUES (2, N'nut')");
+            Execute("master", $"BACKUP DATABASE [Sales] TO DISK = N'{backup}'");
+            Execute("Sales", "DROP TABLE Parts");
+            Action<JobWizardForm> chooseDatabase = w => Field<ComboBoxEdit>(w, "cmbDatabase").SelectedItem = "Sales";
+            Assert.Equal("A backup file must be provided.", Refused(m_fixture.Ui(() => Task.FromResult(new RestoreObjectWizardForm())), chooseDatabase));
+
+            var tasks = Run(m_fixture.Ui(() => Task.FromResult(new RestoreObjectWizardForm())), w =>
+            {
+                chooseDatabase(w);
+                Field<TextEdit>(w, "txtBackupFile").Text = backup;
+                Field<TextEdit>(w, "txtTable").Text = "dbo.Parts";
+            });
+
+            Assert.Equal(2, tasks.Count);
+            Assert.All(tasks, t => Assert.Equal(BackupTaskStatus.Success, t.Status));
+            Assert.Equal("nut", Scalar("Sales", "SELECT Name FROM Parts WHERE Id = 2"));
+        }
     }
 }

@@ -35,6 +35,9 @@ namespace SelsaRen.Backup.UI.Forms
 
         public JobInfo JobInfo { get; }
 
+        /// <summary>Whether the jobs after a failed one are skipped (the later ones need it).</summary>
+        protected bool BreakOnFail { get; set; }
+
         /// <summary>The chosen server as the explorer loaded it, or null.</summary>
         protected SqlServerInfo SelectedServer => cmbSqlServer.SelectedItem is SqlInstanceAddress address
             ? ServerExplorer.LoadedServers.FirstOrDefault(s => s.Address.FullAddress == address.FullAddress) : null;
@@ -105,7 +108,7 @@ namespace SelsaRen.Backup.UI.Forms
                 Schedule = schedule.ScheduleInfo,
                 Notification = notification.NotificationInfo
             }).ToList();
-            if (new TaskExcutionForm(jobs, false).ShowDialog() == DialogResult.OK)
+            if (new TaskExcutionForm(jobs, BreakOnFail).ShowDialog() == DialogResult.OK)
             {
                 DialogResult = DialogResult.OK;
             }
