@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using SelsaRen.Backup.Shared;
+using SelsaRen.Backup.UI;
 using SelsaRen.Backup.UI.Classes;
+using SelsaRen.Backup.UI.Controls;
 using SelsaRen.Backup.UI.Enums;
 using SelsaRen.Backup.UI.Forms;
 using Xunit;
@@ -235,6 +238,24 @@ namespace UI.Tests
             Assert.Equal(2, tasks.Count);
             Assert.All(tasks, t => Assert.Equal(BackupTaskStatus.Success, t.Status));
             Assert.Equal("nut", Scalar("Sales", "SELECT Name FROM Parts WHERE Id = 2"));
+        }
+    
+        [Fact]
+        public void ExecuteTSql_OnAScheduleIsStoredAndTheAgentRunsIt()
+        {
+            Execute("Stock", "CREATE TABLE Log (Id int, Text nvarchar(50))");
+            const string script = "USE [Stock]\nINSERT INTO Log (Id, Text) VALUES (7, N'on schedule')";
+            var tasks = Run(m_fixture.Ui(() => Task.FromResult(new ExecuteTSqlWizardForm())), w =>
+            {
+                Field<MemoEdit>(w, "txtScript").Text = script;
+                Field<Schedule>(w, "schedule").ScheduleInfo = new OneTimeSchedule(DateTime.Now.AddSeconds(15));
+            });
+
+            Assert.Equal(BackupTaskStatus.Success, Assert.Single(tasks).Status);
+            var job = Assert.Single(XController.Instance.GetJobs(), j => (j.Command as ExecuteTSQLCommand)?.TSQLScript == script);
+            Assert.IsType<OneTimeSchedule>(job.Schedule);
+            UiFixture.WaitFor(() => Convert.ToInt32(Scalar("Stock", "SELECT COUNT(*) FROM Log WHERE Id = 7")) == 1, 90);
+            XController.Instance.RemoveJob(job);
         }
     }
 }
