@@ -51,74 +51,63 @@ namespace UI.Tests
             }
         }
 
-        static void PressOk(JobWizardForm wizard)
-        {
-            var ok = Field<SimpleButton>(wizard, "btnOk");
-            ok.BeginInvoke(new Action(ok.PerformClick));
-        }
-
         /// <summary>
-        /// Opens the wizard; once it shows its server, fill sets the options and OK is pressed; the task window's
-        /// tasks are taken when it has run them and it is closed. Gives those tasks.
+        /// Opens the wizard (made on the UI thread); once it shows its servers, the first is chosen, fill sets the
+        /// options, then queues the answers to what follows and OK is pressed. Gives how the wizard closed.
         /// </summary>
-        List<BackupTask> Run(JobWizardForm wizard, Action<JobWizardForm> fill)
+        DialogResult Show(Func<JobWizardForm> create, Action<JobWizardForm> fill, Action<JobWizardForm> then)
         {
-            List<BackupTask> tasks = null;
+            var wizard = m_fixture.Ui(() => Task.FromResult(create()));
             m_fixture.Answer(form =>
             {
                 if (form != wizard || Field<ComboBoxEdit>(wizard, "cmbSqlServer").Properties.Items.Count == 0)
                     return false;
                 Field<ComboBoxEdit>(wizard, "cmbSqlServer").SelectedIndex = 0;
                 fill(wizard);
-                PressOk(wizard);
-                m_fixture.Answer(next =>
-                {
-                    if (!(next is TaskExcutionForm taskForm) || !Field<SimpleButton>(taskForm, "btnClose").Enabled)
-                        return false;
-                    tasks = Field<List<BackupTask>>(taskForm, "m_tasks");
-                    Field<SimpleButton>(taskForm, "btnClose").PerformClick();
-                    return true;
-                });
+                then(wizard);
+                var ok = Field<SimpleButton>(wizard, "btnOk");
+                ok.BeginInvoke(new Action(ok.PerformClick));
                 return true;
             });
             var explorer = m_setup.Explorer;
-            var result = m_fixture.Ui(() =>
+            return m_fixture.Ui(() =>
             {
                 wizard.ServerExplorer = explorer;
                 return Task.FromResult(wizard.ShowDialog());
             }, 180);
-            Assert.Equal(DialogResult.OK, result);
+        }
+
+        /// <summary>Runs the wizard's jobs through the task window, which is closed when it has run them; gives its tasks.</summary>
+        List<BackupTask> Run(Func<JobWizardForm> create, Action<JobWizardForm> fill)
+        {
+            List<BackupTask> tasks = null;
+            Assert.Equal(DialogResult.OK, Show(create, fill, wizard => m_fixture.Answer(next =>
+            {
+                if (!(next is TaskExcutionForm taskForm) || !Field<SimpleButton>(taskForm, "btnClose").Enabled)
+                    return false;
+                tasks = Field<List<BackupTask>>(taskForm, "m_tasks");
+                Field<SimpleButton>(taskForm, "btnClose").PerformClick();
+                return true;
+            })));
             return tasks;
         }
 
-        /// <summary>Presses OK in the open wizard and gives the message it shows; the wizard stays open and is cancelled.</summary>
-        string Refused(JobWizardForm wizard, Action<JobWizardForm> fill)
+        /// <summary>Gives the message that OK shows; the wizard stays open and is cancelled.</summary>
+        string Refused(Func<JobWizardForm> create, Action<JobWizardForm> fill)
         {
             string text = null;
-            m_fixture.Answer(form =>
+            Assert.Equal(DialogResult.Cancel, Show(create, fill, wizard =>
             {
-                if (form != wizard || Field<ComboBoxEdit>(wizard, "cmbSqlServer").Properties.Items.Count == 0)
-                    return false;
-                Field<ComboBoxEdit>(wizard, "cmbSqlServer").SelectedIndex = 0;
-                fill(wizard);
                 var message = m_fixture.AnswerMessage();
-                PressOk(wizard);
                 m_fixture.Answer(next =>
                 {
-                    if (next != wizard || message == null)
+                    if (next != wizard)
                         return false;
                     text = message();
                     Field<SimpleButton>(wizard, "btnCancel").PerformClick();
                     return true;
                 });
-                return true;
-            });
-            var explorer = m_setup.Explorer;
-            Assert.Equal(DialogResult.Cancel, m_fixture.Ui(() =>
-            {
-                wizard.ServerExplorer = explorer;
-                return Task.FromResult(wizard.ShowDialog());
-            }, 180));
+            }));
             return text;
         }
 
@@ -126,9 +115,9 @@ namespace UI.Tests
         public void ExecuteTSql_AnInsertRunsNowAndIsFound_AnEmptyScriptIsRefused()
         {
             Execute("Sales", "CREATE TABLE Notes (Id int, Text nvarchar(50))");
-            Assert.Equal("Select and enter a SQL query.", Refused(m_fixture.Ui(() => Task.FromResult(new ExecuteTSqlWizardForm())), w => { }));
+            Assert.Equal("Select and enter a SQL query.", Refused(() => new ExecuteTSqlWizardForm(), w => { }));
 
-            var tasks = Run(m_fixture.Ui(() => Task.FromResult(new ExecuteTSqlWizardForm())),
+            var tasks = Run(() => new ExecuteTSqlWizardForm(),
                 w => Field<MemoEdit>(w, "txtScript").Text = "USE [Sales]\nINSERT INTO Notes (Id, Text) VALUES (1, N'from the wizard')");
 
             Assert.Equal(BackupTaskStatus.Success, Assert.Single(tasks).Status);
@@ -154,9 +143,9 @@ namespace UI.Tests
                 Execute("Stock", $"INSERT INTO Bulk (Id, Text) VALUES ({i}, N'{new string('x', 4000)}')");
             Execute("Stock", "DELETE FROM Bulk");
             Assert.NotEqual("0.00 MB", Unallocated("Stock"));
-            Assert.Equal("Database isn't provided.", Refused(m_fixture.Ui(() => Task.FromResult(new ShrinkDatabaseWizardForm())), w => { }));
+            Assert.Equal("Database isn't provided.", Refused(() => new ShrinkDatabaseWizardForm(), w => { }));
 
-            var tasks = Run(m_fixture.Ui(() => Task.FromResult(new ShrinkDatabaseWizardForm())), w => Check(Field<CheckedListBox>(w, "lstDatabases"), "Stock"));
+            var tasks = Run(() => new ShrinkDatabaseWizardForm(), w => Check(Field<CheckedListBox>(w, "lstDatabases"), "Stock"));
 
             Assert.Equal(BackupTaskStatus.Success, Assert.Single(tasks).Status);
             Assert.Equal("0.00 MB", Unallocated("Stock"));
@@ -174,9 +163,9 @@ namespace UI.Tests
         public void ReorganizeAndRebuildIndex_RunOnTheIndexOfTheCheckedTable_NoTableIsRefused()
         {
             Execute("Sales", "CREATE TABLE Items (Id int, Name nvarchar(50)); CREATE INDEX IX_Items_Name ON Items (Name); INSERT INTO Items VALUES (1, N'one')");
-            Assert.Equal("Objects are not correctly set!", Refused(m_fixture.Ui(() => Task.FromResult(new ReorganizeIndexWizardForm())), w => ChooseTable(w, null)));
+            Assert.Equal("Objects are not correctly set!", Refused(() => new ReorganizeIndexWizardForm(), w => ChooseTable(w, null)));
 
-            var tasks = Run(m_fixture.Ui(() => Task.FromResult(new ReorganizeIndexWizardForm())), w =>
+            var tasks = Run(() => new ReorganizeIndexWizardForm(), w =>
             {
                 ChooseTable(w, "dbo.Items");
                 Field<CheckEdit>(w, "chkUpdateStatistics").Checked = true;
@@ -185,7 +174,7 @@ namespace UI.Tests
             Assert.Equal("USE [Sales]\nALTER INDEX [IX_Items_Name] ON dbo.Items REORGANIZE  WITH (LOB_COMPACTION = OFF)\nUPDATE STATISTICS dbo.Items [IX_Items_Name]\n",
                 ((ReorganizeIndexCommand)tasks[0].JobInfo.Command).GetScript(m_fixture.Connection("Sales")));
 
-            tasks = Run(m_fixture.Ui(() => Task.FromResult(new RebuildIndexWizardForm())), w =>
+            tasks = Run(() => new RebuildIndexWizardForm(), w =>
             {
                 ChooseTable(w, "dbo.Items");
                 Field<CheckEdit>(w, "chkChangeFreeSpacePerPage").Checked = true;
@@ -205,7 +194,7 @@ namespace UI.Tests
             Execute("msdb", $"UPDATE backupset SET backup_finish_date = DATEADD(day, -40, GETDATE()) WHERE media_set_id IN (SELECT media_set_id FROM backupmediafamily WHERE physical_device_name = N'{old}')");
             Execute("master", $"BACKUP DATABASE [Sales] TO DISK = N'{recent}'");
 
-            var tasks = Run(m_fixture.Ui(() => Task.FromResult(new CleanupWizardForm())), w =>
+            var tasks = Run(() => new CleanupWizardForm(), w =>
             {
                 Field<SpinEdit>(w, "spnOlderThanDays").Value = 30;
                 Field<CheckEdit>(w, "chkCleanupCorrespondingBackupFiles").Checked = true;
@@ -226,9 +215,9 @@ namespace UI.Tests
             Execute("master", $"BACKUP DATABASE [Sales] TO DISK = N'{backup}'");
             Execute("Sales", "DROP TABLE Parts");
             Action<JobWizardForm> chooseDatabase = w => Field<ComboBoxEdit>(w, "cmbDatabase").SelectedItem = "Sales";
-            Assert.Equal("A backup file must be provided.", Refused(m_fixture.Ui(() => Task.FromResult(new RestoreObjectWizardForm())), chooseDatabase));
+            Assert.Equal("A backup file must be provided.", Refused(() => new RestoreObjectWizardForm(), chooseDatabase));
 
-            var tasks = Run(m_fixture.Ui(() => Task.FromResult(new RestoreObjectWizardForm())), w =>
+            var tasks = Run(() => new RestoreObjectWizardForm(), w =>
             {
                 chooseDatabase(w);
                 Field<TextEdit>(w, "txtBackupFile").Text = backup;
@@ -245,7 +234,7 @@ namespace UI.Tests
         {
             Execute("Stock", "CREATE TABLE Log (Id int, Text nvarchar(50))");
             const string script = "USE [Stock]\nINSERT INTO Log (Id, Text) VALUES (7, N'on schedule')";
-            var tasks = Run(m_fixture.Ui(() => Task.FromResult(new ExecuteTSqlWizardForm())), w =>
+            var tasks = Run(() => new ExecuteTSqlWizardForm(), w =>
             {
                 Field<MemoEdit>(w, "txtScript").Text = script;
                 Field<Schedule>(w, "schedule").ScheduleInfo = new OneTimeSchedule(DateTime.Now.AddSeconds(15));
