@@ -16,19 +16,39 @@ using Xunit;
 namespace UI.Tests
 {
     /// <summary>
+    /// The backup wizard's setup, made again after another class has dropped its repository: the connections
+    /// pooled to the dropped one are let go first. The repository and the server are left as they are afterwards,
+    /// as the classes after this one find them after the console's tests.
+    /// </summary>
+    public sealed class MaintenanceWizardSetup : IDisposable
+    {
+        public MaintenanceWizardSetup(UiFixture fixture)
+        {
+            System.Data.SqlClient.SqlConnection.ClearAllPools();
+            Setup = new BackupWizardSetup(fixture);
+        }
+
+        public BackupWizardSetup Setup { get; }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    /// <summary>
     /// The maintenance wizards (Home › Tasks) as a user fills them in, run now through the task window and the
     /// agent, on the databases of the backup wizard's setup.
     /// </summary>
     [Collection("UI")]
-    public class MaintenanceWizardTests : IClassFixture<BackupWizardSetup>
+    public class MaintenanceWizardTests : IClassFixture<MaintenanceWizardSetup>
     {
         readonly UiFixture m_fixture;
         readonly BackupWizardSetup m_setup;
 
-        public MaintenanceWizardTests(UiFixture fixture, BackupWizardSetup setup)
+        public MaintenanceWizardTests(UiFixture fixture, MaintenanceWizardSetup setup)
         {
             m_fixture = fixture;
-            m_setup = setup;
+            m_setup = setup.Setup;
         }
 
         static T Field<T>(object owner, string name) => UiFixture.Field<T>(owner, name);
