@@ -31,8 +31,8 @@ namespace SelsaRen.Backup.Shared
         [DataMember(EmitDefaultValue = false)] public long DatabaseSize { get; set; }
         [DataMember(EmitDefaultValue = false)] public System.DateTime LastBackup { get; set; }
 
-        /// <summary>The server the database belongs to, where the console knows it.</summary>
-        [IgnoreDataMember] public SqlServerInfo SqlServerInfo { get; set; }
+        /// <summary>The server the database belongs to (its instance address).</summary>
+        [IgnoreDataMember] public SqlServerInfo SqlServerInfo => new SqlServerInfo(Address);
 
         public override string ToString()
         {

@@ -8,7 +8,8 @@ namespace SelsaRen.Backup.Shared
     {
         [EnumMember] Unknown,
         [EnumMember] Active,
-        [EnumMember] WcfConnected,
+        // The statistics' name for Active (the agent answers over WCF).
+        WcfConnected = Active,
         [EnumMember] Down,
         [EnumMember] Failed,
         [EnumMember] DisabledOrStopped

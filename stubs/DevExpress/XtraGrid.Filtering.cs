@@ -224,9 +224,19 @@ namespace DevExpress.XtraGrid.Views.Base
                 }
                 return _rows;
             }
-            if (source == null || (filter.Length == 0 && sorting.Count == 0)) return source;
+            if (source == null || (filter.Length == 0 && sorting.Count == 0)) return Listed(source);
             var list = ListBindingHelper.GetList(source) as IEnumerable;
             return list == null ? source : EntityInstantFeedbackSource.Query(Queryable.AsQueryable(list), filter, sorting);
+        }
+
+        /// <summary>A plain collection (a dictionary's values) as a typed list the grid binds to.</summary>
+        private static object Listed(object source)
+        {
+            if (!(source is IEnumerable items) || source is IList || source is IListSource || source is string) return source;
+            var type = source.GetType().GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>))?.GetGenericArguments()[0] ?? typeof(object);
+            var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(type));
+            foreach (var item in items) list.Add(item);
+            return list;
         }
 
         /// <summary>Focuses the row that was focused before the query (by its key), then tells FocusedRowLoaded.</summary>
@@ -320,7 +330,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             var grid = GridControl?.Grid;
             if (grid == null) return;
             foreach (var fit in ColumnWidths.Fit(grid))
-                if (allowShrink || fit.Value > fit.Key.Width) ((GridColumn)fit.Key.Tag).Width = fit.Value;
+                if (fit.Key.Tag is GridColumn column && (allowShrink || fit.Value > fit.Key.Width)) column.Width = fit.Value;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraCharts;
@@ -127,7 +128,7 @@ namespace SelsaRen.Backup.UI.Controls
                 List<HistoryWrapper> instanceHistory = null;
 
                 // The three retrievals run off the UI thread. Their results go into the captured
-                // locals and are read after the await, back on the UI context.
+                // locals and, after the await, back on the UI context, into the fields the charts read.
                 await Task.Run(() =>
                 {
                     // Alerts are fetched for the date range only. Unlike the history calls, they
@@ -142,6 +143,10 @@ namespace SelsaRen.Backup.UI.Controls
                     instanceHistory = XController.Instance.RetrieveBackupHistory(
                         database.SqlServerInfo.Name, RangeStart, RangeEnd, null);
                 });
+                a_alert = alert;
+                a_history = alert.Where(a => a.DatabaseName == DBName).ToList();
+                m_history = history.Select(h => h.Backup).ToList();
+                m_serverHistory = instanceHistory.Select(h => h.Backup).ToList();
 
                 // These fill charts and grids and touch controls, so they must stay after the
                 // await, on the UI thread.

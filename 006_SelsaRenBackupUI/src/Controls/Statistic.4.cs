@@ -110,7 +110,7 @@ namespace SelsaRen.Backup.UI.Controls
         {
             // Passing null asks LoadHistory to reload the charts without a specific database;
             // async void means callers cannot await the reload or catch its errors.
-            await LoadHistory(null);
+            await LoadHistory((object)null);
         }
 
         /// <summary>

@@ -1020,7 +1020,7 @@ namespace SelsaRen.Backup.UI.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to All files (*.*)|*.*.
+        ///   Looks up a localized string similar to |All files (*.*)|*.*.
         /// </summary>
         internal static string OrAllFiles {
             get {

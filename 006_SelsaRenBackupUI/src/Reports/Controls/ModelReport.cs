@@ -11,9 +11,14 @@ namespace SelsaRen.Backup.UI.Reports.Controls
     /// </summary>
     public abstract class ModelReport : XtraReport
     {
-        protected ModelReport()
+        /// <summary>The report's bands, made before its data is given (as a designer makes them), so that their
+        /// visibility can be set first.</summary>
+        protected ModelReport(params string[] bandNames)
         {
             Bands.Add(new Band(BandKind.Detail) { Name = "detail" });
+            Bands.Add(new Band(BandKind.ReportHeader) { Name = "reportHeader" });
+            foreach (string name in bandNames)
+                Bands.Add(new Band(name.StartsWith("gh") ? BandKind.GroupHeader : BandKind.Detail) { Name = name });
         }
 
         protected void AddHeader(string title, ModelHeader header)
@@ -23,9 +28,10 @@ namespace SelsaRen.Backup.UI.Reports.Controls
 
         protected void AddBand(BandKind kind, string name, IEnumerable<string> lines)
         {
-            var band = new Band(kind) { Name = name };
+            var band = Bands.FirstOrDefault(b => b.Name == name);
+            if (band == null)
+                Bands.Add(band = new Band(kind) { Name = name });
             band.Controls.AddRange(lines.Select(line => new XRLabel { Text = line }));
-            Bands.Add(band);
         }
     }
 }

@@ -7,6 +7,10 @@ namespace SelsaRen.Backup.UI.Reports.Controls
     /// <summary>The statistics of a database: its charts' figures, its job results and its backup history.</summary>
     public class ReportDatabaseStatistics : ModelReport
     {
+        public ReportDatabaseStatistics() : base("ghCharts", "detailCharts", "ghActivities", "detailActivities", "ghBackupHistory", "detailBackupHistory")
+        {
+        }
+
         public void InitData(ModelStatisticsDatabase model, ModelHeader header, object node)
         {
             AddHeader("Statistics: " + node, header);
