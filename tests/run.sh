@@ -69,7 +69,7 @@ for name in ${TESTS:-$(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d
   # state there (a file dialog opens in the last folder of an earlier run).
   for try in 1 2; do
     rm -rf "$tmp" "$xml"; mkdir -p "$tmp/home"
-    HOME="$tmp/home" TMPDIR="$tmp" timeout -k 10 600 xvfb-run -a mono "$RUNNER" "$dll" -noshadow -nologo -xml "$xml" $XUNIT_ARGS &
+    HOME="$tmp/home" TMPDIR="$tmp" timeout -k 10 600 xvfb-run -a mono "$RUNNER" "$dll" -noshadow -nologo -xml "$xml" ${XUNIT_ARGS:-} &
     run=$!
     # The runner writes its result file when the tests are done; a process that does not end within 30 s after
     # that (Mono's timer thread now and then hangs its exit) is ended. The result file tells the failures.
