@@ -1,9 +1,8 @@
-// Stands in for DevExpress.XtraSplashScreen (DevExpress.XtraEditors.dll): the default wait form (shown on a thread
-// of its own, so it stays alive while the caller's thread works) and overlay forms drawn over a control by painters.
+// Stands in for DevExpress.XtraSplashScreen (DevExpress.XtraEditors.dll): the default wait form (shown and painted
+// once on the caller's thread, so it does not move while that thread works) and overlay forms drawn over a control by painters.
 using System;
 using System.Drawing;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraWaitForm;
 
@@ -17,34 +16,25 @@ namespace DevExpress.XtraSplashScreen
     public static partial class SplashScreenManager
     {
         private static Form _waitForm;
-        private static Thread _waitThread;
 
-        /// <summary>Shows the default wait form with a caption and a description until CloseDefaultWaitForm.</summary>
+        /// <summary>Shows the default wait form with a caption and a description until CloseDefaultWaitForm. It is
+        /// shown and painted on the caller's thread: Mono's Windows Forms on X11 hangs now and then when a second
+        /// thread runs a message loop of its own beside the caller's.</summary>
         public static void ShowDefaultWaitForm(string caption, string description)
         {
             if (_waitForm != null) throw new InvalidOperationException("The wait form is already shown.");
-            var shown = new ManualResetEventSlim();
-            Form form = null;
-            _waitThread = new Thread(() =>
-            {
-                form = new Form { FormBorderStyle = FormBorderStyle.FixedSingle, ControlBox = false, ShowInTaskbar = false, TopMost = true,
-                    StartPosition = FormStartPosition.CenterScreen, ClientSize = new Size(260, 70), Text = "" };
-                form.Controls.Add(new ProgressPanel { Caption = caption, Description = description, Dock = DockStyle.Fill });
-                form.Shown += (s, e) => shown.Set();
-                Application.Run(form);
-            }) { IsBackground = true, Name = "WaitForm" };
-            _waitThread.SetApartmentState(ApartmentState.STA);
-            _waitThread.Start();
-            shown.Wait(10000);
-            _waitForm = form;
+            _waitForm = new Form { FormBorderStyle = FormBorderStyle.FixedSingle, ControlBox = false, ShowInTaskbar = false, TopMost = true,
+                StartPosition = FormStartPosition.CenterScreen, ClientSize = new Size(260, 70), Text = "" };
+            _waitForm.Controls.Add(new ProgressPanel { Caption = caption, Description = description, Dock = DockStyle.Fill });
+            _waitForm.Show();
+            _waitForm.Refresh();
         }
 
         public static void CloseDefaultWaitForm()
         {
             var form = _waitForm ?? throw new InvalidOperationException("No wait form is shown.");
             _waitForm = null;
-            form.Invoke(new Action(form.Close));
-            _waitThread.Join();
+            form.Close();
         }
 
         /// <summary>Lays a half-transparent form over the owner's client area, drawn by the painter

@@ -148,7 +148,9 @@ namespace UI.Tests
                 fill(open);
                 m_fixture.Answer(next =>
                 {
-                    if (!(next is TaskExcutionForm taskForm) || !Field<SimpleButton>(taskForm, "btnClose").Enabled)
+                    // (Finish is enabled too before the window's Shown starts the tasks)
+                    if (!(next is TaskExcutionForm taskForm) || !Field<SimpleButton>(taskForm, "btnClose").Enabled ||
+                        Field<List<BackupTask>>(taskForm, "m_tasks").Any(t => t.Status == BackupTaskStatus.None || t.Status == BackupTaskStatus.Running))
                         return false;
                     tasks = Field<List<BackupTask>>(taskForm, "m_tasks");
                     Field<SimpleButton>(taskForm, "btnClose").PerformClick();
@@ -172,32 +174,43 @@ namespace UI.Tests
         void PressOk(BackupWizardForm wizard)
         {
             var ok = Field<SimpleButton>(wizard, "btnOk");
-            foreach (var m in new[] { "ValidateData", "UpdateData" })
             ok.BeginInvoke(new Action(ok.PerformClick));
         }
+
+        /// <summary>Opens the wizard, chooses the databases, then set fills in the options and OK is pressed.</summary>
+        List<BackupTask> RunWith(Action<BackupWizardForm> set, params string[] databases) => Run(wizard =>
+        {
+            ChooseServerAndDatabases(wizard, databases);
+            m_fixture.Answer(form =>
+            {
+                if (form != wizard || Field<ButtonEdit>(wizard, "tbDatabases").Text.Length == 0)
+                    return false;
+                set(wizard);
+                PressOk(wizard);
+                return true;
+            });
+        });
 
         [Fact]
         public void Job1_FullBackupOfTwoDatabasesToDiskRunsNowThroughTheAgent()
         {
             Assert.Single(m_fixture.Ui(() => Task.FromResult(m_setup.Explorer.LoadedServers)));
-            var tasks = Run(wizard =>
+            var tasks = RunWith(wizard =>
             {
-                ChooseServerAndDatabases(wizard, BackupWizardSetup.Databases);
-                m_fixture.Answer(form =>
-                {
-                    if (form != wizard || Field<ButtonEdit>(wizard, "tbDatabases").Text.Length == 0)
-                        return false;
-                    Field<CheckEdit>(wizard, "rbUseCompression").Checked = true;
-                    Field<CheckEdit>(wizard, "chkVerifyBackupWhenFinished").Checked = true;
-                    PressOk(wizard);
-                    return true;
-                });
-            });
+                Field<CheckEdit>(wizard, "rbUseCompression").Checked = true;
+                Field<CheckEdit>(wizard, "chkVerifyBackupWhenFinished").Checked = true;
+            }, BackupWizardSetup.Databases);
 
             Assert.Equal(2, tasks.Count);
             Assert.All(tasks, t => Assert.Equal(BackupTaskStatus.Success, t.Status));
             foreach (string database in BackupWizardSetup.Databases)
                 Assert.Single(Directory.GetFiles(m_setup.Folder, database + "_*.bak"));
+            // A differential and a log backup of a database in full recovery run the same way.
+            foreach (var type in new[] { "Diff", "TLog" })
+            {
+                Assert.Equal(BackupTaskStatus.Success, RunWith(wizard => Field<ComboBoxEdit>(wizard, "cmbBackupType").SelectedIndex = type == "Diff" ? 1 : 2, "Stock").Single().Status);
+                Assert.Single(Directory.GetFiles(m_setup.Folder, "Stock_" + type + "_*.bak"));
+            }
         }
 
         /// <summary>The stored backup job of the database (the schedule job's).</summary>
@@ -207,25 +220,140 @@ namespace UI.Tests
         [Fact]
         public void Job2_ScheduledBackupIsStoredAndTheAgentRunsItAtItsTime()
         {
-            var tasks = Run(wizard =>
+            var tasks = RunWith(wizard =>
             {
-                ChooseServerAndDatabases(wizard, "Sales");
-                m_fixture.Answer(form =>
-                {
-                    if (form != wizard || Field<ButtonEdit>(wizard, "tbDatabases").Text.Length == 0)
-                        return false;
-                    Field<ComboBoxEdit>(wizard, "cmbBackupType").SelectedIndex = 1;
-                    Field<Schedule>(wizard, "schedule").ScheduleInfo = new OneTimeSchedule(DateTime.Now.AddSeconds(20));
-                    PressOk(wizard);
-                    return true;
-                });
-            });
+                Field<ComboBoxEdit>(wizard, "cmbBackupType").SelectedIndex = 1;
+                Field<Schedule>(wizard, "schedule").ScheduleInfo = new OneTimeSchedule(DateTime.Now.AddSeconds(20));
+            }, "Sales");
 
             Assert.Equal(BackupTaskStatus.Success, tasks.Single().Status);
             var job = StoredJob("Sales");
             Assert.Equal(BackupType.Differential, ((BackupCommand)job.Command).BackupType);
             UiFixture.WaitFor(() => XController.Instance.GetAlerts(new AlertFilter { JobInfoId = job.Id }).Any(a => a.Result == JobResult.Success), 90);
             Assert.Single(Directory.GetFiles(m_setup.Folder, "Sales_*Diff*.bak"));
+        }
+
+        /// <summary>Clicks a ribbon button of the open wizard (after the current answer has returned).</summary>
+        static void Click(BackupWizardForm wizard, string button) =>
+            wizard.BeginInvoke(new Action(() => Field<DevExpress.XtraBars.BarButtonItem>(wizard, button).PerformClick()));
+
+        [Fact]
+        public void Job3_ScriptShowsTheTSqlAndTheBatchLineRunsTheSameBackupThroughTheCommandLineProgram()
+        {
+            string script = null, batchFile = null;
+            var wizardForm = m_fixture.Ui(() => Task.FromResult(new BackupWizardForm { ServerExplorer = m_setup.Explorer }));
+            m_fixture.Answer(form =>
+            {
+                if (form != wizardForm || Field<ComboBoxEdit>(wizardForm, "cmbSqlServer").Properties.Items.Count == 0)
+                    return false;
+                ChooseServerAndDatabases(wizardForm, "Stock");
+                m_fixture.Answer(next =>
+                {
+                    if (next != wizardForm || Field<ButtonEdit>(wizardForm, "tbDatabases").Text.Length == 0)
+                        return false;
+                    Field<CheckEdit>(wizardForm, "chkCopyOnly").Checked = true;
+                    Click(wizardForm, "btnScript");
+                    return true;
+                });
+                m_fixture.Answer(next =>
+                {
+                    if (!(next is ScriptShower shower))
+                        return false;
+                    script = shower.Script;
+                    shower.Close();
+                    Click(wizardForm, "btnBatch");
+                    return true;
+                });
+                m_fixture.Answer(next =>
+                {
+                    if (!(next is SaveAsBatchForm batch))
+                        return false;
+                    Field<TextEdit>(batch, "tbFolder").Text = m_fixture.Folder;
+                    Field<SimpleButton>(batch, "btnSave").PerformClick();
+                    batchFile = batch.Filename;
+                    wizardForm.BeginInvoke(new Action(wizardForm.Close));
+                    return true;
+                });
+                return true;
+            });
+            m_fixture.Ui(() => Task.FromResult(wizardForm.ShowDialog()), 120);
+
+            Assert.Contains("BACKUP DATABASE [Stock] TO DISK = N'" + m_setup.Folder, script);
+            Assert.Contains("COPY_ONLY", script);
+            // The batch line: the command-line program in quotes, then its switches; 007 runs them.
+            string line = File.ReadAllLines(batchFile).Single(l => l.Length > 0);
+            string arguments = line.Substring(line.IndexOf("\" ", StringComparison.Ordinal) + 2);
+            string backup = System.Text.RegularExpressions.Regex.Match(arguments, "/destinations:(\\S+)").Groups[1].Value;
+            Assert.StartsWith(Path.Combine(m_setup.Folder, "Stock_Full_"), backup);
+            File.Delete(backup);
+            var start = new System.Diagnostics.ProcessStartInfo("mono", "\"" + typeof(SelsaRen.Backup.CLI.ManageConsole).Assembly.Location + "\" " + arguments) { UseShellExecute = false };
+            using (var process = System.Diagnostics.Process.Start(start))
+            {
+                Assert.True(process.WaitForExit(120000));
+                Assert.Equal(0, process.ExitCode);
+            }
+            Assert.True(File.Exists(backup));
+        }
+
+        [Fact]
+        public void Job4_MirrorAndAmazonS3DestinationsGetTheirCopies()
+        {
+            // The mirror: added under the tab Mirrors through the file name dialog; a mirrored set needs FORMAT.
+            string mirror = Path.Combine(m_fixture.Folder, "Mirror", "%Database%_mirror.bak");
+            Assert.Equal(BackupTaskStatus.Success, Run(wizard =>
+            {
+                ChooseServerAndDatabases(wizard, "Sales");
+                m_fixture.Answer(form =>
+                {
+                    if (form != wizard || Field<ButtonEdit>(wizard, "tbDatabases").Text.Length == 0)
+                        return false;
+                    Field<CheckEdit>(wizard, "chkFormatMedia").Checked = true;
+                    Field<DevExpress.XtraBars.Navigation.TabPane>(wizard, "tabDestinations").SelectedPage = Field<DevExpress.XtraBars.Navigation.TabNavigationPage>(wizard, "pageMirror");
+                    wizard.BeginInvoke(new Action(FindButton(Field<DestinationGrid>(wizard, "mirrorDestinationGrid"), "Add").PerformClick));
+                    return true;
+                });
+                m_fixture.Answer(dialog =>
+                {
+                    if (!(dialog is BackupFilenameGenerator generator))
+                        return false;
+                    Field<TextEdit>(generator, "tbText").Text = mirror;
+                    Field<SimpleButton>(generator, "btnOk").PerformClick();
+                    return true;
+                });
+                m_fixture.Answer(form =>
+                {
+                    if (form != wizard || Field<System.Collections.IList>(wizard, "m_mirrors").Count == 0)
+                        return false;
+                    PressOk(wizard);
+                    return true;
+                });
+            }).Single().Status);
+            Assert.True(File.Exists(mirror.Replace("%Database%", "Sales")));
+
+            // Amazon S3: the credential kept as the credential wizard keeps it (credentials.dat), s3rver's bucket.
+            EncryptedCredentials.LoadEncryptedCredentials();
+            EncryptedCredentials.AwsCredentials.Add(new AwsCredential { Name = "s3rver", AccessKey = "S3RVER", SecretKey = "S3RVER" });
+            EncryptedCredentials.SaveEncryptedCredentials();
+            SelsaRen.Backup.UI.Settings.Default.Path = m_fixture.Folder;
+            string bucket = null;
+            try
+            {
+                Assert.Equal(BackupTaskStatus.Success, RunWith(wizard =>
+                {
+                    Field<ComboBoxEdit>(wizard, "cbBackupTo").SelectedIndex = 2;
+                    var credentials = Field<ComboBoxEdit>(wizard, "cmbUrlCredentials");
+                    credentials.SelectedIndex = credentials.Properties.Items.IndexOf("s3rver");
+                    bucket = Field<ComboBoxEdit>(wizard, "cbBucket").Text;
+                }, "Stock").Single().Status);
+            }
+            finally
+            {
+                SelsaRen.Backup.UI.Settings.Default.Path = "";
+                AWSHelper.RemoveCredential("s3rver");
+            }
+            Assert.Equal("backups", bucket);
+            using (var s3 = new Amazon.S3.AmazonS3Client(new Amazon.Runtime.BasicAWSCredentials("S3RVER", "S3RVER"), Amazon.RegionEndpoint.USEast1))
+                Assert.Contains(s3.ListObjects("backups").S3Objects, o => o.Key.Contains("Stock_Full_"));
         }
 
         [Fact]
