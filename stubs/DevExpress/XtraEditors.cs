@@ -384,7 +384,16 @@ namespace DevExpress.XtraEditors
                 DropDownStyle = Properties.TextEditStyle == TextEditStyles.HideTextEditor ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown;
                 Enabled = !Properties.ReadOnly;
             };
-            Properties.Items.Changed += () => { Items.Clear(); Items.AddRange(Properties.Items.ToArray()); };
+            Properties.Items.Changed += () =>
+            {
+                // An editor that takes text keeps its text as its edit value: given before the items (as designers
+                // give it), it chooses its item once that is there.
+                string text = DropDownStyle != ComboBoxStyle.DropDownList ? Text : "";
+                Items.Clear();
+                Items.AddRange(Properties.Items.ToArray());
+                if (text.Length > 0 && Items.Contains(text))
+                    SelectedItem = text;
+            };
             SelectedIndexChanged += (s, e) => EditValueChanged?.Invoke(this, e);
             TextUpdate += (s, e) => EditValueChanged?.Invoke(this, e);
         }

@@ -159,7 +159,8 @@ namespace SelsaRen.Backup.UI.Forms.Wizards
             cbCredentialType.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
                 new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
             cbCredentialType.Properties.Items.AddRange(new object[] {
-                "Azure"});
+                "Azure",
+                "Amazon"});
             cbCredentialType.Size = new System.Drawing.Size(204, 20);
             cbCredentialType.StyleController = layoutControl1;
             cbCredentialType.TabIndex = 11;
