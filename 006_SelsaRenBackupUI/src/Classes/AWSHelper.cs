@@ -119,7 +119,8 @@ namespace SelsaRen.Backup.UI.Classes
                 new AmazonS3Client(creds, RegionEndpoint.EUCentral1))
             {
                 var response = client.GetBucketLocation(request);
-                return response.Location;
+                // A bucket in US East (N. Virginia) answers no location (S3Region.USEast1 is the empty value).
+                return string.IsNullOrEmpty(response.Location) ? RegionEndpoint.USEast1.SystemName : (string)response.Location;
             }
         }
 

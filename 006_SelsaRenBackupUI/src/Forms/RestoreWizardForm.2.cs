@@ -199,8 +199,6 @@ namespace SelsaRen.Backup.UI.Forms
                     RestoreCommand cmd = new RestoreCommand();
                     cmd = (RestoreCommand)m_jobInfo.Command;
 
-                    var checkedDatabase = cmbDatabase.SelectedItem as DatabaseInfo;
-
                     // The result is one line of switches separated by spaces, most in the form
                     // "/name:value". It is passed to the command-line tool named below.
                     batch.Append("/cmd:restore");
@@ -246,7 +244,7 @@ namespace SelsaRen.Backup.UI.Forms
                     }
 
                     batch.Append("/databases:");
-                    batch.Append(checkedDatabase.Name);
+                    batch.Append(cmd.Database);
                     AddSpace(batch);
 
                     // The options in this and the following checks cannot be expressed as batch
