@@ -156,8 +156,9 @@ namespace UI.Tests
                     credential = Field<ComboBoxEdit>(wizard, "cbCredentials").SelectedItem;
                     wizard.BeginInvoke(new Action(() =>
                     {
-                        typeof(RestoreWizardForm).GetMethod("BackupFilesDestinationGrid_AddClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                            .Invoke(wizard, new object[] { wizard, EventArgs.Empty });
+                        // The Add button under the grid of backup files.
+                        var grid = Field<DestinationGrid>(wizard, "backupFilesDestinationGrid");
+                        grid.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Add").PerformClick();
                         PressOk(wizard);
                     }));
                 }, () => m_fixture.Answer(form =>
@@ -234,12 +235,14 @@ namespace UI.Tests
                 Assert.Equal($"/cmd:restore /server:(local) /restoretype:LatestFull /specificbackupfiles:{folder} /databases:RestoredByBatch /killconn /overwrite", arguments);
 
                 // The line's arguments, run by the command-line program (007) as the batch file runs it.
-                var start = new ProcessStartInfo("mono", $"\"{typeof(SelsaRen.Backup.CLI.ManageConsole).Assembly.Location}\" {arguments}") { UseShellExecute = false };
+                var start = new ProcessStartInfo("mono", $"\"{typeof(SelsaRen.Backup.CLI.ManageConsole).Assembly.Location}\" {arguments}") { UseShellExecute = false, RedirectStandardOutput = true };
                 start.EnvironmentVariables["MONO_IOMAP"] = "all";
                 using (var program = Process.Start(start))
                 {
+                    string output = program.StandardOutput.ReadToEnd();
                     Assert.True(program.WaitForExit(120000));
                     Assert.Equal(0, program.ExitCode);
+                    Assert.Contains("Restore of RestoredByBatch", output);
                 }
                 Assert.Equal(3, Rows("RestoredByBatch"));
             }
