@@ -21,21 +21,36 @@ using Xunit;
 namespace UI.Tests
 {
     /// <summary>
+    /// The wizards' repository (as ScheduleRestoreWizardTests has it), taken away after the class; the connection
+    /// pools, whose connections still name the dropped repository, are cleared for the classes after this one.
+    /// </summary>
+    public sealed class RestoreWizardRepository : IDisposable
+    {
+        public WizardRepository Repository { get; } = new WizardRepository();
+
+        public void Dispose()
+        {
+            Repository.Dispose();
+            System.Data.SqlClient.SqlConnection.ClearAllPools();
+        }
+    }
+
+    /// <summary>
     /// The restore wizard (Home › Tasks › Restore) from Amazon S3 (s3rver, started by tests/run.sh with the bucket
     /// "backups"), on a schedule that the agent runs, and saved as the batch line that the command-line program runs.
     /// </summary>
     [Collection("UI")]
     [TestCaseOrderer("UI.Tests.ByNameOrderer", "UI.Tests")]
-    public class RestoreWizardMoreTests : IClassFixture<WizardRepository>
+    public class RestoreWizardMoreTests : IClassFixture<RestoreWizardRepository>
     {
         const string Bucket = "backups", Credential = "s3rver", S3Key = "S3RVER";
         readonly UiFixture m_fixture;
         static ServerExplorer s_explorer;
 
-        public RestoreWizardMoreTests(UiFixture fixture, WizardRepository repository)
+        public RestoreWizardMoreTests(UiFixture fixture, RestoreWizardRepository repository)
         {
             m_fixture = fixture;
-            repository.Ensure(fixture);
+            repository.Repository.Ensure(fixture);
         }
 
         static T Field<T>(object owner, string name) => UiFixture.Field<T>(owner, name);
