@@ -120,7 +120,8 @@ namespace SelsaRen.Backup.UI.Classes
                 new AmazonS3Client(creds, AWSAgentHelper.GetS3Config(RegionEndpoint.EUCentral1.SystemName)))
             {
                 var response = client.GetBucketLocation(request);
-                return response.Location;
+                // A bucket in US East (N. Virginia) answers no location (S3Region.USEast1 is the empty value).
+                return string.IsNullOrEmpty(response.Location) ? RegionEndpoint.USEast1.SystemName : (string)response.Location;
             }
         }
 
