@@ -469,7 +469,7 @@ namespace SelsaRen.Backup.UI.Forms
                             batchCommand.Append("/tlogdests" + ":");
                             batchCommand.Append("server:"); batchCommand.Append(item.InstanceAddress.InstanceName);
                             AddSpace(batchCommand);
-                            batchCommand.Append("database:"); batchCommand.Append(selectedDatabase.Name);
+                            batchCommand.Append("database:"); batchCommand.Append(destinationCommand.Database);
                             AddSpace(batchCommand);
                             batchCommand.Append("local:"); batchCommand.Append(destinationCommand.LocalFolder);
                             AddSpace(batchCommand);
