@@ -68,6 +68,9 @@ namespace UI.Tests
             box.BeginInvoke(new Action(() => box.PerformClick(box.Properties.Buttons[0])));
         }
 
+        static Button GridButton(DestinationGrid grid, string text) =>
+            grid.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().Single(b => b.Text == text);
+
         /// <summary>Answers the windows with the steps, each one's answer taken after the one before it.</summary>
         void Steps(params Func<Form, bool>[] steps)
         {
@@ -132,7 +135,7 @@ namespace UI.Tests
                 Field<ButtonEdit>(wizard, "tbBackupFolder").Text = backupFolder;
                 Field<ButtonEdit>(wizard, "tbSharedFolder").Text = shared;
                 // The destination grid's Add asks for the destination.
-                var add = Field<DestinationGrid>(wizard, "destinationGrid").Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().Single(b => b.Text == "Add");
+                var add = GridButton(Field<DestinationGrid>(wizard, "destinationGrid"), "Add");
                 add.BeginInvoke(new Action(add.PerformClick));
                 return true;
             }, form =>
@@ -142,6 +145,22 @@ namespace UI.Tests
                 Field<ComboBoxEdit>(destination, "cmbServer").SelectedIndex = 0;
                 Field<ComboBoxEdit>(destination, "cmbDatabase").Text = Standby;
                 Field<ButtonEdit>(destination, "tbLocalFolder").Text = local;
+                destination.BeginInvoke(new Action(Field<SimpleButton>(destination, "btnOk").PerformClick));
+                return true;
+            }, form =>
+            {
+                var grid = Field<DestinationGrid>(wizard, "destinationGrid");
+                if (form != wizard || grid.GridViewHelper.GridView.RowCount == 0)
+                    return false;
+                // Edited (the row checked): no recovery (the default) becomes standby.
+                grid.GridViewHelper.GridView.SelectAll();
+                var edit = GridButton(grid, "Edit");
+                edit.BeginInvoke(new Action(edit.PerformClick));
+                return true;
+            }, form =>
+            {
+                if (!(form is LogShippingDestinationWizardForm destination) || Field<ComboBoxEdit>(destination, "cmbDatabase").Text != Standby)
+                    return false;
                 Field<ComboBoxEdit>(destination, "cmbRecoveryMode").SelectedItem = RecoveryOptions.StandBy;
                 // The standby database is read between the restores (here by the test's pooled connection).
                 Field<CheckEdit>(destination, "chkDisconnectUsers").Checked = true;

@@ -139,15 +139,14 @@ namespace SelsaRen.Backup.UI.Forms
                 MetroMessage.Info(this, message);
                 return;
             }
-            Destination = new LogShippingDestination
-            {
-                Server = Server,
-                Database = cmbDatabase.Text,
-                LocalFolder = tbLocalFolder.Text,
-                DataFolders = chkDataFolders.Checked ? new DataFolders { DataFolder = tbDataFolder.Text, LogFolder = tbLogFolder.Text } : null,
-                RecoveryMode = (RecoveryOptions)cmbRecoveryMode.SelectedItem,
-                DisconectUsers = chkDisconnectUsers.Checked
-            };
+            // An edited destination is changed in place: the wizard's list holds it.
+            Destination = Destination ?? new LogShippingDestination();
+            Destination.Server = Server;
+            Destination.Database = cmbDatabase.Text;
+            Destination.LocalFolder = tbLocalFolder.Text;
+            Destination.DataFolders = chkDataFolders.Checked ? new DataFolders { DataFolder = tbDataFolder.Text, LogFolder = tbLogFolder.Text } : null;
+            Destination.RecoveryMode = (RecoveryOptions)cmbRecoveryMode.SelectedItem;
+            Destination.DisconectUsers = chkDisconnectUsers.Checked;
             DialogResult = DialogResult.OK;
         }
     }
