@@ -254,6 +254,46 @@ namespace UI.Tests
                 XController.Instance.RemoveJob(job);
         }
 
+        [Fact]
+        public void Job6_LogShippingWizardShowsItsMessageAndStaysOpenOnMistakes()
+        {
+            var explorer = m_setup.Explorer;
+            var wizard = m_fixture.Ui(() => Task.FromResult(new LogShippingWizardForm { ServerExplorer = explorer }));
+            Func<string> noSharedFolder = null, noDestination = null;
+            Action pressOk = () => wizard.BeginInvoke(new Action(Field<SimpleButton>(wizard, "btnOk").PerformClick));
+            Steps(form =>
+            {
+                if (form != wizard || Field<ComboBoxEdit>(wizard, "cmbSqlServer").Properties.Items.Count == 0)
+                    return false;
+                Field<ComboBoxEdit>(wizard, "cmbSqlServer").SelectedIndex = 0;
+                Field<ComboBoxEdit>(wizard, "cmbDatabase").SelectedIndex = 0;
+                Field<ButtonEdit>(wizard, "tbBackupFolder").Text = m_fixture.Folder;
+                noSharedFolder = m_fixture.AnswerMessage();
+                pressOk();
+                return true;
+            }, form =>
+            {
+                if (form != wizard)
+                    return false;
+                Field<CheckEdit>(wizard, "chkBackupFolderIsSharedFolder").Checked = true;
+                noDestination = m_fixture.AnswerMessage();
+                pressOk();
+                return true;
+            }, form =>
+            {
+                if (form != wizard)
+                    return false;
+                wizard.BeginInvoke(new Action(Field<SimpleButton>(wizard, "btnCancel").PerformClick));
+                return true;
+            });
+
+            Assert.Equal(DialogResult.Cancel, m_fixture.Ui(() => Task.FromResult(wizard.ShowDialog()), 180));
+            Assert.Equal(Text("NetworkLocationIsNotProvided"), noSharedFolder());
+            Assert.Equal(Text("AtLeastOneDestinationMustBeProvided"), noDestination());
+        }
+
+        static string Text(string key) => new System.Resources.ResourceManager("SelsaRen.Backup.UI.Properties.Strings", typeof(LogShippingWizardForm).Assembly).GetString(key);
+
         /// <summary>The command-line program 007, built beside the tests.</summary>
         static string CommandLineProgram => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(LogShippingWizardTests).Assembly.Location),
             "../../../../../007_SelsaRenBackup/bin/Debug/net48/SelsaRen.Backup.exe"));
