@@ -170,7 +170,7 @@ namespace SelsaRen.Backup.Agent
             {
                 // The timer is stopped while the handler works, so ticks cannot overlap.
                 m_timer.Stop();
-                List<CurrentJobInfo> details = SqlUtils.GetProcessID(m_connectionInfo, m_connectionInfo.Database);
+                List<CurrentJobInfo> details = SqlUtils.GetProcessID(m_connectionInfo, m_jobInfo.Command.DatabaseName);
                 // Nothing is running yet and the job is not finished, so the timer is re-armed to
                 // check again later.
                 if (!m_jobCompleted && details.Count == 0)
@@ -185,7 +185,7 @@ namespace SelsaRen.Backup.Agent
                     // matching process. It polls with no delay between queries.
                     while (!m_jobCompleted || details.Count != 0)
                     {
-                        details = SqlUtils.GetProcessID(m_connectionInfo, m_connectionInfo.Database);
+                        details = SqlUtils.GetProcessID(m_connectionInfo, m_jobInfo.Command.DatabaseName);
                         foreach (CurrentJobInfo job in details)
                         {
                             UIServiceController.NotifyCommandExecuted(m_jobId, new OperationStatus()

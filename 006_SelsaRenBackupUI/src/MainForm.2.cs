@@ -274,7 +274,8 @@ namespace SelsaRen.Backup.UI
                 var database = serverExplorer.SelectedDatabase;
                 if (database != null)
                 {
-                    await history.LoadHistory(database.Address, database.Name);
+                    // As a click on the database does: the restores then have it too.
+                    history.ServerManager_SelectionChanged(database);
                 }
 
                 //set visibility for serverexplorer

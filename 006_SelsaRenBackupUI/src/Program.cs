@@ -24,12 +24,14 @@ namespace SelsaRen.Backup.UI
             Settings.Default = Settings.Load();
 
             // Without the listener or a repository the console still opens: jobs then get no live
-            // status, and the page "Connect" offers the repository.
+            // status, and the page "Connect" offers the repository. The listener is opened once the
+            // window exists, so that the agents' calls reach the window's thread.
+            var mainForm = new MainForm();
             TryRun(UIServiceHandler.Instance.Start);
             TryRun(XController.Instance.SaveConsoleAddress);
             AlertMonitor.Instance.Start();
 
-            Application.Run(new MainForm());
+            Application.Run(mainForm);
 
             AlertMonitor.Instance.Stop();
             TryRun(XController.Instance.ClearConsoleAddress);

@@ -1,5 +1,6 @@
 using System;
 using System.ServiceModel;
+using System.Threading;
 using SelsaRen.Backup.Communication;
 using SelsaRen.Backup.Communication.Utils;
 using SelsaRen.Backup.Shared;
@@ -17,6 +18,7 @@ namespace SelsaRen.Backup.UI
     {
         private static readonly Lazy<UIServiceHandler> s_instance = new Lazy<UIServiceHandler>(() => new UIServiceHandler());
         private ServiceHost m_serviceHost;
+        private SynchronizationContext m_context;
 
         public static UIServiceHandler Instance => s_instance.Value;
 
@@ -29,10 +31,14 @@ namespace SelsaRen.Backup.UI
             return string.Format("net.tcp://{0}:{1}/{2}", machineAddress, ServiceUtils.UI_SERVER_PORT, ServiceUtils.UI_SERVER_ADDRESS);
         }
 
-        /// <summary>Opens the listener on this machine's name, as agents address the console.</summary>
+        /// <summary>
+        /// Opens the listener on this machine's name, as agents address the console. Opened on the window's thread,
+        /// the calls reach the subscribers there (the lists and the task window refresh their grids in them).
+        /// </summary>
         public void Start()
         {
             Stop();
+            m_context = SynchronizationContext.Current;
             var uri = GetUri(Environment.MachineName);
             m_serviceHost = new ServiceHost(this, new Uri(uri));
             m_serviceHost.AddServiceEndpoint(typeof(IUI), AgentServer.GetTcpBinding(), uri);
@@ -58,12 +64,36 @@ namespace SelsaRen.Backup.UI
 
         public void UpdateJobStatus(int jobId, JobStatus status)
         {
-            OnUpdateJobStatus?.Invoke(jobId, status);
+            Raise(() => OnUpdateJobStatus?.Invoke(jobId, status));
         }
 
         public void NotifyCommandExecuted(Guid jobId, OperationStatus status)
         {
-            OnNotifyCommandExecuted?.Invoke(jobId, status);
+            Raise(() => OnNotifyCommandExecuted?.Invoke(jobId, status));
+        }
+
+        /// <summary>
+        /// Hands the call to the subscribers on the thread the listener was opened on (where it has a message loop);
+        /// what they throw there is logged, as the host's error handler logs it.
+        /// </summary>
+        private void Raise(Action call)
+        {
+            if (m_context == null)
+            {
+                call();
+                return;
+            }
+            m_context.Post(state =>
+            {
+                try
+                {
+                    call();
+                }
+                catch (Exception exception)
+                {
+                    Logger.Exception(exception);
+                }
+            }, null);
         }
     }
 }

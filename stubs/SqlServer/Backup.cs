@@ -158,6 +158,7 @@ namespace SqlServerStandIn
             if (diff && db.Name == "master") throw Fail(3024, "You can only perform a full backup of the master database. Use BACKUP DATABASE to back up the entire master database.", what);
 
             s.Command = what;
+            s.Working = db.Name;
             var start = DateTime.Now;
             var data = Snapshot(db.DataPath);
             long lsn = db.Lsn + 100, first, last, checkpoint;
@@ -311,6 +312,7 @@ namespace SqlServerStandIn
             var o = Options(st, i < 0 ? st.Count : i, moves);
             var whatRestore = "RESTORE " + kind;
             s.Command = whatRestore;
+            s.Working = dbName;
             lock (srv)
             {
                 var db = srv.Find(dbName);

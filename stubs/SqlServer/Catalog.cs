@@ -59,7 +59,7 @@ namespace SqlServerStandIn
             {
                 double elapsed = (DateTime.Now - x.Start).TotalMilliseconds;
                 Server.Exec(c, $"INSERT INTO temp.{key} VALUES (@p0, 0, @p1, 'running', @p2, @p3, 0, @p4, @p5, @p6)", x.Spid, x.Start, x.Command,
-                    Server.Instance.Find(x.Database)?.Id, x.PercentComplete, x.PercentComplete > 0 ? (long)(elapsed * (100 - x.PercentComplete) / x.PercentComplete) : 0, (int)elapsed);
+                    Server.Instance.Find(x.Working ?? x.Database)?.Id, x.PercentComplete, x.PercentComplete > 0 ? (long)(elapsed * (100 - x.PercentComplete) / x.PercentComplete) : 0, (int)elapsed);
             }
         }
 

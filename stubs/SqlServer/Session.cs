@@ -30,6 +30,8 @@ namespace SqlServerStandIn
         public object LastIdentity;
         public bool InTransaction;
         public string Command = "AWAITING COMMAND";
+        /// <summary>The database a BACKUP or RESTORE works on: its request reports it (sys.dm_exec_requests.database_id).</summary>
+        public string Working;
         public DateTime Start = DateTime.Now;
         public double PercentComplete;
         private SqliteConnection m_conn;
@@ -259,7 +261,7 @@ namespace SqlServerStandIn
             catch (SqlError e) { Error(e); }
             catch (SqliteException e) { Error(Map(e)); }
             catch (Exception e) { Console.Error.WriteLine(e); Error(new SqlError(50000, e.Message)); }
-            finally { Command = "AWAITING COMMAND"; PercentComplete = 0; }
+            finally { Command = "AWAITING COMMAND"; Working = null; PercentComplete = 0; }
         }
 
         private void Error(SqlError e)

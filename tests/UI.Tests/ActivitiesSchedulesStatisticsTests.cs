@@ -25,7 +25,7 @@ namespace UI.Tests
     /// </summary>
     [Collection("UI")]
     [TestCaseOrderer("UI.Tests.ByNameOrderer", "UI.Tests")]
-    public class ActivitiesSchedulesStatisticsTests : IClassFixture<ActivitiesSchedulesStatisticsTests.Undo>
+    public partial class ActivitiesSchedulesStatisticsTests : IClassFixture<ActivitiesSchedulesStatisticsTests.Undo>
     {
         const string Database = "H20Sales";
         static MainForm s_main;

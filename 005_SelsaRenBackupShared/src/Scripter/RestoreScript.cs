@@ -22,6 +22,8 @@ namespace SelsaRen.Backup.Shared.Scripter
     {
         public RestoreAction Action { get; set; }
         public string Database { get; set; }
+        /// <summary>The files restored alone (RESTORE DATABASE … FILE = …); none restores the whole database.</summary>
+        public string[] DatabaseFiles { get; set; }
         public BackupDevice[] Devices { get; set; }
         public RelocateFile[] RelocateFiles { get; set; }
         public int BackupSetFileNumber { get; set; }
@@ -40,8 +42,9 @@ namespace SelsaRen.Backup.Shared.Scripter
             else if (Recovery == RecoveryOptions.StandBy) options.Add("STANDBY = " + Sql.Literal(StandByFile));
             else options.Add("RECOVERY");
 
-            return string.Format("RESTORE {0} {1} FROM {2} WITH {3}", Action == RestoreAction.Log ? "LOG" : "DATABASE",
-                Sql.Identifier(Database), string.Join(", ", Devices.Select(device => device.GetScript())), string.Join(", ", options));
+            string files = string.Join(",", (DatabaseFiles ?? new string[0]).Select(file => " FILE = " + Sql.Literal(file)));
+            return string.Format("RESTORE {0} {1}{2} FROM {3} WITH {4}", Action == RestoreAction.Log ? "LOG" : "DATABASE",
+                Sql.Identifier(Database), files, string.Join(", ", Devices.Select(device => device.GetScript())), string.Join(", ", options));
         }
     }
 
