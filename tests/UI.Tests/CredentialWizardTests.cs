@@ -62,11 +62,10 @@ namespace UI.Tests
 
         /// <summary>
         /// Opens the backup wizard; once it lists its servers, the first is chosen with "Back up to" at the index
-        /// given, then Add credential is clicked. Gives the wizard; then, when it shows the credential list with the
-        /// number of items given, it is closed after the list is read (gives the list's texts, the chosen one's and the
-        /// buckets shown).
+        /// given, then Add credential is clicked and queueAnswers answers what follows; once a credential is chosen in
+        /// its list, the wizard is closed. Gives the list's texts, the chosen one's and the buckets shown.
         /// </summary>
-        List<string> AddCredentialInBackupWizard(int backupTo, int credentialsAfter, Action queueAnswers)
+        List<string> AddCredentialInBackupWizard(int backupTo, Action queueAnswers)
         {
             List<string> listed = null;
             var wizard = m_fixture.Ui(() => Task.FromResult(new BackupWizardForm { ServerExplorer = m_setup.Explorer }));
@@ -83,7 +82,7 @@ namespace UI.Tests
             m_fixture.Answer(form =>
             {
                 var credentials = Field<ComboBoxEdit>(wizard, "cmbUrlCredentials");
-                if (form != wizard || credentials.Properties.Items.Count < credentialsAfter)
+                if (form != wizard || credentials.SelectedItem == null)
                     return false;
                 // the list, then the chosen credential and the buckets shown
                 listed = credentials.Properties.Items.Cast<object>().Select(i => i.ToString()).ToList();
@@ -114,10 +113,12 @@ namespace UI.Tests
         [Fact]
         public void Job5a_ASqlCredentialIsCreatedOnTheServerThroughTheTaskWindow()
         {
+            // (a name of its own: the stand-in's master keeps its credentials when the tests are run again)
+            string name = "BlobStore]" + DateTime.Now.Ticks;
             List<BackupTask> tasks = null;
-            var listed = AddCredentialInBackupWizard(1, 1, () =>
+            var listed = AddCredentialInBackupWizard(1, () =>
             {
-                AnswerCredentialWizard("BlobStore]1", "O'Neil", "se'cret");
+                AnswerCredentialWizard(name, "O'Neil", "se'cret");
                 m_fixture.Answer(form =>
                 {
                     if (!(form is TaskExcutionForm taskForm) || !Field<SimpleButton>(taskForm, "btnClose").Enabled)
@@ -129,11 +130,11 @@ namespace UI.Tests
             });
 
             Assert.Equal(BackupTaskStatus.Success, tasks.Single().Status);
-            Assert.Equal(new[] { "BlobStore]1", "chosen: BlobStore]1" }, listed);
+            Assert.Equal(new[] { name, "chosen: " + name }, listed.Skip(listed.Count - 2));
             using (var master = new DatabaseConnection(m_fixture.Connection("master")))
             {
                 master.Connect();
-                Assert.Equal("O'Neil", master.ExecuteScalar("SELECT credential_identity FROM sys.credentials WHERE name = 'BlobStore]1'"));
+                Assert.Equal("O'Neil", master.ExecuteScalar($"SELECT credential_identity FROM sys.credentials WHERE name = '{name}'"));
             }
         }
 
@@ -141,7 +142,7 @@ namespace UI.Tests
         public void Job5b_AnS3CredentialIsCheckedAgainstS3AndKeptEncrypted()
         {
             Func<string> message = null;
-            var listed = AddCredentialInBackupWizard(2, 1, () =>
+            var listed = AddCredentialInBackupWizard(2, () =>
             {
                 AnswerCredentialWizard("s3-nightly", "NOTAKEY", "wrong");
                 message = m_fixture.AnswerMessage();
@@ -162,7 +163,7 @@ namespace UI.Tests
         public void Job5c_TheS3CredentialIsOfferedInTheBackupWizardAndANameIsTakenOnce()
         {
             Func<string> message = null;
-            var listed = AddCredentialInBackupWizard(2, 2, () =>
+            var listed = AddCredentialInBackupWizard(2, () =>
             {
                 AnswerCredentialWizard("s3-nightly", "S3RVER", "S3RVER");
                 message = m_fixture.AnswerMessage();
