@@ -21,11 +21,21 @@ trap 'for p in "${PIDS[@]:-}"; do [ -n "$p" ] && kill "$p" 2>/dev/null; done' EX
 
 # The SQL Server stand-in (stubs/SqlServer) on 127.0.0.1, with its data under .run/
 # (the default port 1433, so that the instance is reached under the machine name too)
+# (a function: an assembly run again gets both with empty data, see below)
 export SQLSTANDIN_PORT=${SQLSTANDIN_PORT:-1433}
-mono stubs/SqlServer/bin/Debug/net48/SqlServerStandIn.exe --port "$SQLSTANDIN_PORT" --data "$RUN/sqlserver" \
-  --login sa --password 'StandIn#2026' > "$RUN/sqlserver.log" 2>&1 &
-PIDS+=($!)
-for i in $(seq 100); do (exec 3<>"/dev/tcp/127.0.0.1/$SQLSTANDIN_PORT") 2>/dev/null && break; sleep 0.2; done
+start_sql_and_s3() {
+  rm -rf "$RUN/sqlserver" "$RUN/s3"
+  mono stubs/SqlServer/bin/Debug/net48/SqlServerStandIn.exe --port "$SQLSTANDIN_PORT" --data "$RUN/sqlserver" \
+    --login sa --password 'StandIn#2026' >> "$RUN/sqlserver.log" 2>&1 &
+  SQL_PID=$!
+  for i in $(seq 100); do (exec 3<>"/dev/tcp/127.0.0.1/$SQLSTANDIN_PORT") 2>/dev/null && break; sleep 0.2; done
+  # A local S3 server (the npm package s3rver) for the backups kept in Amazon S3.
+  "$RUN/../.s3rver/node_modules/.bin/s3rver" -d "$RUN/s3" -a 127.0.0.1 -p 4568 --configure-bucket backups --silent \
+    >> "$RUN/s3rver.log" 2>&1 &
+  S3_PID=$!
+  PIDS+=($SQL_PID $S3_PID)
+}
+start_sql_and_s3
 
 # An SMTP sink for the e-mail jobs (017's EmailClient sends to port 25): it answers each command
 # and writes each message it takes to .run/smtp.log (plain socketserver, as Python 3.12 has no smtpd).
@@ -49,9 +59,6 @@ socketserver.ThreadingTCPServer((sys.argv[1], int(sys.argv[2])), Sink).serve_for
 PY
 PIDS+=($!)
 
-# A local S3 server (the npm package s3rver) for the backups kept in Amazon S3.
-"$RUN/../.s3rver/node_modules/.bin/s3rver" -d "$RUN/s3" -a 127.0.0.1 -p 4568 --configure-bucket backups --silent > "$RUN/s3rver.log" 2>&1 &
-PIDS+=($!)
 export AWS_ENDPOINT_URL_S3=http://127.0.0.1:4568
 
 PKGS=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
@@ -79,7 +86,8 @@ for name in ${TESTS:-$(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d
     rc=1; grep -q '<assembly [^>]* failed="0"' "$xml" 2>/dev/null && grep -q '<assembly [^>]* errors="0"' "$xml" && rc=0
     find "$tmp" -name '*.lock' -exec sh -c 'kill $(cat "$1") 2>/dev/null' _ {} \;
     [ $rc -eq 0 ] && break
-    [ $try = 1 ] && echo "$name: failed or no result within 600 s; run again"
+    [ $try = 1 ] && echo "$name: failed or no result within 600 s; run again, with the SQL and S3 stand-ins' data empty" &&
+      { kill $SQL_PID $S3_PID; wait $SQL_PID $S3_PID 2>/dev/null; start_sql_and_s3; }
   done
   [ $rc -eq 0 ] || status=1
 done
