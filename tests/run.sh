@@ -87,7 +87,9 @@ for name in ${TESTS:-$(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d
     find "$tmp" -name '*.lock' -exec sh -c 'kill $(cat "$1") 2>/dev/null' _ {} \;
     [ $rc -eq 0 ] && break
     [ $try = 1 ] && echo "$name: failed or no result within 600 s; run again, with the SQL and S3 stand-ins' data empty" &&
-      { kill $SQL_PID $S3_PID; wait $SQL_PID $S3_PID 2>/dev/null; start_sql_and_s3; }
+      { kill $SQL_PID $S3_PID; wait $SQL_PID $S3_PID 2>/dev/null; start_sql_and_s3
+        # Mono's net.tcp listeners can't bind a port that still has connections in TIME-WAIT (up to 60 s).
+        for i in $(seq 90); do ss -Htan state time-wait '( sport >= :8086 and sport <= :8088 )' | grep -q . || break; sleep 1; done; }
   done
   [ $rc -eq 0 ] || status=1
 done

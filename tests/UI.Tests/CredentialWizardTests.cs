@@ -33,6 +33,8 @@ namespace UI.Tests
         {
             Setup.Dispose();
             System.Data.SqlClient.SqlConnection.ClearAllPools();
+            EncryptedCredentials.AwsCredentials = new List<AwsCredential>();
+            EncryptedCredentials.SaveEncryptedCredentials();
         }
     }
 

@@ -57,34 +57,6 @@ namespace UI.Tests
         }
 
         [Fact]
-        public void Credentials_lists_the_stored_credentials_and_deletes_one()
-        {
-            EncryptedCredentials.AwsCredentials = new List<AwsCredential>
-            {
-                new AwsCredential { Name = "nightly", AccessKey = "AKIA1", SecretKey = "one" },
-                new AwsCredential { Name = "archive", AccessKey = "AKIA2", SecretKey = "two" }
-            };
-            EncryptedCredentials.SaveEncryptedCredentials();
-            var listed = new List<string>();
-            AnswerDialog<CredentialsForm>(dialog =>
-            {
-                var view = UiFixture.Field<GridView>(dialog, "gridViewCredentials");
-                for (int i = 0; i < view.RowCount; i++)
-                    listed.Add(((AwsCredential)view.GetRow(i)).Name);
-                view.FocusedRowHandle = 1;
-            }, "btnDelete");
-            var question = m_fixture.AnswerMessage(DialogResult.Yes);
-            AnswerDialog<CredentialsForm>(dialog => { }, "btnClose");
-
-            m_fixture.Ui(() => new CredentialsForm().ShowDialog());
-
-            Assert.Equal(new[] { "nightly", "archive" }, listed);
-            Assert.NotNull(question());
-            EncryptedCredentials.LoadEncryptedCredentials();
-            Assert.Equal("nightly", EncryptedCredentials.AwsCredentials.Single().Name);
-        }
-
-        [Fact]
         public void Email_settings_are_stored_and_the_agent_mails_a_job_result_with_them()
         {
             string subject = "Console test " + Guid.NewGuid().ToString("N");

@@ -2,7 +2,6 @@ using Amazon;
 using Amazon.Runtime;
 using Amazon.S3;
 using Amazon.S3.Model;
-using SelsaRen.Backup.Shared.Classes;
 using SelsaRen.Common.Logging;
 using System;
 using System.Collections.Generic;
@@ -66,7 +65,7 @@ namespace SelsaRen.Backup.UI.Classes
             var buckets = new List<string>();
 
             using (var client =
-                new AmazonS3Client(credentials, AWSAgentHelper.GetS3Config(RegionEndpoint.EUCentral1.SystemName)))
+                new AmazonS3Client(credentials, RegionEndpoint.EUCentral1))
             {
                 try
                 {
@@ -93,7 +92,7 @@ namespace SelsaRen.Backup.UI.Classes
         public static bool CheckAwsCredentials(BasicAWSCredentials cred)
         {
             using (var client =
-                new AmazonS3Client(cred, AWSAgentHelper.GetS3Config(RegionEndpoint.EUCentral1.SystemName)))
+                new AmazonS3Client(cred, RegionEndpoint.EUCentral1))
             {
                 try
                 {
@@ -117,7 +116,7 @@ namespace SelsaRen.Backup.UI.Classes
         {
             var request = new GetBucketLocationRequest { BucketName = bucketName };
             using (var client =
-                new AmazonS3Client(creds, AWSAgentHelper.GetS3Config(RegionEndpoint.EUCentral1.SystemName)))
+                new AmazonS3Client(creds, RegionEndpoint.EUCentral1))
             {
                 var response = client.GetBucketLocation(request);
                 // A bucket in US East (N. Virginia) answers no location (S3Region.USEast1 is the empty value).
@@ -133,7 +132,7 @@ namespace SelsaRen.Backup.UI.Classes
             // the variable holds the region name.
             bucketLocation = GetAwsRegion(creds, bucketLocation);
             using (var client =
-                new AmazonS3Client(creds, AWSAgentHelper.GetS3Config(bucketLocation)))
+                new AmazonS3Client(creds, RegionEndpoint.GetBySystemName(bucketLocation)))
             {
                 // ListObjects returns one page only, so buckets with more keys than a single
                 // response holds are listed in part.
