@@ -146,16 +146,7 @@ namespace UI.Tests
                 if (!(form is BackupWizardForm open) || Field<ComboBoxEdit>(open, "cmbSqlServer").Properties.Items.Count == 0)
                     return false;
                 fill(open);
-                m_fixture.Answer(next =>
-                {
-                    // (Finish is enabled too before the window's Shown starts the tasks)
-                    if (!(next is TaskExcutionForm taskForm) || !Field<SimpleButton>(taskForm, "btnClose").Enabled ||
-                        Field<List<BackupTask>>(taskForm, "m_tasks").Any(t => t.Status == BackupTaskStatus.None || t.Status == BackupTaskStatus.Running))
-                        return false;
-                    tasks = Field<List<BackupTask>>(taskForm, "m_tasks");
-                    Field<SimpleButton>(taskForm, "btnClose").PerformClick();
-                    return true;
-                });
+                m_fixture.Answer(UiFixture.TaskWindowDone(done => tasks = done));
                 return true;
             });
             var explorer = m_setup.Explorer;

@@ -121,14 +121,7 @@ namespace UI.Tests
             var listed = AddCredentialInBackupWizard(1, () =>
             {
                 AnswerCredentialWizard(name, "O'Neil", "se'cret");
-                m_fixture.Answer(form =>
-                {
-                    if (!(form is TaskExcutionForm taskForm) || !Field<SimpleButton>(taskForm, "btnClose").Enabled)
-                        return false;
-                    tasks = Field<List<BackupTask>>(taskForm, "m_tasks");
-                    Field<SimpleButton>(taskForm, "btnClose").PerformClick();
-                    return true;
-                });
+                m_fixture.Answer(UiFixture.TaskWindowDone(done => tasks = done));
             });
 
             Assert.Equal(BackupTaskStatus.Success, tasks.Single().Status);

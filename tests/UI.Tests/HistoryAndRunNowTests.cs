@@ -151,14 +151,7 @@ namespace UI.Tests
         Func<List<BackupTask>> AnswerTaskWindow()
         {
             List<BackupTask> tasks = null;
-            m_fixture.Answer(form =>
-            {
-                if (!(form is TaskExcutionForm window) || !UiFixture.Field<SimpleButton>(window, "btnClose").Enabled)
-                    return false;
-                tasks = UiFixture.Field<List<BackupTask>>(window, "m_tasks");
-                UiFixture.Field<SimpleButton>(window, "btnClose").PerformClick();
-                return true;
-            });
+            m_fixture.Answer(UiFixture.TaskWindowDone(done => tasks = done));
             return () =>
             {
                 Until(() => tasks != null, () => "");

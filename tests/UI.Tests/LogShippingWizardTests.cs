@@ -193,14 +193,7 @@ namespace UI.Tests
                 // Then OK runs the jobs through the task window.
                 wizard.BeginInvoke(new Action(Field<SimpleButton>(wizard, "btnOk").PerformClick));
                 return true;
-            }, form =>
-            {
-                if (!(form is TaskExcutionForm taskForm) || !Field<SimpleButton>(taskForm, "btnClose").Enabled)
-                    return false;
-                tasks = Field<List<BackupTask>>(taskForm, "m_tasks");
-                Field<SimpleButton>(taskForm, "btnClose").PerformClick();
-                return true;
-            });
+            }, UiFixture.TaskWindowDone(done => tasks = done));
             Assert.Equal(DialogResult.OK, m_fixture.Ui(() => Task.FromResult(wizard.ShowDialog()), 240));
 
             // The destination is initialized with a full backup, restored in standby (readable); the log jobs are stored.

@@ -122,14 +122,7 @@ namespace UI.Tests
             List<BackupTask> tasks = null;
             AnswerWizard(database, fill);
             dialogs?.Invoke();
-            m_fixture.Answer(form =>
-            {
-                if (!(form is TaskExcutionForm taskForm) || !Field<SimpleButton>(taskForm, "btnClose").Enabled)
-                    return false;
-                tasks = Field<List<BackupTask>>(taskForm, "m_tasks");
-                Field<SimpleButton>(taskForm, "btnClose").PerformClick();
-                return true;
-            });
+            m_fixture.Answer(UiFixture.TaskWindowDone(done => tasks = done));
             Assert.Equal(DialogResult.OK, OpenWizard());
             // OK refreshes the explorer's servers; the next wizard lists them once they are back.
             UiFixture.WaitFor(() => m_fixture.Ui(() => Task.FromResult(Explorer.LoadedServers.Any(s => s.ConnectionState == AgentConnectionState.Active))), 60);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -6,9 +7,13 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using DevExpress.XtraEditors;
 using Microsoft.Win32;
 using SelsaRen.Backup.Agent;
 using SelsaRen.Backup.Shared;
+using SelsaRen.Backup.UI.Classes;
+using SelsaRen.Backup.UI.Enums;
+using SelsaRen.Backup.UI.Forms;
 using Xunit;
 
 namespace UI.Tests
@@ -102,6 +107,20 @@ namespace UI.Tests
 
         readonly System.Collections.Concurrent.ConcurrentQueue<Func<Form, bool>> m_answers = new System.Collections.Concurrent.ConcurrentQueue<Func<Form, bool>>();
         System.Windows.Forms.Timer m_answerTimer;
+
+        /// <summary>
+        /// An answer for the task window: once its tasks have run (Finish is enabled too before the window's Shown
+        /// starts them), hands them to take and presses Finish.
+        /// </summary>
+        public static Func<Form, bool> TaskWindowDone(Action<List<BackupTask>> take) => form =>
+        {
+            if (!(form is TaskExcutionForm window) || !Field<SimpleButton>(window, "btnClose").Enabled ||
+                Field<List<BackupTask>>(window, "m_tasks").Any(t => t.Status == BackupTaskStatus.None || t.Status == BackupTaskStatus.Running))
+                return false;
+            take(Field<List<BackupTask>>(window, "m_tasks"));
+            Field<SimpleButton>(window, "btnClose").PerformClick();
+            return true;
+        };
 
         /// <summary>
         /// Answers, in the order given, the windows that the answers take (return true for), from a timer on the UI
