@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -225,19 +226,6 @@ namespace UI.Tests
             }
         }
 
-        /// <summary>
-        /// What the wizard's OK hands to the task execution dialog (ValidateData, then UpdateData, as btnOk_Click
-        /// does); the wizard is then cancelled. The task execution dialog itself is the backup wizard's issue (its
-        /// grid does not yet show a running task under the stand-in), so the tests run the job through XController.
-        /// </summary>
-        static JobInfo WizardJob(RestoreWizardForm form)
-        {
-            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-            Assert.True((bool)typeof(RestoreWizardForm).GetMethod("ValidateData", flags).Invoke(form, null));
-            typeof(RestoreWizardForm).GetMethod("UpdateData", flags).Invoke(form, null);
-            return Field<JobInfo>(form, "m_jobInfo");
-        }
-
         /// <summary>Opens the restore wizard as Home › Restore does and gives its result.</summary>
         DialogResult OpenRestoreWizard()
         {
@@ -273,20 +261,21 @@ namespace UI.Tests
             Settings.Default.BackupPath = folder;
             try
             {
-                JobInfo scan = null;
+                List<BackupTask> tasks = null;
                 AnswerDialog<RestoreWizardForm>(form =>
                 {
                     ChooseServerAndNewDatabase(form, "RestoredFromScan");
                     Check(form, "rbFolderScan");
                     Check(form, "rbLatestFull");
-                    scan = WizardJob(form);
-                }, "btnCancel");
-                Assert.Equal(DialogResult.Cancel, OpenRestoreWizard());
-                Assert.Equal(JobResult.Success, XController.Instance.ExecuteCommand(scan).Result);
+                });
+                m_fixture.Answer(UiFixture.TaskWindowDone(done => tasks = done));
+                Assert.Equal(DialogResult.OK, OpenRestoreWizard());
+                Assert.Equal(BackupTaskStatus.Success, tasks.Single().Status);
                 Assert.Equal(3, Rows("RestoredFromScan"));
+                // OK refreshes the explorer's servers; the next wizard lists them once they are back.
+                UiFixture.WaitFor(() => m_fixture.Ui(() => Task.FromResult(Explorer.LoadedServers.Any(s => s.ConnectionState == AgentConnectionState.Active))), 60);
 
                 Form wizard = null;
-                JobInfo file = null;
                 m_fixture.Answer(form =>
                 {
                     if (!(form is RestoreWizardForm restore) || wizard == form)
@@ -294,11 +283,7 @@ namespace UI.Tests
                     wizard = form;
                     ChooseServerAndNewDatabase(restore, "RestoredFromFile");
                     Check(Field<DbccCheck>(restore, "dbccCheck"), "chkRunDBCC");
-                    ClickAdd(restore, "BackupFilesDestinationGrid_AddClicked", () =>
-                    {
-                        file = WizardJob(restore);
-                        Field<SimpleButton>(restore, "btnCancel").PerformClick();
-                    });
+                    ClickAdd(restore, "BackupFilesDestinationGrid_AddClicked", () => Field<SimpleButton>(restore, "btnOk").PerformClick());
                     return true;
                 });
                 m_fixture.Answer(form =>
@@ -309,13 +294,14 @@ namespace UI.Tests
                     dialog.BeginInvoke(new Action(() => Field<SimpleButton>(dialog, "btnOk").PerformClick()));
                     return true;
                 });
-                Assert.Equal(DialogResult.Cancel, OpenRestoreWizard());
-                var command = (RestoreCommand)file.Command;
+                m_fixture.Answer(UiFixture.TaskWindowDone(done => tasks = done));
+                Assert.Equal(DialogResult.OK, OpenRestoreWizard());
+                var command = (RestoreCommand)tasks.Single().JobInfo.Command;
                 Assert.Equal(new[] { Path.Combine(folder, "RestoreSource_1.bak") }, command.BackupFiles);
                 Assert.True(command.OverwriteExistingDatabase && command.KillExistingConnections);
                 Assert.NotNull(command.DBCCInfo);
                 // The check runs after the restore; its result is the job's.
-                Assert.Equal(JobResult.Success, XController.Instance.ExecuteCommand(file).Result);
+                Assert.Equal(BackupTaskStatus.Success, tasks.Single().Status);
                 Assert.Equal(2, Rows("RestoredFromFile"));
             }
             finally
