@@ -93,6 +93,8 @@ namespace UI.Tests
                     master.ExecuteNonQuery($"ALTER DATABASE [{Utils.CRD_NAME}] SET SINGLE_USER WITH ROLLBACK IMMEDIATE");
                     master.ExecuteNonQuery($"DROP DATABASE [{Utils.CRD_NAME}]");
                 }
+                // (pooled connections to the dropped repository would fail the next class's first calls)
+                System.Data.SqlClient.SqlConnection.ClearAllPools();
             }
         }
     }
@@ -322,8 +324,8 @@ namespace UI.Tests
             Assert.True(File.Exists(mirror.Replace("%Database%", "Sales")));
 
             // Amazon S3: the credential kept as the credential wizard keeps it (credentials.dat), s3rver's bucket.
-            EncryptedCredentials.LoadEncryptedCredentials();
-            EncryptedCredentials.AwsCredentials.Add(new AwsCredential { Name = "s3rver", AccessKey = "S3RVER", SecretKey = "S3RVER" });
+            // (the only credential kept: this machine's credentials.dat may hold others from earlier runs)
+            EncryptedCredentials.AwsCredentials = new List<AwsCredential> { new AwsCredential { Name = "s3rver", AccessKey = "S3RVER", SecretKey = "S3RVER" } };
             EncryptedCredentials.SaveEncryptedCredentials();
             SelsaRen.Backup.UI.Settings.Default.Path = m_fixture.Folder;
             string bucket = null;

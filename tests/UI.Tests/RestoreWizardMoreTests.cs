@@ -151,8 +151,8 @@ namespace UI.Tests
             using (var client = new AmazonS3Client(new BasicAWSCredentials(S3Key, S3Key), AWSAgentHelper.GetS3Config("us-east-1")))
                 new TransferUtility(client).Upload(file, Bucket, "CloudSource.bak");
             // The credential as the credential wizard keeps it (credentials.dat).
-            EncryptedCredentials.LoadEncryptedCredentials();
-            EncryptedCredentials.AwsCredentials.Add(new AwsCredential { Name = Credential, AccessKey = S3Key, SecretKey = S3Key });
+            // (the only credential kept: this machine's credentials.dat may hold others from earlier runs)
+            EncryptedCredentials.AwsCredentials = new List<AwsCredential> { new AwsCredential { Name = Credential, AccessKey = S3Key, SecretKey = S3Key } };
             EncryptedCredentials.SaveEncryptedCredentials();
             try
             {

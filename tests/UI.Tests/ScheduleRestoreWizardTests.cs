@@ -54,6 +54,7 @@ namespace UI.Tests
             {
                 Assert.True(CrdInstaller.DeleteDatabase());
                 File.Delete(Utils.CrdConnectionFile);
+                System.Data.SqlClient.SqlConnection.ClearAllPools();
             }
         }
     }
