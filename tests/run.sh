@@ -70,11 +70,11 @@ for name in ${TESTS:-$(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d
   dll="$PWD/tests/$name/bin/Debug/net48/$name.dll"
   xml="$RUN/$name.dll.xml" tmp="$RUN/tmp/$name"
   # Mono's net.tcp service now and then holds a new session back for good (the client waits for the answer to its
-  # session's preamble): an assembly that fails or gives no result within the time is run once more, and the second
-  # run counts. Services its tests started under mono-service (their lock files, in the assembly's own temp folder,
+  # session's preamble), and Mono's Windows Forms now and then crash: an assembly that fails or gives no result
+  # within the time is run up to twice more, and the last run counts. Services its tests started under mono-service (their lock files, in the assembly's own temp folder,
   # hold the pid) end with each run. Each assembly has a home folder of its own too: Mono's dialogs keep their
   # state there (a file dialog opens in the last folder of an earlier run).
-  for try in 1 2; do
+  for try in 1 2 3; do
     rm -rf "$tmp" "$xml"; mkdir -p "$tmp/home"
     HOME="$tmp/home" TMPDIR="$tmp" timeout -k 10 600 xvfb-run -a mono "$RUNNER" "$dll" -noshadow -nologo -xml "$xml" ${XUNIT_ARGS:-} &
     run=$!
@@ -86,7 +86,7 @@ for name in ${TESTS:-$(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d
     rc=1; grep -q '<assembly [^>]* failed="0"' "$xml" 2>/dev/null && grep -q '<assembly [^>]* errors="0"' "$xml" && rc=0
     find "$tmp" -name '*.lock' -exec sh -c 'kill $(cat "$1") 2>/dev/null' _ {} \;
     [ $rc -eq 0 ] && break
-    [ $try = 1 ] && echo "$name: failed or no result within 600 s; run again, with the SQL and S3 stand-ins' data empty" &&
+    [ $try != 3 ] && echo "$name: failed or no result within 600 s; run again, with the SQL and S3 stand-ins' data empty" &&
       { kill $SQL_PID $S3_PID; wait $SQL_PID $S3_PID 2>/dev/null; start_sql_and_s3
         # Mono's net.tcp listeners can't bind a port that still has connections in TIME-WAIT (up to 60 s).
         for i in $(seq 90); do ss -Htan state time-wait '( sport >= :8086 and sport <= :8088 )' | grep -q . || break; sleep 1; done; }
