@@ -12,7 +12,15 @@ dotnet build BackEnd.sln -v q -nologo -clp:ErrorsOnly || exit 1
 [ -n "${IN_TEST_NETNS:-}" ] || ip netns del backend-tests 2>/dev/null
 if [ -z "${IN_TEST_NETNS:-}" ] && ip netns add backend-tests 2>/dev/null; then
   ip netns exec backend-tests ip link set lo up
-  IN_TEST_NETNS=1 ip netns exec backend-tests bash "$0"; rc=$?
+  # Where a mount namespace can be made too, the folders the programs keep their state in (SelsaRen's and garsavan's
+  # data, /tmp) are empty ones of the run's own: runs on this machine's own folders failed where runs on empty ones
+  # passed (files of earlier runs).
+  iso='for d in /usr/share/SelsaRen /garsavan.service /tmp; do mkdir -p $d && mount -t tmpfs tmpfs $d; done; exec bash "$0"'
+  if unshare -m true 2>/dev/null; then
+    IN_TEST_NETNS=1 ip netns exec backend-tests unshare -m bash -c "$iso" "$0"; rc=$?
+  else
+    IN_TEST_NETNS=1 ip netns exec backend-tests bash "$0"; rc=$?
+  fi
   ip netns del backend-tests; exit $rc
 fi
 RUN="$PWD/.run"; rm -rf "$RUN"; mkdir -p "$RUN"
