@@ -36,14 +36,7 @@ namespace UI.Tests
 
         static T Field<T>(object owner, string name) => UiFixture.Field<T>(owner, name);
 
-        object Scalar(string database, string query)
-        {
-            using (var connection = new DatabaseConnection(m_fixture.Connection(database)))
-            {
-                Assert.True(connection.Connect());
-                return connection.ExecuteScalar(query);
-            }
-        }
+        object Scalar(string database, string query) => m_fixture.Scalar(database, query);
 
         /// <summary>Presses a button of the schedule box and answers the schedule wizard: daily, once at the time.</summary>
         void ChooseDailySchedule(ButtonEdit box, TimeSpan at)

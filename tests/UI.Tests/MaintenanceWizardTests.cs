@@ -53,14 +53,7 @@ namespace UI.Tests
 
         static T Field<T>(object owner, string name) => UiFixture.Field<T>(owner, name);
 
-        object Scalar(string database, string query)
-        {
-            using (var connection = new DatabaseConnection(m_fixture.Connection(database)))
-            {
-                connection.Connect();
-                return connection.ExecuteScalar(query);
-            }
-        }
+        object Scalar(string database, string query) => m_fixture.Scalar(database, query);
 
         void Execute(string database, string script)
         {

@@ -78,14 +78,7 @@ namespace UI.Tests
             return file;
         }
 
-        int Rows(string database)
-        {
-            using (var connection = new DatabaseConnection(m_fixture.Connection(database)))
-            {
-                Assert.True(connection.Connect());
-                return Convert.ToInt32(connection.ExecuteScalar("SELECT COUNT(*) FROM Orders"));
-            }
-        }
+        int Rows(string database) => Convert.ToInt32(m_fixture.Scalar(database, "SELECT COUNT(*) FROM Orders"));
 
         /// <summary>
         /// Answers the wizard once it lists its servers: the server, the new database, overwrite and kill connections

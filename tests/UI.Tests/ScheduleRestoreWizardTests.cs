@@ -218,14 +218,7 @@ namespace UI.Tests
             return folder;
         }
 
-        int Rows(string database)
-        {
-            using (var connection = new DatabaseConnection(m_fixture.Connection(database)))
-            {
-                Assert.True(connection.Connect());
-                return Convert.ToInt32(connection.ExecuteScalar("SELECT COUNT(*) FROM Orders"));
-            }
-        }
+        int Rows(string database) => Convert.ToInt32(m_fixture.Scalar(database, "SELECT COUNT(*) FROM Orders"));
 
         /// <summary>Opens the restore wizard as Home › Restore does and gives its result.</summary>
         DialogResult OpenRestoreWizard()

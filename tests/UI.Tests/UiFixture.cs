@@ -73,6 +73,16 @@ namespace UI.Tests
             return new SqlConnectionInfo(new SqlInstanceAddress(Server), database, new SqlConnectionParams(SqlServerAuthentication.SqlServer, new LoginInfo(Login, password)));
         }
 
+        /// <summary>The first value of a query run in a database of the stand-in.</summary>
+        public object Scalar(string database, string query)
+        {
+            using (var connection = new DatabaseConnection(Connection(database)))
+            {
+                Assert.True(connection.Connect());
+                return connection.ExecuteScalar(query);
+            }
+        }
+
         /// <summary>Starts the agent under mono-service with the lock file the service controller reads.</summary>
         public void StartAgent()
         {
