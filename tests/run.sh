@@ -14,8 +14,9 @@ if [ -z "${IN_TEST_NETNS:-}" ] && ip netns add backend-tests 2>/dev/null; then
   ip netns exec backend-tests ip link set lo up
   # Where a mount namespace can be made too, the folders the programs keep their state in (SelsaRen's and garsavan's
   # data, /tmp) are empty ones of the run's own: runs on this machine's own folders failed where runs on empty ones
-  # passed (files of earlier runs).
-  iso='for d in /usr/share/SelsaRen /garsavan.service /tmp; do mkdir -p $d && mount -t tmpfs tmpfs $d; done; exec bash "$0"'
+  # passed (files of earlier runs). /tmp only where the checkout does not lie under it.
+  dirs="/usr/share/SelsaRen /garsavan.service"; case "$PWD/" in /tmp/*) ;; *) dirs="$dirs /tmp" ;; esac
+  iso="for d in $dirs; do mkdir -p \$d && mount -t tmpfs tmpfs \$d; done; exec bash \"\$0\""
   if unshare -m true 2>/dev/null; then
     IN_TEST_NETNS=1 ip netns exec backend-tests unshare -m bash -c "$iso" "$0"; rc=$?
   else

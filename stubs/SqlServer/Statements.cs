@@ -264,7 +264,7 @@ namespace SqlServerStandIn
         }
 
         /// <summary>The T-SQL types of the expression columns of the views a query reads (kept by CREATE VIEW).</summary>
-        private Dictionary<string, string> ViewTypes(string sql)
+        public Dictionary<string, string> ViewTypes(string sql)
         {
             var types = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             using (var cmd = Conn().CreateCommand())

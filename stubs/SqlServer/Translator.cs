@@ -250,25 +250,14 @@ namespace SqlServerStandIn
         /// </summary>
         private int SelectList(List<Token> t, int from, int to, List<string> o, bool mark)
         {
-            int end = from, depth = 0;
-            for (; end < to; end++)
-            {
-                if (t[end].IsP("(")) depth++;
-                else if (t[end].IsP(")")) depth--;
-                else if (depth == 0 && t[end].Kind == Kind.Word && ListEnd.Contains(t[end].Value)) break;
-            }
+            int end = SelectListEnd(t, from, to);
             var items = new List<string>();
             foreach (var (a0, b) in Args(t, from, end))
             {
-                int a = a0, exprEnd = b;
-                string alias = null;
-                if (b - a >= 3 && t[b - 2].Is("AS") && t[b - 1].IsName) { alias = t[b - 1].Name; exprEnd = b - 2; }
-                else if (b - a >= 2 && (t[b - 1].Kind == Kind.Ident || (t[b - 1].Kind == Kind.Word && !IsKeywordEnd(t[b - 1]))) && !t[b - 2].IsP(".") && !(t[b - 2].Kind == Kind.Op))
-                { alias = t[b - 1].Name; exprEnd = b - 1; }
-                else if (b - a >= 3 && t[a].IsName && t[a + 1].IsP("=") && t[a].Kind != Kind.Variable) { alias = t[a].Name; a += 2; }
+                var (a, exprEnd, alias) = Item(t, a0, b);
                 var expr = Range(t, a, exprEnd);
                 bool column = exprEnd - a == 1 && t[a].IsName || exprEnd - a >= 3 && t[exprEnd - 2].IsP(".") && t[exprEnd - 1].IsName || t[exprEnd - 1].IsP("*");
-                var type = mark ? HintType(t, a, exprEnd) : null;
+                var type = mark ? HintType(t, a, exprEnd, column ? -1 : end) : null;
                 if (!mark || column && type == null) items.Add(alias == null ? expr : expr + " AS \"" + alias.Replace("\"", "\"\"") + "\"");
                 else items.Add(expr + " AS \"" + (alias ?? "").Replace("\"", "\"\"") + Marker + type + "\"");
             }
@@ -276,10 +265,35 @@ namespace SqlServerStandIn
             return end;
         }
 
+        /// <summary>Where a select list starting at from ends (its FROM, WHERE, ... or to).</summary>
+        private static int SelectListEnd(List<Token> t, int from, int to)
+        {
+            int end = from, depth = 0;
+            for (; end < to; end++)
+            {
+                if (t[end].IsP("(")) depth++;
+                else if (t[end].IsP(")")) depth--;
+                else if (depth == 0 && t[end].Kind == Kind.Word && ListEnd.Contains(t[end].Value)) break;
+            }
+            return end;
+        }
+
+        /// <summary>A select list item [a, b): its expression's start and end and the name given to it ("Name = expr", "expr [AS] Name"), or null.</summary>
+        private static (int, int, string) Item(List<Token> t, int a, int b)
+        {
+            if (b - a >= 3 && t[b - 2].Is("AS") && t[b - 1].IsName) return (a, b - 2, t[b - 1].Name);
+            if (b - a >= 2 && (t[b - 1].Kind == Kind.Ident || (t[b - 1].Kind == Kind.Word && !IsKeywordEnd(t[b - 1]))) && !t[b - 2].IsP(".") && !(t[b - 2].Kind == Kind.Op))
+                return (a, b - 1, t[b - 1].Name);
+            if (b - a >= 3 && t[a].IsName && t[a + 1].IsP("=") && t[a].Kind != Kind.Variable) return (a + 2, b, t[a].Name);
+            return (a, b, null);
+        }
+
         private static bool IsKeywordEnd(Token k) => k.Is("END") || k.Is("NULL") || k.Is("DESC") || k.Is("ASC");
 
-        private string HintType(List<Token> t, int a, int b)
+        /// <summary>The T-SQL type of expression [a, b) of a select whose FROM clause starts at from (-1: none), or null.</summary>
+        private string HintType(List<Token> t, int a, int b, int from = -1)
         {
+            if (b - a == 1 && t[a].IsName || b - a == 3 && t[a].IsName && t[a + 1].IsP(".") && t[a + 2].IsName) return ColumnType(t, a, b, from);
             if (b - a == 1 && t[a].Kind == Kind.Variable)
             {
                 if (t[a].Value == "@@SPID") return "smallint";
@@ -303,10 +317,82 @@ namespace SqlServerStandIn
                 case "SCOPE_IDENTITY": return "decimal(38,0)";
                 case "GETDATE": case "GETUTCDATE": case "DATEADD": case "SYSDATETIME": return "datetime";
                 case "NEWID": return "uniqueidentifier";
-                case "ISNULL": case "COALESCE": return HintType(t, a + 2, Args(t, a + 2, b - 1)[0].Item2);
-                case "MAX": case "MIN": case "SUM": case "AVG": case "ABS": return null;
+                case "ISNULL": case "COALESCE": return HintType(t, a + 2, Args(t, a + 2, b - 1)[0].Item2, from);
+                case "MAX": case "MIN": return HintType(t, a + 2, b - 1, from);
+                case "SUM": case "AVG":
+                    {
+                        // SQL Server sums small integers as int, decimals as decimal(38, scale); AVG keeps 6 decimals at least.
+                        var type = HintType(t, a + 2, b - 1, from)?.ToLowerInvariant();
+                        var m = System.Text.RegularExpressions.Regex.Match(type ?? "", @"^(decimal|numeric)(\((\d+)(,(\d+))?\))?$");
+                        if (m.Success)
+                        {
+                            int scale = m.Groups[5].Success ? int.Parse(m.Groups[5].Value) : 0;
+                            return "decimal(38," + (t[a].Value == "AVG" ? Math.Max(scale, 6) : scale) + ")";
+                        }
+                        return type == "tinyint" || type == "smallint" ? "int" : type == "real" ? "float" : type == "smallmoney" ? "money" : type;
+                    }
+                case "ABS": return null;
                 default: return StringFunctions.Contains(t[a].Value) ? "nvarchar" : null;
             }
+        }
+
+        private static readonly HashSet<string> NotAlias = new HashSet<string>
+        { "LEFT", "RIGHT", "INNER", "OUTER", "FULL", "CROSS", "JOIN", "ON", "WITH", "WHERE", "GROUP", "HAVING", "ORDER", "UNION", "EXCEPT", "INTERSECT", "OPTION", "FOR" };
+
+        /// <summary>
+        /// The T-SQL type of a column reference [a, b) ("Column" or "Source.Column") in the select whose FROM clause
+        /// starts at from: the declared type of a table's or view's column, or the type of a derived table's item.
+        /// </summary>
+        private string ColumnType(List<Token> t, int a, int b, int from)
+        {
+            if (from < 0 || from >= t.Count || !t[from].Is("FROM")) return null;
+            string qualifier = b - a == 3 ? t[a].Name : null, column = t[b - 1].Name;
+            int depth = 0;
+            bool source = true;
+            for (int i = from + 1; i < t.Count; i++)
+            {
+                if (depth == 0 && (t[i].IsP(")") || t[i].Kind == Kind.Word && ListEnd.Contains(t[i].Value) && !t[i].Is("FOR"))) break;
+                if (source)
+                {
+                    source = false;
+                    string type = null, alias;
+                    if (t[i].IsP("("))
+                    {
+                        int close = Match(t, i), at = close + 1 < t.Count && t[close + 1].Is("AS") ? close + 2 : close + 1;
+                        alias = at < t.Count && t[at].IsName ? t[at].Name : null;
+                        if ((qualifier == null || qualifier.Equals(alias, StringComparison.OrdinalIgnoreCase)) && t[i + 1].Is("SELECT"))
+                        {
+                            int list = i + 2, end = SelectListEnd(t, list, close);
+                            foreach (var (a0, b0) in Args(t, list, end))
+                            {
+                                var (x, y, name) = Item(t, a0, b0);
+                                if (column.Equals(name ?? t[y - 1].Name, StringComparison.OrdinalIgnoreCase)) { type = HintType(t, x, y, end); break; }
+                            }
+                        }
+                        i = close;
+                    }
+                    else
+                    {
+                        int j = i;
+                        while (j + 2 < t.Count && t[j + 1].IsP(".") && t[j + 2].IsName) j += 2;
+                        var table = t[j].Name;
+                        int at = j + 1 < t.Count && t[j + 1].Is("AS") ? j + 2 : j + 1;
+                        alias = at < t.Count && (t[at].Kind == Kind.Ident || t[at].Kind == Kind.Word && !NotAlias.Contains(t[at].Value)) ? t[at].Name : table;
+                        if (qualifier == null || qualifier.Equals(alias, StringComparison.OrdinalIgnoreCase) || qualifier.Equals(table, StringComparison.OrdinalIgnoreCase))
+                        {
+                            type = Server.Scalar(s.Conn(), "SELECT type FROM pragma_table_info(@p0) WHERE name = @p1 COLLATE NOCASE", table, column) as string;
+                            if (string.IsNullOrEmpty(type)) s.ViewTypes("\"" + table + "\"").TryGetValue(column, out type);
+                        }
+                        i = j;
+                    }
+                    if (!string.IsNullOrEmpty(type)) return type;
+                    continue;
+                }
+                if (t[i].IsP("(")) depth++;
+                else if (t[i].IsP(")")) depth--;
+                else if (depth == 0 && (t[i].Is("JOIN") || t[i].IsP(","))) source = true;
+            }
+            return null;
         }
     }
 }

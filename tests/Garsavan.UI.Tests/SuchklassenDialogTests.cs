@@ -47,6 +47,17 @@ namespace Garsavan.UI.Tests
                     "INSERT INTO KHKKontokorrent VALUES (1, 'D10002', 'D', 102, 'ALTKUNDE', 0, 'DE', NULL)",
                     "INSERT INTO KHKKontokorrent VALUES (1, 'K70000', 'K', 101, 'SCHMIDT LIEFERUNG', -1, 'DE', NULL)",
                     "INSERT INTO KHKKontokorrent VALUES (2, 'D10000', 'D', 100, 'ANDERER', -1, 'DE', NULL)",
+                    "CREATE TABLE KHKArtikel (Mandant smallint NOT NULL, Artikelnummer varchar(31) NOT NULL, Matchcode varchar(50), Bezeichnung1 varchar(50), Bezeichnung2 varchar(50), Basismengeneinheit varchar(10), Lagermengeneinheit varchar(10), Aktiv smallint, Hauptartikelgruppe varchar(12), Vaterartikelgruppe varchar(12), Artikelgruppe varchar(12))",
+                    "CREATE TABLE KHKArtikelgruppen (Mandant smallint NOT NULL, Hauptartikelgruppe varchar(12), VaterArtikelgruppe varchar(12), Artikelgruppe varchar(12), Bezeichnung varchar(50))",
+                    "CREATE TABLE KHKLagerplatzbestaende (Mandant smallint NOT NULL, Artikelnummer varchar(31) NOT NULL, Lagerplatz int, Bestand decimal(18,4))",
+                    "INSERT INTO KHKArtikel VALUES (1, 'A-1', 'MUTTER', 'Mutter M8', NULL, 'Stk', 'Stk', -1, 'HG', 'HG', 'G1')",
+                    "INSERT INTO KHKArtikel VALUES (1, 'A-2', 'SCHEIBE', 'Scheibe 8', NULL, 'Stk', 'Stk', -1, 'HG', 'HG', 'G1')",
+                    "INSERT INTO KHKArtikel VALUES (1, 'A-3', 'SCHRAUBE', 'Schraube M8', NULL, 'Stk', 'Stk', -1, 'HG', 'HG', 'G1')",
+                    "INSERT INTO KHKArtikel VALUES (1, 'A-4', 'ALT', 'Auslauf', NULL, 'Stk', 'Stk', 0, 'HG', 'HG', 'G1')",
+                    "INSERT INTO KHKArtikelgruppen VALUES (1, 'HG', 'HG', 'G1', 'Kleinteile')",
+                    "INSERT INTO KHKLagerplatzbestaende VALUES (1, 'A-1', 1, 10.25)",
+                    "INSERT INTO KHKLagerplatzbestaende VALUES (1, 'A-1', 2, 2.25)",
+                    "INSERT INTO KHKLagerplatzbestaende VALUES (1, 'A-3', 1, 7)",
                 })
                     new SqlCommand(sql, db).ExecuteNonQuery();
             }
@@ -92,6 +103,29 @@ namespace Garsavan.UI.Tests
             Assert.Equal(new[] { "D10000", "D10001" }, listed);
             Assert.True(ok);
             Assert.Equal("D10001", result);
+        }
+
+        [Fact]
+        public void Artikel_lists_the_active_articles_with_their_stock_and_OK_returns_the_picked_key()
+        {
+            List<(string, decimal)> listed = null;
+            string result = null;
+            Ui.Run(() =>
+            {
+                Ui.WhenShown<frmSuchklasseHost>(form =>
+                {
+                    var view = View(form);
+                    if (view.GetRow(0) == null) return false;
+                    listed = Enumerable.Range(0, 100).Select(i => (iskVwCustomSuchklasseArtikel)view.GetRow(i)).TakeWhile(row => row != null)
+                        .Select(row => (row.KeyValue, row.Lagerbestand)).ToList();
+                    view.FocusedRowHandle = 1;
+                    Press(form, "OK");
+                    return true;
+                });
+                SuchklassenDialog.OpenModal(Suchklasse.Artikel, null, Connection(), 1, out result);
+            });
+            Assert.Equal(new[] { ("A-1", 12.5m), ("A-2", 0m), ("A-3", 7m) }, listed);
+            Assert.Equal("A-2", result);
         }
 
         [Fact]

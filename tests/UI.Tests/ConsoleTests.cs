@@ -99,12 +99,14 @@ namespace UI.Tests
             AnswerConnection(m_fixture.Server, UiFixture.Password);
             Click("btnConnectToCrd");
 
-            Assert.Equal(Text("InvalidConnectionToSqlServer"), refused());
+            Assert.Equal(string.Format(Text("InvalidConnectionToSqlServer"), m_fixture.Server), refused());
             WaitConnected(true);
             foreach (string page in new[] { "rpConfiguration", "rpActivities", "rpSchedules", "rpHistory", "rpStatistics" })
                 Assert.True(PageVisible(page));
             var saved = GenericDataContractSerializer.DeserializeEncryptedSingle<SqlConnectionInfo>(Utils.CrdConnectionFile);
             Assert.Equal(Utils.CRD_NAME, saved.Database);
+            // The agents report jobs to the address the console wrote on Connect (no restart).
+            Assert.Equal(Environment.MachineName, new CentralRepository(saved).GetConsoleAdress());
             // The repository is brought to this console's version (Upgrade/UpgradableCentralRepository).
             UiFixture.WaitFor(() => new CentralRepository(saved).GetVersion() == 7);
         }
@@ -168,7 +170,6 @@ namespace UI.Tests
         public void Step6_AgentCallsReachTheConsole()
         {
             UIServiceHandler.Instance.Start();
-            XController.Instance.SaveConsoleAddress();
             var executed = new TaskCompletionSource<OperationStatus>();
             var jobId = Guid.NewGuid();
             UIServiceHandler.Instance.OnNotifyCommandExecuted += (id, status) =>

@@ -467,7 +467,7 @@ namespace SelsaRen.Backup.UI.Forms
 
                 if (await Task.Run(() => !database.Connect()))
                 {
-                    MetroMessage.Info(this, Strings.InvalidConnectionToSqlServer);
+                    MetroMessage.Info(this, string.Format(Strings.InvalidConnectionToSqlServer, connectionInfo.InstanceAddress));
                     return;
                 }
 
