@@ -484,6 +484,9 @@ namespace DevExpress.XtraEditors
 
         public SplitContainerControl() { Controls.Add(_split); }
 
+        /// <summary>The split takes the new size at once, also while the layout is suspended (a designer resumes it without a layout).</summary>
+        protected override void OnResize(EventArgs e) { base.OnResize(e); _split.Size = ClientSize; }
+
         public SplitGroupPanel Panel1 => GroupPanel(_split.Panel1);
         public SplitGroupPanel Panel2 => GroupPanel(_split.Panel2);
         public int SplitterPosition { get => _split.SplitterDistance; set => _split.SplitterDistance = value; }
