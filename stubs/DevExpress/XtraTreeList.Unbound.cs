@@ -192,7 +192,9 @@ namespace DevExpress.XtraTreeList
                 var columns = Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList();
                 foreach (var c in columns)
                 {
-                    var shown = new DataGridViewTextBoxColumn { Name = c.Name ?? c.FieldName, HeaderText = c.Caption ?? c.FieldName, Width = c.Width, Tag = c };
+                    // the columns share the list's width by their widths (DevExpress's AutoWidth, on by default)
+                    var shown = new DataGridViewTextBoxColumn { Name = c.Name ?? c.FieldName, HeaderText = c.Caption ?? c.FieldName, Width = c.Width, Tag = c,
+                        AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill, FillWeight = Math.Max(1, c.Width) };
                     shown.DefaultCellStyle.Format = c.Format.FormatString;
                     grid.Columns.Add(shown);
                 }
