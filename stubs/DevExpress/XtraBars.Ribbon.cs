@@ -1,7 +1,8 @@
 // Stands in for the DevExpress ribbon (RibbonForm, RibbonControl, pages, groups, status bar) on plain
 // Windows Forms: the ribbon is a TabControl with one tab per visible page; each page shows its groups
-// as captioned boxes holding a button (a check box, a label, an editor) per visible item link. A click
-// raises the item's ItemClick; changing the page raises SelectedPageChanging, which may cancel it.
+// as captioned boxes holding a button (a check box, a label, an editor) per visible item link, the items
+// that are not large stacked three high. A click raises the item's ItemClick; changing the page raises
+// SelectedPageChanging, which may cancel it.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -285,14 +286,46 @@ namespace DevExpress.XtraBars.Ribbon
             foreach (var group in page.Groups)
             {
                 var box = new GroupBox { Text = group.Text, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink };
-                var items = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoSize = true, WrapContents = false, Location = new Point(3, 16) };
-                BarLinkControls.Fill(items, group.ItemLinks);
-                group.ItemLinks.CollectionChanged += (s, e) => BarLinkControls.Fill(items, group.ItemLinks);
+                var items = new FlowLayoutPanel { AutoSize = true, WrapContents = false, Location = new Point(3, 16) };
+                FillGroup(items, group.ItemLinks);
+                group.ItemLinks.CollectionChanged += (s, e) => FillGroup(items, group.ItemLinks);
                 box.Controls.Add(items);
                 groups.Controls.Add(box);
             }
             tab.Controls.Add(groups);
             return tab;
+        }
+
+        /// <summary>
+        /// A group's items: a large one stands alone, the others stack in columns of up to three with their image before
+        /// the caption, as the ribbon shows its small items.
+        /// </summary>
+        private static void FillGroup(Control items, BarItemLinkCollection links)
+        {
+            BarLinkControls.Fill(items, links);
+            var controls = items.Controls.Cast<Control>().ToList();
+            FlowLayoutPanel column = null;
+            for (int i = 0; i < controls.Count; i++)
+            {
+                if (links[i].Item.RibbonStyle == RibbonItemStyles.Large)
+                {
+                    column = null;
+                    continue;
+                }
+                if (column == null || column.Controls.Count == 3)
+                {
+                    column = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, AutoSize = true, WrapContents = false, Margin = Padding.Empty };
+                    items.Controls.Add(column);
+                    items.Controls.SetChildIndex(column, items.Controls.GetChildIndex(controls[i]));
+                }
+                if (controls[i] is Button button)
+                {
+                    button.TextImageRelation = TextImageRelation.ImageBeforeText;
+                    button.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+                }
+                controls[i].Margin = new Padding(3, 0, 3, 1);
+                column.Controls.Add(controls[i]);
+            }
         }
 
         private void Tabs_Selecting(object sender, TabControlCancelEventArgs e)
