@@ -229,8 +229,20 @@ namespace DevExpress.XtraEditors.Repository
 
     public partial class RepositoryItemTextEdit
     {
+        private char m_passwordChar;
+
         public Image ContextImage { get; set; }
-        public char PasswordChar { get; set; }
+
+        /// <summary>The character the editors show for each one typed ('\0': the text as typed).</summary>
+        public char PasswordChar
+        {
+            get => m_passwordChar;
+            set
+            {
+                m_passwordChar = value;
+                OnChanged();
+            }
+        }
     }
 
     public partial class RepositoryItemButtonEdit

@@ -209,6 +209,7 @@ namespace DevExpress.XtraEditors
         {
             ReadOnly = Properties.ReadOnly;
             MaxLength = Properties.MaxLength > 0 ? Properties.MaxLength : 32767;
+            PasswordChar = Properties.PasswordChar;
             Properties.Appearance.ApplyTo(this);
             var h = Properties.Appearance.TextOptions.HAlignment;
             TextAlign = h == HorzAlignment.Center ? HorizontalAlignment.Center : h == HorzAlignment.Far ? HorizontalAlignment.Right : HorizontalAlignment.Left;
