@@ -132,7 +132,7 @@ namespace DevExpress.XtraGrid.Views.Base
     public partial class ColumnView
     {
         private string _activeFilterString;
-        private bool _filterRowFocused, _hooked;
+        private bool _filterRowFocused, _hooked, _editorWaiting;
         private GridColumn _focusedColumn;
         private Panel _filterRow;
         private TextEdit _findPanel;
@@ -179,7 +179,8 @@ namespace DevExpress.XtraGrid.Views.Base
             SyncFilterRow();
             if (!_filterCells.TryGetValue(_focusedColumn, out var cell)) return;
             ActiveEditor = cell;
-            cell.Focus();
+            // Before the form is shown the cell cannot take the focus: it takes the focus the grid gets as the form shows.
+            _editorWaiting = !cell.Focus();
             ShownEditor?.Invoke(this, EventArgs.Empty);
         }
 
@@ -257,6 +258,12 @@ namespace DevExpress.XtraGrid.Views.Base
             OptionsView.Changed += Refresh;
             SortInfo.Changed += Refresh;
             GridControl.Grid.Enter += (s, e) => _filterRowFocused = false;
+            GridControl.Enter += (s, e) =>
+            {
+                if (_editorWaiting && ActiveEditor is TextEdit editor && editor.CanFocus)
+                    GridControl.BeginInvoke(new Action(() => editor.Focus()));
+                _editorWaiting = false;
+            };
             GridControl.Grid.ColumnWidthChanged += (s, e) => PlaceFilterCells();
         }
 
