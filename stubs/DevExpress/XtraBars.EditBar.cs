@@ -1,6 +1,7 @@
 // Stands in for DevExpress.XtraBars (DevExpress.XtraBars.dll): bars of a BarManager as tool strips on the manager's form,
 // the items added to them as tool strip items, edit items among them (a RepositoryItemTextEdit as a text box that fires
 // the item's EditValueChanged and KeyDown).
+using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Repository;
 
@@ -59,7 +60,7 @@ namespace DevExpress.XtraBars
 
         internal override ToolStripItem CreateStripItem(BarItemLink link)
         {
-            var box = new ToolStripTextBox(Edit?.Name);
+            var box = new BarTextBox(Edit?.Name, EditWidth);
             if (Edit is RepositoryItemTextEdit text)
             {
                 box.TextChanged += (s, e) => text.OnEditValueChanging(box);
@@ -67,6 +68,14 @@ namespace DevExpress.XtraBars
             }
             return box;
         }
+    }
+
+    /// <summary>An edit item's text box on a bar, as wide as the item's editor (Mono's tool strip measures a text box as no width).</summary>
+    internal class BarTextBox : ToolStripTextBox
+    {
+        public BarTextBox(string name, int width) : base(name) { Width = width; }
+
+        public override Size GetPreferredSize(Size constrainingSize) => new Size(Width, base.GetPreferredSize(constrainingSize).Height);
     }
 
     public class BarEditItemLink : BarItemLink
