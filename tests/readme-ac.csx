@@ -22,3 +22,5 @@ info.ShowAutoFilterRow();
 Console.WriteLine("Filterzeile: " + window.oGridView.OptionsView.ShowAutoFilterRow);
 info.HideAutoFilterRow();
 Console.WriteLine("Filterzeile: " + window.oGridView.OptionsView.ShowAutoFilterRow);
+window.Close();
+window.Dispose();
