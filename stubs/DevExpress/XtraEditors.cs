@@ -209,6 +209,7 @@ namespace DevExpress.XtraEditors
         {
             ReadOnly = Properties.ReadOnly;
             MaxLength = Properties.MaxLength > 0 ? Properties.MaxLength : 32767;
+            PasswordChar = Properties.PasswordChar;
             Properties.Appearance.ApplyTo(this);
             var h = Properties.Appearance.TextOptions.HAlignment;
             TextAlign = h == HorzAlignment.Center ? HorizontalAlignment.Center : h == HorzAlignment.Far ? HorizontalAlignment.Right : HorizontalAlignment.Left;
@@ -483,6 +484,9 @@ namespace DevExpress.XtraEditors
         private readonly SplitContainer _split = new SplitContainer { Dock = DockStyle.Fill };
 
         public SplitContainerControl() { Controls.Add(_split); }
+
+        /// <summary>The split takes the new size at once, also while the layout is suspended (a designer resumes it without a layout).</summary>
+        protected override void OnResize(EventArgs e) { base.OnResize(e); _split.Size = ClientSize; }
 
         public SplitGroupPanel Panel1 => GroupPanel(_split.Panel1);
         public SplitGroupPanel Panel2 => GroupPanel(_split.Panel2);
