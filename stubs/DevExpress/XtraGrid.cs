@@ -93,8 +93,10 @@ namespace DevExpress.XtraGrid.Columns
             get => _visibleIndex;
             set
             {
-                var shown = View?.Columns.Where(c => c.Visible && c != this).OrderBy(c => c.VisibleIndex).ToList() ?? new List<GridColumn>();
                 _visible = value >= 0;
+                // Outside a view the place is kept until the column is added to one.
+                if (View == null) { _visibleIndex = value; return; }
+                var shown = View.Columns.Where(c => c.Visible && c != this).OrderBy(c => c.VisibleIndex).ToList();
                 _visibleIndex = -1;
                 if (_visible) shown.Insert(Math.Min(value, shown.Count), this);
                 for (int i = 0; i < shown.Count; i++) shown[i]._visibleIndex = i;
@@ -116,6 +118,7 @@ namespace DevExpress.XtraGrid.Columns
         {
             base.InsertItem(index, item);
             item.View = _view;
+            if (item.Visible) item.VisibleIndex = item.VisibleIndex;
             _view.Refresh();
         }
     }
