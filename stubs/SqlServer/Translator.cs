@@ -351,7 +351,7 @@ namespace SqlServerStandIn
             bool source = true;
             for (int i = from + 1; i < t.Count; i++)
             {
-                if (depth == 0 && (t[i].IsP(")") || t[i].Kind == Kind.Word && ListEnd.Contains(t[i].Value) && !t[i].Is("FOR"))) break;
+                if (depth == 0 && (t[i].IsP(")") || t[i].Kind == Kind.Word && ListEnd.Contains(t[i].Value))) break;
                 if (source)
                 {
                     source = false;
