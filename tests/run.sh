@@ -77,25 +77,38 @@ status=0
 for name in ${TESTS:-$(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d'\' -f2)}; do
   # (by its full path: the pkill below must not end another checkout's runner)
   dll="$PWD/tests/$name/bin/Debug/net48/$name.dll"
-  xml="$RUN/$name.dll.xml" tmp="$RUN/tmp/$name"
+  tmp="$RUN/tmp/$name"
   # Mono's net.tcp service now and then holds a new session back for good (the client waits for the answer to its
-  # session's preamble), and Mono's Windows Forms now and then crash: an assembly that fails or gives no result
-  # within the time is run up to twice more, and the last run counts. Services its tests started under mono-service (their lock files, in the assembly's own temp folder,
-  # hold the pid) end with each run. Each assembly has a home folder of its own too: Mono's dialogs keep their
-  # state there (a file dialog opens in the last folder of an earlier run).
+  # session's preamble: the service took the connection and lost it), and Mono's Windows Forms now and then crash;
+  # a test class that meets it fails, often with the classes after it (the console's window thread waits). So the
+  # classes with a failed test are run again, up to twice, by themselves (all of them where a run gave no result
+  # within the time); a test's last run counts. Services its tests started under mono-service (their lock files, in
+  # the assembly's own temp folder, hold the pid) end with each run. Each assembly has a home folder of its own too:
+  # Mono's dialogs keep their state there (a file dialog opens in the last folder of an earlier run).
+  args=${XUNIT_ARGS:-}
   for try in 1 2 3; do
+    xml="$RUN/$name.$try.xml"
     rm -rf "$tmp" "$xml"; mkdir -p "$tmp/home"
-    HOME="$tmp/home" TMPDIR="$tmp" timeout -k 10 600 xvfb-run -a mono "$RUNNER" "$dll" -noshadow -nologo -xml "$xml" ${XUNIT_ARGS:-} &
+    HOME="$tmp/home" TMPDIR="$tmp" timeout -k 10 600 xvfb-run -a mono "$RUNNER" "$dll" -noshadow -nologo -xml "$xml" $args &
     run=$!
     # The runner writes its result file when the tests are done; a process that does not end within 30 s after
     # that (Mono's timer thread now and then hangs its exit) is ended. The result file tells the failures.
     while kill -0 $run 2>/dev/null && [ ! -f "$xml" ]; do sleep 1; done
     for i in $(seq 30); do kill -0 $run 2>/dev/null && sleep 1; done
     pkill -f -- "xunit.console.exe $dll"; wait $run
-    rc=1; grep -q '<assembly [^>]* failed="0"' "$xml" 2>/dev/null && grep -q '<assembly [^>]* errors="0"' "$xml" && rc=0
     find "$tmp" -name '*.lock' -exec sh -c 'kill $(cat "$1") 2>/dev/null' _ {} \;
+    again=$(python3 - "$xml" <<'PY'
+import sys, xml.etree.ElementTree as ET
+try: root = ET.parse(sys.argv[1]).getroot()
+except Exception: sys.exit(print("all"))
+if any(int(a.get("errors", 0)) for a in root.iter("assembly")): sys.exit(print("all"))
+print(" ".join(sorted({"-class " + t.get("type") for t in root.iter("test") if t.get("result") == "Fail"})))
+PY
+)
+    rc=1; [ -z "$again" ] && rc=0
     [ $rc -eq 0 ] && break
-    [ $try != 3 ] && echo "$name: failed or no result within 600 s; run again, with the SQL and S3 stand-ins' data empty" &&
+    [ "$again" != all ] && args="$again"
+    [ $try != 3 ] && echo "$name: failed or no result within 600 s; run again ($args), with the SQL and S3 stand-ins' data empty" &&
       { kill $SQL_PID $S3_PID; wait $SQL_PID $S3_PID 2>/dev/null; start_sql_and_s3
         # Mono's net.tcp listeners can't bind a port that still has connections in TIME-WAIT (up to 60 s).
         for i in $(seq 90); do ss -Htan state time-wait '( sport >= :8086 and sport <= :8088 )' | grep -q . || break; sleep 1; done; }
@@ -104,10 +117,14 @@ for name in ${TESTS:-$(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d
 done
 python3 - "$RUN" <<'PY'
 import glob, sys, xml.etree.ElementTree as ET
-p = f = 0
-for x in glob.glob(sys.argv[1] + "/*.xml"):
+# each test's last result (the runs of an assembly in order), and the errors outside tests of each one's last run
+results, errors = {}, {}
+for x in sorted(glob.glob(sys.argv[1] + "/*.xml"), key=lambda x: int(x.rsplit(".", 2)[1])):
     for a in ET.parse(x).getroot().iter("assembly"):
-        p += int(a.get("passed", 0)); f += int(a.get("failed", 0)) + int(a.get("errors", 0))
-print("%d passed, %d failed" % (p, f))
+        errors[a.get("name")] = int(a.get("errors", 0))
+        for t in a.iter("test"):
+            results[t.get("name")] = t.get("result")
+p = sum(r == "Pass" for r in results.values())
+print("%d passed, %d failed" % (p, sum(r == "Fail" for r in results.values()) + sum(errors.values())))
 PY
 exit $status

@@ -366,8 +366,10 @@ namespace SelsaRen.Backup.UI
             var connectionForm = new AddSqlServerConnectionForm(ConnectionMode.EditCrd, null);
             if (connectionForm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                // The repository and the agents take the saved connection, as after Connect.
+                // The repository and the agents take the saved connection, as after Connect; the agents
+                // report jobs to the console's address in it.
                 XController.Instance.UpdateCrdConnection();
+                XController.Instance.SaveConsoleAddress();
                 await serverExplorer.RefreshServers();
             }
         }
@@ -413,6 +415,7 @@ namespace SelsaRen.Backup.UI
             if (connectionForm.ShowDialog() == DialogResult.OK)
             {
                 XController.Instance.UpdateCrdConnection();
+                XController.Instance.SaveConsoleAddress();
                 Connect();
             }
         }

@@ -810,14 +810,12 @@ namespace SelsaRen.Backup.UI
         }
 
         /// <summary>
-        /// Rereads the connection file, writes this console's address into the repository (the agents
-        /// report jobs to it), then pushes the new connection to each registered instance on separate
-        /// tasks whose failures are ignored.
+        /// Rereads the connection file, then pushes the new connection to each registered instance
+        /// on separate tasks whose failures are ignored.
         /// </summary>
         public void UpdateCrdConnection()
         {
             LoadCrdConnection();
-            SaveConsoleAddress();
             foreach (var agent in GetAllRegisteredAgents())
             {
                 // Each iteration's own agent variable is captured, so every task syncs a different

@@ -80,7 +80,7 @@ namespace UI.Tests
             Form seen = null;
             m_fixture.Answer(form =>
             {
-                if (!(form is TForm dialog))
+                if (!(form is TForm dialog) || NotFilled(form))
                     return false;
                 // Its Shown handler fills the controls first.
                 if (seen != form)
@@ -227,6 +227,9 @@ namespace UI.Tests
             return m_fixture.Ui(() => Task.FromResult(new RestoreWizardForm { ServerExplorer = explorer }.ShowDialog()), 240);
         }
 
+        /// <summary>A restore wizard whose Shown handler has not listed the servers yet (it lets the answers run before).</summary>
+        static bool NotFilled(Form form) => form is RestoreWizardForm restore && Field<ComboBoxEdit>(restore, "cmbSqlServer").Properties.Items.Count == 0;
+
         /// <summary>The server, the new database name, overwrite and kill connections, as the user sets them.</summary>
         static void ChooseServerAndNewDatabase(RestoreWizardForm form, string database)
         {
@@ -272,7 +275,7 @@ namespace UI.Tests
                 Form wizard = null;
                 m_fixture.Answer(form =>
                 {
-                    if (!(form is RestoreWizardForm restore) || wizard == form)
+                    if (!(form is RestoreWizardForm restore) || wizard == form || NotFilled(form))
                         return false;
                     wizard = form;
                     ChooseServerAndNewDatabase(restore, "RestoredFromFile");
@@ -314,7 +317,7 @@ namespace UI.Tests
             // No backup file given.
             m_fixture.Answer(form =>
             {
-                if (!(form is RestoreWizardForm restore) || wizard == form)
+                if (!(form is RestoreWizardForm restore) || wizard == form || NotFilled(form))
                     return false;
                 wizard = restore;
                 ChooseServerAndNewDatabase(restore, "NotRestored");
