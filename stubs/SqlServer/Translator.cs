@@ -336,8 +336,8 @@ namespace SqlServerStandIn
             }
         }
 
-        private static readonly HashSet<string> NotAlias = new HashSet<string>
-        { "LEFT", "RIGHT", "INNER", "OUTER", "FULL", "CROSS", "JOIN", "ON", "WITH", "WHERE", "GROUP", "HAVING", "ORDER", "UNION", "EXCEPT", "INTERSECT", "OPTION", "FOR" };
+        /// <summary>The words that may follow a table in a FROM clause beside those that end it (ListEnd).</summary>
+        private static readonly HashSet<string> NotAlias = new HashSet<string> { "LEFT", "RIGHT", "INNER", "OUTER", "FULL", "CROSS", "JOIN", "ON", "WITH" };
 
         /// <summary>
         /// The T-SQL type of a column reference [a, b) ("Column" or "Source.Column") in the select whose FROM clause
@@ -377,7 +377,7 @@ namespace SqlServerStandIn
                         while (j + 2 < t.Count && t[j + 1].IsP(".") && t[j + 2].IsName) j += 2;
                         var table = t[j].Name;
                         int at = j + 1 < t.Count && t[j + 1].Is("AS") ? j + 2 : j + 1;
-                        alias = at < t.Count && (t[at].Kind == Kind.Ident || t[at].Kind == Kind.Word && !NotAlias.Contains(t[at].Value)) ? t[at].Name : table;
+                        alias = at < t.Count && (t[at].Kind == Kind.Ident || t[at].Kind == Kind.Word && !NotAlias.Contains(t[at].Value) && !ListEnd.Contains(t[at].Value)) ? t[at].Name : table;
                         if (qualifier == null || qualifier.Equals(alias, StringComparison.OrdinalIgnoreCase) || qualifier.Equals(table, StringComparison.OrdinalIgnoreCase))
                         {
                             type = Server.Scalar(s.Conn(), "SELECT type FROM pragma_table_info(@p0) WHERE name = @p1 COLLATE NOCASE", table, column) as string;
