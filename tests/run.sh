@@ -78,9 +78,8 @@ for name in ${TESTS:-$(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d
   # (by its full path: the pkill below must not end another checkout's runner)
   dll="$PWD/tests/$name/bin/Debug/net48/$name.dll"
   tmp="$RUN/tmp/$name"
-  # Mono's net.tcp service now and then holds a new session back for good (the client waits for the answer to its
-  # session's preamble: the service took the connection and lost it), and Mono's Windows Forms now and then crash;
-  # a test class that meets it fails, often with the classes after it (the console's window thread waits). So the
+  # Mono's Windows Forms now and then crash; a test class that meets it fails, often with the classes after it (the
+  # console's window thread waits). So the
   # classes with a failed test are run again, up to twice, by themselves (all of them where a run gave no result
   # within the time); a test's last run counts. Services its tests started under mono-service (their lock files, in
   # the assembly's own temp folder, hold the pid) end with each run. Each assembly has a home folder of its own too:
