@@ -79,7 +79,6 @@ namespace Agent.Tests
         static AgentClient OpenClient()
         {
             var client = ServiceUtils.GetAgentClient(Environment.MachineName);
-            client.Open();
             // Mono's net.tcp channel factory leaves a transaction scope of its own current on the opening thread,
             // which SQL connections opened later on this thread would try to enlist in.
             System.Transactions.Transaction.Current = null;
