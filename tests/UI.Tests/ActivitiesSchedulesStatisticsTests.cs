@@ -67,7 +67,7 @@ namespace UI.Tests
                     db.ExecuteNonQuery("INSERT INTO Orders VALUES (1, 10)");
                 }
                 XController.Instance.RegisterOrUpdateInstance(m_fixture.Connection("master"));
-                UIServiceHandler.Instance.Start();
+                m_fixture.Ui(() => UIServiceHandler.Instance.Start());
                 XController.Instance.SaveConsoleAddress();
                 AlertMonitor.Instance.Start();
                 s_main = m_fixture.Ui(() =>

@@ -51,7 +51,7 @@ namespace UI.Tests
             m_hadServer = XController.Instance.GetAllRegisteredAgents().Count > 0;
             if (!m_hadServer)
                 XController.Instance.RegisterOrUpdateInstance(fixture.Connection(""));
-            UIServiceHandler.Instance.Start();
+            fixture.Ui(() => UIServiceHandler.Instance.Start());
             XController.Instance.SaveConsoleAddress();
             using (var master = new DatabaseConnection(fixture.Connection("master")))
             {

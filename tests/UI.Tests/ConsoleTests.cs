@@ -169,7 +169,7 @@ namespace UI.Tests
         [Fact]
         public void Step6_AgentCallsReachTheConsole()
         {
-            UIServiceHandler.Instance.Start();
+            m_fixture.Ui(() => UIServiceHandler.Instance.Start());
             var executed = new TaskCompletionSource<OperationStatus>();
             var jobId = Guid.NewGuid();
             UIServiceHandler.Instance.OnNotifyCommandExecuted += (id, status) =>

@@ -39,7 +39,7 @@ namespace UI.Tests
             {
                 m_registered = XController.Instance.RegisterOrUpdateInstance(fixture.Connection("master"));
                 // The console listens for the agent's reports on the jobs it runs now.
-                UIServiceHandler.Instance.Start();
+                fixture.Ui(() => UIServiceHandler.Instance.Start());
                 XController.Instance.SaveConsoleAddress();
             }
         }

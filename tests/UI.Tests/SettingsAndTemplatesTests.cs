@@ -155,7 +155,7 @@ namespace UI.Tests
             {
                 var explorer = UiFixture.Field<ServerExplorer>(dialog, "serverExplorer");
                 explorer.CheckDatabases(explorer.LoadedServers.SelectMany(s => s.Databases).Where(d => d.Name.StartsWith("Tpl")).ToList());
-            }, "btnOk", dialog => UiFixture.Field<ServerExplorer>(dialog, "serverExplorer").LoadedServers.Any());
+            }, "btnOk", dialog => UiFixture.Field<ServerExplorer>(dialog, "serverExplorer").LoadedServers.Any(s => s.Databases?.Count(d => d.Name.StartsWith("Tpl")) == 2));
             TemplatesStep(dialog => UiFixture.Field<Button>(dialog, "btnClose").PerformClick());
 
             Assert.True(m_fixture.Ui(() =>
