@@ -157,8 +157,13 @@ namespace DevExpress.XtraTreeList
                 if (fit.Key.Tag is TreeListColumn column && (allowShrink || fit.Value > fit.Key.Width)) column.Width = fit.Key.Width = fit.Value;
         }
 
+        // Mono's InvokeRequired is false on every thread until the window's creation is done (OnHandleCreated runs
+        // before it knows the window's thread), so the list keeps the thread its window was made on.
+        System.Threading.Thread _windowThread;
+
         protected override void OnHandleCreated(EventArgs e)
         {
+            _windowThread = System.Threading.Thread.CurrentThread;
             base.OnHandleCreated(e);
             ShowNodes();
         }
@@ -170,7 +175,7 @@ namespace DevExpress.XtraTreeList
         internal void ShowNodes()
         {
             if (!IsHandleCreated) return;
-            if (InvokeRequired) { BeginInvoke(new Action(ShowNodes)); return; }
+            if (_windowThread != System.Threading.Thread.CurrentThread) { BeginInvoke(new Action(ShowNodes)); return; }
             List<TreeListNode> nodes;
             lock (Sync)
             {
