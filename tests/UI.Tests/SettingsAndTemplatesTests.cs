@@ -151,11 +151,14 @@ namespace UI.Tests
                 UiFixture.Field<GridView>(dialog, "gridViewTemplates").FocusedRowHandle = 0;
                 UiFixture.Field<Button>(dialog, "btnDeploy").PerformClick();
             });
-            AnswerDialog<BackupTemplatesDeployForm>(dialog =>
+            // The two databases are checked once the explorer lists them, again where a reload of the list took the
+            // check marks (as a user checks them again), and OK is clicked once both are checked.
+            AnswerDialog<BackupTemplatesDeployForm>(dialog => { }, "btnOk", dialog =>
             {
                 var explorer = UiFixture.Field<ServerExplorer>(dialog, "serverExplorer");
-                explorer.CheckDatabases(explorer.LoadedServers.SelectMany(s => s.Databases).Where(d => d.Name.StartsWith("Tpl")).ToList());
-            }, "btnOk", dialog => UiFixture.Field<ServerExplorer>(dialog, "serverExplorer").LoadedServers.Any(s => s.Databases?.Count(d => d.Name.StartsWith("Tpl")) == 2));
+                explorer.CheckDatabases(explorer.LoadedServers.SelectMany(s => s.Databases ?? new List<DatabaseInfo>()).Where(d => d.Name.StartsWith("Tpl")).ToList());
+                return explorer.GetCheckedDatabases().Count(d => d.Name.StartsWith("Tpl")) == 2;
+            });
             TemplatesStep(dialog => UiFixture.Field<Button>(dialog, "btnClose").PerformClick());
 
             Assert.True(m_fixture.Ui(() =>
