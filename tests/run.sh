@@ -79,9 +79,8 @@ for name in ${TESTS:-$(grep -o 'tests\\[A-Za-z.]*\.Tests\\' BackEnd.sln | cut -d
   dll="$PWD/tests/$name/bin/Debug/net48/$name.dll"
   tmp="$RUN/tmp/$name"
   # Mono's Windows Forms now and then crash; a test class that meets it fails, often with the classes after it (the
-  # console's window thread waits). So the
-  # classes with a failed test are run again, up to twice, by themselves (all of them where a run gave no result
-  # within the time); a test's last run counts. Services its tests started under mono-service (their lock files, in
+  # console's window thread waits). So the classes with a failed test are run again, up to twice, by themselves (all
+  # of them where a run gave no result within the time); a test's last run counts. Services its tests started under mono-service (their lock files, in
   # the assembly's own temp folder, hold the pid) end with each run. Each assembly has a home folder of its own too:
   # Mono's dialogs keep their state there (a file dialog opens in the last folder of an earlier run).
   args=${XUNIT_ARGS:-}
