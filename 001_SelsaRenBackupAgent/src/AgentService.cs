@@ -186,6 +186,7 @@ namespace SelsaRen.Backup.Agent
                         m_processInstaller.Username = Context.Parameters["Username"];
                         m_processInstaller.Password = Context.Parameters["Password"];
                         break;
+                    default: m_processInstaller.Account = ServiceAccount.LocalSystem; break;
                 }
             }
             catch (Exception exception)
