@@ -160,6 +160,7 @@ namespace SelsaRen.Backup.Agent
                 catch (Exception ex)
                 {
                     Logger.Exception(ex);
+                    break;
                 }
             } while (!m_alerts.IsEmpty);
         }
