@@ -171,7 +171,7 @@ namespace SelsaRen.Backup.Agent
                     .Replace("#database#", alert.Database)
                     .Replace("#serverinstance#", alert.ServerInstance)
                     .Replace("#time#", alert.Time.ToString())
-                    .Replace("#duration#", alert.Duration.Value.ToString())
+                    .Replace("#duration#", alert.Duration.ToString())
                     .Replace("#message#", alert.Message);
             }
             catch (Exception ex)
