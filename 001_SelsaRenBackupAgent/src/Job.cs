@@ -15,6 +15,7 @@ namespace SelsaRen.Backup.Agent
     {
         #region Private members
         private Task m_workerTask;
+        private readonly object m_lock = new object();
         private Timer m_timer = new Timer();
         private JobResult m_result;
         private DateTime m_startTime = DateTime.Now;
@@ -41,9 +42,8 @@ namespace SelsaRen.Backup.Agent
         {
             get
             {
-                // A task that was created but has not started yet counts as not in progress, so a
-                // second Execute can start in that window.
-                return m_workerTask != null && m_workerTask.Status == TaskStatus.Running;
+                // A task that was created but has not started yet also counts as in progress.
+                return m_workerTask != null && !m_workerTask.IsCompleted;
             }
         }
 
@@ -75,12 +75,7 @@ namespace SelsaRen.Backup.Agent
         /// </summary>
         public void Execute()
         {
-            if (InProgress)
-            {
-                return;
-            }
-
-            m_workerTask = Task.Factory.StartNew(() =>
+            Task task = new Task(() =>
             {
                 OnStarted();
                 SqlConnectionInfo info = null;
@@ -115,9 +110,20 @@ namespace SelsaRen.Backup.Agent
                 }
             });
 
+            lock (m_lock)
+            {
+                if (InProgress)
+                {
+                    return;
+                }
+
+                m_workerTask = task;
+                task.Start();
+            }
+
             // Execute blocks until the run ends, so RunJobNow and the timer thread wait for the
             // whole job.
-            m_workerTask.Wait();
+            task.Wait();
             SetNextSchedule();
         }
 
