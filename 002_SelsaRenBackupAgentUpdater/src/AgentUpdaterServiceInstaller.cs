@@ -46,6 +46,7 @@ namespace SelsaRen.Backup.AgentUpdater
                         m_processInstaller.Account = ServiceAccount.LocalService;
                         break;
                     case "LocalSystem":
+                    default:
                         m_processInstaller.Account = ServiceAccount.LocalSystem;
                         break;
                     case "NetworkService":
