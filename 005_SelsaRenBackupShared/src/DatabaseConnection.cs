@@ -165,9 +165,9 @@ namespace SelsaRen.Backup.Shared
             // A null name is sent as an empty string, which db_id resolves to NULL and so to "not
             // found".
             command.Parameters.AddWithValue("@databaseName", (object)databaseName ?? string.Empty);
-            // db_id returns smallint, so the scalar unboxes as short; a cast to int here would
+            // db_id returns int, so the scalar unboxes as int; a cast to short here would
             // throw.
-            return (short)command.ExecuteScalar() != 0;
+            return (int)command.ExecuteScalar() != 0;
         }
 
         #endregion

@@ -311,7 +311,7 @@ namespace SqlServerStandIn
                         return TypeText(t, asAt + 1, b - 1);
                     }
                 case "CONVERT": return TypeText(t, a + 2, Args(t, a + 2, b - 1)[0].Item2);
-                case "DB_ID": return "smallint";
+                case "DB_ID": return "int";
                 case "COUNT": case "IS_SRVROLEMEMBER": case "DATEDIFF": case "CHARINDEX": case "LEN": case "OBJECT_ID": return "int";
                 case "COUNT_BIG": return "bigint";
                 case "SCOPE_IDENTITY": return "decimal(38,0)";
