@@ -136,8 +136,8 @@ namespace SelsaRen.Backup.Shared
                     // which is removed after the upload attempt.
                     if (AwsData != null && AwsData.IsAmazon)
                     {
-                        // Upload failures are logged inside UploadBackupToAws and not rethrown, so
-                        // the local file is deleted even when the upload failed.
+                        // Upload failures are logged inside UploadBackupToAws and rethrown, so
+                        // the local file is kept when the upload failed.
                         UploadBackupToAws(backupScript.Devices.FirstOrDefault()?.Name);
                         if (File.Exists(backupScript.Devices.FirstOrDefault()?.Name))
                         {
@@ -255,7 +255,7 @@ namespace SelsaRen.Backup.Shared
         }
 
         /// <summary>
-        /// Exceptions are logged and swallowed, so callers cannot tell a failed upload from a
+        /// Exceptions are logged and rethrown, so callers can tell a failed upload from a
         /// successful one.
         /// </summary>
         public void UploadBackupToAws(string filepath)
@@ -274,10 +274,12 @@ namespace SelsaRen.Backup.Shared
             catch (AmazonS3Exception awsex)
             {
                 Logger.Exception(awsex);
+                throw;
             }
             catch (Exception ex)
             {
                 Logger.Exception(ex);
+                throw;
             }
         }
         #endregion

@@ -196,5 +196,18 @@ namespace Agent.Tests
             Assert.Equal(JobResult.Success, Run(restore).Result);
             Assert.Equal("Ada", f.Execute("Cloud_copy", "SELECT Name FROM dbo.Customer"));
         }
+
+        [Fact]
+        public void Backup_to_a_missing_s3_bucket_fails_and_keeps_the_local_file()
+        {
+            f.CreateDatabase("CloudKept");
+            var backup = Backup("CloudKept", BackupType.Full, Path.Combine(f.Folder, "CloudKept.bak"));
+            backup.IsUrl = true;
+            backup.Credentials = "s3";
+            backup.AwsData = new AwsData { IsAmazon = true, Bucket = "no-such-bucket", Region = "us-east-1", AccessKey = "S3RVER", SecretKey = "S3RVER" };
+
+            Assert.Equal(JobResult.Fail, Run(backup).Result);
+            Assert.True(File.Exists(backup.Destinations[0]));
+        }
     }
 }
