@@ -83,21 +83,21 @@ namespace SelsaRen.Backup.Shared
 									SET @OldestDate = GETDATE() - {0}
 									EXEC [msdb]..[sp_delete_backuphistory] @OldestDate;", this.CleanupBackupHistoryOlderThanDays);
 
-			// The CREATE INDEX statements fail if the indexes already exist, which ends the job
-			// with Fail before any cleanup runs.
+			// Each CREATE INDEX statement is skipped when its index already exists, so later
+			// runs go on to the cleanup.
 			string createIndexesScript = @"USE [msdb];
-											CREATE INDEX IX_backupset_backup_set_id on backupset(backup_set_id)
-											CREATE INDEX IX_backupset_backup_set_uuid on backupset(backup_set_uuid) 
-											CREATE INDEX IX_backupset_media_set_id on backupset(media_set_id)
-											CREATE INDEX IX_backupset_backup_finish_date on backupset(backup_finish_date)
-											CREATE INDEX IX_backupset_backup_start_date on backupset(backup_start_date)
-											CREATE INDEX IX_backupmediaset_media_set_id on backupmediaset(media_set_id)
-											CREATE INDEX IX_backupfile_backup_set_id on backupfile(backup_set_id)
-											CREATE INDEX IX_backupmediafamily_media_set_id on backupmediafamily(media_set_id)
-											CREATE INDEX IX_restorehistory_restore_history_id on restorehistory(restore_history_id)
-											CREATE INDEX IX_restorehistory_backup_set_id on restorehistory(backup_set_id)
-											CREATE INDEX IX_restorefile_restore_history_id on restorefile(restore_history_id)
-											CREATE INDEX IX_restorefilegroup_restore_history_id on restorefilegroup(restore_history_id)";
+											IF INDEXPROPERTY(OBJECT_ID('backupset'), 'IX_backupset_backup_set_id', 'IndexID') IS NULL CREATE INDEX IX_backupset_backup_set_id on backupset(backup_set_id)
+											IF INDEXPROPERTY(OBJECT_ID('backupset'), 'IX_backupset_backup_set_uuid', 'IndexID') IS NULL CREATE INDEX IX_backupset_backup_set_uuid on backupset(backup_set_uuid) 
+											IF INDEXPROPERTY(OBJECT_ID('backupset'), 'IX_backupset_media_set_id', 'IndexID') IS NULL CREATE INDEX IX_backupset_media_set_id on backupset(media_set_id)
+											IF INDEXPROPERTY(OBJECT_ID('backupset'), 'IX_backupset_backup_finish_date', 'IndexID') IS NULL CREATE INDEX IX_backupset_backup_finish_date on backupset(backup_finish_date)
+											IF INDEXPROPERTY(OBJECT_ID('backupset'), 'IX_backupset_backup_start_date', 'IndexID') IS NULL CREATE INDEX IX_backupset_backup_start_date on backupset(backup_start_date)
+											IF INDEXPROPERTY(OBJECT_ID('backupmediaset'), 'IX_backupmediaset_media_set_id', 'IndexID') IS NULL CREATE INDEX IX_backupmediaset_media_set_id on backupmediaset(media_set_id)
+											IF INDEXPROPERTY(OBJECT_ID('backupfile'), 'IX_backupfile_backup_set_id', 'IndexID') IS NULL CREATE INDEX IX_backupfile_backup_set_id on backupfile(backup_set_id)
+											IF INDEXPROPERTY(OBJECT_ID('backupmediafamily'), 'IX_backupmediafamily_media_set_id', 'IndexID') IS NULL CREATE INDEX IX_backupmediafamily_media_set_id on backupmediafamily(media_set_id)
+											IF INDEXPROPERTY(OBJECT_ID('restorehistory'), 'IX_restorehistory_restore_history_id', 'IndexID') IS NULL CREATE INDEX IX_restorehistory_restore_history_id on restorehistory(restore_history_id)
+											IF INDEXPROPERTY(OBJECT_ID('restorehistory'), 'IX_restorehistory_backup_set_id', 'IndexID') IS NULL CREATE INDEX IX_restorehistory_backup_set_id on restorehistory(backup_set_id)
+											IF INDEXPROPERTY(OBJECT_ID('restorefile'), 'IX_restorefile_restore_history_id', 'IndexID') IS NULL CREATE INDEX IX_restorefile_restore_history_id on restorefile(restore_history_id)
+											IF INDEXPROPERTY(OBJECT_ID('restorefilegroup'), 'IX_restorefilegroup_restore_history_id', 'IndexID') IS NULL CREATE INDEX IX_restorefilegroup_restore_history_id on restorefilegroup(restore_history_id)";
 
 			string getPhysicalNamesLIstScript = @"SELECT [physical_device_name] FROM [msdb].[dbo].[backupmediafamily]";
 
