@@ -180,6 +180,10 @@ namespace SelsaRen.Backup.Shared
                 //To set the next hour for a recurring task
                 while (time < DailySchedule.dateNow.TimeOfDay)
                 {
+                    if (EveryCountTime.ToTimeSpan() <= TimeSpan.Zero)
+                    {
+                        return true;
+                    }
                     time = time + EveryCountTime.ToTimeSpan();
                 }
 
