@@ -123,7 +123,7 @@ namespace SelsaRen.Backup.Shared
                 throw new Exception("Database is not initialized.");
             }
 
-            if (lastLog == null)
+            if (lastLog == null || lastLog.LastLSN < lastFullRestore.LastLSN)
             {
                 //get the tlog right after last for full restore until
                 var firstBackup = backupSets.Where(c => lastFullRestore.LastLSN >= c.FirstLSN && lastFullRestore.LastLSN <= c.LastLSN).FirstOrDefault();
@@ -146,7 +146,7 @@ namespace SelsaRen.Backup.Shared
             {
                 // This chains logs by exact FirstLSN equality. A gap ends the chain, and later
                 // logs wait for a future run.
-                var next = backupSets.Where(c => (c.FirstLSN == nextLSN)).FirstOrDefault();
+                var next = backupSets.Where(c => (c.FirstLSN == nextLSN) && !order.Contains(c)).FirstOrDefault();
                 if (next == null)
                 {
                     isdone = true;//nothing to restore
