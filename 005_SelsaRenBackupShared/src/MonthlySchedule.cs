@@ -22,8 +22,8 @@ namespace SelsaRen.Backup.Shared
         public MonthlySchedule(int onMonthDay, int everyCountMonths, DailyOccurance dailyOccurance, Duration duration)
             : base(dailyOccurance, duration)
         {
-            // This only checks the 1-31 range, not the real month length. Day 31 passes here, but
-            // building a date with it later throws in any month that has fewer days.
+            // This only checks the 1-31 range, not the real month length. Day 31 passes here, and
+            // is later moved to the last day of any month that has fewer days.
             if (onMonthDay < 1 || onMonthDay > 31)
             {
                 throw new ArgumentOutOfRangeException("OnDay parameter value must be between 1 and 31.");
@@ -160,7 +160,7 @@ namespace SelsaRen.Backup.Shared
 
             // are we passed the day in month
             // forward to the next interval
-            checkDate = new DateTime(checkDate.Year, checkDate.Month, OnMonthDay);
+            checkDate = GetOnMonthDayDate(checkDate);
             // If the chosen day has already passed this month, the date moves forward by one
             // recurrence step. Days are compared, not times.
             if (checkDate.Date < DailySchedule.dateNow.Date)
@@ -169,7 +169,7 @@ namespace SelsaRen.Backup.Shared
                 // The day is rebuilt because AddMonths clamps to the month's last day. For
                 // example, day 31 plus one month lands on 30 April, and this line restores the
                 // wanted day where the month allows it.
-                checkDate = new DateTime(checkDate.Year, checkDate.Month, OnMonthDay);
+                checkDate = GetOnMonthDayDate(checkDate);
             }
 
             // advance the intervals until we find the next one matching criteria
@@ -179,16 +179,27 @@ namespace SelsaRen.Backup.Shared
             while (DailyOccurance.GetTimeIntervalForDate(checkDate, out timeSpan))
             {
                 checkDate = checkDate.AddMonths(EveryCountMonths);
-                checkDate = new DateTime(checkDate.Year, checkDate.Month, OnMonthDay);
+                checkDate = GetOnMonthDayDate(checkDate);
             }
 
             // comupte the timespan from now to the target date
             checkDate += timeSpan;
 
+            // check if we have expired
+            if (Duration.EndDate != null && checkDate > Duration.EndDate)
+            {
+                throw new InvalidOperationException("Schedule duration has expired.");
+            }
+
             // The result is measured from a fresh DateTime.Now, so the nudged value set above does
             // not affect it.
             DailySchedule.dateNow = DateTime.Now;
             return checkDate - DailySchedule.dateNow;
+        }
+
+        private DateTime GetOnMonthDayDate(DateTime date)
+        {
+            return new DateTime(date.Year, date.Month, Math.Min(OnMonthDay, DateTime.DaysInMonth(date.Year, date.Month)));
         }
 
         /// <summary>
@@ -275,8 +286,7 @@ namespace SelsaRen.Backup.Shared
             // check if we have expired
             if (Duration.EndDate != null && checkDate > Duration.EndDate)
             {
-                // The expiry check is done only here. The fixed-day path never throws for a passed
-                // EndDate.
+                // The fixed-day path makes the same expiry check.
                 throw new InvalidOperationException("Schedule duration has expired.");
             }
 

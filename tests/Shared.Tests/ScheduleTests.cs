@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using SelsaRen.Backup.Shared;
 using Xunit;
 
@@ -29,6 +30,16 @@ namespace Shared.Tests
         }
 
         [Fact]
+        public void DailyScheduleEveryZeroTimeRunsOnceADayAtItsStart()
+        {
+            var everyZero = new DailyOccurance(new Time(0, 0, 0), new Time(0, 0, 0), null);
+            var schedule = new DailySchedule(1, everyZero, new Duration(DateTime.Today));
+            // A hang must fail the test rather than block it.
+            var next = Task.Run(() => AssertNextRun(DateTime.Today.AddDays(1), schedule));
+            Assert.True(next.Wait(5000), "GetNextInterval did not return");
+        }
+
+        [Fact]
         public void WeeklyScheduleSkipsToTheNextScheduledWeek()
         {
             DateTime monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
@@ -51,6 +62,16 @@ namespace Shared.Tests
                 expected = LastFriday(firstOfMonth.AddMonths(1));
             }
             AssertNextRun(expected.Add(new TimeSpan(23, 59, 59)), schedule);
+        }
+
+        [Fact]
+        public void MonthlyScheduleOnDay31RunsOnTheLastDayOfAShorterMonth()
+        {
+            // Any three consecutive months include one with fewer than 31 days.
+            var lastSecond = new DailyOccurance(new Time(23, 59, 59));
+            DateTime firstOfMonth = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+            var schedule = new MonthlySchedule(31, 1, lastSecond, new Duration(firstOfMonth.AddMonths(-3)));
+            AssertNextRun(firstOfMonth.AddMonths(1).AddDays(-1).Add(new TimeSpan(23, 59, 59)), schedule);
         }
 
         private static DateTime LastFriday(DateTime month)
