@@ -168,20 +168,25 @@ namespace SelsaRen.Backup.Shared
 					}
 
 					// A temporary linked server is added only when none is marked present. It is
-					// dropped only if the copy succeeds, so a failure leaves it registered.
+					// dropped after the copy, whether or not the copy succeeds.
 					if (!this.IsSameServer && !this.IsLinkedPresent)
 					{
 						string scriptLinkedServer = string.Format("USE master; EXEC sp_addlinkedserver N'{0}', N'SQL Server'; ", this.InstanceAddressDest.FullAddress?.Replace("'", "''"));
 						connection.ExecuteNonQuery(scriptLinkedServer);
 					}
-					var script = BuildCommand(this.Database, this.DatabaseFrom, this.TableName, this.TableNameDest, this.InstanceAddress.FullAddress, this.InstanceAddressDest.FullAddress);
-
-					connection.ExecuteNonQuery(script);
-
-					if (!this.IsSameServer && !this.IsLinkedPresent)
+					try
 					{
-						string scriptdropLinkedServer = string.Format("EXEC sp_dropserver @server = N'{0}', @droplogins = 'droplogins'", this.InstanceAddressDest.FullAddress?.Replace("'", "''"));
-						connection.ExecuteNonQuery(scriptdropLinkedServer);
+						var script = BuildCommand(this.Database, this.DatabaseFrom, this.TableName, this.TableNameDest, this.InstanceAddress.FullAddress, this.InstanceAddressDest.FullAddress);
+
+						connection.ExecuteNonQuery(script);
+					}
+					finally
+					{
+						if (!this.IsSameServer && !this.IsLinkedPresent)
+						{
+							string scriptdropLinkedServer = string.Format("EXEC sp_dropserver @server = N'{0}', @droplogins = 'droplogins'", this.InstanceAddressDest.FullAddress?.Replace("'", "''"));
+							connection.ExecuteNonQuery(scriptdropLinkedServer);
+						}
 					}
 
 					return JobResult.Success;
