@@ -75,9 +75,9 @@ namespace SelsaRen.Backup.Shared
                     {
                         while (reader.Read())
                         {
-                            // This parses values like "1234.56 MB" with the current culture. Only
+                            // This parses values like "1234.56 MB" with the invariant culture. Only
                             // the first row of the first result set is read.
-                            database_size = float.Parse(((string)reader["database_size"]).Replace(" MB", ""));
+                            database_size = float.Parse(((string)reader["database_size"]).Replace(" MB", ""), System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         }
                     }
@@ -90,10 +90,9 @@ namespace SelsaRen.Backup.Shared
                     }
 
                     sqlQuery = new StringBuilder();
-                    // For Azure no USE statement is emitted, only the bracketed name.
+                    // For Azure no USE statement is emitted.
                     if (isAzure)
                     {
-                        sqlQuery.AppendFormat("[{0}]\n", bracketedName);
                     }
                     else
                     {
