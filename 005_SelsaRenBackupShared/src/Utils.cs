@@ -101,7 +101,8 @@ namespace SelsaRen.Backup.Shared
 
             foreach (System.Data.DataRow dr in instances.Rows)
             {
-                servers.Add(new SqlInstanceAddress(String.Format("{0}\\{1}", dr["ServerName"].ToString(), dr["InstanceName"].ToString()), 0));
+                string instanceName = dr["InstanceName"].ToString();
+                servers.Add(new SqlInstanceAddress(String.IsNullOrEmpty(instanceName) ? dr["ServerName"].ToString() : String.Format("{0}\\{1}", dr["ServerName"].ToString(), instanceName), 0));
             }
             
             return servers;
