@@ -10,7 +10,7 @@ namespace SelsaRen.Backup.UI.Classes
     internal class AgentInstaller
     {
         const string BACKUP_AGENT_INSTALLER_FILENAME = "SelsaRenBackupAgent.exe";
-        const string BACKUP_AGENT_INSTALLER_ARGUMENTS = "/SP /VERYSILENT /NOCANCEL /NORESTART /Account={0} /Username={1} /Password={2}";
+        const string BACKUP_AGENT_INSTALLER_ARGUMENTS = "/SP /VERYSILENT /NOCANCEL /NORESTART /Account=\"{0}\" /Username=\"{1}\" /Password=\"{2}\"";
         /// <summary>
         /// Installs the agent locally
         /// </summary>
@@ -31,8 +31,8 @@ namespace SelsaRen.Backup.UI.Classes
                 // The verb is only used by shell execute, so with UseShellExecute false it does
                 // not request elevation.
                 process.StartInfo.Verb = "runas";
-                // Values are inserted without quoting, so an account or password containing spaces
-                // splits into separate arguments.
+                // Values are inserted in quotes, so an account or password containing spaces
+                // stays a single argument.
                 process.StartInfo.Arguments = string.Format( BACKUP_AGENT_INSTALLER_ARGUMENTS, serviceAccount, username, password );
                 process.StartInfo.UseShellExecute = false;
                 process.Start();
