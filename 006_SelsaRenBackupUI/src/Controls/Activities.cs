@@ -414,36 +414,36 @@ namespace SelsaRen.Backup.UI.Controls
                     Indent = true
                 };
 
-                // The writer is created with Async = true, which the Async calls on it require.
+                // The writer is created with Async = true.
                 // Disposing the writer at the end of the using block flushes the file before the
                 // user is offered to open it.
                 using (XmlWriter writer = XmlWriter.Create(fileNameXml, xmlSettings))
                 {
                     // Begin writing
-                    writer.WriteStartDocumentAsync();
+                    writer.WriteStartDocument();
 
-                    writer.WriteStartElementAsync(null, "Output", null);
-                    writer.WriteAttributeStringAsync(null, "name", null, "XML activities history report");
+                    writer.WriteStartElement(null, "Output", null);
+                    writer.WriteAttributeString(null, "name", null, "XML activities history report");
 
-                    writer.WriteStartElementAsync(null, "Header", null);
+                    writer.WriteStartElement(null, "Header", null);
                     if (Settings.Default.chLegal)
                     {
-                        writer.WriteElementStringAsync(null, "Legal", null, legalExp);
+                        writer.WriteElementString(null, "Legal", null, legalExp);
                     }
                     if (Settings.Default.chAuthor)
                     {
-                        writer.WriteElementStringAsync(null, "Author", null, authorExp);
+                        writer.WriteElementString(null, "Author", null, authorExp);
                     }
                     if (Settings.Default.chDateTime)
                     {
-                        writer.WriteElementStringAsync(null, "Date", null, dateE);
+                        writer.WriteElementString(null, "Date", null, dateE);
                     }
 
-                    writer.WriteEndElementAsync();
+                    writer.WriteEndElement();
 
                     // This element stays open until the first of the two closing calls after the
                     // row loop. The second of those calls closes Output.
-                    writer.WriteStartElementAsync(null, "Actavities", null);
+                    writer.WriteStartElement(null, "Actavities", null);
 
                     List<GridColumn> allColumns = new List<GridColumn>();
                     if (gridViewAlerts.GroupCount != 0)
@@ -463,11 +463,13 @@ namespace SelsaRen.Backup.UI.Controls
                     foreach (int index in m_gridViewHelper.GetCheckedRows())
                     {
                         // A failure on one row is logged and the loop goes on, so one bad row does
-                        // not lose the rest of the export. The element opened for that row may
-                        // then be left without its end element.
+                        // not lose the rest of the export. The element opened for that row is
+                        // then closed.
+                        bool activityOpen = false;
                         try
                         {
-                            writer.WriteStartElementAsync(null, "Activity", null);
+                            writer.WriteStartElement(null, "Activity", null);
+                            activityOpen = true;
 
                             foreach (GridColumn column in allColumns)
                             {
@@ -477,9 +479,10 @@ namespace SelsaRen.Backup.UI.Controls
                                 // The column caption becomes the element name. A caption that is
                                 // not a valid XML name makes this row fail and land in the catch
                                 // below.
-                                writer.WriteElementStringAsync(null, column.Caption, null, field);
+                                writer.WriteElementString(null, column.Caption, null, field);
                             }
-                            writer.WriteEndElementAsync();
+                            writer.WriteEndElement();
+                            activityOpen = false;
 
                             // For each checked master row, the selected rows of its first detail
                             // view are written as extra Activity elements with the master's column
@@ -489,27 +492,36 @@ namespace SelsaRen.Backup.UI.Controls
                                 int[] indexDetailsRow = view.GetSelectedRows();
                                 foreach (int detailIndex in indexDetailsRow)
                                 {
-                                    writer.WriteStartElementAsync(null, "Activity", null);
+                                    writer.WriteStartElement(null, "Activity", null);
+                                    activityOpen = true;
                                     foreach (GridColumn column in allColumns)
                                     {
                                         if (column.Caption == "Selection")
                                             continue;
                                         string fieldDetail = view.GetRowCellDisplayText(detailIndex, column);
-                                        writer.WriteElementStringAsync(null, column.Caption, null, fieldDetail);
+                                        writer.WriteElementString(null, column.Caption, null, fieldDetail);
                                     }
-                                    writer.WriteEndElementAsync();
+                                    writer.WriteEndElement();
+                                    activityOpen = false;
                                 }
                             }
                         }
                         catch (Exception ex)
                         {
                             Logger.Exception(ex);
+                            if (writer.WriteState == WriteState.Error)
+                            {
+                                MetroMessage.Exception(this.ParentForm, ex);
+                                return;
+                            }
+                            if (activityOpen)
+                                writer.WriteEndElement();
                         }
                     }
-                    writer.WriteEndElementAsync();
-                    writer.WriteEndElementAsync();
+                    writer.WriteEndElement();
+                    writer.WriteEndElement();
                     // End the writing process and close off any open elements.
-                    writer.WriteEndDocumentAsync();
+                    writer.WriteEndDocument();
 
                     // Let the user view the output if he wants.
                     if (MetroMessage.Question(this.Parent, string.Format(Strings.OpenFile, "XML", dialog.FileName),
