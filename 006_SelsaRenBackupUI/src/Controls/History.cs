@@ -121,15 +121,17 @@ namespace SelsaRen.Backup.UI.Controls
             try
             {
                 // Takes the first checked or selected row handle and passes it to the restore
-                // form. With nothing selected the indexer throws and the catch below swallows it,
-                // so the dialog silently does not open.
+                // form. With nothing selected the indexer throws and the catch below reports and
+                // logs it, so the dialog does not open.
                 var row = gridViewHistory.GetSelectedRows()[0];
                 var form = new RestoreDatabaseForm(m_selectedDatabase, row);
                 form.ShowDialog();
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MetroMessage.Warning(this, ex.Message, MessageBoxButtons.OK);
+                Logger.Exception(ex);
             }
         }
 
