@@ -123,7 +123,7 @@ namespace SelsaRen.Backup.UI.Controls
                 catch (Exception ex)
                 {
                     SelsaRen.Common.Logging.Logger.Exception(ex);
-                    MetroMessage.Exception(ParentForm, ex);
+                    this.BeginInvoke(new MethodInvoker(() => MetroMessage.Exception(ParentForm, ex)));
                 }
             });
 
@@ -268,7 +268,7 @@ namespace SelsaRen.Backup.UI.Controls
                 {
                     await Task.Delay(time);
 
-                    EndTime(job);
+                    this.BeginInvoke(new MethodInvoker(() => EndTime(job)));
                 });
             }
             else if (time.TotalSeconds <= 60)
@@ -279,7 +279,7 @@ namespace SelsaRen.Backup.UI.Controls
                 Task.Run(async () =>
                 {
                     await Task.Delay(time);
-                    EndTime(job);
+                    this.BeginInvoke(new MethodInvoker(() => EndTime(job)));
                 });
             }
             else if (60 < time.TotalSeconds)
@@ -291,7 +291,7 @@ namespace SelsaRen.Backup.UI.Controls
                 {
                     await Task.Delay(time);
 
-                    EndTime(job);
+                    this.BeginInvoke(new MethodInvoker(() => EndTime(job)));
                 });
             }
         }
@@ -322,7 +322,7 @@ namespace SelsaRen.Backup.UI.Controls
                 catch (Exception ex)
                 {
                     SelsaRen.Common.Logging.Logger.Exception(ex);
-                    MetroMessage.Exception(ParentForm, ex);
+                    this.BeginInvoke(new MethodInvoker(() => MetroMessage.Exception(ParentForm, ex)));
                 }
             });
 
@@ -352,6 +352,8 @@ namespace SelsaRen.Backup.UI.Controls
                         XController.Instance.GetRunningJobs();
 
                     // Iterate all schedules
+                    lock (m_refreshLock)
+                    {
                     foreach (var wrapper in m_jobs.Values)
                     {
                         // Read from logs jobs which are done 
@@ -380,15 +382,17 @@ namespace SelsaRen.Backup.UI.Controls
                     foreach (int jobId in runningJobs)
                     {
                         // This only ever sets Running; nothing here sets a job back to Idle. A
-                        // running Id that is not in m_jobs throws, and the catch below logs and
-                        // shows it.
-                        m_jobs[jobId].Status = JobStatus.Running;
+                        // running Id that is not in m_jobs is skipped.
+                        JobInfoWrapper runningWrapper;
+                        if (m_jobs.TryGetValue(jobId, out runningWrapper))
+                            runningWrapper.Status = JobStatus.Running;
+                    }
                     }
                 }
                 catch (Exception ex)
                 {
                     SelsaRen.Common.Logging.Logger.Exception(ex);
-                    MetroMessage.Exception(ParentForm, ex);
+                    this.BeginInvoke(new MethodInvoker(() => MetroMessage.Exception(ParentForm, ex)));
                 }
             });
             // After the await, execution continues on the calling context, so when this is called
@@ -557,9 +561,11 @@ namespace SelsaRen.Backup.UI.Controls
         /// <param name="jobStatus">The job status</param>
         public void UpdateJobStatus(int jobId, JobStatus jobStatus)
         {
-            // An Id that is not in m_jobs throws here, for example when the event arrives before
+            // An Id that is not in m_jobs is skipped, for example when the event arrives before
             // DownloadSchedules has filled the dictionary.
-            m_jobs[jobId].Status = jobStatus;
+            JobInfoWrapper wrapper;
+            if (m_jobs.TryGetValue(jobId, out wrapper))
+                wrapper.Status = jobStatus;
             OnStatusChanged();
 
             // Refresh grid
@@ -655,19 +661,19 @@ namespace SelsaRen.Backup.UI.Controls
         }
 
 
-        private void btnContextBackup_ItemClick_1(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
+        private async void btnContextBackup_ItemClick_1(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
             if (new BackupWizardForm() { ServerExplorer = this.ServerExplorer }.ShowDialog() == DialogResult.OK)
             {
-                RefreshJobs();
+                await DownloadSchedules();
             }
         }
 
-        private void btnContextRestore_ItemClick_1(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
+        private async void btnContextRestore_ItemClick_1(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
             if (new RestoreWizardForm() { ServerExplorer = this.ServerExplorer }.ShowDialog() == DialogResult.OK)
             {
-                RefreshJobs();
+                await DownloadSchedules();
             }
         }
 
@@ -859,10 +865,10 @@ namespace SelsaRen.Backup.UI.Controls
                 // covers all of them after the loop.
                 bool writeToLog = false;
 
-                try
+                // Stop all the selected jobs
+                foreach (int row in rows)
                 {
-                    // Stop all the selected jobs
-                    foreach (int row in rows)
+                    try
                     {
 
                         JobInfoWrapper job =
@@ -899,9 +905,10 @@ namespace SelsaRen.Backup.UI.Controls
                         }
 
                     }
-                }
-                catch
-                {
+                    catch
+                    {
+                        writeToLog = true;
+                    }
                 }
 
                 if (writeToLog)
