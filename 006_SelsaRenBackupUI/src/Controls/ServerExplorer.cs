@@ -620,16 +620,19 @@ namespace SelsaRen.Backup.UI.Controls
 
                 if (info != null)
                 {
-                    // This replaces listForSchedule with the result for this server only, so after
-                    // a refresh it holds the list from whichever server finished loading last. It
-                    // is null when the job lookup threw.
-                    listForSchedule = GetAllObjectsNoSchedule(info);
+                    // This replaces this server's entries in listForSchedule with its current
+                    // result and keeps the entries of other servers. Nothing is added for this
+                    // server when the job lookup threw.
+                    listForSchedule = (listForSchedule ?? new List<DBForSchedule>())
+                        .Where(c => c.sqlServer.Address.ToString() != info.Address.ToString())
+                        .Concat(GetAllObjectsNoSchedule(info) ?? new List<DBForSchedule>())
+                        .ToList();
                     info.ConnectionState = AgentConnectionState.Active;
                     if (m_downServers.Contains(info.Address)) m_downServers.Remove(info.Address);
                 }
                 else
                 {
-                    error = Strings.ServerUnavailableOrOffline;
+                    error = error ?? Strings.ServerUnavailableOrOffline;
                     // The exception is only a jump into the catch below, so a null result is
                     // handled the same way as a failed call. Either way a Down entry is built
                     // carrying the error text captured so far.
