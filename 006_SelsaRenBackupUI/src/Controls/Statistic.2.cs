@@ -554,18 +554,19 @@ namespace SelsaRen.Backup.UI.Controls
             l.Sum = (long)(failed + suceeded);
 
 
-            // If either count is zero, the percentage is set to 0 instead of dividing.
+            // If either count is zero, the percentage is set to 100 when only successes were
+            // counted (in failed) and to 0 otherwise, instead of dividing.
             if (failed == 0 || suceeded == 0)
             {
 
-                l.SucceededPercent = l.SucceededPercent = 0;
+                l.SucceededPercent = l.SucceededPercent = (failed == 0) ? 0 : 100;
             }
             else
             {
                 // With both counts non-zero, the result is a share of the two counts times 100.
                 // Example: 3 and 1 give 75 or 25.
                 l.SucceededPercent = (failed / (failed + suceeded)) * 100;
-                l.SucceededPercent = (suceeded / (failed + suceeded)) * 100;
+                l.FailedPercent = (suceeded / (failed + suceeded)) * 100;
             }
 
             return l;
