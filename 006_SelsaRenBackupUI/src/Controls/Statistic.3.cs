@@ -485,6 +485,11 @@ namespace SelsaRen.Backup.UI.Controls
                     // This must finish before the three Extract methods, because they read
                     // m_databaseStatistics.
                     await ExtractStatisticInfoAboutDatabases(sqlServerInfo);
+                    // A load overtaken by another selection leaves the newer one's data alone.
+                    if (!ReferenceEquals(m_selectedNode, sqlServerInfo))
+                    {
+                        return;
+                    }
 
                     ExtractBackupDatabaseDiskUsage(sqlServerInfo);
                     ExtractDatabaseNumberOfBackups(sqlServerInfo);
@@ -648,6 +653,9 @@ namespace SelsaRen.Backup.UI.Controls
         /// </summary>
         private async Task ExtractStatisticInfoAboutDatabases(SqlServerInfo sqlServerInfo)
         {
+            // Only the most recently started load may add entries to the map.
+            int loadVersion = ++m_statisticsLoadVersion;
+
             // The map is rebuilt from scratch for each server load, so databases from a previously
             // selected server never remain.
             m_databaseStatistics.Clear();
@@ -667,6 +675,11 @@ namespace SelsaRen.Backup.UI.Controls
                 }
                 catch {}
 
+                if (loadVersion != m_statisticsLoadVersion)
+                {
+                    return;
+                }
+
                 // A null result is skipped. The key check keeps Dictionary.Add from throwing if
                 // the same DatabaseInfo appears twice in the list.
                 if (serverStatisticsInfo != null && !m_databaseStatistics.ContainsKey(database))
@@ -675,6 +688,8 @@ namespace SelsaRen.Backup.UI.Controls
                 }
             }
         }
+
+        private int m_statisticsLoadVersion;
 
         private void SetXScrollbars(ChartControl chartControl, SqlServerInfo serverInfo)
         {
