@@ -257,7 +257,7 @@ namespace SelsaRen.Backup.UI.Controls
 				// The legend shows the argument text, such as the device type, while the slice
 				// label shows only the percentage.
 				s.LegendTextPattern = "{A}";
-				chartJobSuccess.Legend.Visibility = DevExpress.Utils.DefaultBoolean.True;
+				control.Legend.Visibility = DevExpress.Utils.DefaultBoolean.True;
 			}
 			// If there is no data source draw chart based on a message
 			else if (list.Count == 0)
@@ -383,7 +383,7 @@ namespace SelsaRen.Backup.UI.Controls
 				DateTime MIN = DateTime.Now;
 				// The filter limits the Compressed series to rows where Compressed is true. The
 				// Uncompressed series shows every row.
-				DataFilter df = new DataFilter("Compressed", "System.Bool", DataFilterCondition.Equal, true);
+				DataFilter df = new DataFilter("Compressed", "System.Boolean", DataFilterCondition.Equal, true);
 				Series s1 = new Series("Uncompressed", ViewType.Bar);
 				s1.ArgumentScaleType = ScaleType.DateTime;
 				s1.ValueScaleType = ScaleType.Numerical;
@@ -438,6 +438,11 @@ namespace SelsaRen.Backup.UI.Controls
 					d.EnableAxisYScrolling = true;
 					d.ScrollingOptions.UseMouse = true;
 					d.ScrollingOptions.UseKeyboard = true;
+				}
+				else
+				{
+					d.AxisX.WholeRange.Auto = true;
+					d.AxisX.VisualRange.Auto = true;
 				}
 				// With the empty flag set to false, the series are kept and only the legend and
 				// border styling is applied.
