@@ -23,6 +23,17 @@ namespace SelsaRen.Backup.UI.Extensions
         private const DataSourceUpdateMode DEFAULT_UPDATE_MODE = DataSourceUpdateMode.OnPropertyChanged;
 
         /// <summary>
+        /// Removes the boxing conversion that wraps a value-type member access.
+        /// </summary>
+        private static Expression StripConvert(Expression body)
+        {
+            return body is UnaryExpression unary
+                && (unary.NodeType == ExpressionType.Convert || unary.NodeType == ExpressionType.ConvertChecked)
+                ? unary.Operand
+                : body;
+        }
+
+        /// <summary>
         /// Adds data binding to control
         /// </summary>
         /// <typeparam name="TControl">Type of control where binding will be added</typeparam>
@@ -43,9 +54,9 @@ namespace SelsaRen.Backup.UI.Extensions
             DataSourceUpdateMode updateMode = DEFAULT_UPDATE_MODE)
             where TControl : Control
         {
-            // The body must be a bare member access. A value-type property such as c => c.Enabled
-            // is boxed to object, so the body is a Convert node and this throws.
-            if (!(targetPropertyExpression.Body is MemberExpression targetProperty))
+            // The body must be a member access. A value-type property such as c => c.Enabled
+            // is boxed to object, so the Convert node is stripped first.
+            if (!(StripConvert(targetPropertyExpression.Body) is MemberExpression targetProperty))
             {
                 Logger.Error("Target property expression is invalid");
                 throw new ArgumentException("Target property expression is invalid");
@@ -53,7 +64,7 @@ namespace SelsaRen.Backup.UI.Extensions
 
             // For a nested path such as s => s.A.B, only "B" is taken, and it is resolved against
             // source itself, not against A.
-            if (!(sourcePropertyExpression.Body is MemberExpression sourceProperty))
+            if (!(StripConvert(sourcePropertyExpression.Body) is MemberExpression sourceProperty))
             {
                 Logger.Error("Source property expression is invalid");
                 throw new ArgumentException("Source property expression is invalid");
@@ -74,7 +85,7 @@ namespace SelsaRen.Backup.UI.Extensions
             where TControl : Control
         {
             // Same bare-member rule as in AddBinding, but this path throws without logging.
-            if (!(targetPropertyExpression.Body is MemberExpression targetProperty))
+            if (!(StripConvert(targetPropertyExpression.Body) is MemberExpression targetProperty))
                 throw new ArgumentException("Target property expression is invalid");
 
             // Matches by control property name only. Only the first match is removed, which is
@@ -127,15 +138,15 @@ namespace SelsaRen.Backup.UI.Extensions
         public static void SetItems<TItem, TKey>(this RepositoryItemLookUpEdit comboBox, IEnumerable<TItem> items,
             Expression<Func<TItem, TKey>> valuePropertyExpression, Expression<Func<TItem, object>> displayPropertyExpression)
         {
-            // The key selector must also be a bare member. A value-type TKey wraps the access in a
-            // conversion, so that kind of property fails here.
+            // The key selector must also be a bare member. A value-type display property is wrapped
+            // in a conversion to object, which is stripped.
             if (!(valuePropertyExpression.Body is MemberExpression valueProperty))
             {
                 Logger.Error("Key property expression is invalid");
                 throw new ArgumentException("Key property expression is invalid");
             }
 
-            if (!(displayPropertyExpression.Body is MemberExpression displayProperty))
+            if (!(StripConvert(displayPropertyExpression.Body) is MemberExpression displayProperty))
             {
                 Logger.Error("Value property expression is invalid");
                 throw new ArgumentException("Value property expression is invalid");
@@ -188,7 +199,7 @@ namespace SelsaRen.Backup.UI.Extensions
             // list.
             comboBox.SetItems(items);
             // The source expression is typed to object, so a value-type source property arrives
-            // boxed and AddBinding rejects it.
+            // boxed and AddBinding strips the conversion.
             comboBox.SetBinding(c => c.EditValue, source, sourcePropertyExpression, formattingEnabled, updateMode);
         }
     }
