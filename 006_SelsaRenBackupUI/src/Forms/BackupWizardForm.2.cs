@@ -386,7 +386,7 @@ namespace SelsaRen.Backup.UI.Forms
                 parameters.Append("hh:");
                 parameters.Append(dailySchedule.DailyOccurance.OnceAt.Hour);
                 AddSpace(parameters);
-                parameters.Append("mm");
+                parameters.Append("mm:");
                 parameters.Append(dailySchedule.DailyOccurance.OnceAt.Minute);
                 AddSpace(parameters);
                 parameters.Append("ss:");
@@ -398,7 +398,7 @@ namespace SelsaRen.Backup.UI.Forms
                 parameters.Append("hh:");
                 parameters.Append(dailySchedule.DailyOccurance.EveryCountTime.Hour);
                 AddSpace(parameters);
-                parameters.Append("mm");
+                parameters.Append("mm:");
                 parameters.Append(dailySchedule.DailyOccurance.EveryCountTime.Minute);
                 AddSpace(parameters);
                 parameters.Append("shh:");
@@ -437,6 +437,7 @@ namespace SelsaRen.Backup.UI.Forms
               string weekDays = weeklySchedule.EveryWeekOnDays.ToString().Replace('|', ',');
               weekDays = weekDays.Replace(" ", "");
               parameters.Append(weekDays);
+              AddSpace(parameters);
               if (weeklySchedule.DailyOccurance.Type == DailyOccuranceType.Once)
               {
                 parameters.Append("once");
@@ -451,7 +452,7 @@ namespace SelsaRen.Backup.UI.Forms
                 parameters.Append("hh:");
                 parameters.Append(weeklySchedule.DailyOccurance.OnceAt.Hour);
                 AddSpace(parameters);
-                parameters.Append("mm");
+                parameters.Append("mm:");
                 parameters.Append(weeklySchedule.DailyOccurance.OnceAt.Minute);
                 AddSpace(parameters);
                 parameters.Append("ss:");
@@ -463,7 +464,7 @@ namespace SelsaRen.Backup.UI.Forms
                 parameters.Append("hh:");
                 parameters.Append(weeklySchedule.DailyOccurance.EveryCountTime.Hour);
                 AddSpace(parameters);
-                parameters.Append("mm");
+                parameters.Append("mm:");
                 parameters.Append(weeklySchedule.DailyOccurance.EveryCountTime.Minute);
                 AddSpace(parameters);
                 parameters.Append("shh:");
@@ -526,7 +527,7 @@ namespace SelsaRen.Backup.UI.Forms
                 parameters.Append("hh:");
                 parameters.Append(monthlySchedule.DailyOccurance.OnceAt.Hour);
                 AddSpace(parameters);
-                parameters.Append("mm");
+                parameters.Append("mm:");
                 parameters.Append(monthlySchedule.DailyOccurance.OnceAt.Minute);
                 AddSpace(parameters);
                 parameters.Append("ss:");
@@ -538,7 +539,7 @@ namespace SelsaRen.Backup.UI.Forms
                 parameters.Append("hh:");
                 parameters.Append(monthlySchedule.DailyOccurance.EveryCountTime.Hour);
                 AddSpace(parameters);
-                parameters.Append("mm");
+                parameters.Append("mm:");
                 parameters.Append(monthlySchedule.DailyOccurance.EveryCountTime.Minute);
                 AddSpace(parameters);
                 parameters.Append("shh:");
