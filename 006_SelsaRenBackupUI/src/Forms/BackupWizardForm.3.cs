@@ -548,7 +548,7 @@ namespace SelsaRen.Backup.UI.Forms
 
                 var p = tbUrl.Text.Split('/');
 
-                tbUrlContainer.Text = p[7];
+                tbUrlContainer.Text = p.Length > 7 ? p[7] : string.Empty;
             }
             else if (BackupCommand.Destinations != null)
             {
