@@ -17,8 +17,8 @@ namespace SelsaRen.Backup.UI.Forms
             IsLocalMachine = isLocalMachine;
             IsFile = isFile;
             IsCustomFolder = isCustomFolder;
-            Size = string.Empty;
-            Created = string.Empty;
+            Size = fileSize ?? string.Empty;
+            Created = createdDate ?? string.Empty;
         }
 
         public int FolderId { get; private set; }
