@@ -90,7 +90,7 @@ namespace SelsaRen.Backup.UI.Forms
                         schedCmd.Append("hh:");
                         schedCmd.Append(obj.DailyOccurance.OnceAt.Hour);
                         AddSpace(schedCmd);
-                        schedCmd.Append("mm");
+                        schedCmd.Append("mm:");
                         schedCmd.Append(obj.DailyOccurance.OnceAt.Minute);
                         AddSpace(schedCmd);
                         schedCmd.Append("ss:");
@@ -102,7 +102,7 @@ namespace SelsaRen.Backup.UI.Forms
                         schedCmd.Append("hh:");
                         schedCmd.Append(obj.DailyOccurance.EveryCountTime.Hour);
                         AddSpace(schedCmd);
-                        schedCmd.Append("mm");
+                        schedCmd.Append("mm:");
                         schedCmd.Append(obj.DailyOccurance.EveryCountTime.Minute);
                         AddSpace(schedCmd);
                         schedCmd.Append("shh:");
@@ -143,6 +143,7 @@ namespace SelsaRen.Backup.UI.Forms
                     string temp = obj.EveryWeekOnDays.ToString().Replace('|', ',');
                     temp = temp.Replace(" ", "");
                     schedCmd.Append(temp);
+                    AddSpace(schedCmd);
                     
                     if (obj.DailyOccurance.Type == DailyOccuranceType.Once)
                     {
@@ -159,7 +160,7 @@ namespace SelsaRen.Backup.UI.Forms
                         schedCmd.Append("hh:");
                         schedCmd.Append(obj.DailyOccurance.OnceAt.Hour);
                         AddSpace(schedCmd);
-                        schedCmd.Append("mm");
+                        schedCmd.Append("mm:");
                         schedCmd.Append(obj.DailyOccurance.OnceAt.Minute);
                         AddSpace(schedCmd);
                         schedCmd.Append("ss:");
@@ -171,7 +172,7 @@ namespace SelsaRen.Backup.UI.Forms
                         schedCmd.Append("hh:");
                         schedCmd.Append(obj.DailyOccurance.EveryCountTime.Hour);
                         AddSpace(schedCmd);
-                        schedCmd.Append("mm");
+                        schedCmd.Append("mm:");
                         schedCmd.Append(obj.DailyOccurance.EveryCountTime.Minute);
                         AddSpace(schedCmd);
                         schedCmd.Append("shh:");
@@ -239,7 +240,7 @@ namespace SelsaRen.Backup.UI.Forms
                         schedCmd.Append("hh:");
                         schedCmd.Append(obj.DailyOccurance.OnceAt.Hour);
                         AddSpace(schedCmd);
-                        schedCmd.Append("mm");
+                        schedCmd.Append("mm:");
                         schedCmd.Append(obj.DailyOccurance.OnceAt.Minute);
                         AddSpace(schedCmd);
                         schedCmd.Append("ss:");
@@ -251,7 +252,7 @@ namespace SelsaRen.Backup.UI.Forms
                         schedCmd.Append("hh:");
                         schedCmd.Append(obj.DailyOccurance.EveryCountTime.Hour);
                         AddSpace(schedCmd);
-                        schedCmd.Append("mm");
+                        schedCmd.Append("mm:");
                         schedCmd.Append(obj.DailyOccurance.EveryCountTime.Minute);
                         AddSpace(schedCmd);
                         schedCmd.Append("shh:");
