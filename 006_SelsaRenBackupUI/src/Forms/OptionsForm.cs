@@ -26,6 +26,10 @@ namespace SelsaRen.Backup.UI.Forms
         /// selection change is refused.
         /// </summary>
         private int m_selectedMenu;
+        /// <summary>
+        /// This is the backup folder in effect when the dialog opened. Cancel restores it.
+        /// </summary>
+        private string m_backupPath;
 
         #endregion
 
@@ -193,6 +197,7 @@ namespace SelsaRen.Backup.UI.Forms
 
             Theming.ApplyThemes(themeChooser.ThemeOptions);
             SelectTheme = Settings.Default.Theme;
+            m_backupPath = Settings.Default.BackupPath;
             // This opens the dialog on the first item of the first accordion group, which matches
             // page 0.
             accordionControl1.SelectElement(accordionControl1.Elements[0].Elements[0]);
@@ -248,6 +253,7 @@ namespace SelsaRen.Backup.UI.Forms
             // already in Settings. Cancel puts back the theme captured in the constructor before
             // saving.
             Settings.Default.Theme = SelectTheme;
+            Settings.Default.BackupPath = m_backupPath;
             Settings.Save(false);
 
             DialogResult = DialogResult.Cancel;
@@ -304,7 +310,7 @@ namespace SelsaRen.Backup.UI.Forms
             Settings.Default.txtAuthor = txtAutor.Text;
             // The position in HelpsArrays.DatesFormats is saved, not the format string. Reordering
             // that array changes which format an existing saved value selects.
-            Settings.Default.DateFormatType1 = lueDateFormat.ItemIndex;
+            if (lueDateFormat.Properties.DataSource != null) Settings.Default.DateFormatType1 = lueDateFormat.ItemIndex;
             Settings.Default.Theme = themeChooser.ThemeOptions.Theme;
 
             Theming.ApplyThemes(themeChooser.ThemeOptions);
