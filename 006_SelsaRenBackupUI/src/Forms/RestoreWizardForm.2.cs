@@ -419,7 +419,7 @@ namespace SelsaRen.Backup.UI.Forms
                                 batch.Append(dailySchedule.DailyOccurance.OnceAt.Hour);
                                 AddSpace(batch);
 
-                                batch.Append("mm");
+                                batch.Append("mm:");
                                 batch.Append(dailySchedule.DailyOccurance.OnceAt.Minute);
                                 AddSpace(batch);
 
@@ -435,7 +435,7 @@ namespace SelsaRen.Backup.UI.Forms
                                 batch.Append(dailySchedule.DailyOccurance.EveryCountTime.Hour);
                                 AddSpace(batch);
 
-                                batch.Append("mm");
+                                batch.Append("mm:");
                                 batch.Append(dailySchedule.DailyOccurance.EveryCountTime.Minute);
                                 AddSpace(batch);
 
@@ -505,7 +505,7 @@ namespace SelsaRen.Backup.UI.Forms
                                 batch.Append(weeklySchedule.DailyOccurance.OnceAt.Hour);
                                 AddSpace(batch);
 
-                                batch.Append("mm");
+                                batch.Append("mm:");
                                 batch.Append(weeklySchedule.DailyOccurance.OnceAt.Minute);
                                 AddSpace(batch);
 
@@ -519,7 +519,7 @@ namespace SelsaRen.Backup.UI.Forms
                                 batch.Append(weeklySchedule.DailyOccurance.EveryCountTime.Hour);
                                 AddSpace(batch);
 
-                                batch.Append("mm");
+                                batch.Append("mm:");
                                 batch.Append(weeklySchedule.DailyOccurance.EveryCountTime.Minute);
                                 AddSpace(batch);
 
@@ -599,7 +599,7 @@ namespace SelsaRen.Backup.UI.Forms
                                 batch.Append(monthlySchedule.DailyOccurance.OnceAt.Hour);
                                 AddSpace(batch);
 
-                                batch.Append("mm");
+                                batch.Append("mm:");
                                 batch.Append(monthlySchedule.DailyOccurance.OnceAt.Minute);
                                 AddSpace(batch);
 
@@ -613,7 +613,7 @@ namespace SelsaRen.Backup.UI.Forms
                                 batch.Append(monthlySchedule.DailyOccurance.EveryCountTime.Hour);
                                 AddSpace(batch);
 
-                                batch.Append("mm");
+                                batch.Append("mm:");
                                 batch.Append(monthlySchedule.DailyOccurance.EveryCountTime.Minute);
                                 AddSpace(batch);
 
