@@ -85,7 +85,7 @@ namespace SelsaRen.Backup.UI.Forms
             // "*" scan pattern.
             SetWizardNewServerSelected();
 
-            foreach (DatabaseInfo database in m_serverInfo.Databases)
+            foreach (DatabaseInfo database in m_serverInfo?.Databases ?? Enumerable.Empty<DatabaseInfo>())
             {
                 // Names are compared with ordinal, case-sensitive equality. If several databases
                 // match, the last one stays selected.
@@ -99,10 +99,14 @@ namespace SelsaRen.Backup.UI.Forms
             chkOverwriteExistinDatabase.Checked = restoreCommand.OverwriteExistingDatabase;
             chkDropDatabaseAfterRestore.Checked = restoreCommand.DropDatabaseAfterRestore;
 
-            if (restoreCommand.RestoreFrom == RestoreFrom.BackupFiles)
+            if (restoreCommand.RestoreFrom == RestoreFrom.BackupFiles || restoreCommand.RestoreFrom == RestoreFrom.AwsAmazon)
             {
                 rbSpecificBackupFiles.Checked = true;
                 rbFolderScan.Checked = false;
+                if (restoreCommand.RestoreFrom == RestoreFrom.AwsAmazon)
+                {
+                    cbRestoreSource.SelectedItem = BackupAndRestoreSource.Amazon;
+                }
                 
                 foreach (string path in restoreCommand.BackupFiles)
                 {
@@ -117,6 +121,7 @@ namespace SelsaRen.Backup.UI.Forms
                 rbSpecificBackupFiles.Checked = false;
                 if (restoreCommand.Patterns != null)
                 {
+                    m_patterns.Clear();
                     foreach (FoldersScanPattern folder in restoreCommand.Patterns)
                     {
                         FolderScanPatternWrapper pattern = new FolderScanPatternWrapper()
@@ -125,8 +130,8 @@ namespace SelsaRen.Backup.UI.Forms
                             FilenamePattern = folder.FilenamePattern,
                             SearchSubfolders = folder.SearchSubfolders,
                         };
-                        // The list can already hold the default pattern added by
-                        // SetWizardNewServerSelected. Contains skips an entry only when the
+                        // The default pattern added by SetWizardNewServerSelected is cleared
+                        // above. Contains skips an entry only when the
                         // wrapper compares equal to one already present.
                         if (!m_patterns.Contains(pattern))
                         {
@@ -370,10 +375,18 @@ namespace SelsaRen.Backup.UI.Forms
                     LogFolder = tbLogFolder.Text
                 };
             }
+            else
+            {
+                restoreCommand.DataFolders = null;
+            }
 
             if (checkEditScript.Checked)
             {
                 restoreCommand.ScriptAfterRestore = memoEditScript.Text;
+            }
+            else
+            {
+                restoreCommand.ScriptAfterRestore = null;
             }
 
             restoreCommand.DBCCInfo = dbccCheck.DBCCInfo;
@@ -382,6 +395,10 @@ namespace SelsaRen.Backup.UI.Forms
                 // The casts drop any fractional part of the spin-edit values.
                 restoreCommand.NetworkResilience = new Shared.Classes.NetworkResilience(
                     (int)intAfterEachSeconds.Value, (int)intRetryUpToTimes.Value);
+            }
+            else
+            {
+                restoreCommand.NetworkResilience = null;
             }
 
             if (EditMode)
