@@ -285,10 +285,9 @@ namespace SelsaRen.Backup.UI.Forms
             }
             else if (cbRestoreSource.SelectedItem.ToString() == BackupAndRestoreSource.Amazon.ToString())
             {
-                // A credential must already be selected, since SelectedItem is dereferenced before
-                // the helper is called. Amazon items are stored as plain name strings, so ToString
-                // gives the credential name.
-                var awsCredential = AWSHelper.GetAWSCredential(cbCredentials.SelectedItem.ToString());
+                // With no credential selected, awsCredential stays null. Amazon items are stored
+                // as plain name strings, so ToString gives the credential name.
+                var awsCredential = cbCredentials.SelectedItem == null ? null : AWSHelper.GetAWSCredential(cbCredentials.SelectedItem.ToString());
                 if (awsCredential == null)
                 {
                     SelsaRen.Common.UI.Forms.MetroMessage.Info(this, "Amazon S3 credentials are required. \n\nAdd a credential to continue");
@@ -328,7 +327,13 @@ namespace SelsaRen.Backup.UI.Forms
 
                     // Builds the cloud browser from the credential currently selected, which may
                     // differ from the one used when the path was first added.
-                    AddBackupCloudFile addCloudFileForm = new AddBackupCloudFile(AWSHelper.GetAWSCredential(cbCredentials.SelectedItem.ToString()),AddBackupCloudFile.CloudType.Amazon);
+                    var awsCredential = cbCredentials.SelectedItem == null ? null : AWSHelper.GetAWSCredential(cbCredentials.SelectedItem.ToString());
+                    if (awsCredential == null)
+                    {
+                        SelsaRen.Common.UI.Forms.MetroMessage.Info(this, "Amazon S3 credentials are required. \n\nAdd a credential to continue");
+                        return;
+                    }
+                    AddBackupCloudFile addCloudFileForm = new AddBackupCloudFile(awsCredential,AddBackupCloudFile.CloudType.Amazon);
                     if (addCloudFileForm.ShowDialog() == DialogResult.OK)
                     {
                         // The BackupPath is changed in place, which keeps its position in the
