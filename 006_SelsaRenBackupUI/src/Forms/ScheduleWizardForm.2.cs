@@ -32,7 +32,7 @@ namespace SelsaRen.Backup.UI.Forms
                 // The run length is the last alert's duration in days from the past 30 days, or 0
                 // without one. It is raised to at least intervalGap. For example, a 10-minute run
                 // is about 0.006944 days.
-                duration = lastAlert != null ? lastAlert.Duration.Value.TotalDays : 0;
+                duration = lastAlert?.Duration?.TotalDays ?? 0;
                 duration = duration < intervalGap ? intervalGap : duration;
 
                 // Only other jobs on this dialog's instance are collected. GetSelectedIntervals
@@ -64,13 +64,15 @@ namespace SelsaRen.Backup.UI.Forms
                         endDate = endDate.Date.Add(new TimeSpan(recurringOccurance.Hour, recurringOccurance.Minute, recurringOccurance.Second));
 
                         // Shared.DailySchedule.dateNow is a static cursor shared with
-                        // GetSelectedIntervals. This loop advances it by each GetNextInterval step
-                        // and does not reset it, so projection starts from whatever value it holds
-                        // on entry. The loop stops once the cursor is within 0.1 hours (6 minutes)
+                        // GetSelectedIntervals. It is reset to now for each job, and this loop then
+                        // advances it by each GetNextInterval step, so projection starts from the
+                        // present. The loop stops once the cursor is within 0.1 hours (6 minutes)
                         // of endDate.
+                        Shared.DailySchedule.dateNow = DateTime.Now;
                         while (endDate >= Shared.DailySchedule.dateNow.AddHours(0.1))
                         {
-                            sum = job.Schedule.GetNextInterval();
+                            // A schedule whose end date passes within the range has no next run there.
+                            try { sum = job.Schedule.GetNextInterval(); } catch (InvalidOperationException) { break; }
                             Shared.DailySchedule.dateNow = Shared.DailySchedule.dateNow + sum;
 
                             // The last step can land past endDate, and a run there is dropped.
@@ -99,7 +101,7 @@ namespace SelsaRen.Backup.UI.Forms
             alertFilter.LastNDays = 30;
             alertFilter.JobInfoId = jobId;
             var lastAlert = XController.Instance.GetAlerts(alertFilter).LastOrDefault();
-            duration = lastAlert != null ? lastAlert.Duration.Value.TotalDays : 0;
+            duration = lastAlert?.Duration?.TotalDays ?? 0;
             duration = duration < intervalGap ? intervalGap : duration;
 
             if (m_schedule is OneTimeSchedule)
@@ -128,7 +130,8 @@ namespace SelsaRen.Backup.UI.Forms
                 // fewer than 6 minutes remain before endDate.
                 while (endDate >= Shared.DailySchedule.dateNow.AddHours(0.1))
                 {
-                    sum = m_schedule.GetNextInterval();
+                    // A schedule whose end date passes within the range has no next run there.
+                    try { sum = m_schedule.GetNextInterval(); } catch (InvalidOperationException) { break; }
                     Shared.DailySchedule.dateNow = Shared.DailySchedule.dateNow + sum;
 
                     if (Shared.DailySchedule.dateNow <= endDate)
