@@ -570,6 +570,7 @@ namespace SelsaRen.Backup.UI.Forms
 
             // Message
             Message.Caption = "Message";
+            Message.ColumnEdit = messageButtonEdit;
             Message.FieldName = "Message";
             Message.Name = "Message";
             Message.OptionsColumn.AllowShowHide = false;
