@@ -202,12 +202,13 @@ namespace SelsaRen.Backup.UI.Forms.Wizards
                     // save use current contents.
                     EncryptedCredentials.LoadEncryptedCredentials();
                     // Duplicate names are refused only when creating; in edit mode the same name
-                    // passes and the credential is added again.
+                    // passes and the stored entry is replaced.
                     if (EncryptedCredentials.AwsCredentials.Any(x => x.Name == credential.Name) && !m_editMode)
                     {
                         MetroMessage.Info(this, Strings.CredentialMustBeUnique);
                         return;
                     }
+                    EncryptedCredentials.AwsCredentials.Where(x => x.Name == credential.Name).ToList().ForEach(x => EncryptedCredentials.AwsCredentials.Remove(x));
                     EncryptedCredentials.AwsCredentials.Add(credential);
                     EncryptedCredentials.SaveEncryptedCredentials();
                 }
