@@ -624,7 +624,12 @@ namespace SelsaRen.Backup.UI
 
                 e.Cancel = true;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                HideProgress();
+                Common.Logging.Logger.Exception(ex);
+                SelsaRen.Common.UI.Forms.MetroMessage.Exception(this, ex);
+            }
             finally
             {
                 // finish loading new page with transition effect
