@@ -136,7 +136,7 @@ namespace SelsaRen.Backup.UI
 
             if (version < 2)
             {
-                for (int i = version + 1; i == 2; i++)
+                for (int i = version + 1; i <= 2; i++)
                 {
                     XController.AddCRDColumn("UpgradeCRD_" + i);
                 }
