@@ -171,7 +171,7 @@ namespace SelsaRen.Backup.UI
                 // The update from an older repository version runs its steps one after another.
                 if (await Task.Run(() => UpgradableCentralRepository.NeedUpgrade()))
                 {
-                    new UpgradableCentralRepository().Upgrade();
+                    await new UpgradableCentralRepository().Upgrade();
                 }
                 // An empty text shows "Ready" on the status label.
                 UpdateStatus("");

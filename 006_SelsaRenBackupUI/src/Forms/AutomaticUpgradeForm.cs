@@ -136,14 +136,14 @@ namespace SelsaRen.Backup.UI.Forms
             m_agents.ForEach(agent => agent.TryAutoFix());
         }
 
-        private void UpgradeRepository()
+        private async void UpgradeRepository()
         {
             try
             {
                 lblWelcome.Text = Strings.UpgradingCRD;
                 if (UpgradableCentralRepository.NeedUpgrade())
                 {
-                    new UpgradableCentralRepository().Upgrade();
+                    await new UpgradableCentralRepository().Upgrade();
                 }
                 DialogResult = DialogResult.OK;
             }

@@ -46,7 +46,7 @@ namespace SelsaRen.Backup.UI.Upgrade
         /// <summary>
         /// Upgrades the repository
         /// </summary>
-        public async void Upgrade()
+        public async Task Upgrade()
         {
             // The steps form a chain: every check re-reads the version after the step before has
             // set it, so a repository at version 1 runs all six steps in one call. The checks must
