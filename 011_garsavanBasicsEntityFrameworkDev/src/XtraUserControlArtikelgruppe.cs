@@ -22,6 +22,8 @@ namespace garsavan.Basics.EntityFramework.Devexpress.UI
 
         private Action _invokeOkButtonParent;
 
+        private EventHandler _doubleClickHandler;
+
         private class AgHierarchy
         {
 
@@ -156,9 +158,10 @@ namespace garsavan.Basics.EntityFramework.Devexpress.UI
             this._invokeOkButtonParent = invokeOkButton;
             this.treeListArtikelgruppen.ActiveFilterString = activeFilterString;
 
-            // The handler is attached on every Initialize call. Calling Initialize more than once
-            // stacks handlers, and one double-click then confirms several times.
-            this.treeListArtikelgruppen.DoubleClick += (sender, args) =>
+            // The handler from an earlier Initialize call is removed first, so one double-click
+            // confirms only once.
+            this.treeListArtikelgruppen.DoubleClick -= this._doubleClickHandler;
+            this._doubleClickHandler = (sender, args) =>
             {
                 var mouseEventArgs = args as DXMouseEventArgs;
                 // Without mouse args the hit test uses the top-left corner. The confirm action
@@ -175,6 +178,7 @@ namespace garsavan.Basics.EntityFramework.Devexpress.UI
                     this._invokeOkButtonParent?.Invoke();
                 }
             };
+            this.treeListArtikelgruppen.DoubleClick += this._doubleClickHandler;
 
             this.ShowOrHideWait(true);
 
@@ -250,6 +254,9 @@ namespace garsavan.Basics.EntityFramework.Devexpress.UI
                 // load layout
                 this.LoadLayout(false, true);
                 this.ShowOrHideWait(false);
+
+                if (e.Error != null)
+                    MessageBox.Show(this, e.Error.Message, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Error);
             };
 
             this._bw.RunWorkerAsync();
