@@ -26,6 +26,10 @@ namespace garsavan.Basics.EntityFramework.Devexpress.UI
 
         private BackgroundWorker _bw;
 
+        private EventHandler _doubleClickHandler;
+
+        private EventHandler _resizeHandler;
+
         private IContainer components;
 
         private PanelControl panelControlMain;
@@ -63,7 +67,13 @@ namespace garsavan.Basics.EntityFramework.Devexpress.UI
 
             treeList.OptionsView.ShowRoot = false;
 
-            treeList.DoubleClick += (sender, args) =>
+            // Rows and columns from an earlier Initialize call are removed before loading again.
+            treeList.ClearNodes();
+            treeList.Columns.Clear();
+            _firstColumn = null;
+
+            treeList.DoubleClick -= _doubleClickHandler;
+            _doubleClickHandler = (sender, args) =>
             {
                 var mouseArgs = args as DXMouseEventArgs;
                 var hi = treeList.CalcHitInfo(mouseArgs?.Location ?? Point.Empty);
@@ -83,6 +93,7 @@ namespace garsavan.Basics.EntityFramework.Devexpress.UI
                     _invokeOkButtonParent?.Invoke();
                 }
             };
+            treeList.DoubleClick += _doubleClickHandler;
 
             ShowOrHideWait(show: true);
 
@@ -99,6 +110,14 @@ namespace garsavan.Basics.EntityFramework.Devexpress.UI
             // restored and sorting not.
             _bw.RunWorkerCompleted += (o, e) =>
             {
+                if (e.Error != null)
+                {
+                    treeList.EndUnboundLoad();
+                    treeList.EndUpdate();
+                    ShowOrHideWait(show: false);
+                    MessageBox.Show(this, e.Error.Message, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
                 if (!string.IsNullOrWhiteSpace(_uniqueName))
                 {
                     LoadLayout(restoreSorting: false, restoreGrouping: true);
@@ -113,7 +132,9 @@ namespace garsavan.Basics.EntityFramework.Devexpress.UI
                 }
             };
 
-            treeList.Resize += (o, e) => { RecenterWaitPanel(); };
+            treeList.Resize -= _resizeHandler;
+            _resizeHandler = (o, e) => { RecenterWaitPanel(); };
+            treeList.Resize += _resizeHandler;
 
             // The handler removes itself on the first focus change, so columns are best-fitted
             // once, after rows exist.
@@ -138,9 +159,9 @@ namespace garsavan.Basics.EntityFramework.Devexpress.UI
         /// </summary>
         private void LoadData(string sqlQry)
         {
-            treeList.BeginUnboundLoad();
+            InvokeOnTreeList(() => treeList.BeginUnboundLoad());
 
-            treeList.BeginUpdate();
+            InvokeOnTreeList(() => treeList.BeginUpdate());
 
             var dictColumns = new Dictionary<int, TreeListColumn>();
 
@@ -276,9 +297,8 @@ namespace garsavan.Basics.EntityFramework.Devexpress.UI
                 }
             }
 
-            // EndUnboundLoad is called directly on this thread, while EndUpdate is marshalled to
-            // the UI thread.
-            treeList.EndUnboundLoad();
+            // EndUnboundLoad and EndUpdate are both marshalled to the UI thread.
+            InvokeOnTreeList(() => treeList.EndUnboundLoad());
 
             if (treeList.InvokeRequired)
             {
@@ -349,6 +369,18 @@ namespace garsavan.Basics.EntityFramework.Devexpress.UI
             return UnboundColumnType.String;
         }
 
+
+        private void InvokeOnTreeList(Action action)
+        {
+            if (treeList.InvokeRequired)
+            {
+                treeList.Invoke(action);
+            }
+            else
+            {
+                action();
+            }
+        }
 
         private void ShowOrHideWait(bool show)
         {
