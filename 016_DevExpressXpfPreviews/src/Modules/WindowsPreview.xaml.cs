@@ -28,6 +28,7 @@ namespace DevExpress.Xpf.Previews.Modules {
 		}
 		Window Window { get; set; }
 		WindowsPreviews WindowsPreviews { get; set; }
+		WindowHwndHost host;
 		/// <summary>
 		/// Only this constructor subscribes to Loaded and Unloaded. An instance made with the
 		/// parameterless constructor never shows a window.
@@ -48,6 +49,7 @@ namespace DevExpress.Xpf.Previews.Modules {
 		void OnWindowsPreviewUnloaded(object sender, RoutedEventArgs e) {
 			allowCloseWindow = true;
 			if(Window != null) Window.Close();
+			if(host != null) stackPanel.Children.Remove(host);
 		}
 		/// <summary>
 		/// Each load creates and shows a new window and adds another host to stackPanel.
@@ -90,7 +92,7 @@ namespace DevExpress.Xpf.Previews.Modules {
 			RemoveButtonsCommand();
 			IntPtr handle = (PresentationSource.FromVisual(Window) as HwndSource).Handle;
 			// OnPanelMouseUp finds the host by this exact name.
-			WindowHwndHost host = new WindowHwndHost(handle) { Name = "PART_HwndHost" };
+			host = new WindowHwndHost(handle) { Name = "PART_HwndHost" };
 			stackPanel.Children.Add(host);
 		}
 		/// <summary>
