@@ -356,10 +356,11 @@ namespace garsavan.Basics.Core
 
             public FormData(Form form)
             {
-                this.Width = form.Width;
-                this.Height = form.Height;
-                this.Left = form.Left;
-                this.Top = form.Top;
+                var bounds = form.WindowState == FormWindowState.Normal ? form.Bounds : form.RestoreBounds;
+                this.Width = bounds.Width;
+                this.Height = bounds.Height;
+                this.Left = bounds.Left;
+                this.Top = bounds.Top;
                 this.Maximized = form.WindowState == FormWindowState.Maximized;
             }
 
