@@ -1,6 +1,9 @@
 using garsavan.Logging;
 using System;
+using System.Collections.Concurrent;
 using System.Configuration;
+using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 
 namespace garsavan.Basics.Core.Helpers.Application
@@ -9,10 +12,9 @@ namespace garsavan.Basics.Core.Helpers.Application
     {
 
         /// <summary>
-        /// The opened configuration is cached on first use. Later calls reuse it even when made
-        /// from another assembly.
+        /// The opened configurations are cached on first use, one per calling assembly.
         /// </summary>
-        static Configuration _configuration;
+        static readonly ConcurrentDictionary<Assembly, Configuration> _configurations = new ConcurrentDictionary<Assembly, Configuration>();
 
         /// <summary>
         /// Erstellt eine Appkey/value Paar aus der app.config
@@ -27,16 +29,15 @@ namespace garsavan.Basics.Core.Helpers.Application
             {
                 if (fromCallingAssembly)
                 {
-                    if (_configuration == null)
-                    {
-                        // GetCallingAssembly returns the assembly that called this method. From
-                        // ApplicationHelper.GetAppConfigValue that is this library itself, not the
-                        // application.
-                        _configuration = ConfigurationManager.OpenExeConfiguration(Assembly.GetCallingAssembly().Location);
-                    }
+                    // GetCallingAssembly would return this library itself when reached through
+                    // ApplicationHelper.GetAppConfigValue, so the caller is the first assembly on the
+                    // stack outside this library and the framework.
+                    var caller = new StackTrace().GetFrames()?.Select(f => f.GetMethod()?.DeclaringType?.Assembly)
+                        .FirstOrDefault(a => a != null && a != typeof(AppSettingsHelper).Assembly && !a.GlobalAssemblyCache) ?? Assembly.GetCallingAssembly();
+                    var configuration = _configurations.GetOrAdd(caller, a => ConfigurationManager.OpenExeConfiguration(a.Location));
                     // A missing key makes the indexer return null, and reading Value throws. The
                     // catch then turns that into a null result.
-                    return _configuration?.AppSettings.Settings[key].Value;
+                    return configuration?.AppSettings.Settings[key].Value;
                 }
 
                 // Reads from the running process's own app.config, which yields null for a missing
