@@ -755,10 +755,14 @@ namespace garsavan.Basics.Core.Helpers
             {
                 switch (msgTypeOrNone.Value)
                 {
-                    // Input has no case here and throws; it is only handled by the prompt methods.
+                    // Input uses the same color and title as in the prompt methods.
                     case MsgType.Debug:
                         colorToSet = ConsoleColor.Gray;
                         titleToShow = "Debug";
+                        break;
+                    case MsgType.Input:
+                        colorToSet = InputColor;
+                        titleToShow = "Input";
                         break;
                     case MsgType.Info:
                         colorToSet = ConsoleColor.White;
