@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using garsavan.Logging;
 
@@ -112,7 +113,9 @@ namespace garsavan.Basics.Core.Helpers
             {
             }
 
-            var productName = VersionHelper.GetProductname(Assembly.GetCallingAssembly());
+            var caller = new StackTrace().GetFrames()?.Select(f => f.GetMethod()?.DeclaringType?.Assembly)
+                .FirstOrDefault(a => a != null && a != typeof(LogHelper).Assembly && !a.GlobalAssemblyCache) ?? Assembly.GetCallingAssembly();
+            var productName = VersionHelper.GetProductname(caller);
 
             try
             {
