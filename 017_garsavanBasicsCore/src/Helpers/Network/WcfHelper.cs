@@ -60,7 +60,17 @@ namespace garsavan.Basics.Core.Helpers.Network
             output.NetworkOk = true;
 
             //Check Server Available
-            if (TcpHelper.PingTcpip(targetIp).Status != System.Net.NetworkInformation.IPStatus.Success)
+            bool pingOk;
+            try
+            {
+                pingOk = TcpHelper.PingTcpip(targetIp).Status == System.Net.NetworkInformation.IPStatus.Success;
+            }
+            catch (Exception ex)
+            {
+                Log.Error("Fehler in WcfHelper.CheckOverallWcfState", ex);
+                pingOk = false;
+            }
+            if (!pingOk)
                 return output; ;
             output.Reachable = true;
 
