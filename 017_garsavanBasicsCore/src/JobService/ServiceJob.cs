@@ -124,13 +124,15 @@ namespace garsavan.Basics.Core.JobService
 
 				try
 				{
-					var fs = new FileStream(filename, FileMode.Create);
-					var binaryFormatter = new BinaryFormatter();
-					binaryFormatter.Serialize(fs, list);
+					using (var fs = new FileStream(filename, FileMode.Create))
+					{
+						var binaryFormatter = new BinaryFormatter();
+						binaryFormatter.Serialize(fs, list);
 
-					fs.Flush();
-					fs.Close();
-					fs.Dispose();
+						fs.Flush();
+						fs.Close();
+						fs.Dispose();
+					}
 
 					if (File.Exists(filename + "_sav"))
 						File.Delete(filename + "_sav");
