@@ -18,12 +18,14 @@ namespace garsavan.Basics.Core.Wrappers.Email
 		{
 			Log.Verbose("EmailClient.Send Beginn");
 
+			SmtpClient client = null;
+			MailMessage msg = null;
 			try
 			{
-				var client = new SmtpClient();
+				client = new SmtpClient();
 				var credentials = new NetworkCredential(_settings.Benutzername, _settings.Passwort, _settings.Domain);
 
-				var msg = new MailMessage();
+				msg = new MailMessage();
 				var absender = new MailAddress(_settings.Absender);
 
 				client.Host = _settings.SmtpServer;
@@ -77,6 +79,11 @@ namespace garsavan.Basics.Core.Wrappers.Email
 			{
 				Log.Error("EmailClient.Send Fehler im Mailing", e);
 				return false;
+			}
+			finally
+			{
+				msg?.Dispose();
+				client?.Dispose();
 			}
 		}
 	}
