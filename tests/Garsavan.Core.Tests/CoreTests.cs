@@ -138,6 +138,24 @@ namespace Garsavan.Core.Tests
         }
 
         [Fact]
+        public void ThreadManager_handles_background_threads()
+        {
+            var release = new ManualResetEvent(false);
+            var manager = new ThreadManager { MaxActiveThreads = 1 };
+            var first = new Thread(() => release.WaitOne()) { IsBackground = true };
+            var second = new Thread(() => { }) { IsBackground = true };
+
+            Assert.True(manager.Add("eins", first));
+            Assert.True(manager.Add("zwei", second));
+
+            release.Set();
+            first.Join();
+            Assert.Equal(1, manager.Count());
+            second.Join();
+            Assert.Equal(0, manager.Count());
+        }
+
+        [Fact]
         public void GarsavanPluginManager_calls_the_plugins_of_a_definitions_file_in_priority_order()
         {
             var assembly = typeof(CoreTests).Assembly.Location;

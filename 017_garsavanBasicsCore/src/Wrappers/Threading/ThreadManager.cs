@@ -74,7 +74,7 @@ namespace garsavan.Basics.Core.Wrappers.Threading
 				{
 					 var item = _list.ElementAt(i);
 
-					 if (item.Thread.ThreadState == ThreadState.Stopped)
+					 if ((item.Thread.ThreadState & ThreadState.Stopped) != 0)
 					 {
 						  _list.RemoveAt(i);
 						  _activeThreads--;
@@ -93,7 +93,7 @@ namespace garsavan.Basics.Core.Wrappers.Threading
 				{
 					 var item = _list.ElementAt(i);
 
-					 if (item.Thread.ThreadState == ThreadState.Unstarted)
+					 if ((item.Thread.ThreadState & ThreadState.Unstarted) != 0)
 					 {
 						  item.Thread.Start();
 						  _activeThreads++;
