@@ -47,14 +47,16 @@ namespace garsavan.Basics.Devexpress.Winforms.Helpers {
       }
 
       /// <summary>
-      /// The values are read in their current state. If the form is maximized, Width, Height, Left
-      /// and Top are the maximized bounds, not the restored ones.
+      /// The values are read in their current state, except that a minimized form uses its restored
+      /// bounds. If the form is maximized, Width, Height, Left and Top are the maximized bounds, not
+      /// the restored ones.
       /// </summary>
       public FormData(Form form) {
-        Width = form.Width;
-        Height = form.Height;
-        Left = form.Left;
-        Top = form.Top;
+        var bounds = form.WindowState == FormWindowState.Minimized ? form.RestoreBounds : form.Bounds;
+        Width = bounds.Width;
+        Height = bounds.Height;
+        Left = bounds.Left;
+        Top = bounds.Top;
         Maximized = form.WindowState == FormWindowState.Maximized;
       }
 
