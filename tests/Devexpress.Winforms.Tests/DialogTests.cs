@@ -32,6 +32,14 @@ namespace Devexpress.Winforms.Tests
         }
 
         [Fact]
+        public void AutoClose_closes_the_box_even_while_the_buttons_are_still_delayed()
+        {
+            // Options alone is ambiguous here: InputBoxEx has one too.
+            var options = new garsavan.Basics.Devexpress.Winforms.Helpers.MessageBoxEx.Options { DelayButtonsEnabledStateSeconds = 30, AutoCloseSeconds = 1 };
+            Assert.False(Ui.Run(() => MessageBoxExHelper.ShowQuestion("Frage", "Löschen?", options)));
+        }
+
+        [Fact]
         public void ShowQuestionDialog_is_true_only_for_the_Ja_command()
         {
             using (var owner = new Form())

@@ -33,7 +33,7 @@ namespace garsavan.Basics.Devexpress.Winforms.UI {
             InitializeComponent();
 
             if (owner != null) {
-                Parent = owner;
+                Owner = owner;
             }
 
             if (options.ButtonOkCaption != null) {
@@ -300,6 +300,8 @@ namespace garsavan.Basics.Devexpress.Winforms.UI {
                 // Stops the button countdown so that it cannot change the buttons after the form
                 // closes.
                 timerButtonEnableDelay.Enabled = false;
+                timerAutoClose.Enabled = false;
+                _canClose = true;
                 // Abort tells callers the dialog closed by itself rather than by a button.
                 DialogResult = DialogResult.Abort;
                 Close();
@@ -381,7 +383,7 @@ namespace garsavan.Basics.Devexpress.Winforms.UI {
         }
 
         private void MessageBoxExInfo_FormClosing(object sender, FormClosingEventArgs e) {
-            // While the button countdown runs, every close attempt is cancelled, including the one
+            // While the button countdown runs, every close attempt is cancelled, except the one
             // from the auto-close timer.
             e.Cancel = !_canClose;
         }
@@ -421,14 +423,22 @@ namespace garsavan.Basics.Devexpress.Winforms.UI {
             public static void SetText(string p_Text) {
                 // Clipboard access needs an STA thread, so the call runs on a new STA thread and
                 // Join blocks the caller until the text has been set.
+                Exception a_Error = null;
                 System.Threading.Thread a_Thread = new System.Threading.Thread(
                      delegate () {
-                         Clipboard.SetText(p_Text);
+                         try {
+                             Clipboard.SetText(p_Text);
+                         } catch (Exception x) {
+                             a_Error = x;
+                         }
                      }
                 );
                 a_Thread.SetApartmentState(System.Threading.ApartmentState.STA);
                 a_Thread.Start();
                 a_Thread.Join();
+                if (a_Error != null) {
+                    throw a_Error;
+                }
             }
 
             public static string GetText() {
