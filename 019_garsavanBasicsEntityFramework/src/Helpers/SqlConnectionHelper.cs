@@ -40,8 +40,11 @@ namespace garsavan.Basics.EntityFramework.Helpers
 
             // If the clone is not a SqlConnection, the as-cast yields null and the callee throws
             // ArgumentNullException for conn.
-            return SqlConnectionHelper.CreateEntityConnectionFromSqlConnection(mandant.MainDevice.ConnectionAdoNet.CloneRealConnection() as SqlConnection
+            SqlConnection clone = mandant.MainDevice.ConnectionAdoNet.CloneRealConnection() as SqlConnection;
+            System.Data.Entity.Core.EntityClient.EntityConnection entityConnection = SqlConnectionHelper.CreateEntityConnectionFromSqlConnection(clone
                                                                               , metadataWorkspacePath);
+            entityConnection.Disposed += (s, e) => clone.Dispose();
+            return entityConnection;
             }
 
         /// <summary>
