@@ -128,12 +128,28 @@ namespace garsavan.Basics.Sage.Data
         public USysCallMenuCollection(DataStore datastore, string className)
         {
             // The class name is passed as a parameter rather than written into the SQL text.
-            Sagede.OfficeLine.Data.IGenericCommand c = ((datastore.DbConnector as Sagede.OfficeLine.Engine.Mandant)?.ApplicationDevice.ConnectionAdoNet).CreateSqlStringCommand("select Index, Parent, Caption, BeginGroup, Function from USysClassMenu where Class=@Class");
-            c.AppendInParameter("Class", typeof(string), className);
-            GarsavanDataReader r = new GarsavanDataReaderIGenericReader(c.ExecuteReader());
-            while (r.Read())
+            Sagede.OfficeLine.Data.IGenericCommand c = ((datastore.DbConnector as Sagede.OfficeLine.Engine.Mandant)?.ApplicationDevice.ConnectionAdoNet).CreateSqlStringCommand("select [Index], Parent, Caption, BeginGroup, [Function] from USysClassMenu where Class=@Class");
+            try
             {
-                Add(new USysCallMenu(r));
+                c.AppendInParameter("Class", typeof(string), className);
+                var ir = c.ExecuteReader();
+                GarsavanDataReader r = new GarsavanDataReaderIGenericReader(ir);
+                try
+                {
+                    while (r.Read())
+                    {
+                        Add(new USysCallMenu(r));
+                    }
+                }
+                finally
+                {
+                    (r as IDisposable)?.Dispose();
+                    (ir as IDisposable)?.Dispose();
+                }
+            }
+            finally
+            {
+                (c as IDisposable)?.Dispose();
             }
         }
     }
