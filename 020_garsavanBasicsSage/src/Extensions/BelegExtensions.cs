@@ -174,7 +174,7 @@ namespace garsavan.Basics.Sage.Extensions
 			// Falls back to -1 when the referenced document or its type is not found. In that case
 			// the references below are cleared and none is added.
 			short statisitkReferenz = mandant.MainDevice.Lookup.GetInt16("BA.Gleichgewichtsstatistik", $"KHK{(beleg.Erfassungsart == Ek_Vk.Einkauf ? "EK" : "VK")}Belegarten BA JOIN KHK{(beleg.Erfassungsart == Ek_Vk.Einkauf ? "EK" : "VK")}Belege B ON B.Belegkennzeichen = BA.Kennzeichen",
-				$"B.Mandant = {mandant.Id} AND B.BelID = {beleg.HandleReferenzbeleg}", -1);
+				$"B.Mandant = {mandant.Id} AND B.BelID = {belidReferenz}", -1);
 			// Set VorgangsPositions-Referenzen / Gleichgewichtsstatistik, wg. ggf. auftretenden Fehlern, in TracelogV2 gemeldet
 			referenzPosition.VorgangspositionsReferenzen = referenzPosition.VorgangspositionsReferenzen ?? new BelegVorgangspositionsReferenzCollection();
 			// Any references copied along with the line are dropped, so the line ends up with at
