@@ -734,9 +734,9 @@ namespace garsavan.Basics.Sage.Helpers.BelegCalculate
         private void HandleBelegSteuern()
         {
             // Hilfsarrays
-            var steuerMitInit = new BelegpositionCalculate[6];
-            var anteilBelegsumme = new decimal[6];
-            var summeInternProSteuercode = new decimal[6];
+            var steuerMitInit = new BelegpositionCalculate[Math.Max(6, this.Steuern.Count)];
+            var anteilBelegsumme = new decimal[Math.Max(6, this.Steuern.Count)];
+            var summeInternProSteuercode = new decimal[Math.Max(6, this.Steuern.Count)];
 
             var idMax = -1;
 
@@ -1053,11 +1053,6 @@ namespace garsavan.Basics.Sage.Helpers.BelegCalculate
                     }
 
                     pos.GesamtpreisIntern = this.Currency.Round(pos.GesamtpreisIntern);
-
-                    if (this.HatBruttopreise)
-                    {
-                        this.GesamtBruttoRabattiert += pos.GesamtpreisIntern;
-                    }
                 }
             }
         }
@@ -1124,6 +1119,9 @@ namespace garsavan.Basics.Sage.Helpers.BelegCalculate
 
             // Summe der rabattierten Positionen
             this.BelegPosRabattiertSumme = decimal.Zero;
+
+            // Brutto-Summe der rabattierten Positionen
+            this.GesamtBruttoRabattiert = decimal.Zero;
 
             this.Wkz = wkz;
 
