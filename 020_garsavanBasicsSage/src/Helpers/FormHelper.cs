@@ -73,10 +73,11 @@ namespace garsavan.Basics.Sage.Helpers
 
             public FormData(Form form)
             {
-                Width = form.Width;
-                Height = form.Height;
-                Left = form.Left;
-                Top = form.Top;
+                var bounds = (form.WindowState == FormWindowState.Normal) ? form.Bounds : form.RestoreBounds;
+                Width = bounds.Width;
+                Height = bounds.Height;
+                Left = bounds.Left;
+                Top = bounds.Top;
                 Maximized = (form.WindowState == FormWindowState.Maximized);
             }
 
