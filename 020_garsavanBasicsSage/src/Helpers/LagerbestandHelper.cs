@@ -44,7 +44,7 @@ namespace garsavan.Basics.Sage.Helpers
             )
 
             Select Min(Verfuegbar) Verfuegbar From (
-            Select Erg.*, Verfuegbar = IIF(Erg.Lagerbestand = 0, 0, Floor(Erg.Lagerbestand / Erg.Gesamtmenge)) From(
+            Select Erg.*, Verfuegbar = IIF(Erg.Lagerbestand <= 0, 0, Floor(Erg.Lagerbestand / Erg.Gesamtmenge)) From(
             Select Sub.*, A.Stuecklistentyp, Lagerbestand = Floor(V.Lagerbestand * A.UmrechnungsFaktorLME) From
             (
 	            SELECT Mandant, Hauptartikel, Artikelnummer, AuspraegungID, SUM(Menge) GesamtMenge
@@ -63,7 +63,7 @@ namespace garsavan.Basics.Sage.Helpers
             join KHKArtikel A on V.Artikelnummer = A.Artikelnummer and V.Mandant = A.Mandant
             ) Erg
             ) Erg
-            WHERE Erg.Mandant = @Mandant AND Erg.Hauptartikel = @Artikelnummer and Erg.Verfuegbar > 0 and Stuecklistentyp = 0
+            WHERE Erg.Mandant = @Mandant AND Erg.Hauptartikel = @Artikelnummer and Stuecklistentyp = 0
             ";
 
 
