@@ -178,7 +178,7 @@ namespace garsavan.Basics.Sage.Helpers.Printing
 					SELECT TOP 100 PERCENT ReportName = CONCAT('rpt', IIF(D.Typ = 4000, 'VK', 'EK'), B.Report, '.', B.PartnerId, '.', B.LoesungId)
 					FROM KHKDruckprozesse D WITH(READUNCOMMITTED)
 					JOIN KHKDruckprozesseDruckbelege DB WITH(READUNCOMMITTED) ON D.Druckprozess = DB.Druckprozess AND D.Typ = DB.Typ
-					JOIN KHKDruckbelege B WITH(READUNCOMMITTED) ON DB.Druckbeleg = B.Druckbeleg AND DB.Typ = DB.Typ
+					JOIN KHKDruckbelege B WITH(READUNCOMMITTED) ON DB.Druckbeleg = B.Druckbeleg AND DB.Typ = B.Typ
 					WHERE D.Typ IN (4000, 4100) AND D.Typ = {typ} AND D.Druckprozess = {druckprozessId}
 					ORDER BY DB.Druckindex
 				) DNormal ON M.ErweiterteDruckersteuerung = 0
@@ -666,13 +666,18 @@ namespace garsavan.Basics.Sage.Helpers.Printing
 			//WICHTIG: Achtung Fax ohne Inhalt!!!!
 			var arr = _namedParameters.Select(x => $"{x.Name} #|# {x.Value}").ToArray();
 			Log.Verbose($"_vm.PrintReport: Report-Parameters ({arr.Length})", new object[] { arr });
-			this._vm.PrintReport(_endpointString, _username, _password,
-				"Abf", reportname, _namedParameters, sprache,
-				false, null, string.Empty);
-
-			// Stops the closer once PrintReport returns. vmOnError also stops it on the error
-			// path.
-			_msgBoxKiller?.StopKilling();
+			try
+			{
+				this._vm.PrintReport(_endpointString, _username, _password,
+					"Abf", reportname, _namedParameters, sprache,
+					false, null, string.Empty);
+			}
+			finally
+			{
+				// Stops the closer once PrintReport returns or throws. vmOnError also stops it on
+				// the error path.
+				_msgBoxKiller?.StopKilling();
+			}
 		}
 
 		public void PrintMahnung(MWMahnungenItem mahnungItem, string reportname, bool print, bool export, string exportFile, string printer1 = "", string printer2 = "", string printer3 = "", string fach1 = "", string fach2 = "", string fach3 = "", int exemplare = 1, bool kopie = false, string sprache = "D", string pdfFilename = null)
