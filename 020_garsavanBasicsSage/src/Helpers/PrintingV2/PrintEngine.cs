@@ -254,8 +254,8 @@ namespace garsavan.Basics.Sage.Helpers.PrintingV2
                         await Task.Yield();
                     }
                 });
-                // Whichever finishes first wins. On timeout the polling task is not stopped and
-                // keeps spinning while IsPrinting stays true. Both collections are reset at the
+                // Whichever finishes first wins. On timeout IsPrinting is cleared, which also ends
+                // the polling task. Both collections are reset at the
                 // next call, so errors from a late loop can land in the new run.
                 var completedTask = await Task.WhenAny(allyouneed, timeoutTask);
                 if (completedTask == timeoutTask)
@@ -263,6 +263,7 @@ namespace garsavan.Basics.Sage.Helpers.PrintingV2
                     string message = $"PrintEngine PrintReportAsyncInternal Printing hit the Timeout of {_printoptions.PrintingTimeoutMs}";
                     Log.Error(message);
                     ErrorCollection.Add(new Exception(message));
+                    IsPrinting = false;
 
                     return false;
                 }
@@ -731,7 +732,7 @@ namespace garsavan.Basics.Sage.Helpers.PrintingV2
 
             // A null ExportFile passes this check, because null == false is false. The link branch
             // then archives with a null path, and the credential branch throws, which is caught
-            // and only logged.
+            // and recorded as an error.
             if (_printoptions.ExportFile?.Exists == false)
             {
                 string message = "PrintEngine OnSendDms Der Ermittelte Pfad für die angeforderte Archivierung ist: '" + _printoptions.ExportFileName + "'. Diese Datei scheint nicht zu existieren oder der Pfad ist nicht erreichbar";
@@ -766,6 +767,7 @@ namespace garsavan.Basics.Sage.Helpers.PrintingV2
             catch (Exception exc)
             {
                 Log.Verbose("DMS-Teil Catch-Block", exc);
+                ErrorCollection.Add(exc);
             }
         }
         
@@ -835,11 +837,13 @@ namespace garsavan.Basics.Sage.Helpers.PrintingV2
                 string[] groovy = _reportViewerViewModel.ReportNamedParameters.Select(x => x.Name + " #|# " + x.Value).ToArray();
                 Log.Verbose($"ReportViewerViewModel.OnPrinting: Report-Parameters ({groovy.Length})", new object[] { groovy });
 
-                // With no file name nothing is exported and no error is recorded. Unless another
-                // event reports failure, the wait continues until completion or timeout.
+                // With no file name nothing is exported, an error is recorded and the wait ends.
                 if (string.IsNullOrEmpty(_belegoptions.FileName))
                 {
-                    Log.Error($"PrintHelperV2.InitReportViewer Der Druck als PDF wurde angefordert, es wurde aber keine FileName Parameter in den Options gefüllt. PDF erstellung kann nicht durchgeführt werden");
+                    string message = "PrintHelperV2.InitReportViewer Der Druck als PDF wurde angefordert, es wurde aber keine FileName Parameter in den Options gefüllt. PDF erstellung kann nicht durchgeführt werden";
+                    Log.Error(message);
+                    ErrorCollection.Add(new Exception(message));
+                    IsPrinting = false;
                     return;
                 }
 
