@@ -28,7 +28,7 @@ namespace garsavan.Basics.Sage.Helpers
             {
                 var first = true;
                 // Keys are column names compared without case. Two columns whose names differ only
-                // in case make Add throw.
+                // in case share one entry.
                 var propertyDict = new Dictionary<string, PropertyInfo>(StringComparer.OrdinalIgnoreCase);
                 while (reader.Read())
                 {
@@ -62,7 +62,7 @@ namespace garsavan.Basics.Sage.Helpers
                             PropertyInfo prop;
                             if ((columnName = reader.GetName(i)) != null)
                                 if ((prop = allPropertyInfos.FirstOrDefault(x => string.Equals(x.Name, columnName, StringComparison.InvariantCultureIgnoreCase))) != null)
-                                    propertyDict.Add(columnName, prop);
+                                    propertyDict[columnName] = prop;
                         }
                     }
 
