@@ -188,7 +188,7 @@ namespace garsavan.Basics.Sage.Helpers
 							WHERE DB.Belegkennzeichen = @Belegkennzeichen
 							ORDER BY CASE WHEN DB.[Standard] = 1 THEN 1 ELSE 2 END, DB.[Standard], D.Druckprozess), 0)
 					END ELSE BEGIN
-						SET @ResultDruckprozessID = ISNULL((SELECT TOP 1 DB.[TAN]
+						SET @ResultDruckprozessID = ISNULL((SELECT TOP 1 D.[TAN]
 							FROM KHKDruckprozesse2 D WITH(READUNCOMMITTED)
 							JOIN KHKDruckprozesseBelegarten2 DB WITH(READUNCOMMITTED) ON D.[TAN] = DB.DruckprozessTAN
 							WHERE DB.Belegkennzeichen = @Belegkennzeichen
