@@ -382,6 +382,8 @@ namespace garsavan.Basics.Sage.Wrappers.PPS.Helpers
                 // minus 4, gives 16.
                 lagerzugangOffen = (lagerzugangOffen * umrechnungsfaktorLme) - menge;
                 lagerzugangOffen = BasicFunctions.RoundFix(lagerzugangOffen, dezimalstellenBasis, (short)1);
+                if (lagerzugangOffen <= 0)
+                    return;
 
                 // Datensatz anlegen
 
