@@ -99,13 +99,14 @@ namespace garsavan.Basics.Sage.Wrappers.PPS.PPSLager
 
 			// Looks for the confirmation saved in the current batch run with the same position
 			// handle. Its bin quantities are credited back in the negative-stock check. If no
-			// entry matches, rueck keeps the last entry visited.
+			// entry matches, rueck stays null.
 			if (Globals.RueckmeldungenBatchlauf.RueckmeldungenSaved != null)
 			{
 				foreach (RueckmeldungInternal rueckmeldung in Globals.RueckmeldungenBatchlauf.RueckmeldungenSaved.Values)
 				{
+					if (rueckmeldung.BelegPositionsHandle != _rueckmeldungInternal.BelegPositionsHandle) continue;
 					rueck = rueckmeldung;
-					if (rueck.BelegPositionsHandle == _rueckmeldungInternal.BelegPositionsHandle) break;
+					break;
 				}
 			}
 
@@ -579,8 +580,9 @@ namespace garsavan.Basics.Sage.Wrappers.PPS.PPSLager
 			{
 				foreach (RueckmeldungInternal rueckmeldung in Globals.RueckmeldungenBatchlauf.RueckmeldungenSaved.Values)
 				{
+					if (rueckmeldung.BelegPositionsHandle != _rueckmeldungInternal.BelegPositionsHandle) continue;
 					rueck = rueckmeldung;
-					if (rueck.BelegPositionsHandle == _rueckmeldungInternal.BelegPositionsHandle) break;
+					break;
 				}
 			}
 
@@ -795,11 +797,11 @@ namespace garsavan.Basics.Sage.Wrappers.PPS.PPSLager
 
 						if (_rueckmeldungInternal.MengeGut > 0)
 						{
-							lagerplatzZugang.GetBestandArtikel(_rueckmeldungInternal.Artikelnummer, splitPos.AuspraegungsHandle);
+							lagerplatzZugang.GetBestandArtikel(splitPos.Artikelnummer, splitPos.AuspraegungsHandle);
 						}
 						else
 						{
-							lagerplatzAbgang.GetBestandArtikel(_rueckmeldungInternal.Artikelnummer, splitPos.AuspraegungsHandle);
+							lagerplatzAbgang.GetBestandArtikel(splitPos.Artikelnummer, splitPos.AuspraegungsHandle);
 						}
 
 						// MengeBasis is converted with the split article's own unit factor, not
@@ -1200,16 +1202,19 @@ namespace garsavan.Basics.Sage.Wrappers.PPS.PPSLager
 					else
 					{
 						// This branch is only reached for finished goods with zero good quantity.
-						// Split must then be present, because it is not checked for null.
-						foreach (SplitPosition splitPos in _rueckmeldungInternal.Split.Positionen.Values)
+						// Without a split there are no split bin assignments to reset.
+						if (_rueckmeldungInternal.Split != null)
 						{
-							var lagerPositionSplit = splitPos;
-							if (lagerPositionSplit.Lagerplaetze != null)
+							foreach (SplitPosition splitPos in _rueckmeldungInternal.Split.Positionen.Values)
 							{
-								SplitPosition sclTmp = lagerPositionSplit;
-								LagerPositionCollection clctLgP = sclTmp.Lagerplaetze;
-								LagerplaetzeReset(ref clctLgP, lagerPositionSplit.LagerplatzHandle);
-								sclTmp.Lagerplaetze = clctLgP;
+								var lagerPositionSplit = splitPos;
+								if (lagerPositionSplit.Lagerplaetze != null)
+								{
+									SplitPosition sclTmp = lagerPositionSplit;
+									LagerPositionCollection clctLgP = sclTmp.Lagerplaetze;
+									LagerplaetzeReset(ref clctLgP, lagerPositionSplit.LagerplatzHandle);
+									sclTmp.Lagerplaetze = clctLgP;
+								}
 							}
 						}
 					}
@@ -1221,7 +1226,7 @@ namespace garsavan.Basics.Sage.Wrappers.PPS.PPSLager
 					// used.
 					if (_rueckmeldungInternal.RueckmeldungTyp == RueckmeldeTyp.Fertigmeldung)
 					{
-						if (_rueckmeldungInternal.Split.Positionen.Count > 0)
+						if (_rueckmeldungInternal.Split != null && _rueckmeldungInternal.Split.Positionen.Count > 0)
 						{
 							foreach (SplitPosition splitPos in _rueckmeldungInternal.Split.Positionen.Values)
 							{
