@@ -1251,10 +1251,9 @@ namespace garsavan.Basics.Sage.Wrappers.PPS
                     Mandant.MainDevice.GenericConnection.RollbackTransaction();
                 }
 
-                // This returns true even after a failure. The error details stay in Errors and the
-                // row may not have been written, so callers that test the result cannot tell a
-                // failed park from a good one.
-                return true;
+                // A failure returns false. The error details stay in Errors and the row may not
+                // have been written.
+                return false;
             }
             finally
             {
@@ -2437,7 +2436,7 @@ namespace garsavan.Basics.Sage.Wrappers.PPS
                             semaphore.Dispose();
                             semaphore = null;
                             semaphore = semNew;
-                            semNew.Dispose();
+                            semNew = null;
                         }
                     }
 
@@ -2606,7 +2605,7 @@ namespace garsavan.Basics.Sage.Wrappers.PPS
             // location receive the whole good quantity and the caller's locations.
             if (Split == null)
             {
-                Split = new Split(Mandant, Artikelnummer, RueckmeldungsHandle, AuspraegungsHandle, BatchHandle);
+                Split = new Split(Mandant, Artikelnummer, AuspraegungsHandle, RueckmeldungsHandle, BatchHandle);
                 Split.SplitDatenRead();
 
                 if (Split.Positionen.Count > 0)
@@ -2874,7 +2873,7 @@ namespace garsavan.Basics.Sage.Wrappers.PPS
             // Verbrauch neu ermitteln
             decimal ardur = new decimal((DatumZeitEnde - DatumZeitStart).TotalHours);
 
-            if (Arbeitsplatznummer == string.Empty)
+            if (Arbeitsplatznummer != string.Empty)
             {
                 MitPausenAbzugArbeitsplatz = Mandant.MainDevice.Lookup.GetBoolean("Pausenabzug", "KHKPpsArbeitsplaetze",
                     "Mandant = " + ConversionHelper.ToString(Mandant.Id) + " AND Arbeitsplatznummer = " + SqlStrings.ToSqlString(Arbeitsplatznummer), false);
@@ -2898,7 +2897,7 @@ namespace garsavan.Basics.Sage.Wrappers.PPS
                 ardur -= Pause / 60;
             }
 
-            if (mitPausenabzugMitarbeiter & MitPausenabzug)
+            else if (mitPausenabzugMitarbeiter & MitPausenabzug)
             {
                 ardur -= Pause / 60;
             }
