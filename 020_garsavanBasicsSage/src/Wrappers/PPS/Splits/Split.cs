@@ -167,11 +167,13 @@ namespace garsavan.Basics.Sage.Wrappers.PPS.Splits
                             LagerdetailsReadIn(ref splitPosition);
                             // Booked rows can reuse a SplitIndex that the template already
                             // occupies under another article. Such a row is renumbered to Count +
-                            // 1, so with 3 positions it becomes index 4. The storage details read
-                            // above still used the old index.
+                            // 1, or the next free index above it, so with 3 positions it becomes
+                            // index 4. The storage details read above still used the old index.
                             if (Positionen.ContainsKey(Convert.ToString(splitPosition.SplitIndex)))
                             {
                                 splitPosition.SplitIndex = (short)(Positionen.Count + 1);
+                                while (Positionen.ContainsKey(Convert.ToString(splitPosition.SplitIndex)))
+                                    splitPosition.SplitIndex++;
                                 Positionen.Add(Convert.ToString(splitPosition.SplitIndex), splitPosition);
                             }
                             else
