@@ -11,7 +11,15 @@ namespace garsavan.Basics.Core.Helpers.Network
         {
             if (TcpHelper.IsNetworkAvailable())
             {
-                return TcpHelper.PingTcpip(ip).Status == System.Net.NetworkInformation.IPStatus.Success;
+                try
+                {
+                    return TcpHelper.PingTcpip(ip).Status == System.Net.NetworkInformation.IPStatus.Success;
+                }
+                catch (System.Exception ex)
+                {
+                    garsavan.Logging.Log.Error("Fehler in SqlHelper.CheckSqlServer", ex);
+                    return false;
+                }
             }
             return false;
         }
