@@ -75,11 +75,13 @@ namespace garsavan.Basics.Core
             lock (SyncObject)
             {
                 // FileMode.Create truncates any existing file before writing.
-                System.IO.FileStream s = new System.IO.FileStream(filename, System.IO.FileMode.Create);
-                System.Runtime.Serialization.Formatters.Binary.BinaryFormatter f = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                f.Serialize(s, list);
-                s.Close();
-                s.Dispose();
+                using (System.IO.FileStream s = new System.IO.FileStream(filename, System.IO.FileMode.Create))
+                {
+                    System.Runtime.Serialization.Formatters.Binary.BinaryFormatter f = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                    f.Serialize(s, list);
+                    s.Close();
+                    s.Dispose();
+                }
             }
         }
 
