@@ -37,7 +37,7 @@ namespace garsavan.Basics.Sage.Helpers.PrintingV2
 					SELECT TOP 100 PERCENT ReportName = CONCAT('rpt', IIF(D.Typ = 4000, 'VK', 'EK'), B.Report, '.', B.PartnerId, '.', B.LoesungId)
 					FROM KHKDruckprozesse D WITH(READUNCOMMITTED)
 					JOIN KHKDruckprozesseDruckbelege DB WITH(READUNCOMMITTED) ON D.Druckprozess = DB.Druckprozess AND D.Typ = DB.Typ
-					JOIN KHKDruckbelege B WITH(READUNCOMMITTED) ON DB.Druckbeleg = B.Druckbeleg AND DB.Typ = DB.Typ
+					JOIN KHKDruckbelege B WITH(READUNCOMMITTED) ON DB.Druckbeleg = B.Druckbeleg AND DB.Typ = B.Typ
 					WHERE D.Typ IN (4000, 4100) AND D.Typ = {(isVerkauf ? 4000 : 4100)} AND D.Druckprozess = {druckprozessId}
 					ORDER BY DB.Druckindex
 				) DNormal ON M.ErweiterteDruckersteuerung = 0
