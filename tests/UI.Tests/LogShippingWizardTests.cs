@@ -282,6 +282,6 @@ namespace UI.Tests
 
         /// <summary>The command-line program 007, built beside the tests.</summary>
         static string CommandLineProgram => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(LogShippingWizardTests).Assembly.Location),
-            "../../../../../007_SelsaRenBackup/bin/Debug/net48/SelsaRen.Backup.exe"));
+            "../../../../../SelsaRen.Backup/bin/Debug/net48/SelsaRen.Backup.exe"));
     }
 }
