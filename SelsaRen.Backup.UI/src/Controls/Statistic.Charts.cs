@@ -418,8 +418,8 @@ namespace SelsaRen.Backup.UI.Controls
         {
             // Totals results and backups for one database from a_alert and m_serverHistory. Names
             // are compared with ==, so the match is exact and case-sensitive.
-            double failed = 0;
-            double suceeded = 0;
+            double succeededCount = 0;
+            double failedCount = 0;
 
             BasicChart l = new BasicChart();
             l.Database = databaseName;
@@ -429,21 +429,19 @@ namespace SelsaRen.Backup.UI.Controls
                 {
                     if (al.JobResultWrap == JobResult.Succeeded)
                     {
-                        // This counter is incremented on Succeeded and later written to Success.
-                        failed++;
+                        succeededCount++;
                     }
 
                     if (al.JobResultWrap == JobResult.Failed)
                     {
-                        // This counter is incremented on Failed and later written to Failed.
-                        suceeded++;
+                        failedCount++;
                     }
                 }
             }
 
 
-            l.Success = (int)failed;
-            l.Failed = (int)suceeded;
+            l.Success = (int)succeededCount;
+            l.Failed = (int)failedCount;
 
 
             int disk = 0,
@@ -551,22 +549,22 @@ namespace SelsaRen.Backup.UI.Controls
             l.MinCompressed = cs2 / 1048576;
 
             // Sum counts only Succeeded and Failed alerts for this database.
-            l.Sum = (long)(failed + suceeded);
+            l.Sum = (long)(succeededCount + failedCount);
 
 
             // If either count is zero, the percentage is set to 100 when only successes were
-            // counted (in failed) and to 0 otherwise, instead of dividing.
-            if (failed == 0 || suceeded == 0)
+            // counted and to 0 otherwise, instead of dividing.
+            if (succeededCount == 0 || failedCount == 0)
             {
 
-                l.SucceededPercent = l.SucceededPercent = (failed == 0) ? 0 : 100;
+                l.SucceededPercent = l.SucceededPercent = (succeededCount == 0) ? 0 : 100;
             }
             else
             {
                 // With both counts non-zero, the result is a share of the two counts times 100.
                 // Example: 3 and 1 give 75 or 25.
-                l.SucceededPercent = (failed / (failed + suceeded)) * 100;
-                l.FailedPercent = (suceeded / (failed + suceeded)) * 100;
+                l.SucceededPercent = (succeededCount / (succeededCount + failedCount)) * 100;
+                l.FailedPercent = (failedCount / (succeededCount + failedCount)) * 100;
             }
 
             return l;
