@@ -557,7 +557,7 @@ namespace SelsaRen.Backup.UI.Controls
             if (succeededCount == 0 || failedCount == 0)
             {
 
-                l.SucceededPercent = l.SucceededPercent = (succeededCount == 0) ? 0 : 100;
+                l.SucceededPercent = (succeededCount == 0) ? 0 : 100;
             }
             else
             {
