@@ -493,7 +493,7 @@ namespace SelsaRen.Backup.Agent
 
                     info.SqlServerCpuUsage = (value / Environment.ProcessorCount).ToString();
 
-                    var mem = Convert.ToInt64(pcMem.NextValue()) / (long) 1024;
+                    var mem = Convert.ToInt64(pcMem.NextValue()) / 1024;
                     info.SqlServerMemoryUsage = mem.ToString();
                 }
 
@@ -508,7 +508,7 @@ namespace SelsaRen.Backup.Agent
 
                     info.AgentCpuUsage = (value / Environment.ProcessorCount).ToString();
 
-                    var mem = Convert.ToInt64(pcMem.NextValue()) / (long)1024;
+                    var mem = Convert.ToInt64(pcMem.NextValue()) / 1024;
                     info.AgentMemoryUsage = mem.ToString();
                 }
             }
