@@ -91,10 +91,7 @@ namespace SelsaRen.Backup.Shared
 
                     sqlQuery = new StringBuilder();
                     // For Azure no USE statement is emitted.
-                    if (isAzure)
-                    {
-                    }
-                    else
+                    if (!isAzure)
                     {
                         sqlQuery.AppendFormat("USE [{0}]\n", bracketedName);
                     }
