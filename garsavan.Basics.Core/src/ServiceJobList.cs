@@ -79,8 +79,6 @@ namespace garsavan.Basics.Core
                 {
                     System.Runtime.Serialization.Formatters.Binary.BinaryFormatter f = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                     f.Serialize(s, list);
-                    s.Close();
-                    s.Dispose();
                 }
             }
         }

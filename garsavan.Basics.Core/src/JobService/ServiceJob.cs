@@ -130,8 +130,6 @@ namespace garsavan.Basics.Core.JobService
 						binaryFormatter.Serialize(fs, list);
 
 						fs.Flush();
-						fs.Close();
-						fs.Dispose();
 					}
 
 					if (File.Exists(filename + "_sav"))
