@@ -1,5 +1,5 @@
 // The README's example for 020: makes the rows of a client database on the SQL Server stand-in, opens a Mandant on
-// it as a tool outside Sage does, and runs jobs 1-4 of garsavan.Basics.Sage, printing what they give.
+// it as a tool outside Sage does, and calculates a document, validates it, reads data and runs the installer, printing each result.
 using System.Data.SqlClient;
 using garsavan.Basics.Sage.Helpers;
 using garsavan.Basics.Sage.Helpers.BelegCalculate;

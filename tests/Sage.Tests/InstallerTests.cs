@@ -8,7 +8,7 @@ using Xunit;
 namespace Sage.Tests
 {
     /// <summary>
-    /// Job 3: the installer of 020 as the host runs it from its Shared folder (the test's Shared
+    /// The installer of garsavan.Basics.Sage as the host runs it from its Shared folder (the test's Shared
     /// folder, named the Sage root in the registry): an XML-described SQL step is distributed, run
     /// once and recorded; the app installers of garsavan.*.dll write their menu and DCM entries.
     /// </summary>

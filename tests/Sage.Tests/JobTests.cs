@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Sage.Tests
 {
-    /// <summary>Jobs 1, 2, 4 and 5 of 020 through its own code against the SQL Server stand-in.</summary>
+    /// <summary>Document calculation, schema validation, data readers and client helpers of garsavan.Basics.Sage against the SQL Server stand-in.</summary>
     [Collection("Sage")]
     public class JobTests
     {
