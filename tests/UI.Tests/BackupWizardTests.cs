@@ -185,7 +185,7 @@ namespace UI.Tests
         });
 
         [Fact]
-        public void Job1_FullBackupOfTwoDatabasesToDiskRunsNowThroughTheAgent()
+        public void Step1_FullBackupOfTwoDatabasesToDiskRunsNowThroughTheAgent()
         {
             Assert.Single(m_fixture.Ui(() => Task.FromResult(m_setup.Explorer.LoadedServers)));
             var tasks = RunWith(wizard =>
@@ -211,7 +211,7 @@ namespace UI.Tests
             XController.Instance.GetJobs().Single(j => (j.Command as BackupCommand)?.DatabaseName == database && j.Schedule != null);
 
         [Fact]
-        public void Job2_ScheduledBackupIsStoredAndTheAgentRunsItAtItsTime()
+        public void Step2_ScheduledBackupIsStoredAndTheAgentRunsItAtItsTime()
         {
             var tasks = RunWith(wizard =>
             {
@@ -231,7 +231,7 @@ namespace UI.Tests
             wizard.BeginInvoke(new Action(() => Field<DevExpress.XtraBars.BarButtonItem>(wizard, button).PerformClick()));
 
         [Fact]
-        public void Job3_ScriptShowsTheTSqlAndTheBatchLineRunsTheSameBackupThroughTheCommandLineProgram()
+        public void Step3_ScriptShowsTheTSqlAndTheBatchLineRunsTheSameBackupThroughTheCommandLineProgram()
         {
             string script = null, batchFile = null;
             var wizardForm = m_fixture.Ui(() => Task.FromResult(new BackupWizardForm { ServerExplorer = m_setup.Explorer }));
@@ -289,7 +289,7 @@ namespace UI.Tests
         }
 
         [Fact]
-        public void Job4_MirrorAndAmazonS3DestinationsGetTheirCopies()
+        public void Step4_MirrorAndAmazonS3DestinationsGetTheirCopies()
         {
             // The mirror: added under the tab Mirrors through the file name dialog; a mirrored set needs FORMAT.
             string mirror = Path.Combine(m_fixture.Folder, "Mirror", "%Database%_mirror.bak");
@@ -350,7 +350,7 @@ namespace UI.Tests
         }
 
         [Fact]
-        public void Job6_WithoutDatabaseOrDestinationTheWizardSaysSoAndStaysOpen()
+        public void Step6_WithoutDatabaseOrDestinationTheWizardSaysSoAndStaysOpen()
         {
             string noDatabase = null, noDestination = null;
             var wizardForm = m_fixture.Ui(() => Task.FromResult(new BackupWizardForm { ServerExplorer = m_setup.Explorer }));
@@ -412,7 +412,7 @@ namespace UI.Tests
         static string Text(string key) => new System.Resources.ResourceManager("SelsaRen.Backup.UI.Properties.Strings", typeof(BackupWizardForm).Assembly).GetString(key);
 
         [Fact]
-        public void Job7_EditingTheStoredJobShowsItsOptionsAndStoresTheChanges()
+        public void Step7_EditingTheStoredJobShowsItsOptionsAndStoresTheChanges()
         {
             var stored = StoredJob("Sales");
             bool? differentialShown = null;

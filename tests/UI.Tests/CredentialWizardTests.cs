@@ -113,7 +113,7 @@ namespace UI.Tests
         }
 
         [Fact]
-        public void Job5a_ASqlCredentialIsCreatedOnTheServerThroughTheTaskWindow()
+        public void Step5a_ASqlCredentialIsCreatedOnTheServerThroughTheTaskWindow()
         {
             // (a name of its own: the stand-in's master keeps its credentials when the tests are run again)
             string name = "BlobStore]" + DateTime.Now.Ticks;
@@ -134,7 +134,7 @@ namespace UI.Tests
         }
 
         [Fact]
-        public void Job5b_AnS3CredentialIsCheckedAgainstS3AndKeptEncrypted()
+        public void Step5b_AnS3CredentialIsCheckedAgainstS3AndKeptEncrypted()
         {
             Func<string> message = null;
             var listed = AddCredentialInBackupWizard(2, () =>
@@ -155,7 +155,7 @@ namespace UI.Tests
         }
 
         [Fact]
-        public void Job5c_TheS3CredentialIsOfferedInTheBackupWizardAndANameIsTakenOnce()
+        public void Step5c_TheS3CredentialIsOfferedInTheBackupWizardAndANameIsTakenOnce()
         {
             Func<string> message = null;
             var listed = AddCredentialInBackupWizard(2, () =>
@@ -170,7 +170,7 @@ namespace UI.Tests
         }
 
         [Fact]
-        public void Job5d_CredentialsListsTheWizardsCredentialsAndDeletesOne()
+        public void Step5d_CredentialsListsTheWizardsCredentialsAndDeletesOne()
         {
             var listed = new List<string>();
             m_fixture.Answer(form =>

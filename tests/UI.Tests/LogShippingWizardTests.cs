@@ -88,7 +88,7 @@ namespace UI.Tests
         }
 
         [Fact]
-        public void Job4_LogShippingStoresItsJobsTheAgentShipsARowAndTheBatchLineRunsIn007()
+        public void Step4_LogShippingStoresItsJobsTheAgentShipsARowAndTheBatchLineRunsIn007()
         {
             foreach (var job in XController.Instance.GetJobs())
                 XController.Instance.RemoveJob(job);
@@ -241,7 +241,7 @@ namespace UI.Tests
         }
 
         [Fact]
-        public void Job6_LogShippingWizardShowsItsMessageAndStaysOpenOnMistakes()
+        public void Step6_LogShippingWizardShowsItsMessageAndStaysOpenOnMistakes()
         {
             var explorer = m_setup.Explorer;
             var wizard = m_fixture.Ui(() => Task.FromResult(new LogShippingWizardForm { ServerExplorer = explorer }));

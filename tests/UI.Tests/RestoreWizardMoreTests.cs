@@ -138,7 +138,7 @@ namespace UI.Tests
         static void PressOk(RestoreWizardForm wizard) => wizard.BeginInvoke(new Action(Field<SimpleButton>(wizard, "btnOk").PerformClick));
 
         [Fact]
-        public void Job2_RestoreFromAmazonS3WithTheStoredCredential()
+        public void Step2_RestoreFromAmazonS3WithTheStoredCredential()
         {
             string file = BackedUp("CloudSource", 4, Path.Combine(m_fixture.Folder, "Cloud"));
             using (var client = new AmazonS3Client(new BasicAWSCredentials(S3Key, S3Key), AWSAgentHelper.GetS3Config("us-east-1")))
@@ -189,7 +189,7 @@ namespace UI.Tests
         }
 
         [Fact]
-        public void Job3_ScheduledRestoreIsRunByTheAgentAndItsBatchLineByTheCommandLineProgram()
+        public void Step3_ScheduledRestoreIsRunByTheAgentAndItsBatchLineByTheCommandLineProgram()
         {
             string folder = Path.Combine(m_fixture.Folder, "Scheduled");
             BackedUp("ScheduledSource", 3, folder);

@@ -117,7 +117,7 @@ namespace UI.Tests
         static void Set(Form form, string name, DateTime value) => Field<DateEdit>(form, name).DateTime = value;
 
         [Fact]
-        public void Job5_ScheduleWizardReturnsTheScheduleChosenAndCountsOtherJobsAtTheSameTimes()
+        public void Step5_ScheduleWizardReturnsTheScheduleChosenAndCountsOtherJobsAtTheSameTimes()
         {
             var daily = (DailySchedule)ChooseSchedule(form =>
             {
@@ -250,7 +250,7 @@ namespace UI.Tests
         }
 
         [Fact]
-        public void Job1_RestoreWizardRestoresTheLatestFullBackupOfAFolderScanAndAGivenFileWithDbccCheck()
+        public void Step1_RestoreWizardRestoresTheLatestFullBackupOfAFolderScanAndAGivenFileWithDbccCheck()
         {
             string folder = BackupFolderWithTwoFullBackups();
             string savedBackupPath = Settings.Default.BackupPath;
@@ -311,7 +311,7 @@ namespace UI.Tests
         static string Text(string key) => new System.Resources.ResourceManager("SelsaRen.Backup.UI.Properties.Strings", typeof(RestoreWizardForm).Assembly).GetString(key);
 
         [Fact]
-        public void Job6_RestoreWizardShowsItsMessageAndStaysOpenOnMistakes()
+        public void Step6_RestoreWizardShowsItsMessageAndStaysOpenOnMistakes()
         {
             RestoreWizardForm wizard = null;
             // No backup file given.

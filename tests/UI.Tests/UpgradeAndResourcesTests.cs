@@ -75,7 +75,7 @@ namespace UI.Tests
         static object Cell(GridView view, string column) => view.RowCount > 0 ? view.GetRowCellValue(0, column) : null;
 
         [Fact]
-        public void Job1_RepositoryAtVersion1IsUpgradedWhenTheConsoleConnects()
+        public void Step1_RepositoryAtVersion1IsUpgradedWhenTheConsoleConnects()
         {
             var connection = UseRepository("SelsaRenBackupCRD_v1", version1: true);
             var repository = new CentralRepository(connection);
@@ -96,7 +96,7 @@ namespace UI.Tests
         }
 
         [Fact]
-        public void Job2_UpgradeWindowStartsAndStopsTheAgentThroughTheUpdater()
+        public void Step2_UpgradeWindowStartsAndStopsTheAgentThroughTheUpdater()
         {
             new CentralRepository(UseRepository("SelsaRenBackupCRD_agents", version1: false)).AddOrUpdateAgent(m_fixture.Connection("master"));
             string updater = typeof(SelsaRen.Backup.AgentUpdater.ServiceUtils).Assembly.Location;
@@ -151,7 +151,7 @@ namespace UI.Tests
         }
 
         [Fact]
-        public void Job3_InstallFormReportsTheInstallersFailure()
+        public void Step3_InstallFormReportsTheInstallersFailure()
         {
             m_fixture.Answer(form =>
             {
@@ -179,7 +179,7 @@ namespace UI.Tests
         }
 
         [Fact]
-        public void Job4_AboutActivateAndSendLogs()
+        public void Step4_AboutActivateAndSendLogs()
         {
             new CentralRepository(UseRepository("SelsaRenBackupCRD_resources", version1: false)).AddOrUpdateAgent(m_fixture.Connection("master"));
             typeof(MainForm).Assembly.GetType("SelsaRen.Backup.UI.Program").GetMethod("InitializeLogging", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
