@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Linq;
 using System.Reflection;
 using garsavan.Logging;
 
@@ -113,9 +112,7 @@ namespace garsavan.Basics.Core.Helpers
             {
             }
 
-            var caller = new StackTrace().GetFrames()?.Select(f => f.GetMethod()?.DeclaringType?.Assembly)
-                .FirstOrDefault(a => a != null && a != typeof(LogHelper).Assembly && !a.GlobalAssemblyCache) ?? Assembly.GetCallingAssembly();
-            var productName = VersionHelper.GetProductname(caller);
+            var productName = VersionHelper.GetProductname(VersionHelper.GetCallerAssembly());
 
             try
             {

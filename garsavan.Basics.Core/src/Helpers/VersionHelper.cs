@@ -74,6 +74,16 @@ namespace garsavan.Basics.Core.Helpers
             }
         }
 
+        /// <summary>
+        /// The assembly that called into this library: the first one on the stack outside it and the framework
+        /// (GetCallingAssembly inside the library gives the library itself).
+        /// </summary>
+        internal static Assembly GetCallerAssembly()
+        {
+            return new StackTrace().GetFrames()?.Select(f => f.GetMethod()?.DeclaringType?.Assembly)
+                .FirstOrDefault(a => a != null && a != typeof(VersionHelper).Assembly && !a.GlobalAssemblyCache) ?? Assembly.GetCallingAssembly();
+        }
+
         public static string GetProductname(Assembly asm)
         {
             try

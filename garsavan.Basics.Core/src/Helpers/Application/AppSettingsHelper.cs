@@ -2,8 +2,6 @@ using garsavan.Logging;
 using System;
 using System.Collections.Concurrent;
 using System.Configuration;
-using System.Diagnostics;
-using System.Linq;
 using System.Reflection;
 
 namespace garsavan.Basics.Core.Helpers.Application
@@ -30,11 +28,8 @@ namespace garsavan.Basics.Core.Helpers.Application
                 if (fromCallingAssembly)
                 {
                     // GetCallingAssembly would return this library itself when reached through
-                    // ApplicationHelper.GetAppConfigValue, so the caller is the first assembly on the
-                    // stack outside this library and the framework.
-                    var caller = new StackTrace().GetFrames()?.Select(f => f.GetMethod()?.DeclaringType?.Assembly)
-                        .FirstOrDefault(a => a != null && a != typeof(AppSettingsHelper).Assembly && !a.GlobalAssemblyCache) ?? Assembly.GetCallingAssembly();
-                    var configuration = _configurations.GetOrAdd(caller, a => ConfigurationManager.OpenExeConfiguration(a.Location));
+                    // ApplicationHelper.GetAppConfigValue.
+                    var configuration = _configurations.GetOrAdd(VersionHelper.GetCallerAssembly(), a => ConfigurationManager.OpenExeConfiguration(a.Location));
                     // A missing key makes the indexer return null, and reading Value throws. The
                     // catch then turns that into a null result.
                     return configuration?.AppSettings.Settings[key].Value;
