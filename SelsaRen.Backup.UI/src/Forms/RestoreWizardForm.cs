@@ -285,12 +285,9 @@ namespace SelsaRen.Backup.UI.Forms
             }
             else if (cbRestoreSource.SelectedItem.ToString() == BackupAndRestoreSource.Amazon.ToString())
             {
-                // With no credential selected, awsCredential stays null. Amazon items are stored
-                // as plain name strings, so ToString gives the credential name.
-                var awsCredential = cbCredentials.SelectedItem == null ? null : AWSHelper.GetAWSCredential(cbCredentials.SelectedItem.ToString());
+                var awsCredential = SelectedAwsCredential();
                 if (awsCredential == null)
                 {
-                    SelsaRen.Common.UI.Forms.MetroMessage.Info(this, "Amazon S3 credentials are required. \n\nAdd a credential to continue");
                     return;
                 }
 
@@ -302,6 +299,20 @@ namespace SelsaRen.Backup.UI.Forms
                     backupFilesDestinationGrid.RefreshDataSource();
                 }
             }
+        }
+
+        /// <summary>
+        /// The selected Amazon credential. With none selected the user is told that one is required, and null is
+        /// returned. Amazon items are stored as plain name strings, so ToString gives the credential name.
+        /// </summary>
+        private BasicAWSCredentials SelectedAwsCredential()
+        {
+            var awsCredential = cbCredentials.SelectedItem == null ? null : AWSHelper.GetAWSCredential(cbCredentials.SelectedItem.ToString());
+            if (awsCredential == null)
+            {
+                SelsaRen.Common.UI.Forms.MetroMessage.Info(this, "Amazon S3 credentials are required. \n\nAdd a credential to continue");
+            }
+            return awsCredential;
         }
 
         private void BackupFilesDestinationGrid_EditClicked(object sender, EventArgs e)
@@ -327,10 +338,9 @@ namespace SelsaRen.Backup.UI.Forms
 
                     // Builds the cloud browser from the credential currently selected, which may
                     // differ from the one used when the path was first added.
-                    var awsCredential = cbCredentials.SelectedItem == null ? null : AWSHelper.GetAWSCredential(cbCredentials.SelectedItem.ToString());
+                    var awsCredential = SelectedAwsCredential();
                     if (awsCredential == null)
                     {
-                        SelsaRen.Common.UI.Forms.MetroMessage.Info(this, "Amazon S3 credentials are required. \n\nAdd a credential to continue");
                         return;
                     }
                     AddBackupCloudFile addCloudFileForm = new AddBackupCloudFile(awsCredential,AddBackupCloudFile.CloudType.Amazon);
