@@ -15,6 +15,7 @@ namespace SelsaRen.Backup.Agent
     {
         #region Private members
         private Task m_workerTask;
+        private bool m_cancelledWhileRunning;
         private readonly object m_lock = new object();
         private Timer m_timer = new Timer();
         private JobResult m_result;
@@ -58,9 +59,9 @@ namespace SelsaRen.Backup.Agent
 
                 if (InProgress)
                 {
-                    // Blocks until a running execution finishes. If this is called from within
-                    // that execution, through SetNextSchedule, InProgress is still true and the
-                    // wait never ends.
+                    // Blocks until a running execution finishes; that execution then sets no next
+                    // schedule, as the job was cancelled while it ran (Sync or Stop drop it).
+                    m_cancelledWhileRunning = true;
                     m_workerTask.Wait();
                 }
             }
@@ -124,7 +125,8 @@ namespace SelsaRen.Backup.Agent
             // Execute blocks until the run ends, so RunJobNow and the timer thread wait for the
             // whole job.
             task.Wait();
-            SetNextSchedule();
+            if (!m_cancelledWhileRunning)
+                SetNextSchedule();
         }
 
         /// <summary>
@@ -185,6 +187,7 @@ namespace SelsaRen.Backup.Agent
         private void SetNextSchedule()
         {
             CancelSchedule();
+            m_cancelledWhileRunning = false;
 
             try
             {

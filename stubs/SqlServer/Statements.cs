@@ -157,7 +157,10 @@ namespace SqlServerStandIn
                     InTransaction = false;
                     return;
                 case "RAISERROR": case "THROW": Raise(st); return;
-                case "GRANT": case "DENY": case "REVOKE": case "CHECKPOINT": case "WAITFOR": return;
+                case "WAITFOR":
+                    if (Word(st, 1) == "DELAY") System.Threading.Thread.Sleep(TimeSpan.Parse(Values.ToText(Eval(st, 2, st.Count)), CultureInfo.InvariantCulture));
+                    return;
+                case "GRANT": case "DENY": case "REVOKE": case "CHECKPOINT": return;
                 case "END": case "ELSE": return;
             }
             throw new SqlError(102, $"Incorrect syntax near '{st[0].Text}'.", 15);

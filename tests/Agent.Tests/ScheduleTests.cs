@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using SelsaRen.Backup.Agent;
 using SelsaRen.Backup.Shared;
@@ -80,6 +81,25 @@ namespace Agent.Tests
             int alerts = f.Repository.GetAlerts(new AlertFilter { JobInfoId = id }).Count;
             f.Handler.RunJobNow(id);
             AgentFixture.WaitFor(() => f.Repository.GetAlerts(new AlertFilter { JobInfoId = id }).Count > alerts);
+        }
+
+        [Fact]
+        public void A_job_synced_again_while_it_runs_keeps_one_schedule()
+        {
+            var job = f.Job(new ExecuteTSQLCommand { InstanceAddress = f.Address, TSQLScript = "WAITFOR DELAY '00:00:03'" });
+            job.Schedule = new OneTimeSchedule(DateTime.Now.AddSeconds(8));
+            int id = f.Repository.AddOrUpdateJobInfo(job).Id;
+            f.Handler.Sync(SyncFlags.Jobs);
+
+            // Sync drops the running job (after its run) and loads it again: one scheduled run follows the run now.
+            var now = Task.Run(() => f.Handler.RunJobNow(id));
+            AgentFixture.WaitFor(() => f.Handler.GetRunningJobs().Contains(id));
+            f.Handler.Sync(SyncFlags.Jobs);
+            now.Wait();
+
+            AgentFixture.WaitFor(() => f.Repository.GetAlerts(new AlertFilter { JobInfoId = id }).Count >= 2, 60);
+            Thread.Sleep(5000);
+            Assert.Equal(2, f.Repository.GetAlerts(new AlertFilter { JobInfoId = id }).Count);
         }
     
         [Fact]
