@@ -200,7 +200,9 @@ namespace SelsaRen.Backup.Shared
             allBackupsInfo = filteredBackupsInfo.Values.ToList();
 
             var full = allBackupsInfo.Where(c => c.BackupType == BackupType.Full).LastOrDefault();
-            var diff = allBackupsInfo.Where(c => c.BackupType == BackupType.DifferentialDatabase).LastOrDefault();
+            // Only a differential based on the newest full (its DatabaseBackupLSN is the full's
+            // CheckpointLSN) can follow it.
+            var diff = allBackupsInfo.Where(c => c.BackupType == BackupType.DifferentialDatabase && full != null && c.DatabaseBackupLSN == full.CheckpointLSN).LastOrDefault();
             List<BackupInfo> logs = null;
 
             // Logs are taken only after the newest differential when one exists, otherwise after
