@@ -72,6 +72,23 @@ namespace Agent.Tests
         }
 
         [Fact]
+        public void Restore_by_folder_scan_leaves_out_a_differential_older_than_the_newest_full()
+        {
+            string folder = Path.GetDirectoryName(BackedUp("Ledger"));
+            Assert.Equal(JobResult.Success, Run(Backup("Ledger", BackupType.DifferentialDatabase, Path.Combine(folder, "Ledger_diff.bak"))).Result);
+            f.Execute("Ledger", "UPDATE dbo.Customer SET Name = 'Grace' WHERE Id = 1");
+            Assert.Equal(JobResult.Success, Run(Backup("Ledger", BackupType.Full, Path.Combine(folder, "Ledger_new.bak"))).Result);
+            var restore = new RestoreCommand
+            {
+                InstanceAddress = f.Address, Database = "Ledger_copy", RestoreFrom = RestoreFrom.FolderScan, RestoreType = PatternRestoreType.LatestFullDiff,
+                Patterns = new List<FoldersScanPattern> { new FoldersScanPattern { Path = folder, FilenamePattern = "*.bak" } }
+            };
+
+            Assert.Equal(JobResult.Success, Run(restore).Result);
+            Assert.Equal("Grace", f.Execute("Ledger_copy", "SELECT Name FROM dbo.Customer WHERE Id = 1"));
+        }
+
+        [Fact]
         public void Restore_from_a_file_list_runs_dbcc_after()
         {
             string file = BackedUp("Orders");
