@@ -71,14 +71,22 @@ namespace SelsaRen.Backup.UI.Classes
                 catch (Exception ex)
                 {
                     // Returns the database to multi-user so a failed drop does not leave it
-                    // limited to one connection.
-                    conn.ExecuteScript(
-                        string.Format(
-                            "USE [master] \r\n" +
-                            "GO\r\n " +
-                            "ALTER DATABASE [{0}] " +
-                            "SET MULTI_USER",
-                            "SelsaRenBackupCentralRepository"));
+                    // limited to one connection; when the server or the database cannot be
+                    // reached, there is nothing to return and the failure is only logged.
+                    try
+                    {
+                        conn.ExecuteScript(
+                            string.Format(
+                                "USE [master] \r\n" +
+                                "GO\r\n " +
+                                "ALTER DATABASE [{0}] " +
+                                "SET MULTI_USER",
+                                "SelsaRenBackupCentralRepository"));
+                    }
+                    catch (Exception multiUserException)
+                    {
+                        Logger.Exception(multiUserException);
+                    }
                     Logger.Info("Failed to delete the central repository database");
                     Logger.Exception(ex);
                     // A failed drop stops here, so the install below runs only after the old
@@ -150,14 +158,22 @@ namespace SelsaRen.Backup.UI.Classes
                     catch (Exception ex)
                     {
                         // Returns the database to multi-user so a failed drop does not leave it
-                        // restricted.
-                        conn.ExecuteScript(
-                            string.Format(
-                                "USE [master] \r\n" +
-                                "GO\r\n " +
-                                "ALTER DATABASE [{0}] " +
-                                "SET MULTI_USER",
-                                "SelsaRenBackupCentralRepository"));
+                        // restricted; when the server or the database cannot be reached, there is
+                        // nothing to return and the failure is only logged.
+                        try
+                        {
+                            conn.ExecuteScript(
+                                string.Format(
+                                    "USE [master] \r\n" +
+                                    "GO\r\n " +
+                                    "ALTER DATABASE [{0}] " +
+                                    "SET MULTI_USER",
+                                    "SelsaRenBackupCentralRepository"));
+                        }
+                        catch (Exception multiUserException)
+                        {
+                            Logger.Exception(multiUserException);
+                        }
                         Logger.Info("Failed to delete the central repository database");
                         Logger.Exception(ex);
                         return false;
