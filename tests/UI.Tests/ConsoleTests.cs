@@ -10,6 +10,7 @@ using SelsaRen.Backup.CentralRepositoryDatabase;
 using SelsaRen.Backup.Communication.Utils;
 using SelsaRen.Backup.Shared;
 using SelsaRen.Backup.UI;
+using SelsaRen.Backup.UI.Classes;
 using SelsaRen.Backup.UI.Controls;
 using SelsaRen.Backup.UI.Forms;
 using SelsaRen.Common.UI.Controls;
@@ -114,6 +115,13 @@ namespace UI.Tests
         [Fact]
         public void Step3_CentralRepositoryConnectionIsEdited()
         {
+            // Cancelled at the question, the edit leaves the repository's connection as it was.
+            AnswerConnection(m_fixture.Server, UiFixture.Password, rememberPassword: true);
+            var cancelled = m_fixture.AnswerMessage(DialogResult.Cancel);
+            Click("btnCentralRepository");
+            cancelled();
+            Assert.False(XController.Repository.ConnectionInfo.InstanceAddress.RememberPassword);
+
             // The password is kept this time.
             AnswerConnection(m_fixture.Server, UiFixture.Password, rememberPassword: true);
             // The repository exists: it is used as it is.
@@ -124,6 +132,9 @@ namespace UI.Tests
             var saved = GenericDataContractSerializer.DeserializeEncryptedSingle<SqlConnectionInfo>(Utils.CrdConnectionFile);
             Assert.True(saved.InstanceAddress.RememberPassword);
             Assert.True(XController.Instance.CrdConnection.InstanceAddress.RememberPassword);
+
+            // Overwriting the repository on a server that cannot be reached fails without an exception.
+            Assert.False(CrdInstaller.OverwriteDatabase(new SqlConnectionInfo(new SqlInstanceAddress("127.0.0.1,1"), Utils.CRD_NAME, saved.SqlParameters)));
         }
 
         [Fact]

@@ -228,10 +228,12 @@ namespace SelsaRen.Backup.UI.Forms
                 }
                 catch (ActionNotSupportedException)
                 {
+                    // The upgrade dialog is shown on the form's own thread; declining it ends the
+                    // registration and closes this dialog.
                     var automaticUpgradeForm = new AutomaticUpgradeForm();
-                    if (automaticUpgradeForm.ShowDialog() != DialogResult.OK)
+                    if ((DialogResult)Invoke(new Func<DialogResult>(automaticUpgradeForm.ShowDialog)) != DialogResult.OK)
                     {
-                        Close();
+                        return DialogResult.Cancel;
                     }
 
                     try
@@ -390,8 +392,9 @@ namespace SelsaRen.Backup.UI.Forms
                     // Crd and EditCrd share the same install path. Editing the repository
                     // connection can therefore create or overwrite the database too.
                     await InstallCrd(connectionInfo);
-                    // On a first install there is no repository yet; the caller loads it.
-                    if (XController.Repository != null)
+                    // On a first install there is no repository yet; the caller loads it. A failed
+                    // or cancelled install keeps the repository's connection.
+                    if (XController.Repository != null && DialogResult == DialogResult.OK)
                         XController.Repository.ConnectionInfo = connectionInfo;
                 }
                 else if (ConnectionMode == ConnectionMode.EditServer)
@@ -425,9 +428,9 @@ namespace SelsaRen.Backup.UI.Forms
                 {
                     var automaticUpgradeForm = new AutomaticUpgradeForm();
 
-                    if (automaticUpgradeForm.ShowDialog() != DialogResult.OK)
+                    if ((DialogResult)Invoke(new Func<DialogResult>(automaticUpgradeForm.ShowDialog)) != DialogResult.OK)
                     {
-                        Close();
+                        return DialogResult.Cancel;
                     }
 
                     try
