@@ -219,6 +219,7 @@ namespace UI.Tests
             // The batch line, run by the command-line program, stores the same two jobs (after making the full
             // backup and restoring it on the destination again).
             Assert.StartsWith("/cmd:tlog /tlogsource:", batch);
+            Assert.Contains($"compression:{backup.Compression} /tlogdests:", batch);
             var run = new ProcessStartInfo("mono", $"\"{CommandLineProgram}\" {batch}") { UseShellExecute = false, RedirectStandardOutput = true };
             run.EnvironmentVariables["MONO_IOMAP"] = "all";
             string output;

@@ -454,6 +454,7 @@ namespace SelsaRen.Backup.UI.Forms
                             }
 
                             batchCommand.Append("compression:"); batchCommand.Append(sourceCommand.Compression);
+                            AddSpace(batchCommand);
 
                             notificationBatch = NotificationCommand(item);
                             backupSchedulerBatch = SchedulerCommand(item, "/backupscheduler:");

@@ -17,8 +17,8 @@ namespace SelsaRen.Backup.CLI
     {
         public const int InvalidArgumentsErrorCode = 2;
 
-        // A switch starts at a known name, also where the batch writes it without a space before it
-        // ("compression:Yes/tlogdests:..."); "//" and ":/" (URLs) start none.
+        // A switch starts at a known name, also where an earlier console's batch wrote it without a
+        // space before it ("compression:Yes/tlogdests:..."); "//" and ":/" (URLs) start none.
         private static readonly Regex s_switch = new Regex(
             @"(?<![/:])/(cmd|server|backuptype|credential|url|destinations|databases|mirror|useinit|useformat|copyonly|" +
             @"retainbackupsetdays|donotcheckbackupset|verifybackup|performchecksum|continueonerror|compression|" +
