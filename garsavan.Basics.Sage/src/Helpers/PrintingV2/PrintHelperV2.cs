@@ -23,8 +23,8 @@ namespace garsavan.Basics.Sage.Helpers.PrintingV2
     {
         /// <summary>
         /// Prints one print document of a document only if it is flagged with mark 6 in
-        /// KHKDruckbelegeKennzeichen. Returns false if no such row exists or no print document
-        /// matches the document's sales print process.
+        /// KHKDruckbelegeKennzeichen. Returns false if no such row exists, no print document
+        /// matches the document's sales print process or the print fails.
         /// </summary>
         public static async Task<bool> PrintBelegViaStapelAsync(Mandant mandant,
                                                                 Beleg beleg,
@@ -87,11 +87,11 @@ namespace garsavan.Basics.Sage.Helpers.PrintingV2
             }
 
             var task=    PrintBelegViaDruckBelegInternalAsync(mandant, beleg, belegPrintOptions,druckbelegItem,printMode);
-            await task;
+            if (!await task)
+                return false;
 
-            // The mark becomes 7 only after the print call has finished. The result of the print
-            // is not checked here, so a failed print is still marked when updateDruckStatus is
-            // set.
+            // The mark becomes 7 only after the print has succeeded; a failed print keeps mark 6,
+            // so the document is printed again with the next batch.
             if (updateDruckStatus)
             {
                 sql = $@"
@@ -176,8 +176,8 @@ namespace garsavan.Basics.Sage.Helpers.PrintingV2
 
 
         /// <summary>
-        /// Prints every print document of the document in turn. Always returns true, because single
-        /// results are not checked.
+        /// Prints every print document of the document in turn. Returns false if any of them
+        /// failed; the others are printed all the same.
         /// </summary>
         private static async Task<bool> PrintBelegViaDruckBelegeInternalAsync(Mandant mandant,
                                                                               Beleg beleg,
@@ -188,12 +188,13 @@ namespace garsavan.Basics.Sage.Helpers.PrintingV2
             belegprintoptions ??= SageBelegPrintOptions.InitFromBelegobjekt(mandant, beleg);
 
             var druckBelege = DruckHelper.Druckbelege(mandant, beleg);
+            var printed = true;
             foreach (var druckbeleg in druckBelege)
             {
-                await PrintBelegViaDruckBelegInternalAsync(mandant, beleg, belegprintoptions, druckbeleg, printMode);
+                printed &= await PrintBelegViaDruckBelegInternalAsync(mandant, beleg, belegprintoptions, druckbeleg, printMode);
             }
 
-            return true;
+            return printed;
         }
 
 
