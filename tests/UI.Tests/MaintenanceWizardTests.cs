@@ -94,14 +94,7 @@ namespace UI.Tests
         List<BackupTask> Run(Func<JobWizardForm> create, Action<JobWizardForm> fill)
         {
             List<BackupTask> tasks = null;
-            Assert.Equal(DialogResult.OK, Show(create, fill, wizard => m_fixture.Answer(next =>
-            {
-                if (!(next is TaskExcutionForm taskForm) || !Field<SimpleButton>(taskForm, "btnClose").Enabled)
-                    return false;
-                tasks = Field<List<BackupTask>>(taskForm, "m_tasks");
-                Field<SimpleButton>(taskForm, "btnClose").PerformClick();
-                return true;
-            })));
+            Assert.Equal(DialogResult.OK, Show(create, fill, wizard => m_fixture.Answer(UiFixture.TaskWindowDone(done => tasks = done))));
             return tasks;
         }
 
