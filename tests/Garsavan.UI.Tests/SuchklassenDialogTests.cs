@@ -161,7 +161,8 @@ namespace Garsavan.UI.Tests
                 Ui.WhenShown<frmSuchklasseHost>(form =>
                 {
                     var tree = Ui.Descendants(form).OfType<TreeList>().Single();
-                    if (tree.Nodes.Count == 0) return false;
+                    // The rows come in one by one from the control's background worker.
+                    if (tree.Nodes.Count < 3) return false;
                     listed = tree.Nodes.Select(n => n.GetValue(tree.Columns[0])).ToList();
                     tree.FocusedNode = tree.Nodes[1];
                     Press(form, "OK");
