@@ -352,6 +352,12 @@ namespace SqlServerStandIn
             public override object Invoke(object[] a) => a[0] is DBNull ? null : "[" + Values.ToText(a[0]).Replace("]", "]]") + "]";
         }
 
+        [SqliteFunction(Name = "concat", Arguments = -1, FuncType = FunctionType.Scalar)]
+        public class Concat : SqliteFunction
+        {
+            public override object Invoke(object[] a) => string.Concat(a.Select(v => v is DBNull ? "" : Values.ToText(v)));
+        }
+
         [SqliteFunction(Name = "db_id", Arguments = -1, FuncType = FunctionType.Scalar)]
         public class DbId : SqliteFunction
         {

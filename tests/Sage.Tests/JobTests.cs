@@ -7,6 +7,7 @@ using garsavan.Basics.Sage.Data;
 using garsavan.Basics.Sage.Extensions;
 using garsavan.Basics.Sage.Helpers;
 using garsavan.Basics.Sage.Helpers.BelegCalculate;
+using garsavan.Basics.Sage.Helpers.PrintingV2;
 using garsavan.Basics.Sage.Helpers.SageValidation;
 using garsavan.Basics.Sage.Helpers.SageValidation.Schemas;
 using Sagede.OfficeLine.Data;
@@ -129,6 +130,13 @@ namespace Sage.Tests
             }
             Assert.Equal("geheim", iskGarsavanBasisConfigHelper.GetIskGarsavanBasisConfigValue(f.Mandant, 7, "Mail", "Smtp", "Passwort"));
             Assert.Equal("ohne", iskGarsavanBasisConfigHelper.GetIskGarsavanBasisConfigValue(f.Mandant, 8, "Mail", "Smtp", "Passwort", "ohne"));
+        }
+
+        [Fact]
+        public void ReportNamesOfAPrintProcessAreThoseOfItsPrintDocuments()
+        {
+            Assert.Equal(new[] { "rptVKRechnung.149994" }, SagePrintFunctions.GetReportNamesInDruckprozess(f.Mandant, 5, true));
+            Assert.Empty(SagePrintFunctions.GetReportNamesInDruckprozess(f.Mandant, 6, true));
         }
 
         [Fact]

@@ -53,3 +53,17 @@ GO
 CREATE TABLE USysCommonMethods ([Token] varchar(50), [Owner] varchar(50), [Index] int, [Property] varchar(255), [Method] varchar(255), [Description] varchar(255), [Command] varchar(4000), [Country] int, [Option] int)
 GO
 CREATE TABLE USysClassIndex ([Class] varchar(255), [Index] int, [KeyName] varchar(255))
+GO
+CREATE TABLE KHKDruckprozesse (Druckprozess int NOT NULL, Typ int NOT NULL)
+GO
+CREATE TABLE KHKDruckprozesseDruckbelege (Druckprozess int NOT NULL, Typ int NOT NULL, Druckbeleg int NOT NULL, Druckindex int NOT NULL)
+GO
+CREATE TABLE KHKDruckbelege (Druckbeleg int NOT NULL, Typ int NOT NULL, Report varchar(255) NOT NULL, PartnerId varchar(50) NOT NULL, LoesungId varchar(50) NOT NULL)
+GO
+CREATE TABLE KHKDruckprozesse2 (TAN int NOT NULL, Typ int NOT NULL)
+GO
+CREATE TABLE KHKDruckprozesseDruckbelege2 (DruckprozessTAN int NOT NULL, Druckindex int NOT NULL, BerichtName varchar(255) NOT NULL)
+GO
+INSERT INTO KHKDruckprozesse2 VALUES (5, 4000)
+GO
+INSERT INTO KHKDruckprozesseDruckbelege2 VALUES (5, 1, 'rptVKRechnung.149994')

@@ -193,7 +193,8 @@ namespace garsavan.Basics.Sage.Helpers.Printing
 			{
 				while (reader.Read())
 				{
-					reportNames.Add(reader.GetString(0));
+					if (!reader.IsDBNull(0))
+						reportNames.Add(reader.GetString(0));
 				}
 			}
 			return reportNames.AsReadOnly();
@@ -546,7 +547,7 @@ namespace garsavan.Basics.Sage.Helpers.Printing
 					UPDATE KHKDruckbelegeKennzeichen
 					SET
 					Druckkennzeichen = 7,
-					Datum            = '{(DateTime.Today)}',
+					Datum            = '{(DateTime.Today):yyyyMMdd}',
 					Mitarbeiter      = '{mitarbeiter}'
 
 					WHERE Mandant    = {mandant.Id} 

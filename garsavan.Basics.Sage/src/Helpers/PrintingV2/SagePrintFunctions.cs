@@ -53,7 +53,8 @@ namespace garsavan.Basics.Sage.Helpers.PrintingV2
             using IGenericReader r = ((GenericDevice)mandant.MainDevice).GenericConnection.ExecuteReader(query);
             while (r.Read())
             {
-                results.Add(r.GetString(0));
+                if (!r.IsDBNull(0))
+                    results.Add(r.GetString(0));
             }
 
             // Callers get a read-only view and cannot add to or remove from the list.
