@@ -730,10 +730,8 @@ namespace garsavan.Basics.Sage.Helpers.PrintingV2
                 return;
             }
 
-            // A null ExportFile passes this check, because null == false is false. The link branch
-            // then archives with a null path, and the credential branch throws, which is caught
-            // and recorded as an error.
-            if (_printoptions.ExportFile?.Exists == false)
+            // With no export file there is nothing to archive either.
+            if (_printoptions.ExportFile?.Exists != true)
             {
                 string message = "PrintEngine OnSendDms Der Ermittelte Pfad für die angeforderte Archivierung ist: '" + _printoptions.ExportFileName + "'. Diese Datei scheint nicht zu existieren oder der Pfad ist nicht erreichbar";
                 ErrorCollection.Add(new Exception(message));

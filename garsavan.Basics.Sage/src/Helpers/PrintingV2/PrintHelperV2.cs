@@ -98,7 +98,7 @@ namespace garsavan.Basics.Sage.Helpers.PrintingV2
 					UPDATE KHKDruckbelegeKennzeichen
 					SET
 					Druckkennzeichen = 7,
-					Datum            = '{DateTime.Today}',
+					Datum            = '{DateTime.Today:yyyyMMdd}',
 					Mitarbeiter      = '{mandant.Benutzer.Name?.Replace("'", "''")}'
 
 					WHERE Mandant    = {mandant.Id} 
@@ -158,8 +158,9 @@ namespace garsavan.Basics.Sage.Helpers.PrintingV2
             {
 
                 // Copies must not be archived again, so DMS archiving is turned off on the shared
-                // options. This change stays on belegprintoptions for later print documents of the
-                // same document.
+                // options for the copies and set back for later print documents of the same
+                // document.
+                var doDmsArchiving = belegprintoptions.DoDmsArchiving;
                 belegprintoptions.DoDmsArchiving = false;
                 options.IstKopie = true;
                 // The original counts as one copy. For example, Exemplare 3 with Original set
@@ -167,6 +168,7 @@ namespace garsavan.Basics.Sage.Helpers.PrintingV2
                 options.AnzahlKopien = druckbeleg.Exemplare - (druckbeleg.Original ? 1 : 0);
 
                 var succ2 = await printEngine.PrintReportAsync(druckbeleg.Berichtname);
+                belegprintoptions.DoDmsArchiving = doDmsArchiving;
                 if (!succ2)
                     return false;
             }
