@@ -233,7 +233,7 @@ namespace UI.Tests
         [Fact]
         public void Step3_ScriptShowsTheTSqlAndTheBatchLineRunsTheSameBackupThroughTheCommandLineProgram()
         {
-            string script = null, batchFile = null;
+            string script = null, batchFile = null, scheduled = null;
             var wizardForm = m_fixture.Ui(() => Task.FromResult(new BackupWizardForm { ServerExplorer = m_setup.Explorer }));
             m_fixture.Answer(form =>
             {
@@ -264,12 +264,24 @@ namespace UI.Tests
                     Field<TextEdit>(batch, "tbFolder").Text = m_fixture.Folder;
                     Field<SimpleButton>(batch, "btnSave").PerformClick();
                     batchFile = batch.Filename;
+                    // A monthly schedule on the first Monday is written with its segment and weekday.
+                    Field<Schedule>(wizardForm, "schedule").ScheduleInfo = new MonthlySchedule(MonthlySegment.First, WeekDay.Monday, 1, new DailyOccurance(new Time(22, 0, 0)), new Duration());
+                    Click(wizardForm, "btnBatch");
+                    return true;
+                });
+                m_fixture.Answer(next =>
+                {
+                    if (!(next is SaveAsBatchForm batch))
+                        return false;
+                    scheduled = batch.Command;
+                    batch.Close();
                     wizardForm.BeginInvoke(new Action(wizardForm.Close));
                     return true;
                 });
                 return true;
             });
             m_fixture.Ui(() => Task.FromResult(wizardForm.ShowDialog()), 120);
+            Assert.Contains("/scheduler:monthly every:1 on:First,Monday once hh:22", scheduled);
 
             Assert.Contains("BACKUP DATABASE [Stock] TO DISK = N'" + m_setup.Folder, script);
             Assert.Contains("COPY_ONLY", script);

@@ -505,7 +505,7 @@ namespace SelsaRen.Backup.UI.Forms
                 parameters.Append(monthlySchedule.OnMonthDay);
                 AddSpace(parameters);
               }
-              if (monthlySchedule.OnMonthSegment != MonthlySegment.First)
+              if (monthlySchedule.OnMonthSegment != MonthlySegment.Undefined)
               {
                 parameters.Append("on:");
                 parameters.Append(monthlySchedule.OnMonthSegment);
