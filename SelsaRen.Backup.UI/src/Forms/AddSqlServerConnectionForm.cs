@@ -329,8 +329,8 @@ namespace SelsaRen.Backup.UI.Forms
 
         /// <summary>
         /// This is an async void event handler, so exceptions escaping the awaited calls are not
-        /// returned to a caller. The wait overlay is shown first and must be hidden on every exit
-        /// path, including the early duplicate return.
+        /// returned to a caller; they are logged and shown here. The wait overlay is shown first
+        /// and must be hidden on every exit path, including the early duplicate return.
         /// </summary>
         private async void btnOk_Click(object sender, EventArgs e)
         {
@@ -339,70 +339,78 @@ namespace SelsaRen.Backup.UI.Forms
             PleaseWait.Initialize(ParentForm);
             PleaseWait.Show("Please wait", "Server is being processed");
 
-            // Input is validated and the connection tested before anything is registered or
-            // installed. When either check fails, the handler just hides the overlay.
-            if (sqlServerDatasourceEditor.ValidateUserInput(false) &&
-                                    sqlServerDatasourceEditor.CheckConnection())
+            try
             {
-                sqlServerDatasourceEditor.SaveOptions();
-                var sqlInstanceAddress = new SqlInstanceAddress(sqlServerDatasourceEditor.ServerName);
-
-                // Duplicates are checked only when adding. In EditServer mode the instance is
-                // expected to be registered already.
-                if (ConnectionMode == ConnectionMode.Server && XController.Instance.GetAllRegisteredAgents().Contains(sqlInstanceAddress))
+                // Input is validated and the connection tested before anything is registered or
+                // installed. When either check fails, the handler just hides the overlay.
+                if (sqlServerDatasourceEditor.ValidateUserInput(false) &&
+                                        sqlServerDatasourceEditor.CheckConnection())
                 {
-                    MetroMessage.Info(this, Strings.SelectedSqlServerInstanceAlreadyAdded);
-                    PleaseWait.Hide();
-                    return;
+                    sqlServerDatasourceEditor.SaveOptions();
+                    var sqlInstanceAddress = new SqlInstanceAddress(sqlServerDatasourceEditor.ServerName);
+
+                    // Duplicates are checked only when adding. In EditServer mode the instance is
+                    // expected to be registered already.
+                    if (ConnectionMode == ConnectionMode.Server && XController.Instance.GetAllRegisteredAgents().Contains(sqlInstanceAddress))
+                    {
+                        MetroMessage.Info(this, Strings.SelectedSqlServerInstanceAlreadyAdded);
+                        PleaseWait.Hide();
+                        return;
+                    }
+
+                    sqlInstanceAddress.RememberPassword = sqlServerDatasourceEditor.StoreEncryptedPassword;
+
+                    // The cast relies on SqlAuthenticationMethod values lining up with
+                    // SqlServerAuthentication. NotSpecified has no direct counterpart and is resolved
+                    // from the TrustedConnection flag below.
+                    SqlServerAuthentication authentication = (SqlServerAuthentication)sqlServerDatasourceEditor.AuthenticationMethod;
+
+                    if (sqlServerDatasourceEditor.AuthenticationMethod == SqlAuthenticationMethod.NotSpecified)
+                    {
+                        authentication =sqlServerDatasourceEditor.TrustedConnection ?  SqlServerAuthentication.TrustedConnection :
+                                        SqlServerAuthentication.SqlServer;
+                    }
+
+                    var connectionParameters = new SqlConnectionParams(authentication,
+                        new LoginInfo(sqlServerDatasourceEditor.Login, sqlServerDatasourceEditor.Password));
+
+                    connectionInfo = new SqlConnectionInfo(sqlInstanceAddress, "", connectionParameters);
+
+                    // Encryption and both timeouts come from the application settings, not from the
+                    // editor. The timeouts are cast to uint, so the settings are expected to be
+                    // non-negative.
+                    connectionInfo.SqlParameters.Encrypt = Settings.Default.EncryptConnection;
+                    connectionInfo.SqlParameters.Timeout = (uint)Settings.Default.ConnectionTimeout;
+                    connectionInfo.SqlParameters.ExecutionTimeout = (uint)Settings.Default.ExecutionTimeout;
+                    var connectionString = sqlServerDatasourceEditor.ConnectionString;
+
+                    if (ConnectionMode == ConnectionMode.Server)
+                    {
+                        await AddServer(connectionInfo);
+                    }
+                    else if (ConnectionMode == ConnectionMode.Crd ||
+                             ConnectionMode == ConnectionMode.EditCrd)
+                    {
+                        // Crd and EditCrd share the same install path. Editing the repository
+                        // connection can therefore create or overwrite the database too.
+                        await InstallCrd(connectionInfo);
+                        // On a first install there is no repository yet; the caller loads it. A failed
+                        // or cancelled install keeps the repository's connection.
+                        if (XController.Repository != null && DialogResult == DialogResult.OK)
+                            XController.Repository.ConnectionInfo = connectionInfo;
+                    }
+                    else if (ConnectionMode == ConnectionMode.EditServer)
+                    {
+                        await EditServer(connectionInfo, OldConnectionInfo);
+                    }
+
+                    connectionInfo = null;
                 }
-
-                sqlInstanceAddress.RememberPassword = sqlServerDatasourceEditor.StoreEncryptedPassword;
-
-                // The cast relies on SqlAuthenticationMethod values lining up with
-                // SqlServerAuthentication. NotSpecified has no direct counterpart and is resolved
-                // from the TrustedConnection flag below.
-                SqlServerAuthentication authentication = (SqlServerAuthentication)sqlServerDatasourceEditor.AuthenticationMethod;
-
-                if (sqlServerDatasourceEditor.AuthenticationMethod == SqlAuthenticationMethod.NotSpecified)
-                {
-                    authentication =sqlServerDatasourceEditor.TrustedConnection ?  SqlServerAuthentication.TrustedConnection :
-                                    SqlServerAuthentication.SqlServer;
-                }
-
-                var connectionParameters = new SqlConnectionParams(authentication,
-                    new LoginInfo(sqlServerDatasourceEditor.Login, sqlServerDatasourceEditor.Password));
-
-                connectionInfo = new SqlConnectionInfo(sqlInstanceAddress, "", connectionParameters);
-
-                // Encryption and both timeouts come from the application settings, not from the
-                // editor. The timeouts are cast to uint, so the settings are expected to be
-                // non-negative.
-                connectionInfo.SqlParameters.Encrypt = Settings.Default.EncryptConnection;
-                connectionInfo.SqlParameters.Timeout = (uint)Settings.Default.ConnectionTimeout;
-                connectionInfo.SqlParameters.ExecutionTimeout = (uint)Settings.Default.ExecutionTimeout;
-                var connectionString = sqlServerDatasourceEditor.ConnectionString;
-
-                if (ConnectionMode == ConnectionMode.Server)
-                {
-                    await AddServer(connectionInfo);
-                }
-                else if (ConnectionMode == ConnectionMode.Crd ||
-                         ConnectionMode == ConnectionMode.EditCrd)
-                {
-                    // Crd and EditCrd share the same install path. Editing the repository
-                    // connection can therefore create or overwrite the database too.
-                    await InstallCrd(connectionInfo);
-                    // On a first install there is no repository yet; the caller loads it. A failed
-                    // or cancelled install keeps the repository's connection.
-                    if (XController.Repository != null && DialogResult == DialogResult.OK)
-                        XController.Repository.ConnectionInfo = connectionInfo;
-                }
-                else if (ConnectionMode == ConnectionMode.EditServer)
-                {
-                    await EditServer(connectionInfo, OldConnectionInfo);
-                }
-
-                connectionInfo = null;
+            }
+            catch (Exception exception)
+            {
+                Logger.Exception(exception);
+                MetroMessage.Exception(this, exception);
             }
 
             PleaseWait.Hide();

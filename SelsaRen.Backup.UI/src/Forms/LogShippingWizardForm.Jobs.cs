@@ -295,6 +295,7 @@ namespace SelsaRen.Backup.UI.Forms
                     }
                     catch (Exception ex)
                     {
+                        SplashScreenManager.CloseDefaultWaitForm();
                         Logger.Exception(ex);
                         MetroMessage.Warning(this, ex.Message, MessageBoxButtons.OK);
 
@@ -341,6 +342,7 @@ namespace SelsaRen.Backup.UI.Forms
                                 }
                                 catch (Exception ex)
                                 {
+                                    SplashScreenManager.CloseDefaultWaitForm();
                                     Logger.Exception(ex);
                                     MetroMessage.Warning(this, ex.Message, MessageBoxButtons.OK);
                                     return;
