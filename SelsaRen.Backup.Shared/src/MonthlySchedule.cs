@@ -51,8 +51,8 @@ namespace SelsaRen.Backup.Shared
                 throw new ArgumentOutOfRangeException("EveryCountMonth parameter must be greater than 1.");
             }
 
-            // The segment and weekday are stored as given. GetNextIntervalDayInMonth compares the
-            // weekday with ==, so only a single weekday flag can ever match.
+            // The segment and weekday are stored as given. With several weekday flags,
+            // GetNextIntervalDayInMonth counts the days of any of them.
             OnMonthSegment = onMonthSegment;
             OnMonthWeekDay = onMonthWeekDay;
             EveryCountMonths = everyCountMonths;
@@ -214,11 +214,11 @@ namespace SelsaRen.Backup.Shared
 
             DateTime runDate = startOfMonth;
             List<DateTime> daysInMonth = new List<DateTime>();
-            // Every day of the month is collected when its weekday equals OnMonthWeekDay. Any
-            // month has four or five such days.
+            // Every day of the month is collected when its weekday is one of OnMonthWeekDay's. Any
+            // month has four or five days of each weekday.
             while (runDate <= endOfMonth)
             {
-                if(WeeklySchedule.ToWeekDay(runDate.DayOfWeek) == OnMonthWeekDay)
+                if(OnMonthWeekDay.HasFlag(WeeklySchedule.ToWeekDay(runDate.DayOfWeek)))
                 {
                     daysInMonth.Add(runDate);
                 }
@@ -245,8 +245,6 @@ namespace SelsaRen.Backup.Shared
             }
             else
             {
-                // When no weekday matched, for example because several weekday flags were
-                // combined, the list is empty and Last() throws.
                 targetDateTime = daysInMonth.Last();
             }
 

@@ -62,6 +62,11 @@ namespace Shared.Tests
                 expected = LastFriday(firstOfMonth.AddMonths(1));
             }
             AssertNextRun(expected.Add(new TimeSpan(23, 59, 59)), schedule);
+
+            // With all seven weekday flags, the last of their days is the month's last day.
+            var anyDay = WeekDay.Monday | WeekDay.Tuesday | WeekDay.Wednesday | WeekDay.Thursday | WeekDay.Friday | WeekDay.Saturday | WeekDay.Sunday;
+            AssertNextRun(firstOfMonth.AddMonths(1).AddDays(-1).Add(new TimeSpan(23, 59, 59)),
+                new MonthlySchedule(MonthlySegment.Last, anyDay, 1, lastSecond, new Duration(firstOfMonth)));
         }
 
         [Fact]
